@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[System.Serializable]
+public class LangDemoJS : MonoBehaviour
+{
+    public LangDemoJS () {}
+
+    public void Main () {}
+}

@@ -1,0 +1,70 @@
+using UnityEngine;
+
+[System.Serializable]
+public class TutorialShipSkillTip : BasePanel {
+	public AlphaChange textTip;
+	public AlphaChange textTip2;
+	public float toggle;
+	public float interval = 7f;
+	public float stageToggle;
+	public int stage;
+	public bool skip;
+	public float tapToggle;
+	public float tapInterval;
+	public bool isFireBtnTutorial = false;
+	
+	public override void Start () {
+		if (!isFireBtnTutorial)	base.Start();
+		backBtn.gameObject.SetActive(true);
+	}
+	
+	public override void ShowMenu () {
+		Time.timeScale=0f;
+		textTip2.Hide();
+		ShowTutorial();
+		base.ShowMenu();
+	}
+	
+	public override void ShowTutorial () {
+		stage = 1;
+		textTip.FadeIn(1);
+	}
+	
+	public override void ShowNext () {
+		stage = 0;
+		textTip2.FadeIn(1);
+	}
+	
+	public override void HideMenu () {
+		base.HideMenu();
+		Time.timeScale=1;
+		Stats.Analytics.LogEvent("TapOKInGameTutorial");
+	}
+	
+	public override void Update () {
+		if (stage==1) {
+			if (stageToggle>=2) {
+				stageToggle = 0;
+				stage = 0;
+				ShowNext();
+			}else {
+				stageToggle+=TimerController.realDeltaTime;
+			}
+		}
+		if (toggle>=interval) {
+			toggle=0;
+			ShowTutorial();
+		}else {
+			toggle+=TimerController.realDeltaTime;
+		}
+
+		if (!skip) {
+			if (tapToggle>=tapInterval) {
+				skip=true;
+				backBtn.gameObject.SetActive(true);
+			}else {
+				tapToggle+=TimerController.realDeltaTime;
+			}
+		}
+	}
+}

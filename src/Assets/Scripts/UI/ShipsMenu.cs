@@ -1,0 +1,30 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class ShipsMenu : GameMenu 
+{
+	public CustomButton backBtn;
+	
+	public ShipBoard shipBoard;
+	
+	override public void Start()
+	{
+		backBtn.releaseFunc = SlideToReadyMenu;
+	}
+	
+	override public void ShowMenu()
+	{
+		base.ShowMenu();
+		
+		shipBoard.Show();
+
+		InputManager.Instance().ClearBackFunction();
+		InputManager.Instance().AddBackFunction(SlideToReadyMenu);
+	}
+	
+	virtual public void SlideToReadyMenu()
+	{
+		SlideTo(MenuSystem.Instance().readyMenu);
+	}
+}

@@ -1,0 +1,54 @@
+using System;
+using UnityEngine;
+using Object = UnityEngine.Object;
+[Serializable]
+public class SharePanel : BasePanel
+{
+	public CustomButton shareBtn;
+	public CustomButton timelineBtn;
+	public exSpriteFont tContent;
+	private string friendsMessage;
+	private string timelineMessage;
+	private string friendsTitle;
+	private string timelineTitle;
+	public Texture2D shareTexture;
+	public string shareText;
+	
+	public virtual void Start ()
+	{
+		base.Start();
+		shareBtn.releaseFunc = ShareToFriend;
+		timelineBtn.releaseFunc = ShareToTimeline;
+	}
+	
+	public virtual void ShareToTimeline ()
+	{
+	}
+	
+	public virtual void ShareToFriend ()
+	{
+	}
+	
+	public override void SetFriendsMessage (string _title, string _msg)
+	{
+		friendsTitle = _title;
+		friendsMessage = _msg;
+		tContent.text = _msg;
+	}
+	
+	public virtual void ShowMenu ()
+	{
+	}
+	
+	public override void SetTimelineMessage (string _title, string _msg)
+	{
+		timelineTitle = _title;
+		timelineMessage = _msg;
+		tContent.text = _msg;
+	}
+	
+	public override void SetShareTexture (Texture2D _tex)
+	{
+		shareTexture = _tex;
+	}
+}

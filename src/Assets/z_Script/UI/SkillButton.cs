@@ -1,0 +1,85 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class SkillButton : CustomButton {
+    public exSprite icon;
+    public exSprite HPCircle;
+    public exSpriteFont tCount;
+    public exSpriteFont textResupply;
+    public exSpriteAnimation door;
+    public FlashBar flashing;
+    
+    public GameObject readyPtc;
+    
+    public override void Awake () {
+        base.Awake();
+        disableFunc = DisableButton;
+        enableFunc = EnableButton;
+    }
+    
+    public override void OnEnable () {
+        if (alive) {
+            EnableButton();
+        }
+        else {
+            DisableButton();
+        }
+    }
+    
+    public override void SetIcon (exSprite _icon) {
+        icon.SetSprite(_icon.atlas, _icon.index, true);
+    }
+    
+    
+    public override void SetCount (bool _show, int _count) {
+        
+        if (_show == true) {
+            tCount.gameObject.SetActive(true);
+            textResupply.gameObject.SetActive(false);
+            
+            tCount.text = String.Format("x{0}", _count);
+            
+            if (_count == 0) {
+                textResupply.gameObject.SetActive(true);
+                tCount.text = String.Format("");
+            }
+        }
+        else {
+            textResupply.gameObject.SetActive(false);
+            tCount.gameObject.SetActive(false);
+        }
+    }
+    
+    public override void SetCoolDown (bool _show, float _rate) {
+        
+        float cur = Mathf.Clamp(_rate, 0.01f, 0.99f);
+        if (_show) {
+            HPCircle.gameObject.SetActive(true);
+            HPCircle.renderer.material.SetFloat("_Cutoff", cur);   
+        }
+        else {
+
+            HPCircle.gameObject.SetActive(false);
+            HPCircle.renderer.material.SetFloat("_Cutoff", 0.0001f);
+            
+        }
+    }
+    
+    public override void EnableButton () {
+        
+        flashing.Flash();
+        door.Play("SkillButtonOpen");
+        
+        readyPtc.SetActive(true);
+        icon.color = Color.white;
+
+    }
+    
+    public override void DisableButton () {
+        door.Play("SkillButtonClose");
+        readyPtc.SetActive(false);
+        icon.color = Color.gray;
+    }
+	
+}

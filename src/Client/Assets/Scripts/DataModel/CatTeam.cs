@@ -1,0 +1,7 @@
+using UnityEngine;
+using System;
+
+[System.Serializable]
+public class CatTeam{
+	public WeaponType[] weapons;
+}

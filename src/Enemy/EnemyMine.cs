@@ -1,0 +1,44 @@
+using System;
+using UnityEngine;
+[System.Serializable]
+public class EnemyMine : Enemy
+{
+	public float explosionDamage = 500f;
+
+	public float explosionRange = 500f;
+
+	public EnemyMine()
+	{
+	}
+
+	public override void LevelUp(float _level)
+	{
+		base.LevelUp(_level);
+		ConfigHelper instance = ConfigHelper.Instance();
+		EnemyConfigData enemyConfigData = null;
+		for (int i = 0; i < instance.enemyConfig.config.Length; i++)
+		{
+			if (this.type == instance.enemyConfig.config[i].type)
+			{
+				enemyConfigData = instance.enemyConfig.config[i];
+				break;
+			}
+		}
+		if (enemyConfigData == null)
+		{
+			return;
+		}
+		float baseHP = enemyConfigData.baseHP;
+		float baseHitHurt = enemyConfigData.baseHitHurt;
+		float baseSpeed = enemyConfigData.baseSpeed;
+		float baseDamage = enemyConfigData.baseDamage;
+		float growHP = enemyConfigData.growHP;
+		float growHitHurt = enemyConfigData.growHitHurt;
+		float growSpeed = enemyConfigData.growSpeed;
+		float growSpeed1 = enemyConfigData.growSpeed;
+
+		this.maxHP = baseHP * (1 + _level * growHP);
+		this.hitHurt = baseHitHurt * (1 + _level * growHitHurt);
+		this.originSpeed = baseSpeed * (1 + _level * growSpeed);
+	}
+}

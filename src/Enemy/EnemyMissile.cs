@@ -1,0 +1,68 @@
+using System;
+using UnityEngine;
+[System.Serializable]
+public class EnemyMissile : Enemy
+{
+    public MissleLauncherController missleLauncher;
+
+    public float baseHP = 120f;
+
+    public float baseDamage = 300f;
+
+    public float baseSpeed = 100f;
+
+    public float growHP;
+
+    public float growDamage;
+
+    public float growSpeed;
+
+    public EnemyMissile()
+    {
+    }
+
+	public override void LevelUp(float _level)
+    {
+        base.LevelUp(_level);
+        ConfigHelper instance = ConfigHelper.Instance();
+        EnemyConfigData enemyConfigData = null;
+        for (int i = 0; i < instance.enemyConfig.config.Length; i++)
+        {
+            if (this.type == instance.enemyConfig.config[i].type)
+            {
+                enemyConfigData = instance.enemyConfig.config[i];
+                break;
+            }
+        }
+        if (enemyConfigData == null)
+        {
+            return;
+        }
+        float baseHP = enemyConfigData.baseHP;
+        float baseHitHurt = enemyConfigData.baseHitHurt;
+        float baseSpeed = enemyConfigData.baseSpeed;
+        float baseDamage = enemyConfigData.baseDamage;
+        float growHP = enemyConfigData.growHP;
+        float growHitHurt = enemyConfigData.growHitHurt;
+        float growSpeed = enemyConfigData.growSpeed;
+        float growSpeed1 = enemyConfigData.growSpeed;
+        this.coins = enemyConfigData.coins;
+        this.score = enemyConfigData.score;
+        this.maxHP = baseHP * (1 + growHP * _level);
+        this.originSpeed = baseSpeed * (1 + growSpeed * _level);
+        this.hitHurt = baseHitHurt * (1 + _level * growHitHurt);
+        this.missleLauncher.damage = baseDamage * (1 + _level * growSpeed1) * this.missleLauncher.shootInterval;
+    }
+
+    public override void Update()
+    {
+        base.Update();
+
+        if (freezing) {
+            missleLauncher.shootIntervalFactor = 2;
+        }
+        else {
+            missleLauncher.shootIntervalFactor = 1;
+        }
+    }
+}

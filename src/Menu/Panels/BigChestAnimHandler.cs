@@ -1,0 +1,38 @@
+using UnityEngine;
+
+[System.Serializable]
+public class BigChestAnimHandler : MonoBehaviour {
+	public ExplosionGenerator generator;
+	public GameObject ptc;
+
+	public BigChestAnimHandler() {
+	}
+
+	public virtual void Start() {
+	}
+
+	public virtual void Update() {
+	}
+
+	public virtual void Init() {
+		ptc.SetActive(false);
+	}
+
+	public virtual void Explosion() {
+		generator.gameObject.SetActive(true);
+		generator.Reset();
+	}
+
+	public virtual void ShowParticle() {
+		ptc.SetActive(true);
+	}
+
+	public virtual void GetCat() {
+		Debug.Log("BigChestAnimHandler.GetCat");
+		ptc.SetActive(false);
+		MenuSystem.Instance().openChestMenu.OpenChests();
+	}
+
+	public virtual void Main() {
+	}
+}

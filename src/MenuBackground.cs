@@ -1,0 +1,15 @@
+using UnityEngine;
+
+[System.Serializable]
+public class MenuBackground : MonoBehaviour {
+	
+	public virtual void  Start (){
+
+	}
+	
+	public virtual void  Update (){
+	}
+	
+	public virtual void Main() {
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class BeamWeapon : MonoBehaviour
+{
+	public Beam beam;
+	public exSpriteAnimation beamHalo;
+	public exSpriteAnimation beamAnimation;
+	public AudioClip beamClip;
+	
+	public virtual void Fire ()
+	{
+		AudioManager.Instance().PlaySFX(beamClip);
+		beamHalo.PlayDefault();
+		beamAnimation.PlayDefault();
+		beam.Reset();
+	}
+}

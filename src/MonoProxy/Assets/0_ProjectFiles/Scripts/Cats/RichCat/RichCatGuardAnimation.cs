@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RichCatGuardAnimation : MonoBehaviour
+{
+	public RichCatController cat;
+	
+	public virtual void Attack ()
+	{
+		cat.LaunchShell();
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+using UnityEngine;
+[Serializable]
+public class RewardConfig
+{
+    public float version;
+    public CReward[] configData;
+}

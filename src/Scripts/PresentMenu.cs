@@ -1,0 +1,234 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class PresentMenu : BasePanel
+{
+	public ScrollingBlockList scrollingList;
+
+	public UIPage uiPage;
+
+	public GameObject[] presentBlocks;
+
+	public CustomButton[] presentButtons;
+
+	public GameObject[] presentGotButtons;
+
+	public exSpriteFont[] presentText;
+
+	public exSpriteFont[] pricesText;
+
+	public CustomButton leftButton;
+
+	public CustomButton rightButton;
+
+	private int PRESENT_SHOW_NUM;
+
+	private int index;
+
+	private int[] prices;
+
+	public PresentMenu()
+	{
+		PRESENT_SHOW_NUM = 6;
+	}
+
+	public override void Awake()
+	{
+		int num = default(int);
+		index = 0;
+		scrollingList.afterSetIndexFunc = new CallableAction(AfterScrolling);
+		PresentManager instance = PresentManager.Instance();
+		for (num = 0; num < PRESENT_SHOW_NUM; num++)
+		{
+			presentButtons[num].releaseFunc = PresentFunction(num);
+		}
+	}
+
+	public override void Start()
+	{
+		base.Start();
+		Init();
+		leftButton.releaseFunc = new CallableAction(Left);
+		rightButton.releaseFunc = new CallableAction(Right);
+		prices = new int[5]
+		{
+			6,
+			20,
+			25,
+			30,
+			30
+		};
+		for (int i = 0; i < pricesText.Length; i++)
+		{
+			pricesText[i].gameObject.SetActive(false);
+		}
+	}
+
+	private Boo.Lang.ICallable PresentFunction(int btnIndex)
+	{
+		PresentManager pm = PresentManager.Instance();
+		int btnIdx = default(int);
+		btnIdx = btnIndex;
+		return new CallableAction(delegate
+		{
+			pm.GetPresent(btnIdx);
+		});
+	}
+
+	public override void ShowMenu()
+	{
+		int num = default(int);
+		PresentManager instance = PresentManager.Instance();
+		base.ShowMenu();
+		Init();
+		for (num = 0; num < PRESENT_SHOW_NUM; num++)
+		{
+			if (!instance.GetPresentGot(num))
+			{
+				break;
+			}
+		}
+		if (num == PRESENT_SHOW_NUM)
+		{
+			num = 0;
+		}
+		SetIndex(num);
+		if (TutorialManager.Instance().InTutorial(TutorialStage.GetGift))
+		{
+			Stats.Analytics.LogEvent("TapPresentButtonInTutorial");
+			TutorialManager.Instance().curTutorial.ShowMenu();
+		}
+	}
+
+	public override void ShowMenuWithIndex(int _index)
+	{
+		base.ShowMenu();
+		PresentManager instance = PresentManager.Instance();
+		Init();
+		_index = Mathf.Clamp(_index, 0, PRESENT_SHOW_NUM - 1);
+		SetIndex(_index);
+		if (TutorialManager.Instance().InTutorial(TutorialStage.GetGift))
+		{
+			TutorialManager.Instance().curTutorial.ShowMenu();
+		}
+	}
+
+	public override void ShowMenuWithRandom()
+	{
+		base.ShowMenu();
+		Init();
+		int num = 0;
+		PresentManager instance = PresentManager.Instance();
+		while (instance.GetPresentGot(num))
+		{
+			num = UnityEngine.Random.Range(0, PRESENT_SHOW_NUM);
+		}
+		SetIndex(num);
+		if (TutorialManager.Instance().InTutorial(TutorialStage.GetGift))
+		{
+			TutorialManager.Instance().curTutorial.ShowMenu();
+		}
+	}
+
+	public override void HideMenu()
+	{
+		MenuSystem instance = MenuSystem.Instance();
+		base.HideMenu();
+		if (instance.countDownMenu.gameObject.activeInHierarchy)
+		{
+			PlayerController.Instance().ResumeCountDown();
+		}
+		else if (instance.resultMenu.gameObject.activeInHierarchy)
+		{
+			instance.resultMenu.UpdateLevelUpTimes();
+		}
+		else if (instance.storyModeResultMenu != null && instance.storyModeResultMenu.gameObject.activeInHierarchy)
+		{
+			instance.resultMenu.UpdateLevelUpTimes();
+		}
+		else if (instance.inGameUI.gameObject.activeInHierarchy)
+		{
+			MenuSystem.Instance().storyModeResultMenu.ShowResult();
+		}
+		else if (instance.readyMenu.gameObject.activeInHierarchy)
+		{
+			instance.readyMenu.UpdatePresentBtn();
+			((ShipBoard)instance.readyMenu.shipSelectBoard).RefreshShips();
+		}
+		TutorialManager.Instance().CheckTutorialDeparture();
+	}
+
+	public override void RefreshMenu()
+	{
+		PresentManager instance = PresentManager.Instance();
+		int num = default(int);
+		for (num = PRESENT_SHOW_NUM - 1; num >= 0; num--)
+		{
+			presentButtons[num].gameObject.SetActive(true);
+			presentGotButtons[num].gameObject.SetActive(false);
+			if (instance.GetPresentGot(num))
+			{
+				presentButtons[num].gameObject.SetActive(false);
+				presentGotButtons[num].gameObject.SetActive(true);
+			}
+		}
+	}
+
+	public override void SetIndex(int _index)
+	{
+		PresentManager instance = PresentManager.Instance();
+		index = Mathf.Clamp(_index, 0, PRESENT_SHOW_NUM - 1);
+		uiPage.SetIndex(index);
+		scrollingList.SetIndex(index);
+	}
+
+	public override int GetPresentNotGotNum()
+	{
+		PresentManager instance = PresentManager.Instance();
+		int num = PRESENT_SHOW_NUM;
+		int num2 = default(int);
+		num2 = 0;
+		while (num2 < PRESENT_SHOW_NUM)
+		{
+			if (instance.GetPresentGot(num2))
+			{
+				num--;
+			}
+			num2++;
+		}
+		return num;
+	}
+
+	private void Init()
+	{
+		PresentManager instance = PresentManager.Instance();
+		instance.LoadPresentInfo();
+		RefreshMenu();
+		uiPage.Init(PRESENT_SHOW_NUM);
+	}
+
+	private void MoveToIndex(int _index)
+	{
+		PresentManager instance = PresentManager.Instance();
+		index = Mathf.Clamp(_index, 0, PRESENT_SHOW_NUM - 1);
+		uiPage.SetIndex(index);
+		scrollingList.MoveToIndex(index);
+	}
+
+	private void AfterScrolling()
+	{
+		index = scrollingList.GetIndex();
+		uiPage.SetIndex(index);
+	}
+
+	private void Left()
+	{
+		MoveToIndex(index - 1);
+	}
+
+	private void Right()
+	{
+		MoveToIndex(index + 1);
+	}
+}

@@ -1,0 +1,493 @@
+using Boo.Lang.Runtime;
+using System;
+using System.Collections;
+using UniParseJSON;
+using UnityEngine;
+using System.Runtime.CompilerServices;
+
+[Serializable]
+public class CatDetailMenu : GameMenu {
+	public CustomButton backBtn;
+
+	public exSpriteFont textLevel;
+
+	public exSpriteFont textCoins;
+
+	public exSpriteFont textFish;
+
+	public exSpriteFont textName;
+
+	public CustomButton upgradeBtn;
+
+	public CatDescription catDescription;
+
+	public HPbar moodPoint;
+
+	public exSpriteAnimation face;
+
+	public CustomButton feedBtn;
+
+	public CustomButton feedEmptyBtn;
+
+	public CustomButton freeUpgradeBtn;
+
+	public FoodSlotMenu foodSlotMenu;
+
+	public int feedCoins = 100;
+
+	public CatLevelupPanel levelupPanel;
+
+	public exSpriteFont tFeedCoins;
+
+	public exSpriteFont tUpgrade;
+
+	public exSpriteBorder bUpgrade;
+
+	public exSpriteFont textFree;
+
+	public exSpriteFont tDescription;
+
+	public exSpriteBorder[] borders;
+
+	public UnityEngine.GameObject preview;
+
+	private WeaponType weapon;
+
+	public UnityEngine.GameObject evolveFX;
+
+	public UnityEngine.GameObject upgradeFX;
+
+	public override void Start()
+	{
+		feedBtn.releaseFunc = new CompilerGenerated.hk(SlotFood);
+		feedEmptyBtn.releaseFunc = new CompilerGenerated.hk(ShowFeedUnlock);
+		((UnityEngine.Component)freeUpgradeBtn).gameObject.SetActive(false);
+		freeUpgradeBtn.releaseFunc = new CompilerGenerated.hk(FreeUpgradeWithVideo);
+	}
+
+	public override void SlotFood()
+	{
+		WeaponManager weaponManager = WeaponManager.Instance();
+		feedCoins = ConfigHelper.Instance().catConfig.feedCoins;
+		string text = string.Format(Language.Get("FeedCatTip", "Tip"), feedCoins);
+		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), text, new CompilerGenerated.hk(ConfirmSlotFood));
+	}
+
+	public override void ConfirmSlotFood()
+	{
+		if (TutorialManager.Instance().InTutorial(TutorialStage.FeedCat))
+		{
+			feedCoins = 0;
+		}
+		AudioManager instance = AudioManager.Instance();
+		if (Database.Instance().player.GetCoins() < feedCoins)
+		{
+			instance.PlaySFX(instance.errorClip);
+			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient coins.", "Menu"), new CompilerGenerated.hk(((CoinPanel)MenuSystem.Instance().coinPanel).ShowMenu));
+			MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
+		}
+		else
+		{
+			Database.Instance().AddCoins(-feedCoins);
+			Stats.Analytics.LogEventCount("SpendCoins", feedCoins, new object[2]
+			{
+				"Item",
+				"FeedCat"
+			});
+			if (((UnityEngine.Object)DataAnalytics.Instance() != (UnityEngine.Object)null))
+			{
+				DataAnalytics instance2 = DataAnalytics.Instance();
+				Boo.Lang.Hash hash = new Boo.Lang.Hash();
+				((Hashtable)hash).Add("Event", "FeedCat");
+				((Hashtable)hash).Add("Cat", WeaponManager.Instance().weapons[(int)weapon].type.ToString());
+				instance2.AddEvent((Hashtable)hash);
+			}
+			foodSlotMenu.SlotFood();
+		}
+	}
+
+	public override void SetCat(WeaponType _weapon)
+	{
+		weapon = _weapon;
+	}
+
+	public override void SetBackFunc(Boo.Lang.ICallable _func)
+	{
+		backBtn.releaseFunc = _func;
+	}
+
+	public override void ShowFeedUnlock()
+	{
+		int curMissionIndex = MissionManager.Instance().curMissionIndex;
+		int num = 2;
+		string text = Language.Get("UnlockTip1", "Tip");
+		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(text, num - curMissionIndex));
+	}
+
+	public override void ShowMenu()
+	{
+	}
+
+	public override void SlideToCatsMenu()
+	{
+		((GameMenu)this).SlideTo((GameMenu)MenuSystem.Instance().catsMenu);
+	}
+
+	public override void FreeUpgradeWithVideo()
+	{
+		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("VideoAdAskUpgrade", "Tip"), new CompilerGenerated.hk(PlayVideoToUpgrade));
+	}
+
+	public override void PlayVideoToUpgrade()
+	{
+		WatchVideoManager.Instance().Play(new CompilerGenerated.hk(() =>
+		{
+		}), new CompilerGenerated.hk(() => MessageManager.Instance().AddOKMessage(Language.Get("Message", "Menu"), Language.Get("VideoAdCatUpgradeSuccess", "Tip"), new CompilerGenerated.hk(() => FreeUpgrade()))), new CompilerGenerated.hk(() =>
+		{
+		}), new CompilerGenerated.hk(() =>
+		{
+			if (CanShowFreeButton())
+			{
+				if (WatchVideoManager.Instance().GetFreeButtonStatus(Placement.catUpgrade) == FreeButtonStatus.show)
+				{
+					ShowFreeButton();
+				}
+				else if (WatchVideoManager.Instance().GetFreeButtonStatus(Placement.catUpgrade) == FreeButtonStatus.gray)
+				{
+					GrayFreeButton();
+				}
+				else
+				{
+					HideFreeButton();
+				}
+			}
+			else
+			{
+				HideFreeButton();
+			}
+		}), Placement.catUpgrade);
+	}
+
+	public override void ShowFreeButton()
+	{
+		Database instance = Database.Instance();
+		((UnityEngine.Component)freeUpgradeBtn).gameObject.SetActive(true);
+		freeUpgradeBtn.releaseFunc = new CompilerGenerated.hk(FreeUpgradeWithVideo);
+		((exSpriteBorder)((UnityEngine.Component)freeUpgradeBtn).GetComponent(typeof(exSpriteBorder))).SetBorder(instance.blueBorder.guiBorder, instance.blueBorder.atlas, instance.blueBorder.index);
+	}
+
+	public override void HideFreeButton()
+	{
+		((UnityEngine.Component)freeUpgradeBtn).gameObject.SetActive(false);
+	}
+
+	public override void GrayFreeButton()
+	{
+		Database instance = Database.Instance();
+		((UnityEngine.Component)freeUpgradeBtn).gameObject.SetActive(true);
+		freeUpgradeBtn.releaseFunc = new CompilerGenerated.hk(NoVideo);
+		((exSpriteBorder)((UnityEngine.Component)freeUpgradeBtn).GetComponent(typeof(exSpriteBorder))).SetBorder(instance.grayBorder.guiBorder, instance.grayBorder.atlas, instance.grayBorder.index);
+	}
+
+	public override void NoVideo()
+	{
+		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("VideoAdNoVideo", "Tip"));
+	}
+
+	public override bool CanShowFreeButton()
+	{
+		WeaponManager weaponManager = WeaponManager.Instance();
+		AudioManager instance = AudioManager.Instance();
+		int coins = weaponManager.weapons[(int)weapon].GetLevelupCost().coins;
+		int fish = weaponManager.weapons[(int)weapon].GetLevelupCost().fish;
+		bool flag = coins <= WatchVideoManager.Instance().videoGoldValue;
+		if (flag)
+		{
+			flag = (coins > 0);
+		}
+		if (flag)
+		{
+			flag = (fish == 0);
+		}
+		if (!flag)
+		{
+			flag = (fish <= WatchVideoManager.Instance().videoFishValue);
+			if (flag)
+			{
+				flag = (fish > 0);
+			}
+			if (flag)
+			{
+				flag = (coins == 0);
+			}
+		}
+		if (flag)
+		{
+			flag = (Database.Instance().tutorials[1] != 1);
+		}
+		return flag;
+	}
+
+	public override void FreeUpgrade()
+	{
+		Database instance = Database.Instance();
+		WeaponManager weaponManager = WeaponManager.Instance();
+		AudioManager instance2 = AudioManager.Instance();
+		int coins = weaponManager.weapons[(int)weapon].GetLevelupCost().coins;
+		int fish = weaponManager.weapons[(int)weapon].GetLevelupCost().fish;
+		MessageManager instance3 = MessageManager.Instance();
+		Stats.Analytics.LogEvent("UpgradeCat", new object[4]
+		{
+			"Cat",
+			weaponManager.weapons[(int)weapon].type,
+			"Level",
+			weaponManager.weapons[(int)weapon].GetLevel()
+		});
+		levelupPanel.ShowCat(weapon, 1);
+		weaponManager.weapons[(int)weapon].Levelup();
+		if (weaponManager.weapons[(int)weapon].GetLevel() == weaponManager.catMaxLevel)
+		{
+			instance2.PlaySound(instance2.upgradeMaxClip);
+		}
+		else
+		{
+			instance2.PlaySound(instance2.upgradeClip);
+		}
+		instance.Save();
+		if (TutorialManager.Instance().InTutorial(TutorialStage.UpgradeCat))
+		{
+			TutorialManager.Instance().curTutorial.NextStage();
+		}
+		UpdateText();
+	}
+
+	public override void Upgrade()
+	{
+		Database instance = Database.Instance();
+		WeaponManager weaponManager = WeaponManager.Instance();
+		AudioManager instance2 = AudioManager.Instance();
+		int coins = weaponManager.weapons[(int)weapon].GetLevelupCost().coins;
+		int fish = weaponManager.weapons[(int)weapon].GetLevelupCost().fish;
+		MessageManager instance3 = MessageManager.Instance();
+		if (instance.player.GetCoins() < coins)
+		{
+			instance2.PlaySound(instance2.errorClip);
+			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient coins.", "Menu"), new CompilerGenerated.hk(((CoinPanel)MenuSystem.Instance().coinPanel).ShowMenu));
+			MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
+		}
+		else if (instance.player.GetFish() < fish)
+		{
+			instance2.PlaySound(instance2.errorClip);
+			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), new CompilerGenerated.hk(((FishPanel)MenuSystem.Instance().fishPanel).ShowMenu));
+			MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
+		}
+		else
+		{
+			Stats.Analytics.LogEvent("UpgradeCat", new object[4]
+			{
+				"Cat",
+				weaponManager.weapons[(int)weapon].type,
+				"Level",
+				weaponManager.weapons[(int)weapon].GetLevel()
+			});
+			if ((UnityEngine.Object)DataAnalytics.Instance() != (UnityEngine.Object)null)
+			{
+				DataAnalytics instance4 = DataAnalytics.Instance();
+				Boo.Lang.Hash hash = new Boo.Lang.Hash();
+				((Hashtable)hash).Add("Event", "UpgradeCat");
+				((Hashtable)hash).Add("Cat", weaponManager.weapons[(int)weapon].type.ToString());
+				((Hashtable)hash).Add("Level", weaponManager.weapons[(int)weapon].GetLevel());
+				instance4.AddEvent((Hashtable)hash);
+			}
+			if (coins > 0)
+			{
+				instance.AddCoins(-coins);
+				Stats.Analytics.LogEventCount("SpendCoins", coins, new object[2]
+				{
+					"Item",
+					"UpgradeCat"
+				});
+			}
+			if (fish > 0)
+			{
+				instance.AddFish(-fish);
+				Stats.Analytics.LogEventCount("SpendFish", fish, new object[2]
+				{
+					"Item",
+					"UpgradeCat"
+				});
+			}
+			levelupPanel.ShowCat(weapon, 1);
+			weaponManager.weapons[(int)weapon].Levelup();
+			if (weaponManager.weapons[(int)weapon].GetLevel() == weaponManager.catMaxLevel)
+			{
+				instance2.PlaySound(instance2.upgradeMaxClip);
+			}
+			else
+			{
+				instance2.PlaySound(instance2.upgradeClip);
+			}
+			instance.Save();
+			if (TutorialManager.Instance().InTutorial(TutorialStage.UpgradeCat))
+			{
+				TutorialManager.Instance().curTutorial.NextStage();
+			}
+			UpdateText();
+		}
+	}
+
+	public override void ShowUpgrade()
+	{
+		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("UpgradeCatTip", "Tip"), new CompilerGenerated.hk(Upgrade), new CompilerGenerated.hk(RequestUpgradeMax));
+		MessageManager.Instance().SetChooseDisplay(Language.Get("UPGRADE", "Menu"), Language.Get("Upgrade to Max", "Menu"), Language.Get("RATE_LATER", "Menu"));
+	}
+
+	public override void RequestUpgradeMax()
+	{
+		ShopIAPItem shopIAPItem = new ShopIAPItem();
+		int num = (int)weapon;
+		Boo.Lang.Hash hash = new Boo.Lang.Hash();
+		((Hashtable)hash).Add("cm", "CM_PRODUCT_ID");
+		((Hashtable)hash).Add("unicom", "UNICOM_PRODUCT_ID");
+		((Hashtable)hash).Add("telcom", "TELCOM_PRODUCT_ID");
+		((Hashtable)hash).Add("telcomAlter", "TELCOM_ALTER_PRODUCT_ID");
+		string productid_value = JSONHelper.JsonEncode(hash);
+		shopIAPItem.SetProduct(new Boo.Lang.Hash
+		{
+			{
+				"type",
+				"iapupgradecats"
+			},
+			{
+				"cat",
+				num
+			},
+			{
+				"productname",
+				"一键升满"
+			},
+			{
+				"price",
+				"6"
+			},
+			{
+				"productid",
+				productid_value
+			}
+		});
+		shopIAPItem.RequestDeal();
+	}
+
+	public override void EvolveCat()
+	{
+		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("EvolveTip", "Tip"), new CompilerGenerated.hk(Upgrade), new CompilerGenerated.hk(RequestUpgradeMax));
+		MessageManager.Instance().SetChooseDisplay(Language.Get("EVOLVE", "Menu"), Language.Get("Upgrade to Max", "Menu"), Language.Get("RATE_LATER", "Menu"));
+	}
+
+	public override void UpdateText()
+	{
+		Database instance = Database.Instance();
+		WeaponManager weaponManager = WeaponManager.Instance();
+		UpdateMood();
+		catDescription.SetCat(weapon);
+		if (weaponManager.weapons[(int)weapon].GetLevel() <= 2)
+		{
+			borders[0].color = new UnityEngine.Color(106f / 255f, 0.7294118f, 233f / 255f);
+			borders[1].color = new UnityEngine.Color(80f / 255f, 100f / 255f, 130f / 255f);
+			borders[2].color = new UnityEngine.Color(80f / 255f, 100f / 255f, 130f / 255f);
+		}
+		else if (weaponManager.weapons[(int)weapon].GetLevel() < 7)
+		{
+			borders[0].color = new UnityEngine.Color(80f / 255f, 100f / 255f, 130f / 255f);
+			borders[1].color = new UnityEngine.Color(106f / 255f, 0.7294118f, 233f / 255f);
+			borders[2].color = new UnityEngine.Color(80f / 255f, 100f / 255f, 130f / 255f);
+		}
+		else if (weaponManager.weapons[(int)weapon].GetLevel() >= 7)
+		{
+			borders[0].color = new UnityEngine.Color(80f / 255f, 100f / 255f, 130f / 255f);
+			borders[1].color = new UnityEngine.Color(80f / 255f, 100f / 255f, 130f / 255f);
+			borders[2].color = new UnityEngine.Color(106f / 255f, 0.7294118f, 233f / 255f);
+		}
+		if (weaponManager.weapons[(int)weapon].GetLevel() == weaponManager.catMaxLevel)
+		{
+			textLevel.text = "LV.MAX";
+			((UnityEngine.Component)textCoins).gameObject.SetActive(false);
+			((UnityEngine.Component)textFish).gameObject.SetActive(false);
+			upgradeBtn.SetEnabled(false);
+			upgradeFX.SetActive(false);
+			evolveFX.SetActive(false);
+			bUpgrade.SetBorder(instance.grayBorder.guiBorder, instance.grayBorder.atlas, instance.grayBorder.index);
+			((UnityEngine.Component)bUpgrade).gameObject.SetActive(false);
+		}
+		else
+		{
+			((UnityEngine.Component)bUpgrade).gameObject.SetActive(true);
+			textLevel.text = string.Format("LV.{0}", weaponManager.weapons[(int)weapon].GetLevel() + 1);
+			textCoins.text = weaponManager.weapons[(int)weapon].GetLevelupCost().coins.ToString("n0");
+			textFish.text = weaponManager.weapons[(int)weapon].GetLevelupCost().fish.ToString();
+			feedCoins = ConfigHelper.Instance().catConfig.feedCoins;
+			tFeedCoins.text = feedCoins.ToString("n0");
+			if (weaponManager.weapons[(int)weapon].GetEvolve())
+			{
+				tUpgrade.text = Language.Get("EVOLVE", "Menu");
+				bUpgrade.SetBorder(instance.purpleBorder.guiBorder, instance.purpleBorder.atlas, instance.purpleBorder.index);
+				bUpgrade.Commit();
+				upgradeFX.SetActive(false);
+				evolveFX.SetActive(true);
+				upgradeBtn.releaseFunc = new CompilerGenerated.hk(EvolveCat);
+			}
+			else
+			{
+				tUpgrade.text = Language.Get("UPGRADE", "Menu");
+				bUpgrade.SetBorder(instance.orangeBorder.guiBorder, instance.orangeBorder.atlas, instance.orangeBorder.index);
+				bUpgrade.Commit();
+				upgradeFX.SetActive(true);
+				evolveFX.SetActive(false);
+				upgradeBtn.releaseFunc = new CompilerGenerated.hk(ShowUpgrade);
+			}
+			if (weaponManager.weapons[(int)weapon].GetLevelupCost().coins == 0)
+			{
+				((UnityEngine.Component)textFree).gameObject.SetActive(false);
+				((UnityEngine.Component)textCoins).gameObject.SetActive(false);
+				((UnityEngine.Component)textFish).gameObject.SetActive(true);
+			}
+			if (weaponManager.weapons[(int)weapon].GetLevelupCost().fish == 0)
+			{
+				((UnityEngine.Component)textFree).gameObject.SetActive(false);
+				((UnityEngine.Component)textCoins).gameObject.SetActive(true);
+				((UnityEngine.Component)textFish).gameObject.SetActive(false);
+			}
+			if (weaponManager.weapons[(int)weapon].GetLevelupCost().coins == 0 && weaponManager.weapons[(int)weapon].GetLevelupCost().fish == 0)
+			{
+				((UnityEngine.Component)textCoins).gameObject.SetActive(false);
+				((UnityEngine.Component)textFish).gameObject.SetActive(false);
+				((UnityEngine.Component)textFree).gameObject.SetActive(true);
+			}
+			upgradeBtn.SetEnabled(true);
+		}
+	}
+
+	public override void AddMoodPoint(float _point)
+	{
+		WeaponManager weaponManager = WeaponManager.Instance();
+		weaponManager.weapons[(int)weapon].AddMoodPoint(_point);
+		UpdateMood();
+		Database.Instance().Save();
+	}
+
+	public override void UpdateMood()
+	{
+		WeaponManager weaponManager = WeaponManager.Instance();
+		moodPoint.SetValue(weaponManager.weapons[(int)weapon].moodPoint);
+		((UnityEngine.Component)face).animation.Play("catfacehappy");
+		if (WeaponManager.Instance().catsMoodOn)
+		{
+			((UnityEngine.Component)face).gameObject.SetActive(true);
+			face.SetFrame("CatFace", WeaponManager.Instance().weapons[(int)weapon].mood);
+		}
+		else
+		{
+			((UnityEngine.Component)face).gameObject.SetActive(false);
+		}
+	}
+}

@@ -1,0 +1,69 @@
+using Boo.Lang.Runtime;
+using System;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+[Serializable]
+public class CatLevelupPanel : BasePanel {
+	public exSpriteFont tDescription;
+
+	public PropertyGroup propertyGroup;
+
+	public UnityEngine.GameObject preview;
+
+	public exSpriteFont tLevel;
+
+	public exSpriteFont tLevel2;
+
+	public UnityEngine.Animator anim;
+
+	public override void ShowCat(WeaponType _weapon, int _levelAdd)
+	{
+		((UnityEngine.Component)this).gameObject.SetActive(true);
+		anim.Play("UpgradePanel");
+		if ((UnityEngine.Object)bgFade != (UnityEngine.Object)null)
+		{
+			bgFade.Hide();
+		}
+		bgFade = CameraController.Instance().ShowFade(((UnityEngine.Component)this).transform.position.z + 5f);
+		InputManager.Instance().AddBackFunction(new CompilerGenerated.hk(((CatLevelupPanel)this).HideMenu));
+		string text = string.Empty;
+		int i;
+		for (i = 0; i < propertyGroup.blocks.Count; i++)
+		{
+			if (propertyGroup.blocks[i].pUpgrade > 0)
+			{
+				text += string.Format("{0} +{1}\n", propertyGroup.blocks[i].tPropertyName.text, propertyGroup.blocks[i].pUpgrade.ToString("f1"));
+			}
+		}
+		tDescription.text = text;
+		if ((UnityEngine.Object)preview != (UnityEngine.Object)null)
+		{
+			UnityEngine.Object.Destroy((UnityEngine.Object)preview.gameObject);
+		}
+		WeaponManager weaponManager = WeaponManager.Instance();
+		int num = weaponManager.weapons[(int)_weapon].GetLevel() + _levelAdd;
+		if (num == weaponManager.catMaxLevel)
+		{
+			tLevel.text = "LV.MAX";
+		}
+		else
+		{
+			tLevel.text = string.Format("LV.{0}", num + _levelAdd);
+		}
+		tLevel2.text = tLevel.text;
+		preview = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)weaponManager.weapons[(int)_weapon].GetPreview(), ((UnityEngine.Component)this).transform.position, UnityEngine.Quaternion.identity);
+		preview.transform.parent = ((UnityEngine.Component)this).transform;
+		preview.transform.localPosition = new UnityEngine.Vector3(0f, 100f, -5f);
+		preview.transform.localScale = new UnityEngine.Vector3(1.5f, 1.5f, 1f);
+	}
+
+	public override void HideMenu()
+	{
+		base.HideMenu();
+		if (TutorialManager.Instance().InTutorial(TutorialStage.UpgradeCat))
+		{
+			TutorialManager.Instance().curTutorial.NextStage();
+		}
+	}
+}

@@ -1,0 +1,229 @@
+using Boo.Lang.Runtime;
+using System;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+[Serializable]
+public class CatSlotMachine : MonoBehaviour {
+	private int stage;
+
+	public UnityEngine.Vector3 startPos;
+
+	public float timeOnScreen;
+
+	public int slotType;
+
+	public exSpriteAnimation catHead;
+
+	public AudioClip normalClip;
+
+	public AudioClip advanceClip;
+
+	private BGFade bgFade;
+
+	private AudioManager am;
+
+	public int count;
+
+	public int distCount;
+
+	public float duration = 10f;
+
+	public float timer;
+
+	public exSpriteFont tHit;
+
+	public HPbar timerBar;
+
+	public exSpriteFont tTip;
+
+	public virtual void Awake()
+	{
+		am = AudioManager.Instance();
+	}
+
+	public virtual void SlotCat(int _type)
+	{
+		count = 0;
+		timer = 0f;
+		stage = 1;
+		slotType = _type;
+		if (_type == 0)
+		{
+			distCount = 1;
+		}
+		else
+		{
+			duration = 10f;
+			distCount = 10;
+			((UnityEngine.Component)((UnityEngine.Component)timerBar).transform.parent).gameObject.SetActive(true);
+		}
+		int num = -100;
+		Vector3 localPosition = ((UnityEngine.Component)this).transform.parent.localPosition;
+		float z = localPosition.z = num;
+		Vector3 vector;
+		((UnityEngine.Component)this).transform.parent.localPosition = (vector = localPosition);
+		bgFade = CameraController.Instance().ShowFade(((UnityEngine.Component)this).transform.position.z + 5f);
+		((UnityEngine.Component)tTip).gameObject.SetActive(true);
+		tTip.text = Language.Get("SlotCatTip", "Tip");
+	}
+
+	public virtual void GetCat()
+	{
+		MenuSystem.Instance().catSlotMenu.GetCat();
+		int num = 0;
+		Vector3 localPosition = ((UnityEngine.Component)this).transform.parent.localPosition;
+		float z = localPosition.z = num;
+		Vector3 vector;
+		((UnityEngine.Component)this).transform.parent.localPosition = (vector = localPosition);
+	}
+
+	public virtual void AddCount()
+	{
+		count++;
+		tHit.text = string.Format("HIT x{0}", count);
+		int num = 1200;
+		Vector3 localPosition = ((UnityEngine.Component)tHit).transform.localPosition;
+		float x = localPosition.x = num;
+		Vector3 vector;
+		((UnityEngine.Component)tHit).transform.localPosition = (vector = localPosition);
+		iTween.Stop(((UnityEngine.Component)tHit).gameObject);
+		iTween.MoveTo(((UnityEngine.Component)tHit).gameObject, iTween.Hash(new object[6]
+		{
+			"islocal",
+			true,
+			"time",
+			0.3f,
+			"x",
+			400
+		}));
+		iTween.MoveTo(((UnityEngine.Component)tHit).gameObject, iTween.Hash(new object[8]
+		{
+			"islocal",
+			true,
+			"time",
+			0.5f,
+			"x",
+			1200,
+			"delay",
+			2
+		}));
+	}
+
+	public virtual void NormalFace()
+	{
+		AddCount();
+		int num = 1;
+		Vector3 localScale = ((UnityEngine.Component)this).transform.parent.localScale;
+		float x = localScale.x = num;
+		Vector3 vector;
+		((UnityEngine.Component)this).transform.parent.localScale = (vector = localScale);
+		catHead.SetFrame("CatSlotMachine", 0);
+		stage = 1;
+		if (slotType == 0 && count >= distCount)
+		{
+			stage = 4;
+			((UnityEngine.Component)this).gameObject.animation.Play("CatSlotMachineUp");
+			((UnityEngine.Component)tTip).gameObject.SetActive(false);
+		}
+	}
+
+	public virtual void Drop()
+	{
+		stage = 0;
+		((UnityEngine.Component)this).gameObject.animation.Play("CatSlotMachineDrop");
+		int num = 0;
+		Vector3 localPosition = ((UnityEngine.Component)this).transform.parent.localPosition;
+		float z = localPosition.z = num;
+		Vector3 vector;
+		((UnityEngine.Component)this).transform.parent.localPosition = (vector = localPosition);
+		if ((UnityEngine.Object)bgFade != (UnityEngine.Object)null)
+		{
+			bgFade.Hide();
+		}
+	}
+
+	public virtual void Update()
+	{
+		if (stage == 1)
+		{
+			if (Input.GetMouseButtonDown(0))
+			{
+				startPos = UnityEngine.Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, UnityEngine.Camera.main.nearClipPlane));
+				stage = 2;
+				timeOnScreen = 0f;
+			}
+		}
+		else if (stage == 2)
+		{
+			timeOnScreen += TimerController.deltaTime;
+			if (Input.GetMouseButtonUp(0))
+			{
+				Vector3 vector = UnityEngine.Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, UnityEngine.Camera.main.nearClipPlane));
+				float num = startPos.x - vector.x;
+				float num2 = num / timeOnScreen;
+				if (!(Mathf.Abs(num2) <= 3000f))
+				{
+					catHead.SetFrame("CatSlotMachine", 0);
+					AddCount();
+					if (!(num2 <= 0f))
+					{
+						int num3 = 1;
+						Vector3 localScale = ((UnityEngine.Component)this).transform.parent.localScale;
+						float x = localScale.x = num3;
+						Vector3 vector2;
+						((UnityEngine.Component)this).transform.parent.localScale = (vector2 = localScale);
+					}
+					else
+					{
+						int num4 = -1;
+						Vector3 localScale2 = ((UnityEngine.Component)this).transform.parent.localScale;
+						float x2 = localScale2.x = num4;
+						Vector3 vector3;
+						((UnityEngine.Component)this).transform.parent.localScale = (vector3 = localScale2);
+					}
+					stage = 1;
+					if (!(Mathf.Abs(num2) <= 10000f))
+					{
+						catHead.SetFrame("CatSlotMachine", 2);
+						am.PlaySFX(advanceClip);
+						am.PlaySFX(am.catAngry[1]);
+					}
+					else
+					{
+						catHead.SetFrame("CatSlotMachine", 1);
+						am.PlaySFX(normalClip);
+						am.PlaySFX(am.catAngry[2]);
+					}
+					((UnityEngine.Component)this).gameObject.animation.Stop();
+					((UnityEngine.Component)this).gameObject.animation.Play("CatSlotMachine1");
+				}
+				else
+				{
+					stage = 1;
+				}
+			}
+		}
+		if (stage != 0 && stage != 4 && (slotType == 1 || slotType == 2))
+		{
+			if (!(timer >= duration))
+			{
+				timer += TimerController.deltaTime;
+				timerBar.SetValue(1f - (timer / duration));
+			}
+			else
+			{
+				((UnityEngine.Component)((UnityEngine.Component)timerBar).transform.parent).gameObject.SetActive(false);
+				catHead.SetFrame("CatSlotMachine", 0);
+				stage = 4;
+				int num5 = 1;
+				Vector3 localScale3 = ((UnityEngine.Component)this).transform.parent.localScale;
+				float x3 = localScale3.x = num5;
+				Vector3 vector4;
+				((UnityEngine.Component)this).transform.parent.localScale = (vector4 = localScale3);
+				((UnityEngine.Component)this).gameObject.animation.Play("CatSlotMachineUp");
+				((UnityEngine.Component)tTip).gameObject.SetActive(false);
+			}
+		}
+	}
+}
