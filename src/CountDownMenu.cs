@@ -26,21 +26,21 @@ public class CountDownMenu : BasePanel {
 	public UIButtonNum	presentBtnNum;
 	public exSpriteFont	presentText;
 	
-	public override void Awake() {
+	public virtual void Awake() {
 		
 	}
 	
 	// Use this for initialization
 	public override void Start () {
-		shipUpgradeBtn.releaseFunc		= ShowShipUpgradeMenu;
-		catUpgradeBtn.releaseFunc		= ShowCatUpgradeMenu;
-		presentBtn.releaseFunc			= ShowPresentMenu;
+		shipUpgradeBtn.releaseFunc		= new CallableAction(ShowShipUpgradeMenu);
+		catUpgradeBtn.releaseFunc		= new CallableAction(ShowCatUpgradeMenu);
+		presentBtn.releaseFunc			= new CallableAction(ShowPresentMenu);
 
-        payToRebornBtn.releaseFunc = PayToReborn;
+        payToRebornBtn.releaseFunc = new CallableAction(PayToReborn);
 	}
 	
 	// Update is called once per frame
-	public override void Update () {
+	public virtual void Update () {
 		PlayerController player	= PlayerController.Instance();
 		
 		countDownText.text 		= string.Format(Language.Get("COUNT_DOWN_MENU_TIP", "Menu"), player.countDnwonToggle.ToString("n0"));
@@ -59,9 +59,9 @@ public class CountDownMenu : BasePanel {
 		tReborn.text		= Language.Get("YES", "Menu");
 		tReborn.gameObject.SetActive(false);
 		
-		countDownYesBtn.releaseFunc		= PlayerController.Instance().RebornWithFish;
-		countDownNoBtn.releaseFunc		= PlayerController.Instance().GameOver;
-		payToRebornBtn.releaseFunc		= PayToReborn;
+		countDownYesBtn.releaseFunc		= new CallableAction(PlayerController.Instance().RebornWithFish);
+		countDownNoBtn.releaseFunc		= new CallableAction(PlayerController.Instance().GameOver);
+		payToRebornBtn.releaseFunc		= new CallableAction(PayToReborn);
 		
 		countDownText.text 			= string.Format(Language.Get("COUNT_DOWN_MENU_TIP", "Menu"), player.countDnwonToggle.ToString("n0"));
 		
@@ -93,10 +93,10 @@ public class CountDownMenu : BasePanel {
 		}
 	}
 	
-	public override void BackToCountDownMenu() {
+	public virtual void BackToCountDownMenu() {
 	}
 	
-	public override void DisplayCountDownMenuWithFreeButton() {
+	public virtual void DisplayCountDownMenuWithFreeButton() {
 		
 	}
 	
@@ -119,7 +119,7 @@ public class CountDownMenu : BasePanel {
 		PlayerController.Instance().FreezeCountDown();
 		MessageManager.Instance().AddYNMessage(Language.Get("Message", "Menu"),
 			ShopManager.Instance().PurchaseMessage("Continue"),
-			BuyContinue, PlayerController.Instance().ResumeCountDown);
+			new CallableAction(BuyContinue), new CallableAction(PlayerController.Instance().ResumeCountDown));
 		MessageManager.Instance().SetYNDisplay("购买", "否");
 	}
 	

@@ -1,18 +1,5 @@
 using UnityEngine;
 using Boo.Lang;
-public class CallableAction : ICallable
-{
-	private readonly System.Action action;
-	public CallableAction(System.Action _action)
-	{
-		action = _action;
-	}
-	public object Call(object[] args)
-	{
-		action();
-		return null;
-	}
-}
 [System.Serializable]
 public class CustomButton : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using System;
 using Boo.Lang;
 using UnityEngine;
-using TinyWidget;
+
 using Object=UnityEngine.Object;
 
 [Serializable]
@@ -21,7 +21,7 @@ public class DailyRewardPanel : BasePanel {
 
 			if(ms.curMenu != ms.readyMenu)return;
 
-			okBtn.releaseFunc = GetQuestion;
+			okBtn.releaseFunc = new CallableAction(GetQuestion);
 
 			DailyRewardManager drm = DailyRewardManager.Instance();
 			int level = drm.currentRewardLevel;
@@ -52,7 +52,7 @@ public class DailyRewardPanel : BasePanel {
 			base.ShowMenu();
 	}
 
-	public override void GetQuestion(){
+	public virtual void GetQuestion(){
 		HideMenu();
 	}
 }

@@ -8,7 +8,7 @@ public class EquipSlotPreview : CustomButton {
 	private GameObject	weaponObj;
 	private Weapon		weapon;
 	
-	public override void SetCat(WeaponType _weaponType)
+	public virtual void SetCat(WeaponType _weaponType)
 	{
 		WeaponManager manager	= WeaponManager.Instance();
 		

@@ -85,10 +85,10 @@ public class InGameUI : MonoBehaviour {
 		}
 		
 		buffIndicators[i].SetActive(true);
-		buffButtons[i].releaseFunc = delegate { 
+		buffButtons[i].releaseFunc = new CallableAction(delegate { 
 			MenuSystem.Instance().ShowFloatingWindow(Language.Get(playerBuffs[i].Instruction(), "Menu"), 
 			                                         buffButtons[i].transform, new Vector3(600, -175, 0)); 
-		};
+		});
 	}
 	
 	public virtual void PlayerBuffOff(PlayerBuff _buff) {
@@ -193,7 +193,7 @@ public class InGameUI : MonoBehaviour {
 	
 	void InitSkillButton()
 	{
-		fireBtn.releaseFunc		= player.ship.FireWeapon;
+		fireBtn.releaseFunc		= new CallableAction(player.ship.FireWeapon);
 		fireBtn.SetIcon(player.ship.fire.icon);
 		
 		if(TutorialManager.Instance().InTutorial(TutorialStage.Gameplay))
@@ -204,7 +204,7 @@ public class InGameUI : MonoBehaviour {
 		{
 			skillBtn.gameObject.SetActive(true);
 			skillBtn.SetIcon(player.ship.shield.icon);
-			skillBtn.releaseFunc	= player.ship.FireSkill;
+			skillBtn.releaseFunc	= new CallableAction(player.ship.FireSkill);
 		}
 		else
 			skillBtn.gameObject.SetActive(false);

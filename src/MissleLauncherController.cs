@@ -100,7 +100,7 @@ public class MissleLauncherController  : WeaponController
     }
 
     //launch a missle "发射导弹"
-    public override void  LaunchMissle ( Transform _target  ){
+    public virtual void  LaunchMissle ( Transform _target  ){
         for(var i = 0; i < misslePool.Length; i++){
            if (!misslePool[i].ent.alive){
                 if(fireGlow != null)Instantiate(fireGlow, missleTransform.position, Quaternion.identity);

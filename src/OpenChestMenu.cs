@@ -40,13 +40,13 @@ public class OpenChestMenu : MonoBehaviour {
 /* ---------------------- Variables ------------------------ */
 	
 	public virtual void Start () {
-        leftBtn.releaseFunc		= LeftPage;
-        rightBtn.releaseFunc	= RightPage;
-        openChestBtn.releaseFunc	= ShowBigChestAnim;
-        backToMenuBtn.releaseFunc	= BackToMenu;
+        leftBtn.releaseFunc		= new CallableAction(LeftPage);
+        rightBtn.releaseFunc	= new CallableAction(RightPage);
+        openChestBtn.releaseFunc	= new CallableAction(ShowBigChestAnim);
+        backToMenuBtn.releaseFunc	= new CallableAction(BackToMenu);
 		
 		for (int i = 0; i < slotLength; i++) {
-			chestSlots[i].btn.releaseFunc = ChestSelectedFunc(i);			
+			chestSlots[i].btn.releaseFunc = new CallableAction(ChestSelectedFunc(i));			
 		}
 	}
 	
@@ -73,8 +73,8 @@ public class OpenChestMenu : MonoBehaviour {
 					Debug.Log("playAnim" + openIndex);
 					timePassed = 0;
 					chestSlots[openIndex-slotLength*page].PlayAnim();
-					chestSlots[openIndex-slotLength*page].afterOpenAnim = AfterOpenAnimFunction(openIndex);
-				    chestSlots[openIndex-slotLength*page].afterAnim		= AfterAnimFunction(openIndex);
+					chestSlots[openIndex-slotLength*page].afterOpenAnim = new CallableAction(AfterOpenAnimFunction(openIndex));
+				    chestSlots[openIndex-slotLength*page].afterAnim		= new CallableAction(AfterAnimFunction(openIndex));
 				    
 					openIndex++;
 				}
@@ -153,7 +153,7 @@ public class OpenChestMenu : MonoBehaviour {
 		selectedChestIndex = 0;
 		ChestUpdate();
 		InputManager.Instance().ClearBackFunction();
-        InputManager.Instance().AddBackFunction(BackToMenu);
+        InputManager.Instance().AddBackFunction(new CallableAction(BackToMenu));
 	}
 	
 	public virtual void BackToMenu() {

@@ -24,10 +24,10 @@ public class SelectFoodPanel : BasePanel
 		base.Start ();
 		
 		selectIndex = 0;
-		feedBtn.releaseFunc =  FeedCats;
-		smallFoodBtn.releaseFunc =  SelectSmallFood;
-		normalFoodBtn.releaseFunc =  SelectNormalFood;
-		largeFoodBtn.releaseFunc =  SelectLargeFood;
+		feedBtn.releaseFunc =  new CallableAction(FeedCats);
+		smallFoodBtn.releaseFunc =  new CallableAction(SelectSmallFood);
+		normalFoodBtn.releaseFunc =  new CallableAction(SelectNormalFood);
+		largeFoodBtn.releaseFunc =  new CallableAction(SelectLargeFood);
 	}
 	
 	public override void ShowMenu ()
@@ -41,7 +41,7 @@ public class SelectFoodPanel : BasePanel
 		base.HideMenu ();
 	}
 	
-	public override void Show ()
+	public virtual void Show ()
 	{
 		if(ItemManager.Instance().GetItemNumInBag("ITEM_100") > 0)
 		{
@@ -141,7 +141,7 @@ public class SelectFoodPanel : BasePanel
 		UpdateSelectStatus();
 	}
 	
-	public override void UpdateSelectStatus ()
+	public virtual void UpdateSelectStatus ()
 	{
 		int i = 0;
 		
@@ -159,7 +159,7 @@ public class SelectFoodPanel : BasePanel
 	    }
 	}
 	
-	public override void SelectSmallFood()
+	public virtual void SelectSmallFood()
 	{
 		selectIndex = 0;
 		UpdateSelectStatus();
@@ -167,7 +167,7 @@ public class SelectFoodPanel : BasePanel
 		catsMenu.SendMessage("ChangeFeedIcon");
 	}
 	
-	public override void SelectNormalFood()
+	public virtual void SelectNormalFood()
 	{
 		selectIndex = 1;
 		UpdateSelectStatus();
@@ -175,7 +175,7 @@ public class SelectFoodPanel : BasePanel
 		catsMenu.SendMessage("ChangeFeedIcon");
 	}
 	
-	public override void SelectLargeFood()
+	public virtual void SelectLargeFood()
 	{
 		selectIndex = 2;
 		UpdateSelectStatus();
@@ -183,7 +183,7 @@ public class SelectFoodPanel : BasePanel
 		catsMenu.SendMessage("ChangeFeedIcon");
 	}
 	
-	public override void FeedCats()
+	public virtual void FeedCats()
 	{
 		HideMenu();
 		catsMenu.ConfirmSlotFood();

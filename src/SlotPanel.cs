@@ -24,18 +24,18 @@ public class SlotPanel : BasePanel
 	public bool isTenGacha;
 	public int times = 11;
 	
-	public MyDelegate showNewItemFunc;
+	public Boo.Lang.ICallable showNewItemFunc;
 	
-	public MyDelegate afterHideMenuFunc;
+	public Boo.Lang.ICallable afterHideMenuFunc;
 	
 	public override void Start ()
 	{
 		if(!isTenGacha)
 			base.Start ();
-		shareBtn.releaseFunc =  MenuSystem.Instance().sharePanel.ShowMenu;
+		shareBtn.releaseFunc =  new CallableAction(MenuSystem.Instance().sharePanel.ShowMenu);
 	}
 	
-	public override void ShowFade()
+	public virtual void ShowFade()
 	{
 		if(this.bgFade != null)
 			this.bgFade.Hide();
@@ -45,13 +45,13 @@ public class SlotPanel : BasePanel
 		bgFade.transform.localPosition = new Vector3(0, 0, 1);
 	}
 	
-	public override void HideFade()
+	public virtual void HideFade()
 	{
 		if(this.bgFade != null)
 			this.bgFade.Hide();
 	}
 	
-	public override void ShowNewCat(WeaponType _weapon)
+	public virtual void ShowNewCat(WeaponType _weapon)
 	{
 		WeaponManager w = WeaponManager.Instance();
 		
@@ -83,7 +83,7 @@ public class SlotPanel : BasePanel
 		anim.Play("SlotPanel", 0, 0);
 	}
 	
-	public override void ShowNewCat(WeaponType _weapon, bool isOwn)
+	public virtual void ShowNewCat(WeaponType _weapon, bool isOwn)
 	{
 		WeaponManager w = WeaponManager.Instance();
 		
@@ -118,7 +118,7 @@ public class SlotPanel : BasePanel
 		anim.Play("SlotPanel", 0, 0);
 	}
 	
-	public override void ShowCat()
+	public virtual void ShowCat()
 	{
 		if(preview != null)
 		{
@@ -132,7 +132,7 @@ public class SlotPanel : BasePanel
 		ShowAllButtons();
 	}
 	
-	public override void ShowItem()
+	public virtual void ShowItem()
 	{
 		if(preview != null)
 		{
@@ -147,7 +147,7 @@ public class SlotPanel : BasePanel
 		ShowOKButton();
 	}
 	
-	public override void HideButtons ()
+	public virtual void HideButtons ()
 	{
 		stage = 0;
 		
@@ -155,7 +155,7 @@ public class SlotPanel : BasePanel
 		backBtn.gameObject.SetActive(false);
 	}
 	
-	public override void ShowOKButton()
+	public virtual void ShowOKButton()
 	{
 		stage = 1;
 		
@@ -165,7 +165,7 @@ public class SlotPanel : BasePanel
 		backBtn.transform.localPosition = backBtn.transform.localPosition = new Vector3(0, backBtn.transform.localPosition.y, backBtn.transform.localPosition.z);
 	}
 	
-	public override void ShowAllButtons()
+	public virtual void ShowAllButtons()
 	{
 		shareBtn.transform.parent.gameObject.SetActive(true);
 		stage = 1;
@@ -207,16 +207,16 @@ public class SlotPanel : BasePanel
 		if(TutorialManager.Instance().InTutorial(TutorialStage.SlotCat))
 			TutorialManager.Instance().curTutorial.NextStage();
 		
-		InputManager.Instance().RemoveBackFunction(HideMenu);
+		InputManager.Instance().RemoveBackFunction(new CallableAction(HideMenu));
 		this.gameObject.SetActive(false);
 		
 		if (afterHideMenuFunc != null) {
-			afterHideMenuFunc();
+			afterHideMenuFunc.Call(null);
 			afterHideMenuFunc = null;
 		}
 	}
 	
-	public override void ShowNewItem(ShipSkillType _shipSkill)
+	public virtual void ShowNewItem(ShipSkillType _shipSkill)
 	{
 		if(preview != null)
 			Destroy(preview.gameObject);
@@ -225,7 +225,7 @@ public class SlotPanel : BasePanel
 		HideButtons();
 		
 		this.gameObject.SetActive(true);
-		InputManager.Instance().AddBackFunction(HideMenu);
+		InputManager.Instance().AddBackFunction(new CallableAction(HideMenu));
 		
 		preview = (GameObject)Instantiate(Database.Instance().shipSkills[(int)_shipSkill].preview, transform.position, Quaternion.identity);
 		preview.transform.parent = this.transform;
@@ -241,7 +241,7 @@ public class SlotPanel : BasePanel
 		anim.Play("SlotPanel");
 	}
 	
-	public override void ShowNewItem(ItemData _item)
+	public virtual void ShowNewItem(ItemData _item)
 	{
 		if(preview != null)
 			Destroy(preview.gameObject);
@@ -265,7 +265,7 @@ public class SlotPanel : BasePanel
 		anim.Play("SlotPanel");
 	}
 	
-	public override void ShowNewItem(ItemData _item, int _count)
+	public virtual void ShowNewItem(ItemData _item, int _count)
 	{
 		if(preview != null)
 			Destroy(preview.gameObject);
@@ -289,7 +289,7 @@ public class SlotPanel : BasePanel
 		anim.Play("SlotPanel");
 	}
 	
-	public override void ShowNewCoins(int _num)
+	public virtual void ShowNewCoins(int _num)
 	{
 		if(preview != null)
 			Destroy(preview.gameObject);
@@ -313,7 +313,7 @@ public class SlotPanel : BasePanel
 		anim.Play("SlotPanel");
 	}
 	
-	public override void ShowNewFish(int _num)
+	public virtual void ShowNewFish(int _num)
 	{
 		if(preview != null)
 			Destroy(preview.gameObject);
@@ -337,7 +337,7 @@ public class SlotPanel : BasePanel
 		anim.Play("SlotPanel");
 	}
 	
-	public override void ShowNewShip(int _index)
+	public virtual void ShowNewShip(int _index)
 	{
 		if(preview != null)
 			Destroy(preview.gameObject);
@@ -383,8 +383,8 @@ public class SlotPanel : BasePanel
 				if(times == 0)
 				{
 					InputManager.Instance().RemoveBackFunction(backBtn.releaseFunc);
-					backBtn.releaseFunc = HideMenu;
-					InputManager.Instance().AddBackFunction(HideMenu);
+					backBtn.releaseFunc = new CallableAction(HideMenu);
+					InputManager.Instance().AddBackFunction(new CallableAction(HideMenu));
 					isTenGacha = false;
 				}
 				else
@@ -393,16 +393,16 @@ public class SlotPanel : BasePanel
 					if (showNewItemFunc != null) {
 						backBtn.releaseFunc = showNewItemFunc;
 					} else {
-						backBtn.releaseFunc = MenuSystem.Instance().catSlotMenu.GetCat;
+						backBtn.releaseFunc = new CallableAction(MenuSystem.Instance().catSlotMenu.GetCat);
 					}
-					InputManager.Instance().AddBackFunction(EmptyBackFunc);
+					InputManager.Instance().AddBackFunction(new CallableAction(EmptyBackFunc));
 				}
 			}
 			else
 			{
 				InputManager.Instance().RemoveBackFunction(backBtn.releaseFunc);
-				backBtn.releaseFunc =  HideMenu;
-				InputManager.Instance().AddBackFunction(HideMenu);
+				backBtn.releaseFunc =  new CallableAction(HideMenu);
+				InputManager.Instance().AddBackFunction(new CallableAction(HideMenu));
 			}
 		}
 	}

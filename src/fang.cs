@@ -72,7 +72,7 @@ public class FunnelController  : WeaponController
         }
     }
     
-    public override bool CheckFang()
+    public virtual bool CheckFang()
     {
         for(var i = 0; i < fangPool.Length; i++){
             if (fangPool[i].ent.alive) return true;
@@ -131,7 +131,7 @@ public class FunnelController  : WeaponController
     }
     
     //launching a fang函数
-    public override void  LaunchFang ( Transform _target  ){
+    public virtual void  LaunchFang ( Transform _target  ){
         //interval
         if (shootToggle < shootInterval) return;
         shootToggle -= shootInterval;

@@ -151,7 +151,7 @@ public class MachineGunController  : WeaponController
     }
     
     //shooting 子弹
-    public  override void  Shoot (){
+    public  virtual void  Shoot (){
         if (mgClip.Length > 0) //子弹音效
         {
             AudioManager am = AudioManager.Instance();
@@ -225,7 +225,7 @@ public class MachineGunController  : WeaponController
         MGshootIntervalFactor = 1;
 	}
     
-    public override void SetShootIntervalFactor( float _factor )
+    public virtual void SetShootIntervalFactor( float _factor )
     {
         MGshootIntervalFactor = _factor;
     }

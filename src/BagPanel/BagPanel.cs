@@ -17,7 +17,7 @@ public class BagPanel : BasePanel
 		base.HideMenu ();
 		MenuSystem.Instance().readyMenu.UpdateAllButtons();
 	}
-	public override void SlideToReadyMenu()
+	public virtual void SlideToReadyMenu()
 	{
 			
 	}

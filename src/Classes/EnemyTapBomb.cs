@@ -9,7 +9,7 @@ public class EnemyTapBomb : Enemy
     public virtual void Start()
     {
         base.Start();
-        tapFunc = Tap;
+        tapFunc = new CallableAction(Tap);
         int depth = -10;
         Vector3 localPos = ent.transform.localPosition;
         localPos.z = depth;

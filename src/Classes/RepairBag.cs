@@ -12,7 +12,7 @@ public class RepairBag : MonoBehaviour
 
     public virtual void Start()
     {
-        btn.releaseFunc = InitRepairSubship;
+        btn.releaseFunc = new CallableAction(InitRepairSubship);
     }
 
     public virtual void Update()

@@ -41,8 +41,8 @@ public class TempWeaponSlot : MonoBehaviour
         im = InputManager.Instance();
         data = Database.Instance();
         drag = GetComponent(typeof(DragItem)) as DragItem;
-        drag.tapFunc = Tap;
-        drag.releaseFunc = Release;
+        drag.tapFunc = new CallableAction(Tap);
+        drag.releaseFunc = new CallableAction(Release);
     }
 
     public virtual void Tap()

@@ -19,7 +19,7 @@ public class EnemyMud : MonoBehaviour
 
     public void Start()
     {
-        this.btn.tapFunc = this.Hurt;
+        this.btn.tapFunc = new CallableAction(this.Hurt);
     }
 
     public void Hurt()

@@ -13,7 +13,7 @@ public class EnemyRockBig : Enemy
     {
     }
 
-    public override void StopExplode()
+    public virtual void StopExplode()
     {
         this.rockAnim.speed = 0;
     }

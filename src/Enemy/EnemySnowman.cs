@@ -134,7 +134,7 @@ public class EnemySnowman : Enemy
     }
 
 
-	public override void SetTarget()
+	public virtual void SetTarget()
     {
         InputManager instance = InputManager.Instance();
         int num = UnityEngine.Random.Range(0, (int)instance.equipSlots.Length);

@@ -24,7 +24,7 @@ public class ShipInfo :  UnityEngine.MonoBehaviour {
 	public virtual void Start() {
 		showSelectBarFuncs = new Boo.Lang.ICallable[equipSlots.Length];
 		for (int i = 0; i < equipSlots.Length; i++) {
-			equipSlots[i].releaseFunc = Generate(i);
+			equipSlots[i].releaseFunc = new CallableAction(Generate(i));
 		}
 	}
 	public virtual void Init () {
@@ -104,7 +104,7 @@ public class ShipInfo :  UnityEngine.MonoBehaviour {
 		iap.RequestDeal();
 	}
 	public virtual void ShowUpgrade() {
-		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("UpgradeShipTip", "Tip"), Upgrade, RequestUpgradeMax);
+		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("UpgradeShipTip", "Tip"), new CallableAction(Upgrade), new CallableAction(RequestUpgradeMax));
 		MessageManager.Instance().SetChooseDisplay(Language.Get("UPGRADE", "Menu"), Language.Get("Upgrade to Max Now", "Menu"), Language.Get("RATE_LATER", "Menu"));
 	}
 	public virtual void Upgrade() {
@@ -118,11 +118,11 @@ public class ShipInfo :  UnityEngine.MonoBehaviour {
 			var fish = shipData.GetLevelupCost().fish;
 			if (db.player.GetCoins() < coins) {
 				am.PlaySound(am.errorClip);
-				MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient coins.", "Menu"), MenuSystem.Instance().coinPanel.ShowMenu);
+				MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient coins.", "Menu"), new CallableAction(MenuSystem.Instance().coinPanel.ShowMenu));
 				MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
 			} else if (db.player.GetFish() < fish) {
 				am.PlaySound(am.errorClip);
-				MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), MenuSystem.Instance().fishPanel.ShowMenu);
+				MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), new CallableAction(MenuSystem.Instance().fishPanel.ShowMenu));
 				MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
 			} else {
 				if (coins > 0) {
@@ -193,11 +193,11 @@ public class ShipInfo :  UnityEngine.MonoBehaviour {
 		var fish = shipData.fish;
 		if (db.player.GetCoins() < coins) {
 			am.PlaySound(am.errorClip);
-			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient coins.", "Menu"), MenuSystem.Instance().coinPanel.ShowMenu);
+			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient coins.", "Menu"), new CallableAction(MenuSystem.Instance().coinPanel.ShowMenu));
 			MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
 		} else if (db.player.GetFish() < fish) {
 			am.PlaySound(am.errorClip);
-			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), MenuSystem.Instance().fishPanel.ShowMenu);
+			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), new CallableAction(MenuSystem.Instance().fishPanel.ShowMenu));
 			MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
 		} else {
 			if (coins > 0) {
@@ -237,7 +237,7 @@ public class ShipInfo :  UnityEngine.MonoBehaviour {
 		}
 		if (db.player.GetFish() < fish) {
 			am.PlaySound(am.errorClip);
-			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), MenuSystem.Instance().fishPanel.ShowMenu);
+			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), new CallableAction(MenuSystem.Instance().fishPanel.ShowMenu));
 			MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
 		} else {
 			db.AddFish(-fish);

@@ -16,7 +16,7 @@ public class ShipSkillPurchaseSlot :  UnityEngine.MonoBehaviour {
 	private int ITEM_VALUE = 500;
 	public virtual void Start() {
 		isSelected = false;
-		btn.releaseFunc = Select;
+		btn.releaseFunc = new CallableAction(Select);
 		itemData = Database.Instance().GetItemData(keyID);
 	}
 	public virtual void Update() {
@@ -76,7 +76,7 @@ public class ShipSkillPurchaseSlot :  UnityEngine.MonoBehaviour {
 			}else{
 				message = String.Format(Language.Get("BuyShipSkill_2", "Menu"), tValue.text, itemData.name);
 			}
-			MessageManager.Instance().AddMessage(name, message, BuyItem);
+			MessageManager.Instance().AddMessage(name, message, new CallableAction(BuyItem));
 		}else{
 			isSelected = !isSelected;
 			if(isSelected){

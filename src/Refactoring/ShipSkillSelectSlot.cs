@@ -10,7 +10,7 @@ public class ShipSkillSelectSlot :  UnityEngine.MonoBehaviour {
 	public AlphaChange selectBox;
 	public ItemSelectBar selectBar;
 	public virtual void Start() {
-		btn.releaseFunc = Select;
+		btn.releaseFunc = new CallableAction(Select);
 	}
 	public virtual void SetGraphics() {
 		var skillData = Database.Instance().shipSkills;
@@ -50,6 +50,6 @@ public class ShipSkillSelectSlot :  UnityEngine.MonoBehaviour {
 		}else{
 			tCount.text = String.Empty;
 		}
-		door.CloseOpen(SetGraphics);
+		door.CloseOpen(new CallableAction(SetGraphics));
 	}
 }

@@ -1,11 +1,3 @@
-public enum TransactionState {
-	Todo,
-	Deal,
-	Success,
-	Fail,
-	Unkown,
-	NotDeal,
-}
 [System.Serializable]
 public class TransactionRecord {
 	public string dealID;

@@ -271,7 +271,7 @@ public class PresentManager : MonoBehaviour
 		{
 			num3 = UnityEngine.Random.Range(0, instance2.weapons.Length);
 			type = instance2.weapons[num3].type;
-			instance.slotPanel.ShowNewCat(type, premake: true);
+			instance.slotPanel.ShowNewCat(type, isOwn: true);
 			for (int i = 0; i < 7; i++)
 			{
 				ItemManager.Instance().AddItemToBag(ItemManager.Instance().GetItemInfoFromCatType(type));

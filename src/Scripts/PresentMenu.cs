@@ -33,7 +33,7 @@ public class PresentMenu : BasePanel
 		PRESENT_SHOW_NUM = 6;
 	}
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		int num = default(int);
 		index = 0;
@@ -101,7 +101,7 @@ public class PresentMenu : BasePanel
 		}
 	}
 
-	public override void ShowMenuWithIndex(int _index)
+	public virtual void ShowMenuWithIndex(int _index)
 	{
 		base.ShowMenu();
 		PresentManager instance = PresentManager.Instance();
@@ -114,7 +114,7 @@ public class PresentMenu : BasePanel
 		}
 	}
 
-	public override void ShowMenuWithRandom()
+	public virtual void ShowMenuWithRandom()
 	{
 		base.ShowMenu();
 		Init();
@@ -159,7 +159,7 @@ public class PresentMenu : BasePanel
 		TutorialManager.Instance().CheckTutorialDeparture();
 	}
 
-	public override void RefreshMenu()
+	public virtual void RefreshMenu()
 	{
 		PresentManager instance = PresentManager.Instance();
 		int num = default(int);
@@ -175,7 +175,7 @@ public class PresentMenu : BasePanel
 		}
 	}
 
-	public override void SetIndex(int _index)
+	public virtual void SetIndex(int _index)
 	{
 		PresentManager instance = PresentManager.Instance();
 		index = Mathf.Clamp(_index, 0, PRESENT_SHOW_NUM - 1);
@@ -183,7 +183,7 @@ public class PresentMenu : BasePanel
 		scrollingList.SetIndex(index);
 	}
 
-	public override int GetPresentNotGotNum()
+	public virtual int GetPresentNotGotNum()
 	{
 		PresentManager instance = PresentManager.Instance();
 		int num = PRESENT_SHOW_NUM;

@@ -34,12 +34,12 @@ public class ScrollingBlockList : ScrollingList
 		base.Start();
 	}
 
-	public override int GetIndex()
+	public virtual int GetIndex()
 	{
 		return index;
 	}
 
-	public override void SetIndex(int _index)
+	public virtual void SetIndex(int _index)
 	{
 		index = Mathf.Clamp(_index, 0, blockNum - 1);
 		if (direction == ScrollingDirection.Vertical)
@@ -52,7 +52,7 @@ public class ScrollingBlockList : ScrollingList
 		}
 	}
 
-	public override void MoveToIndex(int _index)
+	public virtual void MoveToIndex(int _index)
 	{
 		index = Mathf.Clamp(_index, 0, blockNum - 1);
 		if (direction == ScrollingDirection.Vertical)
@@ -65,7 +65,7 @@ public class ScrollingBlockList : ScrollingList
 		}
 	}
 
-	public override void RemoveBlock(int _blockIndex)
+	public virtual void RemoveBlock(int _blockIndex)
 	{
 		if (_blockIndex >= 0 && _blockIndex < blockNum)
 		{
@@ -82,7 +82,7 @@ public class ScrollingBlockList : ScrollingList
 		}
 	}
 
-	public override void EndScrolling()
+	public virtual void EndScrolling()
 	{
 		int num = index;
 		UpdateIndex();

@@ -114,12 +114,12 @@ public class StoryModeResultMenu : MonoBehaviour
     {
         MenuSystem _menuSystem = MenuSystem.Instance();
 
-        bOK.releaseFunc = new ActionCallable(((GameManager)GameManager.Instance()).SlideToGotobase);
-        bOK2.releaseFunc = new ActionCallable(((GameManager)GameManager.Instance()).SlideToGotobase);
-        shareBtn.releaseFunc = new ActionCallable(((SharePanel)MenuSystem.Instance().sharePanel).ShowMenu);
-        presentBtn.releaseFunc = new ActionCallable(((PresentMenu)_menuSystem.presentMenu).ShowMenu);
-        shipUpgradeBtn.releaseFunc = new ActionCallable(((ShipUpgradeMenu)_menuSystem.shipUpgradeMenu).ShowMenu);
-        catUpgradeBtn.releaseFunc = new ActionCallable(((CatUpgradeMenu)_menuSystem.catUpgradeMenu).ShowMenuWithCatBar);
+        bOK.releaseFunc = new CallableAction(((GameManager)GameManager.Instance()).SlideToGotobase);
+        bOK2.releaseFunc = new CallableAction(((GameManager)GameManager.Instance()).SlideToGotobase);
+        shareBtn.releaseFunc = new CallableAction(((SharePanel)MenuSystem.Instance().sharePanel).ShowMenu);
+        presentBtn.releaseFunc = new CallableAction(((PresentMenu)_menuSystem.presentMenu).ShowMenu);
+        shipUpgradeBtn.releaseFunc = new CallableAction(((ShipUpgradeMenu)_menuSystem.shipUpgradeMenu).ShowMenu);
+        catUpgradeBtn.releaseFunc = new CallableAction(((CatUpgradeMenu)_menuSystem.catUpgradeMenu).ShowMenuWithCatBar);
     }
 
     public virtual void Update()
@@ -144,7 +144,7 @@ public class StoryModeResultMenu : MonoBehaviour
         if (screenShotPanel.GetTexture() != null)
         {
             screenShotPanel.gameObject.SetActive(true);
-            screenShotBtn.releaseFunc = new ActionCallable(((ScreenShotPanel)screenShotPanel).ShowMenu);
+            screenShotBtn.releaseFunc = new CallableAction(((ScreenShotPanel)screenShotPanel).ShowMenu);
             Vector3 boardPosition = missionBoard.transform.localPosition;
             boardPosition.x = MISSION_BOARD_POS_1;
             missionBoard.transform.localPosition = boardPosition;
@@ -311,7 +311,7 @@ public class StoryModeResultMenu : MonoBehaviour
         {
         }
 
-        InputManager.Instance().AddBackFunction(new ActionCallable(((GameManager)GameManager.Instance()).SlideToGotobase));
+        InputManager.Instance().AddBackFunction(new CallableAction(((GameManager)GameManager.Instance()).SlideToGotobase));
 
         int slotIndex = 0;
         ItemData itemData = null;
@@ -365,6 +365,6 @@ public class StoryModeResultMenu : MonoBehaviour
 
     private Boo.Lang.ICallable ShowFloatingWindowFunc(string _text, int _rewardItemSlotIndex)
     {
-        return new ActionCallable(() => MenuSystem.Instance().ShowFloatingWindow(_text, rewardItemSlots[_rewardItemSlotIndex].transform, new Vector3(80f, 50f, 0)));
+        return new CallableAction(() => MenuSystem.Instance().ShowFloatingWindow(_text, rewardItemSlots[_rewardItemSlotIndex].transform, new Vector3(80f, 50f, 0)));
     }
 }

@@ -48,8 +48,8 @@ public class SubshipMenu : BasePanel
     public override void Start()
     {
         base.Start();
-        loadAllCatBtn.releaseFunc = new ActionCallable(this.LoadAllCat);
-        toTheSlotBtn.releaseFunc = new ActionCallable(this.GotoSlot);
+        loadAllCatBtn.releaseFunc = new CallableAction(this.LoadAllCat);
+        toTheSlotBtn.releaseFunc = new CallableAction(this.GotoSlot);
     }
 
     /// <summary>
@@ -136,7 +136,7 @@ public class SubshipMenu : BasePanel
     /// </summary>
     private Boo.Lang.ICallable ShowIntro(SubshipType _subship)
     {
-        return new ActionCallable(() =>
+        return new CallableAction(() =>
         {
             subshipIntroMenu.SetType(_subship);
             subshipIntroMenu.ShowMenu();

@@ -60,7 +60,7 @@ public class EnemyBlue : Enemy
 		originSpeed = baseSpeed * (1 + growSpeed * _level);
     }
     
-    public override void UpdataRotation()
+    public virtual void UpdataRotation()
     {
     	Vector3 vel = ent.GetVelocity() ;
     	

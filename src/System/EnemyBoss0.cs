@@ -127,7 +127,7 @@ public class EnemyBoss0 : Enemy
         this.StopAllCoroutines();
     }
 
-	public override void GenerateEnemy(  )
+	public virtual void GenerateEnemy(  )
 	{
         GameObject go = (GameObject)UnityEngine.Object.Instantiate(enemyPrefab, bornTransform.position, Quaternion.identity);
         Enemy enemy = (Enemy)go.GetComponent(typeof(Enemy)) as Enemy;

@@ -64,7 +64,7 @@ public class DialogBox : MonoBehaviour {
 			funcName = _funcName;
 			
 			bGo.gameObject.SetActive(true);
-			bGo.releaseFunc = ButtonFunction;
+			bGo.releaseFunc = new CallableAction(ButtonFunction);
 		}
 	}
 	

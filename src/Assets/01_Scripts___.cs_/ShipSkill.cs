@@ -110,7 +110,7 @@ public class ShipSkill : MonoBehaviour {
 					Language.Get("Message", "Menu"), 
 					ShopManager.Instance().PurchaseMessage("ResupplyItem"), 
 					
-					BuyItem, GameManager.Instance().GameResumeWithoutMenu
+					new CallableAction(BuyItem), new CallableAction(GameManager.Instance().GameResumeWithoutMenu)
 				);
 				MessageManager.Instance().SetYNDisplay("购买", "否");
 			}

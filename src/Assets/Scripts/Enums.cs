@@ -305,6 +305,8 @@ public enum TutorialStage
     SelectNewCat = 7,
     GetGift = 8,
     UnlockEndless = 9,
+    Combat = 10,
+    Encounter = 11,
 }
 
 [Serializable]

@@ -73,7 +73,7 @@ public class GameManager : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		puaseBtn.releaseFunc = GamePause;
+		puaseBtn.releaseFunc = new CallableAction(GamePause);
 	}
 	
 	public virtual void SetupLevel(Level _level){
@@ -228,7 +228,7 @@ public class GameManager : MonoBehaviour
 		
 		im.ClearBackFunction();	
 		ShowPauseButton();
-		im.AddBackFunction(GamePause);
+		im.AddBackFunction(new CallableAction(GamePause));
 		
 		MissionManager.Instance().OnGameStart();
 		
@@ -279,6 +279,13 @@ public class GameManager : MonoBehaviour
 	{
 		am.PlaySound(am.depart);
 		CameraFade.Instance().SlideTo(gameObject, "Restart", 2f);
+	}
+	
+	public void Restart()
+	{
+		GotoBase();
+		SetupLevel(em.GetCurLevel());
+		SlideToPlay();
 	}
 	
 	public virtual void SlideToGotobase()
@@ -380,7 +387,7 @@ public class GameManager : MonoBehaviour
 		data.Add("Difficulty",em.difficulty.ToString());
 		Stats.Analytics.LogEvent ("GameOver",data);
 		
-		InputManager.Instance().RemoveBackFunction(GamePause);
+		InputManager.Instance().RemoveBackFunction(new CallableAction(GamePause));
 		
 		ScoreManager.Instance().onGameOver();
 		
@@ -410,7 +417,7 @@ public class GameManager : MonoBehaviour
 		Time.timeScale=1;
 		HidePauseButton();
 		
-		InputManager.Instance().RemoveBackFunction(GamePause);
+		InputManager.Instance().RemoveBackFunction(new CallableAction(GamePause));
 		ScoreManager.Instance().onGameOver();
 		
 		
@@ -420,7 +427,7 @@ public class GameManager : MonoBehaviour
 	public void LevelFinish(){
 		cc.Reset();
 		Time.timeScale=1;
-		InputManager.Instance().RemoveBackFunction(GamePause);
+		InputManager.Instance().RemoveBackFunction(new CallableAction(GamePause));
 		ScoreManager.Instance().CalculateResult();
 		ScoreManager.Instance().onGameOver();
 		HidePauseButton();
@@ -447,7 +454,7 @@ public class GameManager : MonoBehaviour
 		pauseMenu.ShowMenu();
 		Time.timeScale=0;
 		CameraController.Instance().StopShakeCamera();
-		im.AddBackFunction(GameResume); 	
+		im.AddBackFunction(new CallableAction(GameResume)); 	
 	}
 	
 	public virtual void GamePauseWithoutMenu(){
@@ -459,7 +466,7 @@ public class GameManager : MonoBehaviour
 	{
 		pauseMenu.HideMenu();
 		Time.timeScale=EnemyManager.Instance().GetTimeScale();
-		im.RemoveBackFunction(GameResume);
+		im.RemoveBackFunction(new CallableAction(GameResume));
 	}
 	
 	public virtual void GameResumeWithoutMenu(){
@@ -504,7 +511,7 @@ public class GameManager : MonoBehaviour
 		ship.AddUseTimes();
 		
 		if(!StaminaManager.Instance().StaminaCheck()){
-			MessageManager.Instance().AddMessage(Language.Get("Message","Menu"),Language.Get("Not enough Stamina !","Menu"),RequestStamina);
+			MessageManager.Instance().AddMessage(Language.Get("Message","Menu"),Language.Get("Not enough Stamina !","Menu"),new CallableAction(RequestStamina));
 			MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW","Menu"),Language.Get("I SEE","Menu"));
 		}else{
 			Stats.Analytics.LogEvent ("Departure");

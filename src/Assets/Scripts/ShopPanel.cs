@@ -49,7 +49,7 @@ public class ShopPanel : BasePanel
 
     private Database data;
 
-    public override void SetLoadingState(ShopNetworkState _networkState)
+    public virtual void SetLoadingState(ShopNetworkState _networkState)
     {
         if (_networkState == ShopNetworkState.Loading)
         {
@@ -72,25 +72,25 @@ public class ShopPanel : BasePanel
     {
         titleObj.SetActive(true);
         // Add callback to backBtn
-		backBtn.releaseFunc = HideMenu;
+		backBtn.releaseFunc = new CallableAction(HideMenu);
         if (refreshBtn != null)
         {
             refreshBtn.gameObject.SetActive(false);
         }
 
-        redeemBtn.releaseFunc = redeemPanel.ShowMenu;
+        redeemBtn.releaseFunc = new CallableAction(redeemPanel.ShowMenu);
     }
 
-    public override void Restore()
+    public virtual void Restore()
     {
     }
 
-    public override void GetUserName(string _name)
+    public virtual void GetUserName(string _name)
     {
         textUsername.text = _name;
     }
 
-    public override void UpdateLoginState()
+    public virtual void UpdateLoginState()
     {
         userPanel.SetActive(false);
         loginBtn.gameObject.SetActive(false);
@@ -104,40 +104,40 @@ public class ShopPanel : BasePanel
         PaySDKManager.currentUserNameEvent += new Action<string>(GetUserName);
     }
 
-    public override void OnDisable()
+    public virtual void OnDisable()
     {
         PaySDKManager.loginEvent -= new Action<string>(LoginCallback);
         PaySDKManager.logoutEvent -= new Action(UpdateLoginState);
         PaySDKManager.currentUserNameEvent -= new Action<string>(GetUserName);
     }
 
-    public override void TranactionCanceled()
+    public virtual void TranactionCanceled()
 	{
 		var menuSystem = MenuSystem.Instance();
 		menuSystem.waitingPanel.HideMenu();
 	}
 
-	public override void TransactionPurchasing()
+	public virtual void TransactionPurchasing()
 	{
 		var menuSystem = MenuSystem.Instance();
 		menuSystem.waitingPanel.ShowMenu();
 	}
 
-	public override void LoadStoreEvent(string _msg)
+	public virtual void LoadStoreEvent(string _msg)
     {
     }
 
-    public override void ReceiveProductInfoCallback(string _info)
+    public virtual void ReceiveProductInfoCallback(string _info)
     {
         SetLoadingState(ShopNetworkState.Success);
     }
 
-    public override void LoginCallback(string _params)
+    public virtual void LoginCallback(string _params)
     {
         UpdateLoginState();
     }
 
-    public override void Logout()
+    public virtual void Logout()
     {
         UpdateLoginState();
     }
@@ -148,7 +148,7 @@ public class ShopPanel : BasePanel
         base.HideMenu();
     }
 
-    public override void UpdateMenu()
+    public virtual void UpdateMenu()
     {
         int i = 0;
         if (ShopManager.Instance().FirstBuy())

@@ -33,7 +33,7 @@ public class TutorialComboTip : BasePanel
 		
 		backBtn.gameObject.SetActive(true);
 	}
-	public override void Awake()
+	public virtual void Awake()
 	{
 		dragPos						= drag.transform.localPosition;
 	}
@@ -99,7 +99,7 @@ public class TutorialComboTip : BasePanel
 		Stats.Analytics.LogEvent("TapOKInGameTutorial");
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 		if(toggle >= interval)
 		{

@@ -116,7 +116,7 @@ public class TutorialDragTip : BasePanel
 			"oncompletetarget", this.gameObject, "oncomplete", "ShowMachineGun"));
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 		if(toggle >= interval)
 		{

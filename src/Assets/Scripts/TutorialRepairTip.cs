@@ -20,7 +20,7 @@ public class TutorialRepairTip : BasePanel {
 		backBtn.gameObject.SetActive(true);
 	}
 	
-	public override void ShowTutorial () {
+	public virtual void ShowTutorial () {
 		stage = 1;
 		textTip.FadeIn(1);
 		repairCat.SetActive(false);
@@ -34,7 +34,7 @@ public class TutorialRepairTip : BasePanel {
 		base.ShowMenu();
 	}
 	
-	public override void ShowNext () {
+	public virtual void ShowNext () {
 		textTip2.FadeIn(1);
 		repairCat.SetActive(true);
 		slot.SetActive(true);
@@ -46,7 +46,7 @@ public class TutorialRepairTip : BasePanel {
 		Stats.Analytics.LogEvent("TapOKInGameTutorial");
 	}
 	
-	public override void Update () {
+	public virtual void Update () {
 		if (stage==1) {
 			if (stageToggle>=2) {
 				stageToggle = 0;

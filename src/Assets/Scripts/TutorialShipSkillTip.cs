@@ -25,12 +25,12 @@ public class TutorialShipSkillTip : BasePanel {
 		base.ShowMenu();
 	}
 	
-	public override void ShowTutorial () {
+	public virtual void ShowTutorial () {
 		stage = 1;
 		textTip.FadeIn(1);
 	}
 	
-	public override void ShowNext () {
+	public virtual void ShowNext () {
 		stage = 0;
 		textTip2.FadeIn(1);
 	}
@@ -41,7 +41,7 @@ public class TutorialShipSkillTip : BasePanel {
 		Stats.Analytics.LogEvent("TapOKInGameTutorial");
 	}
 	
-	public override void Update () {
+	public virtual void Update () {
 		if (stage==1) {
 			if (stageToggle>=2) {
 				stageToggle = 0;

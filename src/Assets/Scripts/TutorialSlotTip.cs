@@ -31,14 +31,14 @@ public class TutorialSlotTip : BasePanel {
 		base.ShowMenu();
 	}
 	
-	public override void ShowTutorial () {
+	public virtual void ShowTutorial () {
 		stage = 1;
 		drop.SetActive(false);
 		textTip.FadeIn(1);
 		door.SetActive(false);
 	}
 	
-	public override void ShowNext () {
+	public virtual void ShowNext () {
 		textTip2.FadeIn(1);
 		drop.SetActive(true);
 		drop.transform.localPosition = new Vector3(slot.transform.localPosition.x,drop.transform.localPosition.y,drop.transform.localPosition.z);
@@ -63,7 +63,7 @@ public class TutorialSlotTip : BasePanel {
 		Stats.Analytics.LogEvent("TapOKInGameTutorial");
 	}
 	
-	public override void Update () {
+	public virtual void Update () {
 		if (stage==1) {
 			if (stageToggle>=2) {
 				stageToggle = 0;

@@ -28,8 +28,8 @@ public class WeaponSlot : MonoBehaviour
 		data									= Database.Instance();
 
 		drag									= GetComponent(typeof(DragItem)) as DragItem;
-		drag.tapFunc 							= Tap;
-		drag.releaseFunc						= Release;
+		drag.tapFunc 							= new CallableAction(Tap);
+		drag.releaseFunc						= new CallableAction(Release);
 	}
 	
 	public virtual void Tap()
@@ -265,7 +265,7 @@ public class WeaponSlot : MonoBehaviour
 	
 	public virtual void Refresh()
 	{
-		catDoor.CloseOpen(NewWeapon);
+		catDoor.CloseOpen(new CallableAction(NewWeapon));
 	}
 	
 	public virtual void SetEnabled(bool _enable)

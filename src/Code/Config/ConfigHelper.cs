@@ -82,7 +82,7 @@ using UniParseJSON;
     
     virtual public void OpenDownloadURL(){
         Application.OpenURL(PlayerPrefs.GetString("app_url"));
-        MessageManager.Instance().AddOKMessage(Language.Get("Message", "Menu"), Language.Get("GameUpdateTip", "Tip"), OpenDownloadURL);
+        MessageManager.Instance().AddOKMessage(Language.Get("Message", "Menu"), Language.Get("GameUpdateTip", "Tip"), new CallableAction(OpenDownloadURL));
     }
 
     virtual public string GetBundleVersion() {
@@ -103,7 +103,7 @@ using UniParseJSON;
         
         serverGameVersion = PlayerPrefs.GetFloat("ServerVersion");
         if(serverGameVersion > curGameVersion){
-            MessageManager.Instance().AddOKMessage(Language.Get("Message", "Menu"), Language.Get("GameUpdateTip", "Tip"), OpenDownloadURL);
+            MessageManager.Instance().AddOKMessage(Language.Get("Message", "Menu"), Language.Get("GameUpdateTip", "Tip"), new CallableAction(OpenDownloadURL));
         }
         
         if(synServer)
@@ -465,7 +465,7 @@ using UniParseJSON;
 					serverGameVersion = settingVersion;
 					if (serverGameVersion > curGameVersion)
 					{
-						MessageManager.Instance().AddOKMessage(Language.Get("Message", "Menu"), Language.Get("GameUpdateTip", "Tip"), OpenDownloadURL);
+						MessageManager.Instance().AddOKMessage(Language.Get("Message", "Menu"), Language.Get("GameUpdateTip", "Tip"), new CallableAction(OpenDownloadURL));
 					}
 				} else if (!SetURL(key, val)) {
 					if (key == "ShopVersion2") {

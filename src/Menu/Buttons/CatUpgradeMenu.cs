@@ -1,7 +1,6 @@
 using UnityEngine;
 using Boo.Lang;
 using UnityScript.Lang;
-using CompilerGenerated;
 
 [System.Serializable]
 public class CatUpgradeMenu : BasePanel {
@@ -40,8 +39,8 @@ public class CatUpgradeMenu : BasePanel {
 
 	public new virtual void Start() {
 		base.Start();
-		upgradeBtn.releaseFunc = new hk(this.UpgradeCat);
-		upgradeToMaxBtn.releaseFunc = new hk(this.RequestUpgradeMax);
+		upgradeBtn.releaseFunc = new CallableAction(this.UpgradeCat);
+		upgradeToMaxBtn.releaseFunc = new CallableAction(this.RequestUpgradeMax);
 	}
 
 	public new virtual void ShowMenu() {
@@ -62,7 +61,7 @@ public class CatUpgradeMenu : BasePanel {
 		base.ShowMenu();
 		catTeamBar.gameObject.SetActive(true);
 		catTeamBar.UpdateTeam(Database.Instance().GetCurTeam());
-		catTeamBar.SetReleaseFunction(new ho(this.CatSlotReleaseFunc));
+		catTeamBar.SetReleaseFunction(new CatTeamSlot.CatTeamSlotFunction(this.CatSlotReleaseFunc));
 		RefreshMenu();
 		TutorialManager.Instance().ShowMenu();
 		sfxOrigVol = AudioManager.Instance().fxVol;
@@ -96,14 +95,14 @@ public class CatUpgradeMenu : BasePanel {
 		if (PresentManager.Instance().GetCatPresentGot()) {
 			if (database.player.GetFish() < UPGRADE_TO_MAX_FISH) {
 				am.PlaySound(am.errorClip);
-				MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), new hk(MenuSystem.Instance().fishPanel.ShowMenu));
+				MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), new CallableAction(MenuSystem.Instance().fishPanel.ShowMenu));
 				MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
 			} else {
 				UpgradeCatToMax();
 				database.AddFish(-UPGRADE_TO_MAX_FISH);
 			}
 		} else {
-			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), ShopManager.Instance().PurchaseMessage("CatUpgradeToMax"), new hk(this.BuyUpgradeMax));
+			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), ShopManager.Instance().PurchaseMessage("CatUpgradeToMax"), new CallableAction(this.BuyUpgradeMax));
 			MessageManager.Instance().SetYNDisplay("购买", "否");
 		}
 	}
@@ -241,11 +240,11 @@ public class CatUpgradeMenu : BasePanel {
 		MessageManager msgMgr = MessageManager.Instance();
 		if (database.player.GetCoins() < coinCost) {
 			audioMgr.PlaySound(audioMgr.errorClip);
-			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient coins.", "Menu"), new hk(MenuSystem.Instance().coinPanel.ShowMenu));
+			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient coins.", "Menu"), new CallableAction(MenuSystem.Instance().coinPanel.ShowMenu));
 			MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
 		} else if (database.player.GetFish() < fishCost) {
 			audioMgr.PlaySound(audioMgr.errorClip);
-			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), new hk(MenuSystem.Instance().fishPanel.ShowMenu));
+			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), new CallableAction(MenuSystem.Instance().fishPanel.ShowMenu));
 			MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
 		} else if (itemMgr.GetItemNumInBag(upgradeData.item) < blueprintCost) {
 			audioMgr.PlaySound(audioMgr.errorClip);

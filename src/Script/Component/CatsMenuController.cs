@@ -14,12 +14,12 @@ public class CatsMenuController : CustomButton {
 	public int curIndex = 0;
 	
 	#region MonoBehaviour's methods
-	public override void Start ()
+	public virtual void Start ()
 	{
 		touchPos = Vector3.one;
 		releaseTap = false;
 		
-		releaseFunc = ReleaseTap;
+		releaseFunc = new CallableAction(ReleaseTap);
 		
 		if(catsMenuSlotList == null)
 			catsMenuSlotList = (CatMenuSlotList)catsList.transform.parent.GetComponent(typeof(CatMenuSlotList));
@@ -60,12 +60,12 @@ public class CatsMenuController : CustomButton {
 		}
 	}
 	
-	public override bool IsSwithCatInCatMenuController()
+	public virtual bool IsSwithCatInCatMenuController()
 	{
 		return releaseTap;	
 	}
 	
-	public override void ReleaseTap ()
+	public virtual void ReleaseTap ()
 	{
 		releaseTap = true;
 	}
@@ -78,7 +78,7 @@ public class CatsMenuController : CustomButton {
 	}
 	#endregion
 	
-	public override void UpdateList ()
+	public virtual void UpdateList ()
 	{
 		Vector3 tempPos = new Vector3();
 		tempPos = catsList.transform.localPosition;

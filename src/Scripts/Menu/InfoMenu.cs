@@ -31,9 +31,9 @@ public class InfoMenu : MonoBehaviour
 	{	
 		MenuSystem instance = MenuSystem.Instance();
 		
-		coinsBtn.releaseFunc = instance.coinPanel.ShowMenu;
-		fishBtn.releaseFunc = instance.fishPanel.ShowMenu;
-		staminaBtn.releaseFunc = instance.staminaPanel.ShowMenu;
+		coinsBtn.releaseFunc = new CallableAction(instance.coinPanel.ShowMenu);
+		fishBtn.releaseFunc = new CallableAction(instance.fishPanel.ShowMenu);
+		staminaBtn.releaseFunc = new CallableAction(instance.staminaPanel.ShowMenu);
 	}
 	 
 	public virtual void ShowAddStamina()
@@ -41,7 +41,7 @@ public class InfoMenu : MonoBehaviour
 		MessageManager.Instance().AddMessage(
 			Language.Get("Message", "Menu"),
 			Language.Get("Spend 2 fish to recharge stamina?", "Menu"),
-			ConfirmFullStamina);
+			new CallableAction(ConfirmFullStamina));
 	}
 	
 	

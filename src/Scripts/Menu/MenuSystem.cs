@@ -166,7 +166,7 @@ public class MenuSystem : MonoBehaviour
 	void ShowMenu()
 	{
 		menuBackground.gameObject.SetActive(true);	
-		InputManager.Instance().AddBackFunction(InputManager.Instance().ShowQuit);
+		InputManager.Instance().AddBackFunction(new CallableAction(InputManager.Instance().ShowQuit));
 		
 		infoMenu.ShowMenu();
 	}

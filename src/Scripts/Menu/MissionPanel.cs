@@ -93,7 +93,7 @@ public class MissionPanel : BasePanel
 		base.HideMenu();
 	}
 	
-	 public override void ChangedLanguage (LanguageCode _code)
+	 public virtual void ChangedLanguage (LanguageCode _code)
 	{
 		UpdateMission();
 	}
@@ -166,7 +166,7 @@ public class MissionPanel : BasePanel
 
 		okBtn.gameObject.SetActive(true);
 		okBtn.SetEnabled(true);
-		okBtn.releaseFunc = HideMenu;
+		okBtn.releaseFunc = new CallableAction(HideMenu);
 		
 	}
 	

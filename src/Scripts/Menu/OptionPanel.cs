@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Boo.Lang;
-using CompilerGenerated;
 
 [Serializable]
 public class OptionPanel : BasePanel
@@ -34,22 +33,22 @@ public class OptionPanel : BasePanel
 
     public GameObject creditsObj;
     public override void Start() {
-          backBtn.releaseFunc = HideMenu;
-          languageBtn.releaseFunc = languagePanel.ShowMenu;
-          resetBtn.releaseFunc = ShowDeleteSaveData;
-          playTutorialBtn.releaseFunc = SlideToTutorial;
+          backBtn.releaseFunc = new CallableAction(HideMenu);
+          languageBtn.releaseFunc = new CallableAction(languagePanel.ShowMenu);
+          resetBtn.releaseFunc = new CallableAction(ShowDeleteSaveData);
+          playTutorialBtn.releaseFunc = new CallableAction(SlideToTutorial);
           base.Start();
           facebookBtn.gameObject.SetActive(false);
           twitterBtn.gameObject.SetActive(false);
           languageBtn.gameObject.SetActive(false);
     }
 
-    public override void ShowDeleteSaveData() {
-          	MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("ResetDataTip", "Tip"), new hk(DeleteSaveData));
+    public virtual void ShowDeleteSaveData() {
+          	MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("ResetDataTip", "Tip"), new CallableAction(DeleteSaveData));
           	MessageManager.Instance().SetYNDisplay(Language.Get("Reset Data", "Menu"), Language.Get("NO", "Menu"));
     }
 
-    public override void DeleteSaveData() {
+    public virtual void DeleteSaveData() {
             ProfileManager profileMgr = ProfileManager.Instance();
             Database database = Database.Instance();
             WeaponManager weaponMgr = WeaponManager.Instance();
@@ -81,71 +80,71 @@ public class OptionPanel : BasePanel
             Debug.Log("deviceId: " + profileMgr.GetGameData().deviceId);
             Debug.Log("playerObjId: " + profileMgr.GetGameData().playerObjId);
 
-            MessageManager.Instance().AddOKMessage(Language.Get("Message", "Menu"), Language.Get("ResetDoneTip", "Tip"), new hk(GobackTitle));
+            MessageManager.Instance().AddOKMessage(Language.Get("Message", "Menu"), Language.Get("ResetDoneTip", "Tip"), new CallableAction(GobackTitle));
     }
 
-    public override void GobackTitle() {
+    public virtual void GobackTitle() {
           MenuSystem.Instance();
           HideMenu();
     }
 
-    public override void OpenFacebookPage() {
+    public virtual void OpenFacebookPage() {
           Application.OpenURL("fb://page/000000000000000");
     }
 
-    public override void OpenTwitterPage() {
+    public virtual void OpenTwitterPage() {
           Application.OpenURL("twitter://user?screen_name=example_studio");
     }
 
-    public override void SwitchGameLanguage() {
+    public virtual void SwitchGameLanguage() {
           curLangIndex++;
           if (curLangIndex >= supportedLang.Length) curLangIndex = 0;
           Language.SwitchLanguage(supportedLang[curLangIndex]);
           UpdateLanguageText();
     }
 
-    public override void UpdateLanguageText() {
+    public virtual void UpdateLanguageText() {
           for (int i = 0; i < supportedLang.Length; i++)
             if (Language.CurrentLanguage() == supportedLang[i]) curLangIndex = i;
     }
 
-    public override void PlayTutorial() {
+    public virtual void PlayTutorial() {
           HideMenu();
           GameManager.Instance().TutorialStart();
     }
 
-    public override void SlideToTutorial() {
+    public virtual void SlideToTutorial() {
           am.PlaySound(am.depart);
           CameraFade.Instance().SlideTo(gameObject, "PlayTutorial", 2f);
     }
 
-    public override void TutorialOn() {
+    public virtual void TutorialOn() {
           Database.Instance().tutorials[0] = 1;
           Database.Instance().Save();
     }
 
-    public override void TutorialOff() {
+    public virtual void TutorialOff() {
           Database.Instance().tutorials[0] = 0;
           Database.Instance().Save();
     }
 
-    public override void BgmOn() {
+    public virtual void BgmOn() {
           Database.Instance().BgmOn();
     }
 
-    public override void BgmOff() {
+    public virtual void BgmOff() {
           Database.Instance().BgmOff();
     }
 
-    public override void SfxOn() {
+    public virtual void SfxOn() {
           Database.Instance().SfxOn();
     }
 
-    public override void SfxOff() {
+    public virtual void SfxOff() {
           Database.Instance().SfxOff();
     }
 
-    public override void DestroyCredits() {
+    public virtual void DestroyCredits() {
           if (creditsObj != null) {
                 UnityEngine.Object.Destroy(creditsObj);
                 creditsObj = null;
@@ -178,13 +177,13 @@ public class OptionPanel : BasePanel
           if (tPublisher != null) tPublisher.gameObject.SetActive(false);
     }
 
-    public override IEnumerator StartToCheckBindFacebookAccount()
+    public virtual IEnumerator StartToCheckBindFacebookAccount()
     {
         Account account = Account.Instance();
         while (!account.IsFBLogin()) yield return null;
         ProfileManager.Instance().CheckBindAccount(account.GetFBId(), "account2");
     }
 
-    public override void Main() {
+    public virtual void Main() {
     }
 }

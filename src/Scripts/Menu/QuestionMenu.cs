@@ -1,7 +1,6 @@
 using System;
 using Boo.Lang;
 using UnityEngine;
-using CompilerGenerated;
 
 [Serializable]
 public class Question
@@ -38,12 +37,12 @@ public class QuestionMenu : BasePanel
 
     private Database data;
 
-    public override void Awake() {
+    public virtual void Awake() {
           data = Database.Instance();
           am = AudioManager.Instance();
     }
 
-    public override bool GetQuestion() {
+    public virtual bool GetQuestion() {
           int idx = 0;
           bool result2;
           if (!questionOn) result2 = false;
@@ -59,8 +58,8 @@ public class QuestionMenu : BasePanel
                       for (int i = 0; i < questions[idx].answers.Length; i++)
                       {
                             answersText[i].text = questions[idx].answers[i];
-                            if (i == questions[idx].result) answerBtn[i].releaseFunc = new hk(RightAnswer);
-                            else answerBtn[i].releaseFunc = new hk(WrongAnswer);
+                            if (i == questions[idx].result) answerBtn[i].releaseFunc = new CallableAction(RightAnswer);
+                            else answerBtn[i].releaseFunc = new CallableAction(WrongAnswer);
                       }
                       ShowMenu();
                       result2 = true;
@@ -69,12 +68,12 @@ public class QuestionMenu : BasePanel
           return result2;
     }
 
-    public override void WrongAnswer() {
+    public virtual void WrongAnswer() {
           MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("WrongAnswer", "Questions"));
           HideMenu();
     }
 
-    public override void RightAnswer() {
+    public virtual void RightAnswer() {
           int idx = 0;
           data.player.AddCoins(questions[idx].exp);
           data.player.AddFish(questions[idx].fish);

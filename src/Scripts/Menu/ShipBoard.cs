@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Boo.Lang;
-using CompilerGenerated;
 
 [Serializable]
 public class ShipBoard : ScrollingList
@@ -61,33 +60,33 @@ public class ShipBoard : ScrollingList
 
     public override void Start() {
           base.Start();
-          releaseFunc = EndScrolling;
-          leftButton.releaseFunc = Left;
-          rightButton.releaseFunc = Right;
+          releaseFunc = new CallableAction(EndScrolling);
+          leftButton.releaseFunc = new CallableAction(Left);
+          rightButton.releaseFunc = new CallableAction(Right);
     }
 
-    public override void Show() {
+    public virtual void Show() {
           GetShip();
           UpdateSize(ships[-1 + ships.Length].transform.localPosition.x + ((float) (400)));
     }
 
-    public override void Left() {
+    public virtual void Left() {
           ShipBoard shipBoard = this;
           int num = Mathf.Clamp(-1 + shipIndex, 0, -1 + ships.Length);
           shipBoard.MoveIndex(num);
     }
 
-    public override void Right() {
+    public virtual void Right() {
           ShipBoard shipBoard = this;
           int num = Mathf.Clamp(1 + shipIndex, 0, -1 + ships.Length);
           shipBoard.MoveIndex(num);
     }
 
-    public override ShipData GetCurShip() {
+    public virtual ShipData GetCurShip() {
           return ships[shipIndex].shipData;
     }
 
-    public override void GetShip() {
+    public virtual void GetShip() {
           if (ships == null && !GameManager.Instance().isInGamePlay)
           {
                 ships = new ShipInfo[6];
@@ -153,7 +152,7 @@ public class ShipBoard : ScrollingList
           else GetShip();
     }
 
-    public override void EndScrolling() {
+    public virtual void EndScrolling() {
           ShipBoard shipBoard = this;
           int num = 0;
           for (int i = 0; i < ships.Length; i++)
@@ -163,7 +162,7 @@ public class ShipBoard : ScrollingList
           shipBoard.MoveIndex(num);
     }
 
-    public override void SelectShip() {
+    public virtual void SelectShip() {
           ships[shipIndex].shipData = data.GetShipByID(ships[shipIndex].id);
           UpdateText();
           if (changedFunc != null)
@@ -172,13 +171,13 @@ public class ShipBoard : ScrollingList
           }
     }
 
-    public override void UpdateText() {
+    public virtual void UpdateText() {
           detailPanel.UpdateDetail(ships[shipIndex].shipData, 0);
           tGetShip.gameObject.SetActive(false);
           if (ships[shipIndex].shipData.itemState == ItemState.Bought)
           {
                 cannotbuyBtn.gameObject.SetActive(false);
-                upgradeBtn.releaseFunc = MenuSystem.Instance().shipUpgradeMenu.ShowMenu;
+                upgradeBtn.releaseFunc = new CallableAction(MenuSystem.Instance().shipUpgradeMenu.ShowMenu);
                 buyBtn.releaseFunc = null;
                 tGetShip.gameObject.SetActive(false);
                 buyBtn.gameObject.SetActive(false);
@@ -211,7 +210,7 @@ public class ShipBoard : ScrollingList
             if (Database.Instance().tutorials[3] != 0 && !TutorialManager.Instance().InTutorial(TutorialStage.UpgradeShip))
             {
                   cannotbuyBtn.gameObject.SetActive(true);
-                  cannotbuyBtn.releaseFunc = new hk(() => {
+                  cannotbuyBtn.releaseFunc = new CallableAction(() => {
                         int num = MissionManager.Instance().curMissionIndex;
                         int num2 = 2;
                         string value = Language.Get("UnlockTip1", "Tip");
@@ -231,7 +230,7 @@ public class ShipBoard : ScrollingList
             {
                
                 cannotbuyBtn.gameObject.SetActive(false);
-                buyBtn.releaseFunc = ShowBuyShip;
+                buyBtn.releaseFunc = new CallableAction(ShowBuyShip);
                 upgradeBtn.releaseFunc = null;
                 upgradeBtn.gameObject.SetActive(false);
                 buyBtn.gameObject.SetActive(true);
@@ -265,7 +264,7 @@ public class ShipBoard : ScrollingList
                             getNowBtn.gameObject.SetActive(false);
                             buyNowBtn.gameObject.SetActive(false);
                             cannotbuyBtn.gameObject.SetActive(true);
-                            cannotbuyBtn.releaseFunc = new hk(() => {
+                            cannotbuyBtn.releaseFunc = new CallableAction(() => {
                                   int num = MissionManager.Instance().curMissionIndex;
                                   int num2 = 2;
                                   string value = Language.Get("UnlockTip1", "Tip");
@@ -279,16 +278,16 @@ public class ShipBoard : ScrollingList
                             {
                                   buyNowBtn.gameObject.SetActive(true);
                                   fishBuyNow.text = "25";
-                                  buyNowBtn.releaseFunc = ShowUnlockShip4Now;
+                                  buyNowBtn.releaseFunc = new CallableAction(ShowUnlockShip4Now);
                             }
                             else buyNowBtn.gameObject.SetActive(false);
                             if (ships[shipIndex].shipData.id == 100001)
                             {
-                                  getNowBtn.releaseFunc = new hk(() => _menu.presentMenu.ShowMenuWithIndex(4));
+                                  getNowBtn.releaseFunc = new CallableAction(() => _menu.presentMenu.ShowMenuWithIndex(4));
                                   getNowBtn.gameObject.SetActive(true);
                             }
                             else if (ships[shipIndex].shipData.id == 100004) {
-                                    getNowBtn.releaseFunc = _menu.readyMenu.SlideToCatSlotMenu;
+                                    getNowBtn.releaseFunc = new CallableAction(_menu.readyMenu.SlideToCatSlotMenu);
                                     getNowBtn.gameObject.SetActive(true);
                             }
                             else getNowBtn.gameObject.SetActive(false);
@@ -297,7 +296,7 @@ public class ShipBoard : ScrollingList
           }
     }
 
-    public override void UnlockAll() {
+    public virtual void UnlockAll() {
           int i = default(int);
           for (i = 0; i < ships.Length; i++)
           {
@@ -306,11 +305,11 @@ public class ShipBoard : ScrollingList
           }
     }
 
-    public override void RefreshShip() {
+    public virtual void RefreshShip() {
           ships[shipIndex].UpdateInfo();
     }
 
-    public override void RefreshShips() {
+    public virtual void RefreshShips() {
           for (int i = 0; i < ships.Length; i++)
             ships[i].UpdateInfo();
     }
@@ -354,17 +353,17 @@ public class ShipBoard : ScrollingList
           int num = ships[shipIndex].shipData.coins;
           int num2 = ships[shipIndex].shipData.fish;
           if (ships[shipIndex].shipData.id != 100005)
-            if (num > 0) MessageManager.Instance().AddMessage(Language.Get("BUY", "Menu"), string.Format(Language.Get("BuyShipTip", "Tip"), num.ToString(), Language.Get("COINS", "Menu")), new hk(BuyShip));
+            if (num > 0) MessageManager.Instance().AddMessage(Language.Get("BUY", "Menu"), string.Format(Language.Get("BuyShipTip", "Tip"), num.ToString(), Language.Get("COINS", "Menu")), new CallableAction(BuyShip));
             else {
 
-                    if (num2 > 0) MessageManager.Instance().AddMessage(Language.Get("BUY", "Menu"), string.Format(Language.Get("BuyShipTip", "Tip"), num2.ToString(), Language.Get("fish", "Menu")), new hk(BuyShip));
+                    if (num2 > 0) MessageManager.Instance().AddMessage(Language.Get("BUY", "Menu"), string.Format(Language.Get("BuyShipTip", "Tip"), num2.ToString(), Language.Get("fish", "Menu")), new CallableAction(BuyShip));
                     else {
                          shipBoard.BuyShip();
                     }
                 }
           else
           {
-               MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), ShopManager.Instance().PurchaseMessage("GetShip6"), new hk(BuyShip6));
+               MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), ShopManager.Instance().PurchaseMessage("GetShip6"), new CallableAction(BuyShip6));
                MessageManager.Instance().SetYNDisplay(Language.Get("BUY", "Menu"), Language.Get("NO", "Menu"));
           }
     }
@@ -383,17 +382,17 @@ public class ShipBoard : ScrollingList
     }
 
     private void ShowUnlockShip4Now() {
-          MessageManager.Instance().AddMessage(Language.Get("BUY", "Menu"), string.Format(Language.Get("BuyShipTip", "Tip"), "25", Language.Get("fish", "Menu")), new hk(UnlockShipNow));
+          MessageManager.Instance().AddMessage(Language.Get("BUY", "Menu"), string.Format(Language.Get("BuyShipTip", "Tip"), "25", Language.Get("fish", "Menu")), new CallableAction(UnlockShipNow));
     }
 
     private void ShowUnlockShip3Now() {
-          MessageManager.Instance().AddMessage(Language.Get("BUY", "Menu"), string.Format(Language.Get("BuyShipTip", "Tip"), "40", Language.Get("fish", "Menu")), new hk(UnlockShipNow));
+          MessageManager.Instance().AddMessage(Language.Get("BUY", "Menu"), string.Format(Language.Get("BuyShipTip", "Tip"), "40", Language.Get("fish", "Menu")), new CallableAction(UnlockShipNow));
     }
 
     private void UnlockShipNow() {
           ships[shipIndex].PayToUnlock();
     }
 
-    public override void Main() {
+    public virtual void Main() {
     }
 }

@@ -17,24 +17,24 @@ public class CoinsBullet : ThrowObject
 
 	public AudioClip					hitCoinClip;
 	
-	public override void SetDamage(float _damage)
+	public virtual void SetDamage(float _damage)
 	{
 		damage = _damage;
 	}
 
-	public override void ToDestroy()
+	public virtual void ToDestroy()
 	{
 		toDestroy = true;
 	}
 
-	public override void Awake () 
+	public virtual void Awake () 
 	{
 		ent = GetComponent(typeof(Entity)) as Entity;
 		
 		myTransform = transform;
 	}
 	
-	public override void Init (Transform _t)
+	public virtual void Init (Transform _t)
 	{
 		gameObject.SetActive(true);
 		
@@ -66,13 +66,13 @@ public class CoinsBullet : ThrowObject
 		myTransform.localScale = new Vector3(1, 1, 1);
 	}
 
-	public override void SetTargetPos(Vector3 _targetPos)
+	public virtual void SetTargetPos(Vector3 _targetPos)
 	{
 		targetPos = _targetPos;
 		UpdateTarget();
 	}
 
-	public override void UpdateTarget()
+	public virtual void UpdateTarget()
 	{
 		dir = targetPos - startPos;
 
@@ -88,7 +88,7 @@ public class CoinsBullet : ThrowObject
 			angle = -Vector3.Angle(new Vector3(1, 0, 0), dir);
 	}
 	
-	public override void Update () 
+	public virtual void Update () 
 	{
 		myTransform.eulerAngles = new Vector3(myTransform.eulerAngles.x,
 		                                      myTransform.eulerAngles.y + (500 * TimerController.deltaTime),
@@ -121,12 +121,12 @@ public class CoinsBullet : ThrowObject
 		}
 	}
 
-	public override void Explode()
+	public virtual void Explode()
 	{
 		stage = 1;
 	}
 	
-	public override void OnTriggerEnter(Collider other)
+	public virtual void OnTriggerEnter(Collider other)
 	{
 		if (other.gameObject.CompareTag("Enemy"))
 		{

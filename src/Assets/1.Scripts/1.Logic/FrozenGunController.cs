@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public class FrozenGunController : WeaponManager
+public class FrozenGunController : WeaponController
 {
     private float fireToggle;
     public float fireInterval;
@@ -196,7 +196,7 @@ public class FrozenGunController : WeaponManager
         forzenShell = frozenShellObj[cat.level];
     }
 
-    public override float GetExplosionRange(int _level)
+    public virtual float GetExplosionRange(int _level)
     {
         return baseRange + _level * 20;
     }

@@ -91,7 +91,7 @@ public class WatchVideoManager : UnityEngine.MonoBehaviour
 
     private void PlayVideo()
     {
-        MessageManager.Instance().AddOKMessage(Language.Get("Error", "Menu"), Language.Get("VideoAdError", "Tip"), (Boo.Lang.ICallable)new CompilerGenerated.hk(this.VideoFailed));
+        MessageManager.Instance().AddOKMessage(Language.Get("Error", "Menu"), Language.Get("VideoAdError", "Tip"), (Boo.Lang.ICallable)new CallableAction(this.VideoFailed));
     }
 
     private void MuteAndBlack()

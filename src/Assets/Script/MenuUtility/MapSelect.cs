@@ -25,10 +25,10 @@ public class MapSelect : ScrollingList{
 		base.Start();
 		
 		UpdateSize( mapLevels[mapLevels.Length-1].transform.position.x + 1000 );
-		releaseFunc = EndScrolling;
+		releaseFunc = new CallableAction(EndScrolling);
 		GetLevel();
 		
-		selectBtn.releaseFunc = SelectLevel;
+		selectBtn.releaseFunc = new CallableAction(SelectLevel);
 	}
 
 	public virtual Level GetSelectedLevel () {

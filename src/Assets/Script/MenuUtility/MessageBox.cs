@@ -20,8 +20,8 @@ public class MessageBox : BasePanel{
 	
 	public override void Start () {
 		base.Start();
-		okBtn.releaseFunc = HideMenu;
-		noBtn.releaseFunc = NoFunc;
+		okBtn.releaseFunc = new CallableAction(HideMenu);
+		noBtn.releaseFunc = new CallableAction(NoFunc);
         AttachWrapText();
 	}
 
@@ -66,9 +66,9 @@ public class MessageBox : BasePanel{
 		textDescription.text = _message;
         DoWrapText();
 		yesFunc = _yesFunc;
-		yesBtn.releaseFunc = YesFunc;
+		yesBtn.releaseFunc = new CallableAction(YesFunc);
 		noFunc = _noFunc;
-		noBtn.releaseFunc = NoFunc;
+		noBtn.releaseFunc = new CallableAction(NoFunc);
 		yesBtn.gameObject.SetActive(true);
 		noBtn.gameObject.SetActive(true);
 		okBtn.gameObject.SetActive(false);
@@ -81,11 +81,11 @@ public class MessageBox : BasePanel{
 		textDescription.text = _message;
         DoWrapText();
 		yesFunc = _yesFunc;
-		yesBtn.releaseFunc = YesFunc;
+		yesBtn.releaseFunc = new CallableAction(YesFunc);
 		midFunc = _midFunc;
-		midBtn.releaseFunc = MidFunc;
+		midBtn.releaseFunc = new CallableAction(MidFunc);
 		noFunc = _noFunc;
-		noBtn.releaseFunc = NoFunc;
+		noBtn.releaseFunc = new CallableAction(NoFunc);
 		yesBtn.gameObject.SetActive(true);
 		noBtn.gameObject.SetActive(true);
 		midBtn.gameObject.SetActive(true);

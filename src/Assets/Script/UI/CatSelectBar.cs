@@ -43,7 +43,7 @@ public class CatSelectBar : MonoBehaviour {
 	
 	// Use this for initialization
 	public virtual void Start () {
-		backArea.releaseFunc = HideBar;
+		backArea.releaseFunc = new CallableAction(HideBar);
 	}
 	
 	public virtual void SetTeam (CatTeam _team) {
@@ -127,7 +127,7 @@ public class CatSelectBar : MonoBehaviour {
 			curTutorial.SelectCat();	
 		}
 		
-		InputManager.Instance().AddBackFunction(HideBar);
+		InputManager.Instance().AddBackFunction(new CallableAction(HideBar));
 	}
 	
 	public virtual void AfterShowBar () {
@@ -147,7 +147,7 @@ public class CatSelectBar : MonoBehaviour {
 		
 		iTween.MoveTo(gameObject, iTween.Hash("islocal", true, "y", -1000, "time", 0.5f, 
 												"oncomplete", "AfterHideBar", "oncompletetarget", gameObject));
-		InputManager.Instance().RemoveBackFunction(HideBar);
+		InputManager.Instance().RemoveBackFunction(new CallableAction(HideBar));
 		if (afterHideFunc != null)
 			afterHideFunc();
 		

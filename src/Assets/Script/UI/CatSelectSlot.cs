@@ -52,6 +52,6 @@ public class CatSelectSlot : MonoBehaviour {
 	
 	// Use this for initialization
 	public virtual void Start () {
-		btn.releaseFunc = Select;
+		btn.releaseFunc = new CallableAction(Select);
 	}
 }

@@ -52,7 +52,7 @@ public class CatTeamSlot : MonoBehaviour {
 		
 		if (_type != WeaponType.None) {
 			if (door != null)
-				door.CloseOpen(SetGraphics);
+				door.CloseOpen(new CallableAction(SetGraphics));
 			else 
 				SetGraphics();
 			
@@ -137,7 +137,7 @@ public class CatTeamSlot : MonoBehaviour {
 	
 	// Use this for initialization
 	public virtual void Start () {
-		btn.releaseFunc = Select;
+		btn.releaseFunc = new CallableAction(Select);
 	}
 	
 	public virtual void Selected () {

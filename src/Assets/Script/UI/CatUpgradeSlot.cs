@@ -59,7 +59,7 @@ public class CatUpgradeSlot : MonoBehaviour {
 	
 	// Use this for initialization
 	public virtual void Start () {
-		btn.releaseFunc = ShowUpgrade;
+		btn.releaseFunc = new CallableAction(ShowUpgrade);
 	}
 	
 	// Update is called once per frame
@@ -118,7 +118,7 @@ public class CatUpgradeSlot : MonoBehaviour {
 			MenuSystem.Instance().catsMenu.SetCat(weapon);
 			MenuSystem.Instance().catsMenu.SlideToCatsDetailMenu();
 			if (ItemManager.Instance().GetFossilNumFromCatType(weapon) >= ItemManager.Instance().GetFossilRedeemNumFromCatType(weapon)) {
-				MenuSystem.Instance().catsMenu.redeemBtn.releaseFunc = RedeemCat;
+				MenuSystem.Instance().catsMenu.redeemBtn.releaseFunc = new CallableAction(RedeemCat);
 				MenuSystem.Instance().catsMenu.redeemBtn.gameObject.SetActive(true);
 				MenuSystem.Instance().catsMenu.slotBtn.gameObject.SetActive(false);
 				
@@ -138,7 +138,7 @@ public class CatUpgradeSlot : MonoBehaviour {
 	public virtual void RedeemCat () {
 		if (ItemManager.Instance().GetFossilNumFromCatType(weapon) >= ItemManager.Instance().GetFossilRedeemNumFromCatType(weapon)) {
 			MessageManager.Instance().AddYNMessage(Language.Get("Redeem", "Menu"), Language.Get("CanRedeem", "Tip"),
-				() => {
+				new CallableAction(() => {
 				Database.Instance().CatUnlock(weapon);
 				ItemManager.Instance().DeleteMultiItemsFromBag(ItemManager.Instance().GetItemInfoFromCatType(weapon), ItemManager.Instance().GetFossilRedeemNumFromCatType(weapon));
 				catMenuSlotList.selectedCat = weapon;
@@ -159,9 +159,9 @@ public class CatUpgradeSlot : MonoBehaviour {
 					ShowNew();
 				else
 					HideNew();
-			}, () => {
+			}), new CallableAction(() => {
 				
-			});
+			}));
 		}
 	}
 	

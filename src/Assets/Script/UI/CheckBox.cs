@@ -21,7 +21,7 @@ public class CheckBox : MonoBehaviour {
 	}
 	
 	public virtual void Start () {
-		btn.releaseFunc = ToggleButton;	
+		btn.releaseFunc = new CallableAction(ToggleButton);	
 		
 		UpdateState();
 	}

@@ -44,25 +44,25 @@ public class DReward
 			else
 			if( data.ContainsKey("food") == true )				
 			{
-				item.item = ItemManager.Instance().GetRadomItem( ItemType.Food );
+				item.item = ItemManager.Instance().GetRadomItem( ItemType.Food, true );
 				item.num = ((int)data["food"]);
 			}
 			else
 			if( data.ContainsKey("normal") == true )				
 			{
-				item.item = ItemManager.Instance().GetRadomItem( ItemType.None );
+				item.item = ItemManager.Instance().GetRadomItem( ItemType.None, true );
 				item.num = ((int)data["normal"]);
 			}
 			else
 			if( data.ContainsKey("fossil") == true )				
 			{
-				item.item = ItemManager.Instance().GetRadomItem( ItemType.Fossil );
+				item.item = ItemManager.Instance().GetRadomItem( ItemType.Fossil, true );
 				item.num = ((int)data["fossil"]);
 			}
 			else
 			if( data.ContainsKey("blueprint") == true )				
 			{
-				item.item = ItemManager.Instance().GetRadomItem( ItemType.Blueprint );
+				item.item = ItemManager.Instance().GetRadomItem( ItemType.Blueprint, true );
 				item.num = ((int)data["blueprint"]);
 			}
 		}

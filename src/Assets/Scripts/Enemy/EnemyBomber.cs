@@ -81,7 +81,7 @@ public class EnemyBomber : Enemy {
 		}
 	}
 	
-	public override void Retreat() 
+	public virtual void Retreat() 
 	{
 		Component cp=(CustomPath)GetComponent(typeof(CustomPath));
 		if(cp != null) {

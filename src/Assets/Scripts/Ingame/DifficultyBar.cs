@@ -36,8 +36,8 @@ public class DifficultyBar : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		btn.tapFunc = new CompilerGenerated.hk(ShowText);
-		btn.releaseFunc = new CompilerGenerated.hk(HideText);
+		btn.tapFunc = new CallableAction(ShowText);
+		btn.releaseFunc = new CallableAction(HideText);
 	}
 	
 	public virtual void UpdatePos()

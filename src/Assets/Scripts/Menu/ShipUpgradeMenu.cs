@@ -46,16 +46,16 @@ public class ShipUpgradeMenu : BasePanel
 		base.Start();
 	
 		// add call back function to upgrade button
-		upgradeBtn.releaseFunc = Upgrade;
+		upgradeBtn.releaseFunc = new CallableAction(Upgrade);
 		
 
-		payUpgradeBtn.releaseFunc = RequestUpgradeMax;
+		payUpgradeBtn.releaseFunc = new CallableAction(RequestUpgradeMax);
 		
 		textBuyPrice.text = "省10元";
 	}
 	
 	// update
-	public override void Update() 
+	public virtual void Update() 
 	{
 	}
 	
@@ -68,7 +68,7 @@ public class ShipUpgradeMenu : BasePanel
 	}
 	
 	// show upgrade panel with blueprint
-	public override void ShowMenuWithItemID(string _itemID)
+	public virtual void ShowMenuWithItemID(string _itemID)
 	{
 		Database database = Database.Instance();
 		ItemData itemData = database.GetItemData(_itemID);
@@ -98,7 +98,7 @@ public class ShipUpgradeMenu : BasePanel
 	}
 	 
 	// show upgrade panel with ship
-	public override void ShowMenuWithShipID(int _shipID)
+	public virtual void ShowMenuWithShipID(int _shipID)
 	{
 		base.ShowMenu();
 		
@@ -137,7 +137,7 @@ public class ShipUpgradeMenu : BasePanel
 	
 	
 	// upgrade ship
-	public override void Upgrade()  
+	public virtual void Upgrade()  
 	{
 		Database database = Database.Instance();
 		ItemManager itemManager = ItemManager.Instance();
@@ -174,7 +174,7 @@ public class ShipUpgradeMenu : BasePanel
 				
 				MessageManager msgManager = MessageManager.Instance();		
 				
-				msgManager.AddMessage(Language.Get("Message","Menu"), Language.Get("Insufficient coins.","Menu"), MenuSystem.Instance().coinPanel.ShowMenu);
+				msgManager.AddMessage(Language.Get("Message","Menu"), Language.Get("Insufficient coins.","Menu"), new CallableAction(MenuSystem.Instance().coinPanel.ShowMenu));
 				msgManager.SetYNDisplay(Language.Get("GET NOW","Menu"), Language.Get("I SEE","Menu"));
 				
 				return;
@@ -194,7 +194,7 @@ public class ShipUpgradeMenu : BasePanel
 
 				MessageManager msgManager = MessageManager.Instance();
 				
-				msgManager.AddMessage(Language.Get("Message","Menu"), Language.Get("Insufficient fish.","Menu"), MenuSystem.Instance().fishPanel.ShowMenu);
+				msgManager.AddMessage(Language.Get("Message","Menu"), Language.Get("Insufficient fish.","Menu"), new CallableAction(MenuSystem.Instance().fishPanel.ShowMenu));
 				msgManager.SetYNDisplay(Language.Get("GET NOW","Menu"), Language.Get("I SEE","Menu"));
 				return;
 			}
@@ -263,18 +263,18 @@ public class ShipUpgradeMenu : BasePanel
 		}
 	} 
 		
-	public override void GoBack()
+	public virtual void GoBack()
 	{
 	}
 	
 	// change scene to catslot menu
-	public override void GoToSlotCat()
+	public virtual void GoToSlotCat()
 	{
 		SlideToCatsSlotMenu();
 	}
 	
 	// change scene to catslot menu
-	public override void SlideToCatsSlotMenu()
+	public virtual void SlideToCatsSlotMenu()
 	{
 		MenuSystem menuSys = MenuSystem.Instance();
 		
@@ -295,7 +295,7 @@ public class ShipUpgradeMenu : BasePanel
 		HideMenu();
 		
 		// set action
-		menuSys.catSlotMenu.backBtn.releaseFunc = menuSys.catSlotMenu.SlideToReadyMenu;
+		menuSys.catSlotMenu.backBtn.releaseFunc = new CallableAction(menuSys.catSlotMenu.SlideToReadyMenu);
 	
 		// change scene
 		menuSys.readyMenu.SlideTo(menuSys.catSlotMenu);
@@ -303,7 +303,7 @@ public class ShipUpgradeMenu : BasePanel
 	}
 	
 
-	public override void RequestUpgradeMax()
+	public virtual void RequestUpgradeMax()
 	{
 		MenuSystem menuSys = MenuSystem.Instance();
 		Database database = Database.Instance();
@@ -319,7 +319,7 @@ public class ShipUpgradeMenu : BasePanel
 				MessageManager msgManager = MessageManager.Instance();
 				
 				msgManager.AddMessage(Language.Get("Message","Menu"),
-					Language.Get("Insufficient fish.","Menu"), MenuSystem.Instance().fishPanel.ShowMenu);
+					Language.Get("Insufficient fish.","Menu"), new CallableAction(MenuSystem.Instance().fishPanel.ShowMenu));
 				msgManager.SetYNDisplay(Language.Get("GET NOW","Menu"), Language.Get("I SEE","Menu"));
 				return;
 			}
@@ -330,18 +330,18 @@ public class ShipUpgradeMenu : BasePanel
 		else
 		{
 			// 变更 2013/8/15 16:23:38 升级到满级的IAP
-			MessageManager.Instance().AddMessage(Language.Get("Message","Menu"), ShopManager.Instance().PurchaseMessage("ShipUpgradeToMax"),BuyUpgradeMax);
+			MessageManager.Instance().AddMessage(Language.Get("Message","Menu"), ShopManager.Instance().PurchaseMessage("ShipUpgradeToMax"),new CallableAction(BuyUpgradeMax));
 			MessageManager.Instance().SetYNDisplay("购买", "否");
 		}
 	}
 	
-	public override void BuyUpgradeMax()
+	public virtual void BuyUpgradeMax()
 	{
 		int shipID = Database.Instance().GetCurShip().id;
 		ShopManager.Instance().UpgradeShipToMax(shipID);
 	}
 	
-	public override void UpgradeToFull(int _shipID)
+	public virtual void UpgradeToFull(int _shipID)
 	{
 		// get ship 
 		ShipData shipData = Database.Instance().GetShipByID(_shipID);

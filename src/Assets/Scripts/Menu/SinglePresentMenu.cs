@@ -1,3 +1,4 @@
+using Boo.Lang;
 using UnityEngine;
 
 public class SinglePresentMenu : BasePanel
@@ -20,7 +21,7 @@ public class SinglePresentMenu : BasePanel
 	private int index;
 	
 	
-	public override void Awake()   
+	public virtual void Awake()   
 	{
 		index = 0;
 		
@@ -46,13 +47,13 @@ public class SinglePresentMenu : BasePanel
 		
 		if (btnIndex == SINGLE_MENU_NUM - 1)
 		{
-			return delegate {
+			return new CallableAction(delegate {
 				fishPack.Buy();
-			};
+			});
 		}
 		else
 		{
-			return delegate { presentManager.GetPresent(btnIndex); };
+			return new CallableAction(delegate { presentManager.GetPresent(btnIndex); });
 		}
 	}
 	
@@ -95,7 +96,7 @@ public class SinglePresentMenu : BasePanel
 	}
 	
 	// show menu with index 
-	public override void ShowMenuWithIndex(int _index)
+	public virtual void ShowMenuWithIndex(int _index)
 	{
 		base.ShowMenu();
 		
@@ -114,7 +115,7 @@ public class SinglePresentMenu : BasePanel
 	}
 	
 	// show menu at game start
-	public override void ShowMenuAtStart()
+	public virtual void ShowMenuAtStart()
 	{
 		PresentManager presentManager = PresentManager.Instance();
 		
@@ -129,7 +130,7 @@ public class SinglePresentMenu : BasePanel
 	}
 	
 	// show in gamelevels
-	public override void ShowMenuInLevel()
+	public virtual void ShowMenuInLevel()
 	{
 		PresentManager presentManager = PresentManager.Instance();
 
@@ -144,7 +145,7 @@ public class SinglePresentMenu : BasePanel
 	}
 	
 	// show menu with random choice
-	public override void ShowMenuWithRandom()
+	public virtual void ShowMenuWithRandom()
 	{
 		base.ShowMenu();
 		Init();
@@ -222,7 +223,7 @@ public class SinglePresentMenu : BasePanel
 	}
 	
 	// refresh menu
-	public override void RefreshMenu()
+	public virtual void RefreshMenu()
 	{
 		// hide others while show cur
 		for(int i = 0; i < SINGLE_MENU_NUM; i++)
@@ -234,7 +235,7 @@ public class SinglePresentMenu : BasePanel
 	}
 	
 	// after getpresent show things
-	public override void AfterGetPresent()
+	public virtual void AfterGetPresent()
 	{
 		PresentManager presentManager = PresentManager.Instance();
 		

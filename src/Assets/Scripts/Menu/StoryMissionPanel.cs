@@ -36,7 +36,7 @@ public class StoryMissionPanel : BasePanel
 	}
 	
 	// set level
-	public override void SetLevel(Level _level)
+	public virtual void SetLevel(Level _level)
 	{
 		curLevel = _level;
 	}

@@ -22,10 +22,10 @@ public class EquipSlot : MonoBehaviour
 		im = InputManager.Instance();
 		wm = WeaponManager.Instance();
 		drag = GetComponent(typeof(DragItem)) as DragItem;
-		drag.hoverFunc = new CompilerGenerated.hk(Hover);
-		drag.normalFunc = new CompilerGenerated.hk(Normal);
-		drag.tapFunc = new CompilerGenerated.hk(Tap);
-		drag.releaseFunc = new CompilerGenerated.hk(Release);
+		drag.hoverFunc = new CallableAction(Hover);
+		drag.normalFunc = new CallableAction(Normal);
+		drag.tapFunc = new CallableAction(Tap);
+		drag.releaseFunc = new CallableAction(Release);
 		drag.empty = true;
 	}
 	
@@ -135,7 +135,7 @@ public class EquipSlot : MonoBehaviour
 							weaponObj.transform.parent = slot.transform;
 							weaponObj.transform.localPosition = new Vector3(0,0,-0.5f);
 							
-							cat.dieFunc = new CompilerGenerated.hk(slot.Sell);
+							cat.dieFunc = slot.Sell;
 							
 							weapon = null;
 							weaponObj = null;
@@ -165,8 +165,8 @@ public class EquipSlot : MonoBehaviour
 							slot.weaponObj.transform.parent = slot.transform;
 							slot.weaponObj.transform.localPosition = new Vector3(0,0,-0.5f);
 							
-							cat.dieFunc = new CompilerGenerated.hk(Sell);
-							slot.cat.dieFunc = new CompilerGenerated.hk(slot.Sell);
+							cat.dieFunc = Sell;
+							slot.cat.dieFunc = slot.Sell;
 							
 							drag.empty = false;
 							slot.drag.empty = false;

@@ -11,7 +11,7 @@ public class HelpButton : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		btn.releaseFunc = new CompilerGenerated.hk(Action);
+		btn.releaseFunc = new CallableAction(Action);
 	}
 	
 	public virtual void Action()

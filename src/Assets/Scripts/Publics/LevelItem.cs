@@ -20,7 +20,7 @@ public class LevelItem : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		btn.releaseFunc = new CompilerGenerated.hk(Select);
+		btn.releaseFunc = new CallableAction(Select);
 	}
 	
 	public virtual void Select()

@@ -11,7 +11,7 @@ public class LevelList : ScrollingList
 	public virtual void Start()
 	{
 		base.Start();
-		releaseFunc = new CompilerGenerated.hk(EndScrolling);
+		releaseFunc = new CallableAction(EndScrolling);
 		ShowItems();
 	}
 	

@@ -96,7 +96,7 @@ public class RewardList : ScrollingList
 	public virtual void Start()
 	{
 		base.Start();
-		releaseFunc = new CompilerGenerated.hk(EndScrolling);
+		releaseFunc = new CallableAction(EndScrolling);
 	}
 	
 	public virtual void ShowItems(int _index)

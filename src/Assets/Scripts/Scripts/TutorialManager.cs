@@ -334,7 +334,7 @@ public class TutorialManager : MonoBehaviour
     // Use this for initialization
     public virtual void Start()
     {
-        skipBtn.releaseFunc = AddSkipCount;
+        skipBtn.releaseFunc = new CallableAction(AddSkipCount);
     }
 
     public virtual void AddSkipCount()
@@ -345,8 +345,8 @@ public class TutorialManager : MonoBehaviour
             Time.timeScale = 0;
             MessageManager.Instance().AddYNMessage(
                 "提示", "是否需要跳过该教程"
-                , FinishTutorial
-                , delegate() { Time.timeScale = 1; });
+                , new CallableAction(FinishTutorial)
+                , new CallableAction(delegate() { Time.timeScale = 1; }));
         }
     }
 

@@ -8,13 +8,13 @@ public class BasePanel : MonoBehaviour
 	protected BGFade bgFade;
 	public CustomButton backBtn;
 	
-	public void OnEnable () 
+	public virtual void OnEnable () 
 	{
 		am = AudioManager.Instance();
 		cc = CameraController.Instance();
 	}
 	
-	public void Start () 
+	public virtual void Start () 
 	{
 		if (backBtn != null)
 		{
@@ -24,7 +24,7 @@ public class BasePanel : MonoBehaviour
 		
 		
 	
-	public void ShowMenu () 
+	public virtual void ShowMenu () 
 	{
 		if(bgFade != null)
 			Destroy(bgFade);
@@ -59,7 +59,7 @@ public class BasePanel : MonoBehaviour
 			bgFade.Hide();
 	}
 	
-	public void HideMenu()
+	public virtual void HideMenu()
 	{
 		am = AudioManager.Instance();
 		am.PlaySound(am.menuPush);

@@ -30,7 +30,7 @@ public class MapButon : MonoBehaviour
 	
 	virtual public void Start()
 	{
-		btn.releaseFunc = Select;
+		btn.releaseFunc = new CallableAction(Select);
 	}
 	
 	virtual public void RequestUnlock()
@@ -109,7 +109,7 @@ public class MapButon : MonoBehaviour
 			return true;
 		}else{
 			unlockBtn.gameObject.SetActive(true);
-			unlockBtn.releaseFunc = RequestUnlock;
+			unlockBtn.releaseFunc = new CallableAction(RequestUnlock);
 			return false;
 		}
 	}

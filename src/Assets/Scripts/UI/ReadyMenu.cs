@@ -72,37 +72,37 @@ public class ReadyMenu : GameMenu
 	
 	override public void Start()
 	{
-		catsBtn.releaseFunc = SlideToCatMenu;
-		itemBtn.releaseFunc = itemPanel.ShowMenu;
-		bagBtn.releaseFunc = bagPanel.ShowMenu;
-		catSlotBtn.releaseFunc = SlideToCatSlotMenu;
+		catsBtn.releaseFunc = new CallableAction(SlideToCatMenu);
+		itemBtn.releaseFunc = new CallableAction(itemPanel.ShowMenu);
+		bagBtn.releaseFunc = new CallableAction(bagPanel.ShowMenu);
+		catSlotBtn.releaseFunc = new CallableAction(SlideToCatSlotMenu);
 		
-		readyBtn.releaseFunc = ui.readyPanel.ShowMenu;
-		backBtn.releaseFunc = FadeToTitleMenu;
-		synBtn.releaseFunc = ConfigHelper.Instance().SynServer;
+		readyBtn.releaseFunc = new CallableAction(ui.readyPanel.ShowMenu);
+		backBtn.releaseFunc = new CallableAction(FadeToTitleMenu);
+		synBtn.releaseFunc = new CallableAction(ConfigHelper.Instance().SynServer);
 		
-		optionBtn.releaseFunc = optionMenu.ShowMenu;
+		optionBtn.releaseFunc = new CallableAction(optionMenu.ShowMenu);
 		
-		catsEmptyBtn.releaseFunc = ShowCatsUnlock;
-		shipsEmptyBtn.releaseFunc = ShowShipsUnlock;
-		itemEmptyBtn.releaseFunc = ShowItemUnlock;
-		catSlotEmptyBtn.releaseFunc = ShowCatSlotUnlock;
+		catsEmptyBtn.releaseFunc = new CallableAction(ShowCatsUnlock);
+		shipsEmptyBtn.releaseFunc = new CallableAction(ShowShipsUnlock);
+		itemEmptyBtn.releaseFunc = new CallableAction(ShowItemUnlock);
+		catSlotEmptyBtn.releaseFunc = new CallableAction(ShowCatSlotUnlock);
 		
-		discountBtn.releaseFunc = discountPanel.ShowMenu;
+		discountBtn.releaseFunc = new CallableAction(discountPanel.ShowMenu);
 		
-		bLevel.releaseFunc = ConfigHelper.Instance().CallRequestDialyLevel;
-		subshipBtn.releaseFunc = subshipMenu.ShowMenu;
+		bLevel.releaseFunc = new CallableAction(ConfigHelper.Instance().CallRequestDialyLevel);
+		subshipBtn.releaseFunc = new CallableAction(subshipMenu.ShowMenu);
 		
-		leaderboardBtn.releaseFunc = ShowLeaderboard;
+		leaderboardBtn.releaseFunc = new CallableAction(ShowLeaderboard);
 		
-		presentBtn.releaseFunc = ui.presentMenu.ShowMenu;
-		discountBtn2.releaseFunc = ui.fishPanel.ShowMenu;
+		presentBtn.releaseFunc = new CallableAction(ui.presentMenu.ShowMenu);
+		discountBtn2.releaseFunc = new CallableAction(ui.fishPanel.ShowMenu);
 		
-		storyModeBtn.releaseFunc = SlideToStoryModeMenu;
+		storyModeBtn.releaseFunc = new CallableAction(SlideToStoryModeMenu);
 		
-		dailyMissionBtn.releaseFunc = ActiveDailyMissionPanel;
+		dailyMissionBtn.releaseFunc = new CallableAction(ActiveDailyMissionPanel);
 		
-		cheatBtn.releaseFunc = Cheat;
+		cheatBtn.releaseFunc = new CallableAction(Cheat);
 		
 		leaderboardBtn.gameObject.SetActive(false);
 	}
@@ -197,7 +197,7 @@ public class ReadyMenu : GameMenu
 			string text = Language.Get("UnlockTip1", "Tip");
 			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(text, limit - curIndex));
 		}else{
-			slotMenu.backBtn.releaseFunc = slotMenu.SlideToReadyMenu;
+			slotMenu.backBtn.releaseFunc = new CallableAction(slotMenu.SlideToReadyMenu);
 			SlideTo(slotMenu);
 		}
 	}
@@ -224,7 +224,7 @@ public class ReadyMenu : GameMenu
 	}
 	void Init()
 	{
-		shipSelectBoard.changedFunc = ScrollingChanged;
+		shipSelectBoard.changedFunc = new CallableAction(() => ScrollingChanged(shipSelectBoard.shipIndex));
 	}
 	
 	override public void ShowMenu()
@@ -249,7 +249,7 @@ public class ReadyMenu : GameMenu
 		base.ShowMenu();
 		
 		InputManager.Instance().ClearBackFunction();
-		InputManager.Instance().AddBackFunction(FadeToTitleMenu);
+		InputManager.Instance().AddBackFunction(new CallableAction(FadeToTitleMenu));
 		
 		_this.Init();
 		

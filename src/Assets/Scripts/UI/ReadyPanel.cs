@@ -100,6 +100,10 @@ public class GameMenu : MonoBehaviour
 		gameObject.SetActive(false);
 		navigate.SetActive(false);
 	}
+
+	virtual public void SetBackFunc(Boo.Lang.ICallable _func)
+	{
+	}
 	void Sliding()
 	{
 		AudioManager am = AudioManager.Instance();

@@ -10,7 +10,7 @@ public class ShipsMenu : GameMenu
 	
 	override public void Start()
 	{
-		backBtn.releaseFunc = SlideToReadyMenu;
+		backBtn.releaseFunc = new CallableAction(SlideToReadyMenu);
 	}
 	
 	override public void ShowMenu()
@@ -20,7 +20,7 @@ public class ShipsMenu : GameMenu
 		shipBoard.Show();
 
 		InputManager.Instance().ClearBackFunction();
-		InputManager.Instance().AddBackFunction(SlideToReadyMenu);
+		InputManager.Instance().AddBackFunction(new CallableAction(SlideToReadyMenu));
 	}
 	
 	virtual public void SlideToReadyMenu()

@@ -17,16 +17,16 @@ public class LanguagePanel : BasePanel {
 	public override void Start()
 	{
 		base.Start();
-		zhsBtn.releaseFunc	= SwitchChinese;
-		enBtn.releaseFunc = SwitchEnglish; 
-		esBtn.releaseFunc = SwitchSpanish;
-		deBtn.releaseFunc = SwitchGermany;
-		frBtn.releaseFunc = SwitchFranch;
-		koBtn.releaseFunc = SwitchKorean;
-		ptBtn.releaseFunc = SwitchPortugues;
-		tcBtn.releaseFunc = SwitchTChinese;
-		ruBtn.releaseFunc = SwitchRussian;
-		jaBtn.releaseFunc = SwitchJapanese;
+		zhsBtn.releaseFunc	= new CallableAction(SwitchChinese);
+		enBtn.releaseFunc = new CallableAction(SwitchEnglish); 
+		esBtn.releaseFunc = new CallableAction(SwitchSpanish);
+		deBtn.releaseFunc = new CallableAction(SwitchGermany);
+		frBtn.releaseFunc = new CallableAction(SwitchFranch);
+		koBtn.releaseFunc = new CallableAction(SwitchKorean);
+		ptBtn.releaseFunc = new CallableAction(SwitchPortugues);
+		tcBtn.releaseFunc = new CallableAction(SwitchTChinese);
+		ruBtn.releaseFunc = new CallableAction(SwitchRussian);
+		jaBtn.releaseFunc = new CallableAction(SwitchJapanese);
 	}
 
 	public virtual void SwitchJapanese()

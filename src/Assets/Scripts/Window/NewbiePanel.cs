@@ -8,7 +8,7 @@ public class NewbiePanel : BasePanel {
 	public override void Start()
 	{
 		base.Start();
-		buyBtn.releaseFunc = RequestNewbiePack;
+		buyBtn.releaseFunc = new CallableAction(RequestNewbiePack);
 	}
 	
 	public virtual void RequestNewbiePack()

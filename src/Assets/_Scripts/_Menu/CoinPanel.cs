@@ -23,12 +23,12 @@ public class CoinPanel : ShopPackPanel
 		for (i = 0; i < 3; i++)
 		{
 			shopPack = ShopManager.Instance().shopPacks[i + 4];
-			shopItemBtns[i].releaseFunc = shopPack.Buy;
+			shopItemBtns[i].releaseFunc = new CallableAction(shopPack.Buy);
 		}
 		RefreshMenu();
 	}
 	
-	public override void BuySuperCoinsPack ()
+	public virtual void BuySuperCoinsPack ()
 	{
 		ShopIAPItem sipaItem = new ShopIAPItem();
 		Hash hash = new Hash();
@@ -47,7 +47,7 @@ public class CoinPanel : ShopPackPanel
 		sipaItem.RequestDeal();
 	}
 	
-	public override void RefreshMenu ()
+	public virtual void RefreshMenu ()
 	{
 		int i = 0;
 		for (i = 0; i < 3; i++)

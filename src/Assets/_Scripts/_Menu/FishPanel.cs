@@ -37,22 +37,22 @@ public class FishPanel : ShopPackPanel
 	{
 		int i = 0;
 		titleObj.SetActive(true);
-		backBtn.releaseFunc = HideMenu;
+		backBtn.releaseFunc = new CallableAction(HideMenu);
 		if (refreshBtn != null)
 		{
 			refreshBtn.gameObject.SetActive(false);
 		}
-		redeemBtn.releaseFunc = redeemPanel.ShowMenu;
+		redeemBtn.releaseFunc = new CallableAction(redeemPanel.ShowMenu);
 		for (i = 0; i < shopItemBtns.Length; i++)
 		{
 			ShopPack shopPack = ShopManager.Instance().shopPacks[i];
 			if (shopPack.cnProductName == "小猫鱼礼包")
 			{
-				shopItemBtns[i].releaseFunc = shopPack.BuyOnce;
+				shopItemBtns[i].releaseFunc = new CallableAction(shopPack.BuyOnce);
 			}
 			else
 			{
-				shopItemBtns[i].releaseFunc = shopPack.Buy;
+				shopItemBtns[i].releaseFunc = new CallableAction(shopPack.Buy);
 			}
 		}
 	}
@@ -65,7 +65,7 @@ public class FishPanel : ShopPackPanel
 		PaySDKManager.currentUserNameEvent += GetUserName;
 	}
 	
-	public override void OnDisable ()
+	public virtual void OnDisable ()
 	{
 		PaySDKManager.loginEvent -= LoginCallback;
 		PaySDKManager.logoutEvent -= UpdateLoginState;
@@ -96,7 +96,7 @@ public class FishPanel : ShopPackPanel
 		base.HideMenu();
 	}
 	
-	public override void RefreshMenu ()
+	public virtual void RefreshMenu ()
 	{
 		ShopManager shopManager = ShopManager.Instance();
 		if (shopManager.FirstBuy())
@@ -151,7 +151,7 @@ public class FishPanel : ShopPackPanel
 		}
 	}
 	
-	public override void SetLoadingState (ShopNetworkState _networkState)
+	public virtual void SetLoadingState (ShopNetworkState _networkState)
 	{
 		if (_networkState == ShopNetworkState.Loading)
 		{
@@ -170,43 +170,43 @@ public class FishPanel : ShopPackPanel
 		}
 	}
 	
-	public override void Restore ()
+	public virtual void Restore ()
 	{
 	}
 	
-	public override void GetUserName (string _name)
+	public virtual void GetUserName (string _name)
 	{
 		textUsername.text = _name;
 	}
 	
-	public override void UpdateLoginState ()
+	public virtual void UpdateLoginState ()
 	{
 		userPanel.SetActive(false);
 		loginBtn.gameObject.SetActive(false);
 	}
 	
-	public override void TranactionCanceled ()
+	public virtual void TranactionCanceled ()
 	{
 		MenuSystem menu = MenuSystem.Instance();
 		menu.waitingPanel.HideMenu();
 	}
 	
-	public override void TransactionPurchasing ()
+	public virtual void TransactionPurchasing ()
 	{
 		MenuSystem menu = MenuSystem.Instance();
 		menu.waitingPanel.ShowMenu();
 	}
 	
-	public override void LoadStoreEvent (string _msg)
+	public virtual void LoadStoreEvent (string _msg)
 	{
 	}
 	
-	public override void LoginCallback (string _params)
+	public virtual void LoginCallback (string _params)
 	{
 		UpdateLoginState();
 	}
 	
-	public override void Logout ()
+	public virtual void Logout ()
 	{
 		UpdateLoginState();
 	}

@@ -17,8 +17,8 @@ public class SharePanel : BasePanel
 	public virtual void Start ()
 	{
 		base.Start();
-		shareBtn.releaseFunc = ShareToFriend;
-		timelineBtn.releaseFunc = ShareToTimeline;
+		shareBtn.releaseFunc = new CallableAction(ShareToFriend);
+		timelineBtn.releaseFunc = new CallableAction(ShareToTimeline);
 	}
 	
 	public virtual void ShareToTimeline ()
@@ -29,7 +29,7 @@ public class SharePanel : BasePanel
 	{
 	}
 	
-	public override void SetFriendsMessage (string _title, string _msg)
+	public virtual void SetFriendsMessage (string _title, string _msg)
 	{
 		friendsTitle = _title;
 		friendsMessage = _msg;
@@ -40,14 +40,14 @@ public class SharePanel : BasePanel
 	{
 	}
 	
-	public override void SetTimelineMessage (string _title, string _msg)
+	public virtual void SetTimelineMessage (string _title, string _msg)
 	{
 		timelineTitle = _title;
 		timelineMessage = _msg;
 		tContent.text = _msg;
 	}
 	
-	public override void SetShareTexture (Texture2D _tex)
+	public virtual void SetShareTexture (Texture2D _tex)
 	{
 		shareTexture = _tex;
 	}

@@ -34,7 +34,7 @@ public class ItemList : ScrollingList {
         base.Start();
     }
     
-    public override void ShowList () {
+    public virtual void ShowList () {
         
         curIndex = -1;
         
@@ -53,7 +53,7 @@ public class ItemList : ScrollingList {
         }
     }
     
-    public override void Select (ListItem _item) {
+    public virtual void Select (ListItem _item) {
         if (curIndex != -1) {
             items[curIndex].Shrink(false);
         }
@@ -67,7 +67,7 @@ public class ItemList : ScrollingList {
         }
     }
     
-    public override void UpdateLayout (bool _immediate) {
+    public virtual void UpdateLayout (bool _immediate) {
         float totalHeight = 0;
         int i = 0;
         

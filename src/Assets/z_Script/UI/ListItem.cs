@@ -19,18 +19,18 @@ public class ListItem : CustomButton {
 
     public exSprite skillIcon;
 	
-	public override void Start () {
-        releaseFunc = Select;
-        btn.releaseFunc = Buy;
+	public virtual void Start () {
+        releaseFunc = new CallableAction(Select);
+        btn.releaseFunc = new CallableAction(Buy);
 	}
     
-    public override void Select () {
+    public virtual void Select () {
         StartCoroutine(Expand());
         list.Select(this);
         list.UpdateLayout(false);
     }
     
-    public override void Shrink (bool _immediate) {
+    public virtual void Shrink (bool _immediate) {
         if (_immediate == true) {
             border.height = 150;   
         }
@@ -45,7 +45,7 @@ public class ListItem : CustomButton {
         
     }
     
-    public override IEnumerator Expand () {
+    public virtual IEnumerator Expand () {
 
         //Larger border
         TweenHelper.BorderHeightTo(gameObject, 0.1f, 270, iTween.EaseType.linear);
@@ -62,7 +62,7 @@ public class ListItem : CustomButton {
         UpdateState();
     }
     
-    public override void UpdateState () {
+    public virtual void UpdateState () {
         Database db = Database.Instance();
         ShipSkillData skillData = db.shipSkills[(int)skill];
       
@@ -78,7 +78,7 @@ public class ListItem : CustomButton {
     }
 
     
-    public override void Buy () {
+    public virtual void Buy () {
         Database db = Database.Instance();
         AudioManager am = AudioManager.Instance();
         
@@ -101,7 +101,7 @@ public class ListItem : CustomButton {
             MessageManager.Instance().AddMessage(
                 Language.Get("Message", "Menu"),
                 Language.Get("Insufficient coins.", "Menu"), 
-                MenuSystem.Instance().coinPanel.ShowMenu
+                new CallableAction(MenuSystem.Instance().coinPanel.ShowMenu)
             );
             
             MessageManager.Instance().SetYNDisplay(Language.Get("SHOP", "Menu"),  Language.Get("I SEE", "Menu"));

@@ -25,21 +25,21 @@ public class RedeemPanel : BasePanel {
 	
 	public override void Start () {
         base.Start();
-        redeemBtn.releaseFunc = RedeemAction;
-        tapArea.releaseFunc = ShowKeyboard;
+        redeemBtn.releaseFunc = new CallableAction(RedeemAction);
+        tapArea.releaseFunc = new CallableAction(ShowKeyboard);
 	}
 	
-	public override void ShowKeyboard () {
+	public virtual void ShowKeyboard () {
 		Debug.Log ("Show keyboard");
 		keyboard = TouchScreenKeyboard.Open(redeemCode, TouchScreenKeyboardType.ASCIICapable, false);	
 	}
 	
-	public override void RedeemAction () {
+	public virtual void RedeemAction () {
 		StartCoroutine(Redeem());
 		keyboard.active = false;
 	}
     
-    public override IEnumerator Redeem () {
+    public virtual IEnumerator Redeem () {
         
         //No network connection
         if (Application.internetReachability == NetworkReachability.NotReachable) {
@@ -185,7 +185,7 @@ public class RedeemPanel : BasePanel {
         keyboard.active = false;
     }
     
-    public override void Update () {
+    public virtual void Update () {
 	     if (Application.platform != RuntimePlatform.OSXEditor) {
             if (keyboard != null) {
                 redeemCode = keyboard.text;

@@ -14,11 +14,11 @@ public class SkillButton : CustomButton {
     
     public override void Awake () {
         base.Awake();
-        disableFunc = DisableButton;
-        enableFunc = EnableButton;
+        disableFunc = new CallableAction(DisableButton);
+        enableFunc = new CallableAction(EnableButton);
     }
     
-    public override void OnEnable () {
+    public virtual void OnEnable () {
         if (alive) {
             EnableButton();
         }
@@ -27,12 +27,12 @@ public class SkillButton : CustomButton {
         }
     }
     
-    public override void SetIcon (exSprite _icon) {
+    public virtual void SetIcon (exSprite _icon) {
         icon.SetSprite(_icon.atlas, _icon.index, true);
     }
     
     
-    public override void SetCount (bool _show, int _count) {
+    public virtual void SetCount (bool _show, int _count) {
         
         if (_show == true) {
             tCount.gameObject.SetActive(true);
@@ -51,7 +51,7 @@ public class SkillButton : CustomButton {
         }
     }
     
-    public override void SetCoolDown (bool _show, float _rate) {
+    public virtual void SetCoolDown (bool _show, float _rate) {
         
         float cur = Mathf.Clamp(_rate, 0.01f, 0.99f);
         if (_show) {
@@ -66,7 +66,7 @@ public class SkillButton : CustomButton {
         }
     }
     
-    public override void EnableButton () {
+    public virtual void EnableButton () {
         
         flashing.Flash();
         door.Play("SkillButtonOpen");
@@ -76,7 +76,7 @@ public class SkillButton : CustomButton {
 
     }
     
-    public override void DisableButton () {
+    public virtual void DisableButton () {
         door.Play("SkillButtonClose");
         readyPtc.SetActive(false);
         icon.color = Color.gray;

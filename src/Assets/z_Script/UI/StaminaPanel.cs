@@ -19,7 +19,7 @@ public class StaminaPanel : ShopPackPanel
         
         for (i = 0; i < 3; i++) {
             sp = ShopManager.Instance().shopPacks[i + 7];
-            shopItemBtns[i].releaseFunc = sp.Buy;    
+            shopItemBtns[i].releaseFunc = new CallableAction(sp.Buy);    
         }
     }
     
@@ -28,14 +28,14 @@ public class StaminaPanel : ShopPackPanel
         RefreshMenu();
     }
 
-    public override void RefreshMenu () {
+    public virtual void RefreshMenu () {
         
         int i = 0;
 
         //Disable unlimited stamina slot        
         if (Database.Instance().player.infiniteStamina == false) {
             infiniteStaminaBtn.gameObject.SetActive(true);
-            infiniteStaminaBtn.releaseFunc = RequestInfiniteStamina;
+            infiniteStaminaBtn.releaseFunc = new CallableAction(RequestInfiniteStamina);
         }
         else {
             infiniteStaminaBtn.gameObject.SetActive(false);   
@@ -55,7 +55,7 @@ public class StaminaPanel : ShopPackPanel
         MessageManager.Instance().AddMessage(
         Language.Get("Message", "Menu"), 
         ShopManager.Instance().PurchaseMessage("InfiniteStamina"), 
-        ShopManager.Instance().InfiniteStamina);
+        new CallableAction(ShopManager.Instance().InfiniteStamina));
         
         
         MessageManager.Instance().SetYNDisplay(Language.Get("BUY", "Menu"),  "否");

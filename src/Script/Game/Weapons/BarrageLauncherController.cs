@@ -179,7 +179,7 @@ public class BarrageLauncherController : WeaponController {
 	}
 	#endregion
 	
-	public override void LaunchBarrage()
+	public virtual void LaunchBarrage()
 	{
 		if(target != null)
 		{

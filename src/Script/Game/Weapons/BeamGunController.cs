@@ -92,7 +92,7 @@ public class BeamGunController : WeaponController {
 		}
 	}
 	
-	public override void Fire ()
+	public virtual void Fire ()
 	{
 		if(cat != null && !cat.isCatPreview)
 			AudioManager.Instance().PlaySFX(beamClip);

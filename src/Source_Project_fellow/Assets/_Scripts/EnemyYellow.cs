@@ -53,7 +53,7 @@ public class EnemyYellow : Enemy {
 		originSpeed = baseSpeed*(1+(_level*growSpeed));
 	}
 	
-	public override void UpdataRotation(){
+	public virtual void UpdataRotation(){
 		Vector3 velocity = ent.GetVelocity ();
 		
 		float angle = Vector3.Angle(velocity, Vector3.left);

@@ -30,7 +30,7 @@ public class EnemyManager : MonoBehaviour
 	public EnemyDamageTest et;		//enemy damage testing
 	public GameObject[] enemies;
 	public Transform map;
-	public fw alert;
+	public WarningAlert alert;
 	
 	public float difficulty;
 	public int blockIndex;
@@ -80,7 +80,7 @@ public class EnemyManager : MonoBehaviour
 
 	public virtual void Start()
 	{
-		enemyDetailBtn.releaseFunc = enemyDetailPanel.ShowDetail;
+		enemyDetailBtn.releaseFunc = new CallableAction(enemyDetailPanel.ShowDetail);
 	}
 	
 	public virtual void SetupCurLevel(Level _level)

@@ -86,25 +86,25 @@ public class CatsMenu : GameMenu {
 	}
 	
 	public override void Start(){			
-		slotBtn.releaseFunc=SlideToSlotMenu;
-		backBtn.releaseFunc=SlideToReadyMenu;
-		slotEmptyBtn.releaseFunc=ShowSlotUnlock;
+		slotBtn.releaseFunc=new CallableAction(SlideToSlotMenu);
+		backBtn.releaseFunc=new CallableAction(SlideToReadyMenu);
+		slotEmptyBtn.releaseFunc=new CallableAction(ShowSlotUnlock);
 		
-		upgradeBtn.releaseFunc=ShowUpgradeMenuA;
+		upgradeBtn.releaseFunc=new CallableAction(ShowUpgradeMenuA);
 		
-		feedBtn.releaseFunc=SlotFood;
-		feedEmptyBtn.releaseFunc=ShowFeedUnlock;
+		feedBtn.releaseFunc=new CallableAction(SlotFood);
+		feedEmptyBtn.releaseFunc=new CallableAction(ShowFeedUnlock);
 		
 	   freeUpgradeBtn.gameObject.SetActive(false);			
-		freeUpgradeBtn.releaseFunc=FreeUpgradeWithVideo;
+		freeUpgradeBtn.releaseFunc=new CallableAction(FreeUpgradeWithVideo);
 	}
 	
-	public override void ShowUpgradeMenuA(){
+	public virtual void ShowUpgradeMenuA(){
 		catUpgradeMenu.SetCat(weapon);
 		catUpgradeMenu.ShowMenu();
 	}
 	
-	public override void ShowSlotUnlock(){
+	public virtual void ShowSlotUnlock(){
 		int curMission=MissionManager.Instance().curMissionIndex;
 		int unLockMission=3;
 		string str1=Language.Get("UnlockTip1","Tip");
@@ -115,7 +115,7 @@ public class CatsMenu : GameMenu {
 		);
 	}
 	
-	public override void Reset(){
+	public virtual void Reset(){
 		Object[] tempArray=this.gameObject.GetComponentsInChildren(typeof(CatUpgradeSlot));
 		catUpgradeSlots=new CatUpgradeSlot[tempArray.Length];
 		
@@ -127,7 +127,7 @@ public class CatsMenu : GameMenu {
 		base.ShowMenu();
 			
 		InputManager.Instance().ClearBackFunction();
-		InputManager.Instance().AddBackFunction(SlideToReadyMenu);
+		InputManager.Instance().AddBackFunction(new CallableAction(SlideToReadyMenu));
 		
 		slotBtn.gameObject.SetActive(true);
 		slotEmptyBtn.gameObject.collider.enabled=false;
@@ -156,7 +156,7 @@ public class CatsMenu : GameMenu {
 		ChangeFeedIcon();
 	}
 	
-	public override int GetCatIndex(WeaponType _weapon){
+	public virtual int GetCatIndex(WeaponType _weapon){
 		var index=0;
 		
 		for(var i=0;i<catUpgradeSlots.Length;i++)
@@ -168,7 +168,7 @@ public class CatsMenu : GameMenu {
 		return index;
 	}
 	
-	public override void SortCatSlot(){
+	public virtual void SortCatSlot(){
 		var i=0;
 		
 		CatUpgradeSlot[] tempCatSlot=new CatUpgradeSlot[catNormalIndexSlots.Length];
@@ -223,18 +223,18 @@ public class CatsMenu : GameMenu {
 		AudioManager.Instance().fxVol=sfxOrigVol;//unmute
 	}
 	
-	public override void SlideToReadyMenu(){
+	public virtual void SlideToReadyMenu(){
 		SlideTo(MenuSystem.Instance().readyMenu);
 	}
 	
-	public override void UnlockAll(){
+	public virtual void UnlockAll(){
 		for(var i=0;i<catUpgradeSlots.Length;i++){
 			catUpgradeSlots[i].Unlock();
 	               AudioManager.Instance().PlaySound(AudioManager.Instance().upgradeMaxClip);
 		}
 	}
 	
-	public override void UnlockCat(WeaponType _weapon){
+	public virtual void UnlockCat(WeaponType _weapon){
 		for(var i=0;i<catUpgradeSlots.Length;i++)
 			if(catUpgradeSlots[i].weapon==_weapon){
 				catUpgradeSlots[i].Unlock();
@@ -242,11 +242,11 @@ public class CatsMenu : GameMenu {
 			}
 	}
 	
-	public override void SlideToCatsDetailMenu(){
+	public virtual void SlideToCatsDetailMenu(){
 		ShowDetailMenu();
 	}
 	
-	public override void SlideToSlotMenu(){
+	public virtual void SlideToSlotMenu(){
 		MenuSystem ms=MenuSystem.Instance();
 		
 		if(Database.Instance().tutorials[2]!=0
@@ -262,12 +262,12 @@ public class CatsMenu : GameMenu {
 		}
 		else{
 			SlideTo(ms.catSlotMenu);
-			ms.catSlotMenu.backBtn.releaseFunc = ms.catSlotMenu.SlideToCatsMenu;
+			ms.catSlotMenu.backBtn.releaseFunc = new CallableAction(ms.catSlotMenu.SlideToCatsMenu);
 		}
 	}
 	
 	//foodSlot
-	public override void ChangeFeedIcon(){
+	public virtual void ChangeFeedIcon(){
 		var food1="ITEM_100";
 		var food2="ITEM_101";
 		var food3="ITEM_102";
@@ -317,7 +317,7 @@ public class CatsMenu : GameMenu {
 	}
 	
 	//foodSlot
-	public override void SlotFood(){
+	public virtual void SlotFood(){
 		var wm=WeaponManager.Instance();
 		
 		feedCoins=ConfigHelper.Instance().catConfig.feedCoins;
@@ -350,7 +350,7 @@ public class CatsMenu : GameMenu {
 	}
 	
 	//foodSlot
-	public override void ConfirmSlotFood(){
+	public virtual void ConfirmSlotFood(){
 		//tutorial
 		if(TutorialManager.Instance().InTutorial(TutorialStage.FeedCat))
 			feedCoins=0;
@@ -373,7 +373,7 @@ public class CatsMenu : GameMenu {
 					MessageManager.Instance().AddMessage(
 						Language.Get("Message","Menu"),
 						Language.Get("Insufficient coins.","Menu"),
-						MenuSystem.Instance().coinPanel.ShowMenu
+						new CallableAction(MenuSystem.Instance().coinPanel.ShowMenu)
 					);
 					MessageManager.Instance().SetYNDisplay(
 						Language.Get("GET NOW","Menu"),
@@ -394,15 +394,15 @@ public class CatsMenu : GameMenu {
 		}
 	}
 	
-	public override void SetCat(WeaponType _weapon){
+	public virtual void SetCat(WeaponType _weapon){
 		weapon=_weapon;
 	}
 	
-	public override void SetBackFunc(Callback _func){
+	public override void SetBackFunc(Boo.Lang.ICallable _func){
 		backBtn.releaseFunc=_func;
 	}
 	
-	public override void ShowFeedUnlock(){
+	public virtual void ShowFeedUnlock(){
 		int curMission=MissionManager.Instance().curMissionIndex;
 		int unLockMission=2;
 		string str1=Language.Get("UnlockTip1","Tip");
@@ -413,7 +413,7 @@ public class CatsMenu : GameMenu {
 		);
 	}
 	
-	public override void ShowDetailMenu(){
+	public virtual void ShowDetailMenu(){
 		catMenuSlotList.ChangeSelectCat();
 		
 		var wm=WeaponManager.Instance();
@@ -493,13 +493,13 @@ public class CatsMenu : GameMenu {
 	
 	
 	
-	public override int GetShootCount(int _level){
+	public virtual int GetShootCount(int _level){
 		if(_level<=2) return 2;
 		else if(_level<7) return 6;
 		else return 10;
 	}
 	
-	public override void CheckHasFood(){
+	public virtual void CheckHasFood(){
 		hasFood=false;//initial value
 		
 		ItemData id=null;
@@ -645,7 +645,7 @@ public class CatsMenu : GameMenu {
 	}
 	
 	//change the level of cat dynamically
-	public override void UpdatePreviewAnimation(){
+	public virtual void UpdatePreviewAnimation(){
 		if(tempObj!=null)
 			Destroy(tempObj);
 		
@@ -697,18 +697,18 @@ public class CatsMenu : GameMenu {
 		}
 	}
 	
-	public override void SlideToCatsMenu(){
+	public virtual void SlideToCatsMenu(){
 		SlideTo(MenuSystem.Instance().catsMenu);
 	}
 	
-	public override void FreeUpgradeWithVideo(){
+	public virtual void FreeUpgradeWithVideo(){
 		MessageManager.Instance().AddMessage(
 			Language.Get("Message","Menu"),
-         	Language.Get("VideoAdAskUpgrade","Tip"), PlayVideoToUpgrade
+         	Language.Get("VideoAdAskUpgrade","Tip"), new CallableAction(PlayVideoToUpgrade)
 		);
 	}
 	
-	public override void PlayVideoToUpgrade(){
+	public virtual void PlayVideoToUpgrade(){
 		WatchVideoManager.Instance().Play(
 			delegate() {
 				//start
@@ -717,7 +717,7 @@ public class CatsMenu : GameMenu {
 				MessageManager.Instance().AddOKMessage(
 					Language.Get("Message","Menu"),
 					Language.Get("VideoAdCatUpgradeSuccess","Tip"),
-		         	delegate(){FreeUpgrade();}
+		         	new CallableAction(delegate(){FreeUpgrade();})
 		        );
 			},
 			delegate() {
@@ -737,31 +737,31 @@ public class CatsMenu : GameMenu {
 		);
 	}
 	
-	public override void ShowFreeButton(){
+	public virtual void ShowFreeButton(){
 		var db=Database.Instance();
 		
 		freeUpgradeBtn.gameObject.SetActive(true);
-		freeUpgradeBtn.releaseFunc=FreeUpgradeWithVideo;
+		freeUpgradeBtn.releaseFunc=new CallableAction(FreeUpgradeWithVideo);
 		(freeUpgradeBtn.GetComponent(typeof(exSpriteBorder)) as exSpriteBorder).SetBorder(
 			db.blueBorder.guiBorder,db.blueBorder.atlas,db.blueBorder.index
 		);
 	}
 	
-	public override void HideFreeButton(){
+	public virtual void HideFreeButton(){
 		freeUpgradeBtn.gameObject.SetActive(false);
 	}
 	
-	public override void GrayFreeButton(){
+	public virtual void GrayFreeButton(){
 		var db=Database.Instance();
 		
 		freeUpgradeBtn.gameObject.SetActive(true);
-		freeUpgradeBtn.releaseFunc=NoVideo;
+		freeUpgradeBtn.releaseFunc=new CallableAction(NoVideo);
 		(freeUpgradeBtn.GetComponent(typeof(exSpriteBorder)) as exSpriteBorder).SetBorder(
 			db.grayBorder.guiBorder,db.grayBorder.atlas,db.grayBorder.index
 		);
 	}
 	
-	public override void NoVideo(){
+	public virtual void NoVideo(){
 		MessageManager.Instance().AddMessage(
 			Language.Get("Message","Menu"),
 		    Language.Get("VideoAdNoVideo","Tip")
@@ -769,7 +769,7 @@ public class CatsMenu : GameMenu {
 	}
 	
 	//for freeUpgrade
-	public override bool CanShowFreeButton(){
+	public virtual bool CanShowFreeButton(){
 		var wm = WeaponManager.Instance();
 		var am=AudioManager.Instance();
 		
@@ -791,7 +791,7 @@ public class CatsMenu : GameMenu {
 		return value;
 	}
 	
-	public override void FreeUpgrade(){
+	public virtual void FreeUpgrade(){
 		var db=Database.Instance();
 		var wm = WeaponManager.Instance();
 		var am=AudioManager.Instance();
@@ -820,7 +820,7 @@ public class CatsMenu : GameMenu {
 		UpdateText();
 	}
 	
-	public override void Upgrade(){
+	public virtual void Upgrade(){
 		var db=Database.Instance();
 		var wm = WeaponManager.Instance();
 		var am=AudioManager.Instance();
@@ -834,7 +834,7 @@ public class CatsMenu : GameMenu {
 			MessageManager.Instance().AddMessage(
 				Language.Get("Message","Menu"),
 				Language.Get("Insufficient coins.","Menu"),
-				MenuSystem.Instance().coinPanel.ShowMenu
+				new CallableAction(MenuSystem.Instance().coinPanel.ShowMenu)
 			);
 			MessageManager.Instance().SetYNDisplay(
 				Language.Get("GET NOW","Menu"),
@@ -846,7 +846,7 @@ public class CatsMenu : GameMenu {
 			MessageManager.Instance().AddMessage(
 				Language.Get("Message","Menu"),
 				Language.Get("Insufficient fish.","Menu"),
-				MenuSystem.Instance().fishPanel.ShowMenu
+				new CallableAction(MenuSystem.Instance().fishPanel.ShowMenu)
 			);
 			MessageManager.Instance().SetYNDisplay(
 				Language.Get("GET NOW","Menu"),
@@ -894,11 +894,11 @@ public class CatsMenu : GameMenu {
 		}
 	}
 	
-	public override void ShowUpgrade(){
+	public virtual void ShowUpgrade(){
 		MessageManager.Instance().AddMessage(
 			Language.Get("Message","Menu"),
    		Language.Get("UpgradeCatTip","Tip"),
-   		Upgrade,RequestUpgradeMax
+   		new CallableAction(Upgrade),new CallableAction(RequestUpgradeMax)
 		);
 		
 		MessageManager.Instance().SetChooseDisplay(
@@ -908,7 +908,7 @@ public class CatsMenu : GameMenu {
 	}
 	
 	//buy upgrade to max
-	public override void RequestUpgradeMax(){
+	public virtual void RequestUpgradeMax(){
 		var item=new ShopIAPItem();
 		
 		item.SetProduct(new Hashtable{
@@ -927,11 +927,11 @@ public class CatsMenu : GameMenu {
 		item.RequestDeal();
 	}
 	
-	public override void EvolveCat(){
+	public virtual void EvolveCat(){
 		MessageManager.Instance().AddMessage(
 			Language.Get("Message","Menu"),
 			Language.Get("EvolveTip","Tip"),
-		   	Upgrade,RequestUpgradeMax
+		   	new CallableAction(Upgrade),new CallableAction(RequestUpgradeMax)
 		);
 		
 		MessageManager.Instance().SetChooseDisplay(
@@ -940,7 +940,7 @@ public class CatsMenu : GameMenu {
 		);
 	}
 	
-	public override void UpdateText(){
+	public virtual void UpdateText(){
 		var db=Database.Instance();
 		var wm = WeaponManager.Instance();
 		
@@ -1014,7 +1014,7 @@ public class CatsMenu : GameMenu {
 		}
 	}
 	
-	public override void AddMoodPoint(float _point){
+	public virtual void AddMoodPoint(float _point){
 		var wm = WeaponManager.Instance();
 		wm.weapons[(int)weapon].AddMoodPoint(_point);
 		
@@ -1023,7 +1023,7 @@ public class CatsMenu : GameMenu {
 		Database.Instance().Save();
 	}
 	
-	public override void UpdateMood(){
+	public virtual void UpdateMood(){
 		var wm = WeaponManager.Instance();
 		
 		moodPoint.SetValue(wm.weapons[(int)weapon].moodPoint);

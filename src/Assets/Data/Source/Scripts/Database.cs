@@ -57,6 +57,8 @@ public class Database : MonoBehaviour
 	//Game right preview
 	public GameObject[] shipPreview;
 	public GameObject[] subshipPrefab;
+	public UpgradeItem[] upgradeList;
+	[Serializable] public class UpgradeItem { public bool[] itemLevel; }
 
 	private UpdateBonusRecord tmpBonus;
 	
@@ -173,7 +175,7 @@ public class Database : MonoBehaviour
 				{
 					tmpBonus = bonusRecords[i];
 					string message = string.Format(Language.Get("UpdateBonusMessage","Menu"),tmpBonus.fish, tmpBonus.stamina);
-					MessageManager.Instance().AddOKMessage(Language.Get("Message","Menu"),message, GetReward);
+					MessageManager.Instance().AddOKMessage(Language.Get("Message","Menu"),message, new CallableAction(GetReward));
 				}
 				Instance ().Save ();
 				bonusRecords[i].@checked = true;

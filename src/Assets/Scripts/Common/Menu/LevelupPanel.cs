@@ -17,10 +17,10 @@ public class LevelupPanel : BasePanel
 	public override void Start()
 	{
 		base.Start();
-		shareBtn.releaseFunc = MenuSystem.Instance().sharePanel.ShowMenu;	
+		shareBtn.releaseFunc = new CallableAction(MenuSystem.Instance().sharePanel.ShowMenu);	
 	}
 	
-	public override void ShowBonus(int _level)
+	public virtual void ShowBonus(int _level)
 	{
 		this.gameObject.SetActive(true);
 		var app_url = PlayerPrefs.GetString("app_url", "0");
@@ -42,7 +42,7 @@ public class LevelupPanel : BasePanel
 		bgFade = cc.ShowFade(this.transform.position.z + 5);
 		
 		am.PlaySound(am.menuPull);
-		InputManager.Instance().AddBackFunction(HideMenu);
+		InputManager.Instance().AddBackFunction(new CallableAction(HideMenu));
 		
 		var levelBonus = Database.Instance().GetLevelBonus(_level);
 		
@@ -75,7 +75,7 @@ public class LevelupPanel : BasePanel
 		base.HideMenu();
 	}
 	
-	public override void CheckUnlock(int _level)
+	public virtual void CheckUnlock(int _level)
 	{
 		string str = string.Empty;
 		

@@ -7,7 +7,7 @@ public class RemoveAdsPanel : BasePanel
 	public override void Start()
 	{
 		base.Start();
-		bShop.releaseFunc = MenuSystem.Instance().fishPanel.ShowMenu;
+		bShop.releaseFunc = new CallableAction(MenuSystem.Instance().fishPanel.ShowMenu);
 
 	}
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Boomlagoon.SimpleJSON;
+
 
 [System.Serializable]
 public class ResultMenu : MonoBehaviour
@@ -96,14 +96,14 @@ public class ResultMenu : MonoBehaviour
 	public virtual void Start()
 	{
 		MenuSystem ms = MenuSystem.Instance();
-		homeBtn.releaseFunc = SlideToNextMenu;
-		homeBtn2.releaseFunc = SlideToNextMenu;
-		restartBtn.releaseFunc = gm.SlideToRestart;
-		shareBtn.releaseFunc = ms.sharePanel.ShowMenu;
-		shipUpgradeBtn.releaseFunc = ms.shipUpgradeMenu.ShowMenu;
-		catUpgradeBtn.releaseFunc = ms.catUpgradeMenu.ShowMenuWithCatBar;
-		freeBtn.releaseFunc  = OfferwallManager.Instance().ShowOfferwall;
-		presentBtn.releaseFunc = ms.presentMenu.ShowMenu;
+		homeBtn.releaseFunc = new CallableAction(SlideToNextMenu);
+		homeBtn2.releaseFunc = new CallableAction(SlideToNextMenu);
+		restartBtn.releaseFunc = new CallableAction(gm.SlideToRestart);
+		shareBtn.releaseFunc = new CallableAction(ms.sharePanel.ShowMenu);
+		shipUpgradeBtn.releaseFunc = new CallableAction(ms.shipUpgradeMenu.ShowMenu);
+		catUpgradeBtn.releaseFunc = new CallableAction(ms.catUpgradeMenu.ShowMenuWithCatBar);
+		freeBtn.releaseFunc  = new CallableAction(OfferwallManager.Instance().ShowOfferwall);
+		presentBtn.releaseFunc = new CallableAction(ms.presentMenu.ShowMenu);
 
 	}
 	
@@ -306,7 +306,7 @@ public class ResultMenu : MonoBehaviour
 		UpdateLevelUpTimes ();
 		
 		InputManager.Instance().ClearBackFunction();
-		InputManager.Instance().AddBackFunction(SlideToNextMenu);
+		InputManager.Instance().AddBackFunction(new CallableAction(SlideToNextMenu));
 		
 		homeBtn2.gameObject.SetActive(true);
 		shipUpgradeBtn.gameObject.SetActive(true);
@@ -370,8 +370,8 @@ public class ResultMenu : MonoBehaviour
 	{
 		var ms = MenuSystem.Instance();
 		ms.actionList = new System.Collections.Generic.Queue<Boo.Lang.ICallable>();	
-		ms.actionList.Enqueue(gm.GotoBase);
-		ms.actionList.Enqueue(ms.readyMenu.SlideToCatMenu);	
+		ms.actionList.Enqueue(new CallableAction(gm.GotoBase));
+		ms.actionList.Enqueue(new CallableAction(ms.readyMenu.SlideToCatMenu));	
 		
 		StartCoroutine(ms.PerformActions());
 	}
@@ -380,7 +380,7 @@ public class ResultMenu : MonoBehaviour
 	{
 		var ms = MenuSystem.Instance();
 		ms.actionList = new System.Collections.Generic.Queue<Boo.Lang.ICallable>();	
-		ms.actionList.Enqueue(gm.GotoBase);
+		ms.actionList.Enqueue(new CallableAction(gm.GotoBase));
 	
 		StartCoroutine(ms.PerformActions());
 	}

@@ -15,12 +15,12 @@ public class ScreenShotPanel : BasePanel
 		curPosition = this.transform.localPosition;
 	}
 	
-	public override Texture2D GetTexture()
+	public virtual Texture2D GetTexture()
 	{
 		return curTex;
 	}
 	
-	public override void DestroyTexture()
+	public virtual void DestroyTexture()
 	{
 		if(curTex != null)
 		{
@@ -32,7 +32,7 @@ public class ScreenShotPanel : BasePanel
 		}
 	}
 	
-	public override void UpdateScreenShot()
+	public virtual void UpdateScreenShot()
 	{
 		if(curTex != null)
 		{
@@ -67,7 +67,7 @@ public class ScreenShotPanel : BasePanel
 
 			screenShotOut.width = (270 * curTex.width * 1f) / curTex.height;
 			screenShotOut.height = 270;
-			backBtn.releaseFunc = ShowMenu;
+			backBtn.releaseFunc = new CallableAction(ShowMenu);
 		}
 	}
 	
@@ -82,9 +82,9 @@ public class ScreenShotPanel : BasePanel
 		iTween.RotateTo(this.gameObject, iTween.Hash("z", 0, "time", 0.5f));
 		iTween.ScaleTo(this.gameObject, iTween.Hash("x", 3, "y", 3, "time", 0.5f));
 		
-		InputManager.Instance().AddBackFunction(HideMenu);
+		InputManager.Instance().AddBackFunction(new CallableAction(HideMenu));
 		
-		backBtn.releaseFunc = HideMenu;
+		backBtn.releaseFunc = new CallableAction(HideMenu);
 	}	
 	
 	public override void HideMenu()
@@ -96,8 +96,8 @@ public class ScreenShotPanel : BasePanel
 		iTween.RotateTo(this.gameObject, iTween.Hash("z", 10, "time", 0.5f));
 		iTween.ScaleTo(this.gameObject, iTween.Hash("x", 1, "y", 1, "time", 0.5f));
 		
-		InputManager.Instance().RemoveBackFunction(HideMenu);
+		InputManager.Instance().RemoveBackFunction(new CallableAction(HideMenu));
 		
-		backBtn.releaseFunc = ShowMenu;
+		backBtn.releaseFunc = new CallableAction(ShowMenu);
 	}
 }

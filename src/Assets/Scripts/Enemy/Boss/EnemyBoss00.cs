@@ -124,19 +124,19 @@ public class EnemyBoss00 : Enemy {
 		iTween.Stop(door);
 	}
 
-	public override void OpenDoor() 
+	public virtual void OpenDoor() 
 	{ 
 		iTween.MoveTo(door, iTween.Hash("x",0,"islocal",true,"time",3, "oncompletetarget", gameObject, "oncomplete", "CallStage"));
 			
 	}
 	
-	public override void CloseDoor() 
+	public virtual void CloseDoor() 
 	{ 
 		iTween.MoveTo(door, iTween.Hash("x", -100, "islocal", true, "time", 3));
 			
 	}
 	
-	public override void CallStage() 
+	public virtual void CallStage() 
 	{
 		stage = "GeneratingEnemy";
 		GenerateEnemy();
@@ -146,7 +146,7 @@ public class EnemyBoss00 : Enemy {
 	
 
 
-	public override void GenerateEnemy() 
+	public virtual void GenerateEnemy() 
 	{
 		if(stage != "GeneratingEnemy")
 			return;

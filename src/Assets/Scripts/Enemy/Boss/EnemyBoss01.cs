@@ -153,19 +153,19 @@ public class EnemyBoss01 : Enemy {
 		iTween.Stop(door);
 	}
 
-	public override void OpenDoor() 
+	public virtual void OpenDoor() 
 	{ 
 		iTween.MoveTo(door, iTween.Hash("x",0,"islocal",true,"time",3, "oncompletetarget", gameObject, "oncomplete", "CallStage"));
 			
 	}
 	
-	public override void CloseDoor() 
+	public virtual void CloseDoor() 
 	{ 
 		iTween.MoveTo(door, iTween.Hash("x",-100,"islocal",true,"time",3));
 			
 	}
 	
-	public override void CallStage() 
+	public virtual void CallStage() 
 	{
 		stage = "GeneratingEnemy";
 		GenerateEnemy();
@@ -175,7 +175,7 @@ public class EnemyBoss01 : Enemy {
 	
 
 
-	public override void GenerateEnemy() 
+	public virtual void GenerateEnemy() 
 	{
 		MG2Up = GenerateMG2();
 	}
@@ -201,7 +201,7 @@ public class EnemyBoss01 : Enemy {
 	}
 	
 	
-	public override void GenerateBomb() 
+	public virtual void GenerateBomb() 
 	{
 		GameObject ge = (GameObject) Instantiate(bombPrefab, bombGeneratePosition.position + new Vector3(0, 0,1 + Random.Range(-0.5f, 0.5f)), Quaternion.identity);
 		Enemy enemy = ge.GetComponent(typeof(Enemy)) as Enemy;

@@ -148,7 +148,7 @@ public class EnemyBoss02 : Enemy {
 		base.OnDestroy();
 	}
 	
-	public override void MachineGunStage() 
+	public virtual void MachineGunStage() 
 	{
 		int i = 0;
 		for(;i < 3; ++i)
@@ -168,14 +168,14 @@ public class EnemyBoss02 : Enemy {
 		
 	}
 	
-	public override void GotoMissleGunStage() 
+	public virtual void GotoMissleGunStage() 
 	{
 		iTween.RotateTo(body, iTween.Hash("z", 180, "time", 5, "oncompletetarget", this.gameObject));
 		
 		MissleGunStage();
 	}
 	
-	public override void MissleGunStage() 
+	public virtual void MissleGunStage() 
 	{
 		int i=3;
 		for(;i < enemies.Length; ++i) {
@@ -194,7 +194,7 @@ public class EnemyBoss02 : Enemy {
 		stage = 2;
 	}
 	
-	public override bool WeaponAlive() {
+	public virtual bool WeaponAlive() {
 		int count = 0;
 		for(int i=0;i < enemies.Length; ++i) {
 			if(enemies[i].ent.alive)
@@ -207,7 +207,7 @@ public class EnemyBoss02 : Enemy {
 		return count > 0;
 	}
 	
-	public override void GenerateEnemy() {
+	public virtual void GenerateEnemy() {
 		EnemyManager mine = EnemyManager.Instance();
 		Vector3 pos = new Vector3(200,Random.Range(300f, -200f), Random.Range(-1.0f,1.0f));
 		GameObject en1 = mine.GenerateEnemy(EnemyType.EnemyMissile, mine.transform.position + pos, EnemyPath.FleetPath, 0,0);
@@ -215,13 +215,13 @@ public class EnemyBoss02 : Enemy {
 		GameObject en2 = mine.GenerateEnemy(EnemyType.EnemyMGGun2, mine.transform.position + pos2, EnemyPath.FleetPath, 0,0);
 	}
 	
-	public override void GenerateBomber() {
+	public virtual void GenerateBomber() {
 		EnemyManager mine = EnemyManager.Instance();
 		Vector3 pos = new Vector3(200,Random.Range(300f, -200f), Random.Range(-1.0f,1.0f));
 		GameObject en1 = mine.GenerateEnemy(EnemyType.EnemyBomber, mine.transform.position + pos, EnemyPath.Straight, 0,0);
 	}
 	
-	public override void GenerateDropBomb() {
+	public virtual void GenerateDropBomb() {
 		DropBomb db = null;
 		EquipSlot cs = InputManager.Instance().GetCatSlot();
 		if(cs != null) {

@@ -17,8 +17,8 @@ public class PauseMenu : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		resumeBtn.releaseFunc = gm.GameResume;
-		homeBtn.releaseFunc = gm.QuitGame;
+		resumeBtn.releaseFunc = new CallableAction(gm.GameResume);
+		homeBtn.releaseFunc = new CallableAction(gm.QuitGame);
 	}
 	
 	public virtual void ShowMenu()

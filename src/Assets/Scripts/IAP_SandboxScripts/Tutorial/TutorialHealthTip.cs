@@ -23,7 +23,7 @@ public class TutorialHealthTip : BasePanel
 		backBtn.gameObject.SetActive (true);
 	}
 
-	public override void Awake ()
+	public virtual void Awake ()
 	{
 		dragPos = drag.transform.localPosition;
 		dropPos = drop.transform.localPosition;
@@ -45,7 +45,7 @@ public class TutorialHealthTip : BasePanel
 		Stats.Analytics.LogEvent ("TapOKInGameTutorial");
 	}
 
-	public override void ShowTutorial ()
+	public virtual void ShowTutorial ()
 	{
 		stage = 1;
 		textTip1.FadeIn (1f);
@@ -61,7 +61,7 @@ public class TutorialHealthTip : BasePanel
 		drop.transform.localPosition = dropPos;
 	}
 	
-	public override void ShowNext ()
+	public virtual void ShowNext ()
 	{
 		textTip2.FadeIn (1f);
 		drag.SetActive (true);	
@@ -72,7 +72,7 @@ public class TutorialHealthTip : BasePanel
 			"easetype", iTween.EaseType.linear, "oncompletetarget", this.gameObject, "oncomplete", "ShowMachineGun"));		
 	}
 	
-	public override void ShowMachineGun ()
+	public virtual void ShowMachineGun ()
 	{	
 		machineGun.SetActive (true);				
 		hp = 1.0f;
@@ -83,7 +83,7 @@ public class TutorialHealthTip : BasePanel
 		drag.SetActive (false);	
 	}
 	
-	public override void Update ()
+	public virtual void Update ()
 	{
 		if (stage == 1) {
 			if (hp > 0) {

@@ -25,7 +25,7 @@ public class TutorialSelectNewCat : TutorialFlow
 		}
 	}
 
-	public override void SelectWeakCat ()
+	public virtual void SelectWeakCat ()
 	{
 		int minIndex = 0;
 		for (int i=0; i<ui.storyModeReadyPanel.catTeamBar.teamSlots.Length; i++) {
@@ -41,7 +41,7 @@ public class TutorialSelectNewCat : TutorialFlow
 		NextStage ();
 	}
 
-	public override int GetNewCatSelectSlotIndex ()
+	public virtual int GetNewCatSelectSlotIndex ()
 	{
 		int index;
 		if (ui.storyModeReadyPanel.catTeamBar.catSelectBar.selectSlots.Count == 0)
@@ -58,7 +58,7 @@ public class TutorialSelectNewCat : TutorialFlow
 		return index;
 	}
 
-	public override void SelectCat ()
+	public virtual void SelectCat ()
 	{
 		if (stage == 2) {
 			int index = GetNewCatSelectSlotIndex (); 

@@ -18,7 +18,7 @@ public class TutorialUnlockEndless : TutorialFlow
 		}
 	}
 
-	public override void UnlockEndlessStage ()
+	public virtual void UnlockEndlessStage ()
 	{
 		SetTarget (ui.storyModeMenu.endlessLevelPoints [0].gameObject, new Vector3 (0, 0, 0));
 		Debug.Log ("Unlock Endless Mode.");

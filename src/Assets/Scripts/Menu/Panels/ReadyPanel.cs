@@ -34,7 +34,7 @@ public class ReadyPanel : BasePanel
     {
     }   
     
-    public override void UpdateMissionText()
+    public virtual void UpdateMissionText()
     {
     }
     
@@ -42,15 +42,15 @@ public class ReadyPanel : BasePanel
     {
     }
     
-    public override void Hide()
+    public virtual void Hide()
     {
     }
     
-    public override void HideImmediately()
+    public virtual void HideImmediately()
     {
     }
     
-    protected override void GoToGame()
+    protected virtual void GoToGame()
     {
     }
 }

@@ -249,8 +249,8 @@ public class ShopPack : MonoBehaviour
 			string buying = null;
 			if(sData.player.GetFish() < payFish)
 			{
-				MessageManager.Instance().AddMessage( Language.Get("Message", "Menu"), Language.Get("Insufficient fish.","Menu"),()=>
-				{ MenuSystem.Instance().fishPanel.ShowMenu();});
+				MessageManager.Instance().AddMessage( Language.Get("Message", "Menu"), Language.Get("Insufficient fish.","Menu"),new CallableAction(()=>
+				{ MenuSystem.Instance().fishPanel.ShowMenu();}));
                 MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE","Menu"));
 				audioManager.PlaySound(audioManager.errorClip);
 			}

@@ -16,8 +16,8 @@ public class StatsMenu : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		statsBtn.tapFunc = ShowText;
-		statsBtn.releaseFunc = HideText;
+		statsBtn.tapFunc = new CallableAction(ShowText);
+		statsBtn.releaseFunc = new CallableAction(HideText);
 	}
 	
 	public virtual void ShowText()
@@ -40,7 +40,7 @@ public class StatsMenu : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		if(statsBtn.stage == (int)CustomButton.BtnStage.Press)
+		if(statsBtn.stage == 1)
 		{
 			float x = Camera.main.ScreenToWorldPoint(Input.mousePosition).x;
 			stats.transform.position = new Vector3(x, stats.transform.position.y, stats.transform.position.z);

@@ -36,7 +36,7 @@ public class TitleMenu : GameMenu
 		tVersion.text = string.Format("ver. {0}", ConfigHelper.Instance().GetBundleVersion());
 	}
 	
-	public override void UpdateLogo()
+	public virtual void UpdateLogo()
 	{
 		if(logo != null)
 			GameObject.Destroy(logo);
@@ -56,7 +56,7 @@ public class TitleMenu : GameMenu
 		logo.transform.localPosition = new Vector3(0, 0, -5);
 	}
 	
-	public override void ChangedLanguage(LanguageCode _code)
+	public virtual void ChangedLanguage(LanguageCode _code)
 	{
 		UpdateLogo();
 	}
@@ -64,19 +64,19 @@ public class TitleMenu : GameMenu
 	public override void Start()
 	{
 		MenuSystem menuSystem = MenuSystem.Instance();
-		optionBtn.releaseFunc = menuSystem.optionMenuChina.ShowMenu;
-		gameStartBtn.releaseFunc = FadeToMainMenu;
-		chineseMoreGamesBtn.releaseFunc = SmsBillingAndroid.Instance.GetMore;
-		bLevel.releaseFunc = ConfigHelper.Instance().CallRequestDialyLevel;
+		optionBtn.releaseFunc = new CallableAction(menuSystem.optionMenuChina.ShowMenu);
+		gameStartBtn.releaseFunc = new CallableAction(FadeToMainMenu);
+		chineseMoreGamesBtn.releaseFunc = new CallableAction(SmsBillingAndroid.Instance.GetMore);
+		bLevel.releaseFunc = new CallableAction(ConfigHelper.Instance().CallRequestDialyLevel);
 		
 		am.bgm.volume = am.bgmVol;
 		
 		showed = false;
 		
-		googlePlayButton.releaseFunc = TooglePanel;
-		leaderboardBtn.releaseFunc = ShowLeaderboard;
-		achievementBtn.releaseFunc = ShowAchievement;
-		moreGamesBtn.releaseFunc = ShowMoreGames;
+		googlePlayButton.releaseFunc = new CallableAction(TooglePanel);
+		leaderboardBtn.releaseFunc = new CallableAction(ShowLeaderboard);
+		achievementBtn.releaseFunc = new CallableAction(ShowAchievement);
+		moreGamesBtn.releaseFunc = new CallableAction(ShowMoreGames);
 		
 		googlePlayButton.gameObject.SetActive(false);
 		leaderboardBtn.gameObject.SetActive(false);
@@ -89,7 +89,7 @@ public class TitleMenu : GameMenu
 		ShowMenu();
 	}
 	
-	public override void FadeToMainMenu()
+	public virtual void FadeToMainMenu()
 	{
 
 		Stats.Analytics.LogEvent("TapStartInTitleMenu");
@@ -105,7 +105,7 @@ public class TitleMenu : GameMenu
 		base.ShowMenu();
 		MenuSystem.Instance().infoMenu.HideMenu();
 		InputManager.Instance().ClearBackFunction();
-		InputManager.Instance().AddBackFunction(()=>{ InputManager.Instance().ShowQuit();});
+		InputManager.Instance().AddBackFunction(new CallableAction(()=>{ InputManager.Instance().ShowQuit();}));
 		showed = false;
 		
 		leaderboardBtn.transform.localPosition = new Vector3(leaderboardBtn.transform.localPosition.x, 100, leaderboardBtn.transform.localPosition.z);
@@ -118,7 +118,7 @@ public class TitleMenu : GameMenu
 			bLevel.gameObject.SetActive(false);
 	}
 	
-	public override void GotoReadyMenu()
+	public virtual void GotoReadyMenu()
 	{
 		if(data.tutorials[(int)Tutorial.Part.TitleMenu] == 1)
 		{
@@ -140,25 +140,25 @@ public class TitleMenu : GameMenu
 		Database.Instance().CheckUpdateBonus();
 	}
 	
-	public override void ShowLeaderboard()
+	public virtual void ShowLeaderboard()
 	{
 	}
 	
-	public override void ShowAchievement()
+	public virtual void ShowAchievement()
 	{
 	}
 	
-	public override void TooglePanel()
+	public virtual void TooglePanel()
 	{
 	}
 	
-	public override void AfterHideGooglePanel()
+	public virtual void AfterHideGooglePanel()
 	{
 		leaderboardBtn.gameObject.SetActive(false);
 		achievementBtn.gameObject.SetActive(false);
 	}
 	
-	public override void ShowMoreGames()
+	public virtual void ShowMoreGames()
 	{
 		string where = "TitleMenu";
 		if(MoreGamesManager.Instance().hasCachedMoreApps(where))

@@ -22,7 +22,7 @@ public class WaitingPanel : BasePanel
 		
 		toggle = 0;
 		
-		backBtn.releaseFunc = HideMenu;
+		backBtn.releaseFunc = new CallableAction(HideMenu);
 		backBtn.gameObject.SetActive(false);
 	}
 	
@@ -42,7 +42,7 @@ public class WaitingPanel : BasePanel
 		}
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 		if((toggle < interval))
 			toggle += TimerController.realDeltaTime;

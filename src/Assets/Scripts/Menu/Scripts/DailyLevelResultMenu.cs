@@ -18,8 +18,8 @@ public class DailyLevelResultMenu : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		bOK.releaseFunc = GameManager.Instance().SlideToGotobase;
-		bBuy.releaseFunc = MenuSystem.Instance().levelPanel.PurchaseReward;
+		bOK.releaseFunc = new CallableAction(GameManager.Instance().SlideToGotobase);
+		bBuy.releaseFunc = new CallableAction(MenuSystem.Instance().levelPanel.PurchaseReward);
 	}
 	
     public virtual void Update()
@@ -80,7 +80,7 @@ public class DailyLevelResultMenu : MonoBehaviour
 		{
 		}
 		
-	    InputManager.Instance().AddBackFunction( GameManager.Instance().SlideToGotobase );
+	    InputManager.Instance().AddBackFunction( new CallableAction(GameManager.Instance().SlideToGotobase) );
 	}
 	
 	public virtual IEnumerator AddFish(int _fish)

@@ -11,14 +11,14 @@ public class ReadyPanelChina : ReadyPanel
 		Vector3 v = missionBoard.transform.localPosition;
 		missionBoard.transform.localPosition = new Vector3( v.x , v.y, z );
 		
-		playBtn.releaseFunc = CheckSkills;
+		playBtn.releaseFunc = new CallableAction(CheckSkills);
 		catSelectBar.afterHideFunc = delegate
 		{
 			subshipIcon.ShowSubship( Database.Instance().GetCurShip() );
 		};
 	}
 	
-	public override void CheckSkills()
+	public virtual void CheckSkills()
 	{
 	    ReadyPanelChina _rpc = this;
 	    if(_rpc.CheckItem("ITEM_3") && _rpc.CheckItem("ITEM_2"))
@@ -31,7 +31,7 @@ public class ReadyPanelChina : ReadyPanel
 		else
 		{
 			am.PlaySound( am.errorClip );
-			MessageManager.Instance().AddMessage(Language.Get("Message","Menu"), Language.Get("Insufficient coins.","Menu"), (menuTrigger)MenuSystem.Instance().coinPanel.ShowMenu);
+			MessageManager.Instance().AddMessage(Language.Get("Message","Menu"), Language.Get("Insufficient coins.","Menu"), new CallableAction(MenuSystem.Instance().coinPanel.ShowMenu));
 			MessageManager.Instance().SetYNDisplay( Language.Get("GET NOW","Menu"), Language.Get("I SEE","Menu") );
 		}
 	}
@@ -58,7 +58,7 @@ public class ReadyPanelChina : ReadyPanel
 		if( TutorialManager.Instance().InTutorial(TutorialStage.Departure) )
 			TutorialManager.Instance().curTutorial.NextStage();
 		
-		InputManager.Instance().AddBackFunction( _rpc.HideMenu );
+		InputManager.Instance().AddBackFunction( new CallableAction(_rpc.HideMenu) );
 		
 		UpdateMissionText();
 		
@@ -92,7 +92,7 @@ public class ReadyPanelChina : ReadyPanel
 		if( TutorialManager.Instance().InTutorial(TutorialStage.UnlockEndless) )
 			TutorialManager.Instance().curTutorial.NextStage();
 		
-		InputManager.Instance().AddBackFunction( HideMenu );
+		InputManager.Instance().AddBackFunction( new CallableAction(HideMenu) );
 		
 		UpdateMissionText();
 		
@@ -132,7 +132,7 @@ public class ReadyPanelChina : ReadyPanel
 		
 		am.PlaySound( am.menuPush );
 		if(bgFade!=null) bgFade.Hide();
-		InputManager.Instance().RemoveBackFunction( HideMenu );
+		InputManager.Instance().RemoveBackFunction( new CallableAction(HideMenu) );
 	}
 	
 	public override void Hide()
@@ -150,7 +150,7 @@ public class ReadyPanelChina : ReadyPanel
 		if(bgFade!=null) bgFade.Hide();
 		gameObject.SetActive(false);
 		
-		InputManager.Instance().RemoveBackFunction( HideMenu );
+		InputManager.Instance().RemoveBackFunction( new CallableAction(HideMenu) );
 	}
 	
 	protected override void GoToGame ()
@@ -164,7 +164,7 @@ public class ReadyPanelChina : ReadyPanel
 		if(wm.GetCatCount() < d.GetCurShip().cats)
 		{
 			am.PlaySound( am.errorClip );
-			mm.AddMessage(Language.Get("Message","Menu"), Language.Get("NotEnoughCat","Tip"), (menuTrigger)MenuSystem.Instance().catsMenu.SlideToSlotMenu);
+			mm.AddMessage(Language.Get("Message","Menu"), Language.Get("NotEnoughCat","Tip"), new CallableAction(MenuSystem.Instance().catsMenu.SlideToSlotMenu));
 			mm.SetYNDisplay( Language.Get("GotoSlot","Menu"), Language.Get("I SEE","Menu") );
 			return;
 		}

@@ -11,7 +11,7 @@ public class ReadyPanelGlobal : ReadyPanel
 		Vector3 v = missionBoard.transform.localPosition;
 		missionBoard.transform.localPosition = new Vector3( v.x , v.y, z );
 		
-		playBtn.releaseFunc = GoToGame;
+		playBtn.releaseFunc = new CallableAction(GoToGame);
 		
 		catSelectBar.afterHideFunc = delegate
 		{
@@ -42,7 +42,7 @@ public class ReadyPanelGlobal : ReadyPanel
 		if( TutorialManager.Instance().InTutorial(TutorialStage.UnlockEndless) )
 			TutorialManager.Instance().curTutorial.NextStage();
 		
-		InputManager.Instance().AddBackFunction( _rpg.HideMenu );
+		InputManager.Instance().AddBackFunction( new CallableAction(_rpg.HideMenu) );
 		
 		UpdateMissionText();
 		
@@ -93,7 +93,7 @@ public class ReadyPanelGlobal : ReadyPanel
 		am.PlaySound( am.menuPush );
 		
 		if(bgFade!=null) bgFade.Hide();
-		InputManager.Instance().RemoveBackFunction( HideMenu );
+		InputManager.Instance().RemoveBackFunction( new CallableAction(HideMenu) );
 		
 		catSelectBar.gameObject.SetActive(false);
 	}
@@ -112,7 +112,7 @@ public class ReadyPanelGlobal : ReadyPanel
 		if(bgFade!=null) bgFade.Hide();
 		gameObject.SetActive(false);
 		
-		InputManager.Instance().RemoveBackFunction( HideMenu );
+		InputManager.Instance().RemoveBackFunction( new CallableAction(HideMenu) );
 	}
 	
 	protected override void GoToGame ()
@@ -125,7 +125,7 @@ public class ReadyPanelGlobal : ReadyPanel
 		if(wm.GetCatCount() < d.GetCurShip().cats)
 		{
 			am.PlaySound( am.errorClip );
-			mm.AddMessage(Language.Get("Message","Menu"), Language.Get("NotEnoughCat","Tip"), (menuTrigger)MenuSystem.Instance().catsMenu.SlideToSlotMenu);
+			mm.AddMessage(Language.Get("Message","Menu"), Language.Get("NotEnoughCat","Tip"), new CallableAction(MenuSystem.Instance().catsMenu.SlideToSlotMenu));
 			mm.SetYNDisplay( Language.Get("GotoSlot","Menu"), Language.Get("I SEE","Menu") );
 			return;
 		}

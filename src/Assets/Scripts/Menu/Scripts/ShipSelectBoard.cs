@@ -24,7 +24,7 @@ public class ShipSelectBoard : ShipBoard
 		base.GetShip ();
 	}
 	
-	public override void DestroyShips ()
+	public virtual void DestroyShips ()
 	{
 		if(ships!=null)
 		{

@@ -28,7 +28,7 @@ public class CatSlotMachineChina : UnityEngine.MonoBehaviour
 
     public virtual void Start()
     {
-        slotBtn.tapFunc = new CompilerGenerated.hk(Slot);
+        slotBtn.tapFunc = new CallableAction(Slot);
         generator.gameObject.SetActive(false);
     }
 

@@ -73,12 +73,12 @@ public class CatSlotMenu : GameMenu
     public virtual void Start()
     {
         crazySlotBtn.gameObject.SetActive(true);
-        crazySlotBtn.releaseFunc = new CompilerGenerated.hk(CrazySlot);
+        crazySlotBtn.releaseFunc = new CallableAction(CrazySlot);
         crazySlotBtn.gameObject.SetActive(true);
         freeSlotBtn.gameObject.SetActive(false);
-        normalSlotBtn.releaseFunc = new CompilerGenerated.hk(NormalSlot);
-        advanceSlotBtn.releaseFunc = new CompilerGenerated.hk(AdvanceSlot);
-        crazySlotBtn.releaseFunc = new CompilerGenerated.hk(CrazySlot);
+        normalSlotBtn.releaseFunc = new CallableAction(NormalSlot);
+        advanceSlotBtn.releaseFunc = new CallableAction(AdvanceSlot);
+        crazySlotBtn.releaseFunc = new CallableAction(CrazySlot);
         slotWeapons = new System.Collections.Generic.List<Weapon>();
     }
 
@@ -91,7 +91,7 @@ public class CatSlotMenu : GameMenu
         UpdateAdvanceSlot();
         base.ShowMenu();
         InputManager.Instance().ClearBackFunction();
-        InputManager.Instance().AddBackFunction(new CompilerGenerated.hk(SlideToCatsMenu));
+        InputManager.Instance().AddBackFunction(new CallableAction(SlideToCatsMenu));
 
         if (Language.CurrentLanguage() == LanguageCode.ZH)
         {
@@ -111,12 +111,12 @@ public class CatSlotMenu : GameMenu
         int purchasedCats = manager.GetCatCount();
         int rest = manager.weapons.Length - purchasedCats;
         string message = Language.Get("CrazySlotTip1", "Tip");
-        MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), message, new CompilerGenerated.hk(RequestCrazySlot));
+        MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), message, new CallableAction(RequestCrazySlot));
     }
 
     public virtual void RequestCrazySlot()
     {
-        MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), ShopManager.Instance().PurchaseMessage("CrazySlot"), new CompilerGenerated.hk(BuyCrazySlotCat));
+        MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), ShopManager.Instance().PurchaseMessage("CrazySlot"), new CallableAction(BuyCrazySlotCat));
         MessageManager.Instance().SetYNDisplay(Language.Get("BUY", "Menu"), Language.Get("NO", "Menu"));
     }
 
@@ -131,7 +131,7 @@ public class CatSlotMenu : GameMenu
         if (!canFreeNormalSlot)
         {
             string message = string.Format(Language.Get("NormalSlotTipCoin1", "Tip"), normalCoins);
-            MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), message, new CompilerGenerated.hk(UseCoinsToNormalSlot));
+            MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), message, new CallableAction(UseCoinsToNormalSlot));
         }
         else UseCoinsToNormalSlot();
         catLevel = 0;
@@ -150,7 +150,7 @@ public class CatSlotMenu : GameMenu
         else
         {
             string message = string.Format(Language.Get("AdvanceSlotTipFish1", "Tip"), advanceFish);
-            MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), message, new CompilerGenerated.hk(ConfirmAdcanceSlot));
+            MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), message, new CallableAction(ConfirmAdcanceSlot));
         }
 
         catLevel = 0;
@@ -207,7 +207,7 @@ public class CatSlotMenu : GameMenu
             if (Database.Instance().player.GetCoins() < normalCoins)
             {
                 am.PlaySound(am.errorClip);
-                MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient coins.", "Menu"), new CompilerGenerated.hk(MenuSystem.Instance().coinPanel.ShowMenu));
+                MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient coins.", "Menu"), new CallableAction(MenuSystem.Instance().coinPanel.ShowMenu));
                 MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
                 return;
             }
@@ -297,7 +297,7 @@ public class CatSlotMenu : GameMenu
             if (Database.Instance().player.GetFish() < advanceFish)
             {
                 am.PlaySound(am.errorClip);
-                MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), new CompilerGenerated.hk(MenuSystem.Instance().fishPanel.ShowMenu));
+                MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), new CallableAction(MenuSystem.Instance().fishPanel.ShowMenu));
                 MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
                 return;
             }
@@ -353,7 +353,7 @@ public class CatSlotMenu : GameMenu
         float randomNumber = 0;
         float currentWeight = 0;
 
-        slotPanel.showNewItemFunc = new CompilerGenerated.hk(GetCat);
+        slotPanel.showNewItemFunc = new CallableAction(GetCat);
 
         if (slotType == 0) // normal slot
         {
@@ -729,7 +729,7 @@ public class CatSlotMenu : GameMenu
         if (stage != 0)
         {
             InputManager.Instance().ClearBackFunction();
-            InputManager.Instance().AddBackFunction(new CompilerGenerated.hk(SlideToCatsMenu));
+            InputManager.Instance().AddBackFunction(new CallableAction(SlideToCatsMenu));
         }
         else SlideTo(MenuSystem.Instance().catsMenu);
     }

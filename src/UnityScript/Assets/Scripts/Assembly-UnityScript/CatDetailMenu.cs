@@ -59,21 +59,21 @@ public class CatDetailMenu : GameMenu {
 
 	public override void Start()
 	{
-		feedBtn.releaseFunc = new CompilerGenerated.hk(SlotFood);
-		feedEmptyBtn.releaseFunc = new CompilerGenerated.hk(ShowFeedUnlock);
+		feedBtn.releaseFunc = new CallableAction(SlotFood);
+		feedEmptyBtn.releaseFunc = new CallableAction(ShowFeedUnlock);
 		((UnityEngine.Component)freeUpgradeBtn).gameObject.SetActive(false);
-		freeUpgradeBtn.releaseFunc = new CompilerGenerated.hk(FreeUpgradeWithVideo);
+		freeUpgradeBtn.releaseFunc = new CallableAction(FreeUpgradeWithVideo);
 	}
 
-	public override void SlotFood()
+	public virtual void SlotFood()
 	{
 		WeaponManager weaponManager = WeaponManager.Instance();
 		feedCoins = ConfigHelper.Instance().catConfig.feedCoins;
 		string text = string.Format(Language.Get("FeedCatTip", "Tip"), feedCoins);
-		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), text, new CompilerGenerated.hk(ConfirmSlotFood));
+		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), text, new CallableAction(ConfirmSlotFood));
 	}
 
-	public override void ConfirmSlotFood()
+	public virtual void ConfirmSlotFood()
 	{
 		if (TutorialManager.Instance().InTutorial(TutorialStage.FeedCat))
 		{
@@ -83,7 +83,7 @@ public class CatDetailMenu : GameMenu {
 		if (Database.Instance().player.GetCoins() < feedCoins)
 		{
 			instance.PlaySFX(instance.errorClip);
-			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient coins.", "Menu"), new CompilerGenerated.hk(((CoinPanel)MenuSystem.Instance().coinPanel).ShowMenu));
+			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient coins.", "Menu"), new CallableAction(((CoinPanel)MenuSystem.Instance().coinPanel).ShowMenu));
 			MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
 		}
 		else
@@ -106,7 +106,7 @@ public class CatDetailMenu : GameMenu {
 		}
 	}
 
-	public override void SetCat(WeaponType _weapon)
+	public virtual void SetCat(WeaponType _weapon)
 	{
 		weapon = _weapon;
 	}
@@ -116,7 +116,7 @@ public class CatDetailMenu : GameMenu {
 		backBtn.releaseFunc = _func;
 	}
 
-	public override void ShowFeedUnlock()
+	public virtual void ShowFeedUnlock()
 	{
 		int curMissionIndex = MissionManager.Instance().curMissionIndex;
 		int num = 2;
@@ -128,23 +128,23 @@ public class CatDetailMenu : GameMenu {
 	{
 	}
 
-	public override void SlideToCatsMenu()
+	public virtual void SlideToCatsMenu()
 	{
 		((GameMenu)this).SlideTo((GameMenu)MenuSystem.Instance().catsMenu);
 	}
 
-	public override void FreeUpgradeWithVideo()
+	public virtual void FreeUpgradeWithVideo()
 	{
-		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("VideoAdAskUpgrade", "Tip"), new CompilerGenerated.hk(PlayVideoToUpgrade));
+		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("VideoAdAskUpgrade", "Tip"), new CallableAction(PlayVideoToUpgrade));
 	}
 
-	public override void PlayVideoToUpgrade()
+	public virtual void PlayVideoToUpgrade()
 	{
-		WatchVideoManager.Instance().Play(new CompilerGenerated.hk(() =>
+		WatchVideoManager.Instance().Play(new CallableAction(() =>
 		{
-		}), new CompilerGenerated.hk(() => MessageManager.Instance().AddOKMessage(Language.Get("Message", "Menu"), Language.Get("VideoAdCatUpgradeSuccess", "Tip"), new CompilerGenerated.hk(() => FreeUpgrade()))), new CompilerGenerated.hk(() =>
+		}), new CallableAction(() => MessageManager.Instance().AddOKMessage(Language.Get("Message", "Menu"), Language.Get("VideoAdCatUpgradeSuccess", "Tip"), new CallableAction(() => FreeUpgrade()))), new CallableAction(() =>
 		{
-		}), new CompilerGenerated.hk(() =>
+		}), new CallableAction(() =>
 		{
 			if (CanShowFreeButton())
 			{
@@ -168,33 +168,33 @@ public class CatDetailMenu : GameMenu {
 		}), Placement.catUpgrade);
 	}
 
-	public override void ShowFreeButton()
+	public virtual void ShowFreeButton()
 	{
 		Database instance = Database.Instance();
 		((UnityEngine.Component)freeUpgradeBtn).gameObject.SetActive(true);
-		freeUpgradeBtn.releaseFunc = new CompilerGenerated.hk(FreeUpgradeWithVideo);
+		freeUpgradeBtn.releaseFunc = new CallableAction(FreeUpgradeWithVideo);
 		((exSpriteBorder)((UnityEngine.Component)freeUpgradeBtn).GetComponent(typeof(exSpriteBorder))).SetBorder(instance.blueBorder.guiBorder, instance.blueBorder.atlas, instance.blueBorder.index);
 	}
 
-	public override void HideFreeButton()
+	public virtual void HideFreeButton()
 	{
 		((UnityEngine.Component)freeUpgradeBtn).gameObject.SetActive(false);
 	}
 
-	public override void GrayFreeButton()
+	public virtual void GrayFreeButton()
 	{
 		Database instance = Database.Instance();
 		((UnityEngine.Component)freeUpgradeBtn).gameObject.SetActive(true);
-		freeUpgradeBtn.releaseFunc = new CompilerGenerated.hk(NoVideo);
+		freeUpgradeBtn.releaseFunc = new CallableAction(NoVideo);
 		((exSpriteBorder)((UnityEngine.Component)freeUpgradeBtn).GetComponent(typeof(exSpriteBorder))).SetBorder(instance.grayBorder.guiBorder, instance.grayBorder.atlas, instance.grayBorder.index);
 	}
 
-	public override void NoVideo()
+	public virtual void NoVideo()
 	{
 		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("VideoAdNoVideo", "Tip"));
 	}
 
-	public override bool CanShowFreeButton()
+	public virtual bool CanShowFreeButton()
 	{
 		WeaponManager weaponManager = WeaponManager.Instance();
 		AudioManager instance = AudioManager.Instance();
@@ -228,7 +228,7 @@ public class CatDetailMenu : GameMenu {
 		return flag;
 	}
 
-	public override void FreeUpgrade()
+	public virtual void FreeUpgrade()
 	{
 		Database instance = Database.Instance();
 		WeaponManager weaponManager = WeaponManager.Instance();
@@ -261,7 +261,7 @@ public class CatDetailMenu : GameMenu {
 		UpdateText();
 	}
 
-	public override void Upgrade()
+	public virtual void Upgrade()
 	{
 		Database instance = Database.Instance();
 		WeaponManager weaponManager = WeaponManager.Instance();
@@ -272,13 +272,13 @@ public class CatDetailMenu : GameMenu {
 		if (instance.player.GetCoins() < coins)
 		{
 			instance2.PlaySound(instance2.errorClip);
-			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient coins.", "Menu"), new CompilerGenerated.hk(((CoinPanel)MenuSystem.Instance().coinPanel).ShowMenu));
+			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient coins.", "Menu"), new CallableAction(((CoinPanel)MenuSystem.Instance().coinPanel).ShowMenu));
 			MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
 		}
 		else if (instance.player.GetFish() < fish)
 		{
 			instance2.PlaySound(instance2.errorClip);
-			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), new CompilerGenerated.hk(((FishPanel)MenuSystem.Instance().fishPanel).ShowMenu));
+			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), new CallableAction(((FishPanel)MenuSystem.Instance().fishPanel).ShowMenu));
 			MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
 		}
 		else
@@ -336,13 +336,13 @@ public class CatDetailMenu : GameMenu {
 		}
 	}
 
-	public override void ShowUpgrade()
+	public virtual void ShowUpgrade()
 	{
-		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("UpgradeCatTip", "Tip"), new CompilerGenerated.hk(Upgrade), new CompilerGenerated.hk(RequestUpgradeMax));
+		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("UpgradeCatTip", "Tip"), new CallableAction(Upgrade), new CallableAction(RequestUpgradeMax));
 		MessageManager.Instance().SetChooseDisplay(Language.Get("UPGRADE", "Menu"), Language.Get("Upgrade to Max", "Menu"), Language.Get("RATE_LATER", "Menu"));
 	}
 
-	public override void RequestUpgradeMax()
+	public virtual void RequestUpgradeMax()
 	{
 		ShopIAPItem shopIAPItem = new ShopIAPItem();
 		int num = (int)weapon;
@@ -378,13 +378,13 @@ public class CatDetailMenu : GameMenu {
 		shopIAPItem.RequestDeal();
 	}
 
-	public override void EvolveCat()
+	public virtual void EvolveCat()
 	{
-		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("EvolveTip", "Tip"), new CompilerGenerated.hk(Upgrade), new CompilerGenerated.hk(RequestUpgradeMax));
+		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("EvolveTip", "Tip"), new CallableAction(Upgrade), new CallableAction(RequestUpgradeMax));
 		MessageManager.Instance().SetChooseDisplay(Language.Get("EVOLVE", "Menu"), Language.Get("Upgrade to Max", "Menu"), Language.Get("RATE_LATER", "Menu"));
 	}
 
-	public override void UpdateText()
+	public virtual void UpdateText()
 	{
 		Database instance = Database.Instance();
 		WeaponManager weaponManager = WeaponManager.Instance();
@@ -434,7 +434,7 @@ public class CatDetailMenu : GameMenu {
 				bUpgrade.Commit();
 				upgradeFX.SetActive(false);
 				evolveFX.SetActive(true);
-				upgradeBtn.releaseFunc = new CompilerGenerated.hk(EvolveCat);
+				upgradeBtn.releaseFunc = new CallableAction(EvolveCat);
 			}
 			else
 			{
@@ -443,7 +443,7 @@ public class CatDetailMenu : GameMenu {
 				bUpgrade.Commit();
 				upgradeFX.SetActive(true);
 				evolveFX.SetActive(false);
-				upgradeBtn.releaseFunc = new CompilerGenerated.hk(ShowUpgrade);
+				upgradeBtn.releaseFunc = new CallableAction(ShowUpgrade);
 			}
 			if (weaponManager.weapons[(int)weapon].GetLevelupCost().coins == 0)
 			{
@@ -467,7 +467,7 @@ public class CatDetailMenu : GameMenu {
 		}
 	}
 
-	public override void AddMoodPoint(float _point)
+	public virtual void AddMoodPoint(float _point)
 	{
 		WeaponManager weaponManager = WeaponManager.Instance();
 		weaponManager.weapons[(int)weapon].AddMoodPoint(_point);
@@ -475,7 +475,7 @@ public class CatDetailMenu : GameMenu {
 		Database.Instance().Save();
 	}
 
-	public override void UpdateMood()
+	public virtual void UpdateMood()
 	{
 		WeaponManager weaponManager = WeaponManager.Instance();
 		moodPoint.SetValue(weaponManager.weapons[(int)weapon].moodPoint);

@@ -17,7 +17,7 @@ public class CatLevelupPanel : BasePanel {
 
 	public UnityEngine.Animator anim;
 
-	public override void ShowCat(WeaponType _weapon, int _levelAdd)
+	public virtual void ShowCat(WeaponType _weapon, int _levelAdd)
 	{
 		((UnityEngine.Component)this).gameObject.SetActive(true);
 		anim.Play("UpgradePanel");
@@ -26,7 +26,7 @@ public class CatLevelupPanel : BasePanel {
 			bgFade.Hide();
 		}
 		bgFade = CameraController.Instance().ShowFade(((UnityEngine.Component)this).transform.position.z + 5f);
-		InputManager.Instance().AddBackFunction(new CompilerGenerated.hk(((CatLevelupPanel)this).HideMenu));
+		InputManager.Instance().AddBackFunction(new CallableAction(((CatLevelupPanel)this).HideMenu));
 		string text = string.Empty;
 		int i;
 		for (i = 0; i < propertyGroup.blocks.Count; i++)

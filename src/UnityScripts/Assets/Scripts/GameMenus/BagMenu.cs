@@ -24,9 +24,9 @@ public class BagBoard : MonoBehaviour
 
 	public virtual void Start()
 	{
-		redeemBtn.releaseFunc = RedeemItem;
-		sellBtn.releaseFunc = SellItem;
-		switchBtn.releaseFunc = SwitchPanel;
+		redeemBtn.releaseFunc = new CallableAction(RedeemItem);
+		sellBtn.releaseFunc = new CallableAction(SellItem);
+		switchBtn.releaseFunc = new CallableAction(SwitchPanel);
 		if (_titleText != null)
 		{
 			if (gameObject.name == "Board2")

@@ -40,7 +40,7 @@ public class DailyLevelPanel : BasePanel {
     
     public override void  Start() {
         base.Start();
-        bPlay.btn.releaseFunc = GoToGame;
+        bPlay.btn.releaseFunc = new CallableAction(GoToGame);
         tRemains.text = "00:00:00";
     }
     
@@ -50,10 +50,10 @@ public class DailyLevelPanel : BasePanel {
         if (bgFade != null) {
             bgFade.Hide();
         }
-        InputManager.Instance().RemoveBackFunction(new CompilerGenerated.hk(HideMenu));
+        InputManager.Instance().RemoveBackFunction(new CallableAction(HideMenu));
     }
     
-    public override void  Hide() {
+    public virtual void  Hide() {
         gameObject.SetActive(false);
     }
     
@@ -71,23 +71,23 @@ public class DailyLevelPanel : BasePanel {
         }
         bgFade = cc.ShowFade(transform.position.z + 5);
         iTween.MoveTo(gameObject, iTween.Hash("islocal", true, "y", 80, "time", 0.3f, "easetype", iTween.EaseType.easeInOutQuad));
-        InputManager.Instance().AddBackFunction(new CompilerGenerated.hk(HideMenu));
+        InputManager.Instance().AddBackFunction(new CallableAction(HideMenu));
     }
     
-    public override void  HideImmediately() {
+    public virtual void  HideImmediately() {
         transform.localPosition = new Vector3(transform.localPosition.x, 1200, transform.localPosition.z);
         if (bgFade != null) {
             bgFade.Hide();
         }
         gameObject.SetActive(false);
-        InputManager.Instance().RemoveBackFunction(new CompilerGenerated.hk(HideMenu));
+        InputManager.Instance().RemoveBackFunction(new CallableAction(HideMenu));
     }
     
-    public override Level GetCurLevel() {
+    public virtual Level GetCurLevel() {
         return curLevel;
     }
     
-    public override void  PurchaseCatConfirm() {
+    public virtual void  PurchaseCatConfirm() {
         Database dbMgr = Database.Instance();
         WeaponManager weaponMgr = WeaponManager.Instance();
         MessageManager msgMgr = MessageManager.Instance();
@@ -114,12 +114,12 @@ public class DailyLevelPanel : BasePanel {
             }
         }
         else {
-            MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), new CompilerGenerated.hk(MenuSystem.Instance().fishPanel.ShowMenu));
+            MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), new CallableAction(MenuSystem.Instance().fishPanel.ShowMenu));
             MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
         }
     }
     
-    public override GameObject GetRewardPreview() {
+    public virtual GameObject GetRewardPreview() {
         WeaponManager weaponMgr = WeaponManager.Instance();
         if (!(string.IsNullOrEmpty(reward))) {
             System.Collections.Hashtable data = ((System.Collections.Hashtable)(JSONHelper.JsonDecode(reward)));
@@ -131,7 +131,7 @@ public class DailyLevelPanel : BasePanel {
         return null;
     }
     
-    public override void  PurchaseReward() {
+    public virtual void  PurchaseReward() {
         Database dbMgr = Database.Instance();
         WeaponManager weaponMgr = WeaponManager.Instance();
         MessageManager msgMgr = MessageManager.Instance();
@@ -145,13 +145,13 @@ public class DailyLevelPanel : BasePanel {
                 }
                 else {
                     string tip = Language.Get("CatPurchaseTip", "Tip");
-                    msgMgr.AddMessage(Language.Get("Message", "Menu"), string.Format(tip, data["fish"]), new CompilerGenerated.hk(PurchaseCatConfirm));
+                    msgMgr.AddMessage(Language.Get("Message", "Menu"), string.Format(tip, data["fish"]), new CallableAction(PurchaseCatConfirm));
                 }
             }
         }
     }
     
-    public override void  GoToGame() {
+    public virtual void  GoToGame() {
         if (curLevel != null) {
             EnemyManager.Instance().SetupCurLevel(curLevel);
             GameManager.Instance().SetupTeam(catTeamBar.catTeam);
@@ -160,7 +160,7 @@ public class DailyLevelPanel : BasePanel {
         }
     }
 
-    public override string GetRemainsText() {
+    public virtual string GetRemainsText() {
         DateTime nowTime = System.DateTime.Now;
         TimeSpan dtTakeTime = tomorrow - nowTime;
         if (dtTakeTime.TotalSeconds <= 0) {
@@ -171,7 +171,7 @@ public class DailyLevelPanel : BasePanel {
         }
     }
 
-    public override void  Update() {
+    public virtual void  Update() {
         DateTime nowTime = System.DateTime.Now;
         TimeSpan dtTakeTime = tomorrow - nowTime;
         if (curLevel != null) {
@@ -185,7 +185,7 @@ public class DailyLevelPanel : BasePanel {
         }
     }
     
-    public override void  UpdateInfo() {
+    public virtual void  UpdateInfo() {
         if (curLevel == null) {
             return;
         }
@@ -197,7 +197,7 @@ public class DailyLevelPanel : BasePanel {
             bBuy.border.SetBorder(dbMgr.orangeBorder.guiBorder, dbMgr.orangeBorder.atlas, dbMgr.orangeBorder.index);
             bBuy.border.Commit();
             bBuy.btn.SetEnabled(true);
-            bBuy.btn.releaseFunc = PurchaseReward;
+            bBuy.btn.releaseFunc = new CallableAction(PurchaseReward);
         }
         else {
             bBuy.border.SetBorder(dbMgr.grayBorder.guiBorder, dbMgr.grayBorder.atlas, dbMgr.grayBorder.index);
@@ -208,7 +208,7 @@ public class DailyLevelPanel : BasePanel {
         missionInfo.transform.localScale = new Vector3(1.15f, 1.15f, 1);
     }
     
-    public override void  UpdateLevel() {
+    public virtual void  UpdateLevel() {
         Database dbMgr = Database.Instance();
         if (curLevel != null) {
             tomorrow = DateTime.Now.AddDays(1);
@@ -299,7 +299,7 @@ public class DailyLevelPanel : BasePanel {
         }
     }
     
-    public override IEnumerator RequestDailyLevel(int _day) {
+    public virtual IEnumerator RequestDailyLevel(int _day) {
         MenuSystem ui = MenuSystem.Instance();
         bBuy.gameObject.SetActive(false);
         Database data = Database.Instance();
@@ -338,7 +338,7 @@ public class DailyLevelPanel : BasePanel {
         }
     }
     
-    public override void  RefreshMissions() {
+    public virtual void  RefreshMissions() {
         if (curLevel != null) {
             if (day != Database.Instance().player.dailyLevelDay) {
                 for (int i = 0; (i < curLevel.missionList.Length); ++i) {
@@ -350,7 +350,7 @@ public class DailyLevelPanel : BasePanel {
         }
     }
     
-    public override void  SetLevel(Level _level, int _day, string _reward) {
+    public virtual void  SetLevel(Level _level, int _day, string _reward) {
         curLevel = _level;
         day = _day;
         reward = _reward;

@@ -22,7 +22,7 @@ public class DailyMissionChest : MonoBehaviour {
     public GameObject rewardText;
     
     public virtual void  Start() {
-        chestBtn.tapFunc = OnClickChest;
+        chestBtn.tapFunc = new CallableAction(OnClickChest);
     }
     
     public virtual void  Update() {
@@ -78,7 +78,7 @@ public class DailyMissionPanel : BasePanel {
         dmm = DailyMissionManager.Instance();
     }
     
-    public override void  Update() {
+    public virtual void  Update() {
         if (ConfigHelper.Instance().checkDateTimeDone) {
             ConfigHelper.Instance().checkDateTimeDone = false;
             ShowMenu();
@@ -96,7 +96,7 @@ public class DailyMissionPanel : BasePanel {
         MenuSystem.Instance().readyMenu.UpdateAllButtons();
     }
     
-    public override void  InitDailyMissionPanel() {
+    public virtual void  InitDailyMissionPanel() {
         if (ConfigHelper.Instance().canResetDailyMission) {
             ResetDailyMission();
         }
@@ -147,7 +147,7 @@ public class DailyMissionPanel : BasePanel {
         panel.SetActive(true);
     }
     
-    public override void  ResetDailyMission() {
+    public virtual void  ResetDailyMission() {
         for (int i = 0; (i < dmm.missionList.Length); ++i) {
             dmm.missionList[i].SetClear(false);
             dmm.missionList[i].times = 0;
@@ -158,13 +158,13 @@ public class DailyMissionPanel : BasePanel {
         Database.Instance().Save();
     }
     
-    public override void  OnClickChest(int index) {
+    public virtual void  OnClickChest(int index) {
         if (!(dmm.dailyMissionRewardConfig.configData[((index - 1))].IsClear())) {
             GetReward(index);
         }
     }
     
-    public override void  GetReward(int index) {
+    public virtual void  GetReward(int index) {
         DailyMissionRewardItem item = dmm.dailyMissionRewardConfig.configData[((index - 1))].GetReward();
         string message_1 = "你获得了 " + item.item.name + " x" + item.num.ToString();
         string message_title = "获得奖励";

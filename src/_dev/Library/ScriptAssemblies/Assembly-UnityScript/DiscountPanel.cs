@@ -35,7 +35,7 @@ public class DiscountPanel : BasePanel {
     
     public override void  Start() {
         base.Start();
-        buyBtn.releaseFunc = ProcessBuy;
+        buyBtn.releaseFunc = new CallableAction(ProcessBuy);
     }
     
     public override void  ShowMenu() {
@@ -51,12 +51,12 @@ public class DiscountPanel : BasePanel {
         cnObj.SetActive(true);
     }
     
-    public override void  SetDiscount(float _new, float _old) {
+    public virtual void  SetDiscount(float _new, float _old) {
         float discountValue = (float)(((_old - _new) / _old) * 100f);
         textDiscount.text = string.Format("-{0}%", discountValue.ToString("f0"));
     }
     
-    public override void  SetShopPack(ShopPack _shopPack) {
+    public virtual void  SetShopPack(ShopPack _shopPack) {
         curPack = _shopPack;
         tBeforePrice.text = "40";
         tNewPrice.text = "18";
@@ -73,7 +73,7 @@ public class DiscountPanel : BasePanel {
         graphics.SetSprite(curPack.graphics.atlas, curPack.graphics.index, true);
     }
     
-    public override void  ProcessBuy() {
+    public virtual void  ProcessBuy() {
         ShopIAPItem sipItem = new ShopIAPItem();
         string fishDescription = string.Format("{0}条鱼", curPack.fish);
         Hash productId = new Hash() {{"cm", "CM_PAYCODE"}, {"unicom", "UNICOM_PAYCODE"}, {"telcom", "TELCOM_PAYCODE"}, {"telcomAlter", "TELCOM_ALTER_PAYCODE"}};
@@ -83,7 +83,7 @@ public class DiscountPanel : BasePanel {
         TransactionRecord record = sipItem.RequestDeal();
     }
     
-    public override void  Update() {
+    public virtual void  Update() {
         DateTime nowTime = System.DateTime.Now;
         TimeSpan dtTakeTime = endTime - nowTime;
         string msg = Language.Get("LimitIn", "Menu");

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UniParseJSON;
-using P31RestKit;
+
 
 [System.Serializable]
 public class ProfileManager : MonoBehaviour {

@@ -19,7 +19,7 @@ public class ItemSelectBar : MonoBehaviour {
 	
 	public virtual void Start()
 	{
-		backArea.releaseFunc = HideBar;
+		backArea.releaseFunc = new CallableAction(HideBar);
 		backArea.gameObject.SetActive(false);
 	}
 	public virtual void UpdateBar()
@@ -112,7 +112,7 @@ public class ItemSelectBar : MonoBehaviour {
                 					"y", -550,
                                      "time",0.5f));
 		
-		InputManager.Instance().AddBackFunction(HideBar);
+		InputManager.Instance().AddBackFunction(new CallableAction(HideBar));
 	}	
 	
 	public virtual void HideBar()
@@ -134,7 +134,7 @@ public class ItemSelectBar : MonoBehaviour {
                            "oncompletetarget",gameObject
                            ));
 		
-		InputManager.Instance().RemoveBackFunction(HideBar);
+		InputManager.Instance().RemoveBackFunction(new CallableAction(HideBar));
 	}
 	
 	public virtual void AfterHideBar()

@@ -58,8 +58,8 @@ public class ItemSelectSlot : MonoBehaviour {
 	public virtual void Start()
 	{
 		if(isItemBtn == true)
-			btn.releaseFunc = SelectBtn;
+			btn.releaseFunc = new CallableAction(SelectBtn);
 		else 
-			btn.releaseFunc = Select;
+			btn.releaseFunc = new CallableAction(Select);
 	}
 }

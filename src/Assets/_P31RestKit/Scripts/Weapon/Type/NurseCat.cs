@@ -79,7 +79,7 @@ public class NurseCat : WeaponController
 		}
 	}
 	
-	public override void SerachCat () {
+	public virtual void SerachCat () {
 		float minEnergy=100;
 		for(int i=0;i<im.equipSlots.Length;i++) if(im.equipSlots[i].weaponObj!=null && im.equipSlots[i].weapon!=null && im.equipSlots[i].weapon.type!=WeaponType.Nurse&& (im.equipSlots[i].cat.GetEnergy()<minEnergy))
 			{
@@ -88,7 +88,7 @@ public class NurseCat : WeaponController
 			}
 	}
 	
-	public override void HealAction () {
+	public virtual void HealAction () {
 		if(!actionObj.activeInHierarchy){
 			idleObj.SetActive(false);
 			actionObj.SetActive(true);
@@ -98,7 +98,7 @@ public class NurseCat : WeaponController
 		actionAnimation.PlayDefault();
 	}
 	
-	public override void Heal () {
+	public virtual void Heal () {
 		SerachCat();
 		
 		if(targetCat!=null)
@@ -113,7 +113,7 @@ public class NurseCat : WeaponController
 		
 	}
 	
-	public override void HealFinish () {
+	public virtual void HealFinish () {
 		stage=0;
 		
 		if(!idleObj.activeInHierarchy){
@@ -122,7 +122,7 @@ public class NurseCat : WeaponController
 		}
 	}
 	
-	public override void GenerateHeart (Vector3 _pos) {
+	public virtual void GenerateHeart (Vector3 _pos) {
 		Instantiate(heartPrefab, _pos, Quaternion.identity);
 	}
 	
@@ -131,7 +131,7 @@ public class NurseCat : WeaponController
 		interval=baseInterval;
 	}
 	
-	public override float GetHeal(int _level) {
+	public virtual float GetHeal(int _level) {
 		return WeaponManager.Instance().GetCatDps(WeaponType.Nurse,_level) * baseInterval;
 	}
 	

@@ -74,7 +74,7 @@ public class PandaController : WeaponController
 		}
 	}
 	
-	public override void Attack () {
+	public virtual void Attack () {
 		if(cat!=null && !cat.isCatPreview)	AudioManager.Instance().PlaySFX(fireClip);
 		
 		List<QigongBall> availableBall=new List<QigongBall>();
@@ -105,7 +105,7 @@ public class PandaController : WeaponController
 		}
 	}
 	
-	public override void Ready () {
+	public virtual void Ready () {
 		ready=true;
 	}
 	
@@ -134,7 +134,7 @@ public class PandaController : WeaponController
 		}
 	}
 	
-	public override bool CheckInTarget (Entity _ent) {
+	public virtual bool CheckInTarget (Entity _ent) {
 		if(target.Contains(_ent)) return true; return false;
 	}
 	
@@ -161,7 +161,7 @@ public class PandaController : WeaponController
 		anim.speed=1;
 	}
 	
-	public override int GetTargetCount (int _level) {
+	public virtual int GetTargetCount (int _level) {
 		if(_level>2)
 		{
 			if(_level>=7)
