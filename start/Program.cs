@@ -1,4 +1,4 @@
-// Start of the game without Unity: registers the scenes and runs the player stand-in on typed commands (stdin or a file).
+// Start of the game without Unity: registers the game's scenes (Scenes.cs), loads the loader scene and runs the player stand-in on typed commands (stdin or the file args[0]).
 using System;
 using System.IO;
 using UnityEngine;
@@ -7,8 +7,7 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		Application.RegisterScene("Empty", () => { });
-		Application.LoadLevel("Empty");
+		Scenes.Start();
 		if (args.Length > 0)
 			using (var file = new StreamReader(args[0])) Player.Run(file, Console.Out, true);
 		else

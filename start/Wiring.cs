@@ -4,14 +4,21 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.IO;
 using System.Reflection;
+using System.Xml.Linq;
+using System.Xml.Serialization;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 public static class Wiring
 {
 	public static readonly List<Component> Live = new List<Component>();
 	public static bool Prefab;
-	const int MaxDepth = 4;
+	public static Type PrefabRoot;
+	const int MaxDepth = 5;
+	// The actors a run creates (cats, enemies, their entities): fields of these types are set by the code, not by the scene.
+	static readonly Type[] Runtime = { typeof(Entity), typeof(Enemy), typeof(CatController), typeof(DragCat), typeof(WeaponController) };
 	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 	public static GameObject Child(Transform parent, string name)
@@ -21,11 +28,25 @@ public static class Wiring
 		return g;
 	}
 
+	// Components the game's code takes from its own object (GetComponent, audio, collider), as its objects in the scene carried them.
+	static readonly string[] Companions = { "EquipSlot WeaponSlot TempWeaponSlot:DragItem", "FlashBar Beam Jet AlphaChange LevelPoint:exSprite", "WrapText:exSpriteFont",
+		"CheckBox LevelPoint MapButon MenuButton PushButton:CustomButton", "WeaponController CatController:SphereCollider Entity", "Ship:ColorFlash Entity BoxCollider",
+		"PlayerController Bullet CoinsBullet Fang Missle FrozenShell QigongBall RepairBullet EnemyBossPart:Entity", "EnemySnowman:EnemyMud",
+		"AudioManager WarningBox:AudioSource", "Entity ListItem BGFade:BoxCollider", "QigongSmoke:ParticleSystem", "exPlane:Renderer" };
+	static Type Find(string name)
+	{
+		return new[] { typeof(Database), typeof(exSprite), typeof(Camera) }.SelectMany(t => t.Assembly.GetTypes()).First(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
+	}
+
 	public static T Add<T>(GameObject go) where T : Component { return (T)Add(go, typeof(T), 0); }
 	public static Component Add(GameObject go, Type t, int depth)
 	{
 		var c = go.GetComponent(t) ?? go.AddComponent(t);
-		if (!Prefab && Shared(t)) Live.Add(c);
+		if (!Prefab && Shared(t) && !Live.Contains(c)) Live.Add(c);
+		if (c is CustomButton) Button(go, new Vector3(20, 20, 1));
+		for (var b = t; b != typeof(MonoBehaviour) && b != null; b = b.BaseType)
+			foreach (var k in Companions.Where(k => k.Split(':')[0].Split(' ').Contains(b.Name)).SelectMany(k => k.Split(':')[1].Split(' ')))
+				if (!go.GetComponent(k)) { var kt = Find(k); if (typeof(MonoBehaviour).IsAssignableFrom(kt)) Add(go, kt, depth); else go.AddComponent(kt); }
 		Wire(c, depth);
 		return c;
 	}
@@ -49,24 +70,61 @@ public static class Wiring
 	{
 		foreach (var f in Fields(c.GetType()))
 		{
-			if (Data(c.GetType(), f, out var data)) { f.SetValue(c, data); continue; }
+			if (Data(c, f, depth, out var data)) { f.SetValue(c, data); continue; }
 			var v = f.GetValue(c);
 			if (v != null && !(v is Object o && !o)) continue;
 			var ft = f.FieldType;
-			if (typeof(Component).IsAssignableFrom(ft) && c.GetComponent(ft) is Component own && own != c) { f.SetValue(c, own); continue; }
+			if (ft != typeof(Transform) && typeof(Component).IsAssignableFrom(ft) && c.GetComponent(ft) is Component own && own != c) { f.SetValue(c, own); continue; }
 			if (ft == typeof(Transform) && f.Name == "myTransform") { f.SetValue(c, c.transform); continue; }
+			if (Owns(ft, c.GetType()) || Prefab && PrefabRoot != null && Owns(ft, PrefabRoot)) continue;
+			var up = ft == typeof(Transform) || !typeof(Component).IsAssignableFrom(ft) ? null : c.transform.parent;
+			while (up != null && !up.GetComponent(ft)) up = up.parent;
+			if (up != null) { f.SetValue(c, up.GetComponent(ft)); continue; }
 			var made = Make(c.transform, f.Name, ft, depth);
 			if (made != null) f.SetValue(c, made);
 		}
 	}
 
-	static bool Data(Type t, FieldInfo f, out object value)
+	static bool Data(Component c, FieldInfo f, int depth, out object value)
 	{
 		value = null;
+		var t = c.GetType();
 		var text = (Resources.Load("Scene/" + t.Name + "." + f.Name, typeof(TextAsset)) ?? Resources.Load("Scene/" + f.DeclaringType.Name + "." + f.Name, typeof(TextAsset))) as TextAsset;
 		if (text == null) return false;
-		try { value = f.FieldType == typeof(TextAsset) ? text : XmlSaver.DeserializeObject(text.text, f.FieldType); return true; }
-		catch (Exception e) { Debug.LogError("Scene/" + t.Name + "." + f.Name + ": " + (e.InnerException ?? e).Message); return false; }
+		try
+		{
+			var et = f.FieldType.GetElementType();
+			value = f.FieldType == typeof(TextAsset) ? text : et != null && typeof(Component).IsAssignableFrom(et) ? Parts(c.transform, f.Name, et, text.text, depth) : Read(text.text, f.FieldType);
+			return true;
+		}
+		catch (Exception e) { for (; e.InnerException != null; e = e.InnerException) { } Debug.LogError("Scene/" + t.Name + "." + f.Name + ": " + e.Message); return false; }
+	}
+
+	// An array of scene objects (ShopManager.shopPacks): one child per element, its fields set from the element's values.
+	static Array Parts(Transform parent, string name, Type et, string xml, int depth)
+	{
+		var items = XDocument.Parse(xml).Root.Elements().ToList();
+		var a = Array.CreateInstance(et, items.Count);
+		for (int i = 0; i < items.Count; i++)
+		{
+			var c = Add(Child(parent, name + i), et, depth + 1);
+			foreach (var e in items[i].Elements())
+			{
+				var f = Fields(et).FirstOrDefault(x => x.Name == e.Name.LocalName);
+				f?.SetValue(c, new XmlSerializer(f.FieldType, new XmlRootAttribute(f.Name)).Deserialize(e.CreateReader()));
+			}
+			a.SetValue(c, i);
+		}
+		return a;
+	}
+
+	static object Read(string xml, Type t) { return XmlSaver.DeserializeObject(xml, t); }
+
+	// A field pointing back at the holder's owner (ShipInfo.shipBoard, the board holds ShipInfo[]) is set by the owner's code.
+	static bool Owns(Type owner, Type held)
+	{
+		return typeof(Component).IsAssignableFrom(owner) && Fields(owner).Any(f => f.FieldType.GetElementType() == held
+			|| f.FieldType.IsGenericType && f.FieldType.GetGenericArguments()[0] == held);
 	}
 
 	static bool Art(Type t) { return typeof(Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject) && !t.IsAbstract; }
@@ -78,18 +136,18 @@ public static class Wiring
 		if (typeof(Component).IsAssignableFrom(ft))
 		{
 			if (!Prefab && Shared(ft) && Live.FirstOrDefault(x => x && x.GetType() == ft) is Component live) return live;
-			if (ft.IsAbstract || depth >= MaxDepth || ft == typeof(GameMenu) || ft == typeof(BasePanel) || typeof(Entity).IsAssignableFrom(ft)) return null;
-			var child = Child(parent, name);
-			if (typeof(CustomButton).IsAssignableFrom(ft)) Button(child, new Vector3(20, 20, 1));
-			return Add(child, ft, depth + 1);
+			if (!Prefab && depth == 0 && ft.Assembly == typeof(Database).Assembly && ft != typeof(CustomButton) && Object.FindObjectOfType(ft) is Component some) return some;
+			if (ft.IsAbstract || depth >= MaxDepth && ft.Assembly == typeof(Database).Assembly || ft == typeof(GameMenu) || ft == typeof(BasePanel) || Runtime.Any(r => r.IsAssignableFrom(ft))) return null;
+			return Add(Child(parent, name), ft, depth + 1);
 		}
 		if (Art(ft)) return Blank(ft, name);
-		return Default(ft, name, depth);
+		return Default(ft, name, depth, parent);
 	}
 
 	public static Object Blank(Type t, string name)
 	{
-		var o = (Object)Activator.CreateInstance(t, true);
+		var ctor = t.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).OrderBy(c => c.GetParameters().Length).First();
+		var o = (Object)ctor.Invoke(ctor.GetParameters().Select(p => p.ParameterType == typeof(int) ? 1 : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
 		o.name = name;
 		return o;
 	}
@@ -102,14 +160,17 @@ public static class Wiring
 	}
 
 	// What Unity's serializer gives a field the scene left empty: "", an empty list or array (one blank for art), a new serializable object.
-	static object Default(Type ft, string name, int depth)
+	static object Default(Type ft, string name, int depth, Transform parent = null)
 	{
 		if (ft == typeof(string)) return "";
 		if (ft.IsArray && ft.GetArrayRank() == 1)
 		{
 			var et = ft.GetElementType();
-			var a = Array.CreateInstance(et, Art(et) ? 1 : 0);
-			if (a.Length == 1) a.SetValue(Blank(et, name), 0);
+			bool part = parent != null && (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et) && !Shared(et) && !et.IsAbstract && !Runtime.Any(r => r.IsAssignableFrom(et)));
+			var some = part && depth == 0 && !Prefab && et.Assembly == typeof(Database).Assembly ? Object.FindObjectsOfType(et) : new Object[0];
+			if (some.Length > 0) { var found = Array.CreateInstance(et, some.Length); Array.Copy(some, found, some.Length); return found; }
+			var a = Array.CreateInstance(et, Art(et) ? 1 : !part ? 0 : 4);
+			for (int i = 0; i < a.Length; i++) a.SetValue(Art(et) ? Blank(et, name) : Make(parent, name + i, et, depth), i);
 			return a;
 		}
 		if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);

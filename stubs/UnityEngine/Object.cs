@@ -53,7 +53,9 @@ namespace UnityEngine
 				if (t.IsInstanceOfType(go)) found.Add(go);
 				foreach (var c in go.components) if (t.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
 			}
-			return found.ToArray();
+			var a = Array.CreateInstance(t, found.Count);
+			for (int i = 0; i < found.Count; i++) a.SetValue(found[i], i);
+			return (Object[])a;
 		}
 
 		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
@@ -76,7 +78,6 @@ namespace UnityEngine
 			var map = new Dictionary<object, object>();
 			var root = CloneTree(srcGo, null, map);
 			root.name = srcGo.name + "(Clone)";
-			if (srcGo.isAsset) root.activeSelfValue = true;
 			if (pos.HasValue) { root.transform.position = pos.Value; root.transform.rotation = rot.Value; }
 			foreach (var pair in map)
 				if (pair.Key is Component src) CopyFields(src, (Component)pair.Value, map);

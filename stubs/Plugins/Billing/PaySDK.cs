@@ -10,6 +10,9 @@ public static class PaySDK
 	public static readonly List<Deal> Requests = new List<Deal>();
 	public static bool initialized;
 	static bool paidForTest;
+	static int pending;
+
+	static PaySDK() { Engine.BusyChecks.Add(() => pending > 0); }
 
 	public static void InitCMSDK()
 	{
@@ -29,7 +32,8 @@ public static class PaySDK
 		Requests.Add(deal);
 		Debug.Log("[PaySDK] RequestDeal " + dealID + " " + productName + " " + price + " -> " + (deal.paid ? "paid" : "not paid"));
 		System.Action answer = null;
-		answer = () => { Engine.OnFrame -= answer; PaySDKManager.Answer(deal.paid); };
+		answer = () => { Engine.OnFrame -= answer; pending--; PaySDKManager.Answer(deal.paid); };
+		pending++;
 		Engine.OnFrame += answer;
 	}
 }

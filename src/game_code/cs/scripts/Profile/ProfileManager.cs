@@ -674,8 +674,8 @@ public class ProfileManager : MonoBehaviour {
     }
     
     public virtual IEnumerator LoadData(){
-		LoadGameData();		
         LoadEnemyStatus();
+		LoadGameData();		
 		
 		//load data analytics
 		if (DataAnalytics.Instance() != null)

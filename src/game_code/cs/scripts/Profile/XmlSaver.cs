@@ -3,6 +3,8 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Reflection;
+using System.Collections.Generic;
 using System.Text;
 using System.Xml.Serialization;
 using System.Security.Cryptography;
@@ -43,16 +45,52 @@ public class XmlSaver
 		return Encoding.UTF8.GetString(Crypt(Convert.FromBase64String(_text), false));
 	}
 
+	static Dictionary<Type, XmlSerializer> serializers = new Dictionary<Type, XmlSerializer>();
+
+	// Unity objects (prefabs, sprites) are scene references, not data: left out of the XML
+	static XmlSerializer Serializer(Type _type)
+	{
+		XmlSerializer s;
+		if (serializers.TryGetValue(_type, out s))
+			return s;
+		XmlAttributeOverrides o = new XmlAttributeOverrides();
+		Ignore(_type, o, new HashSet<Type>());
+		return serializers[_type] = new XmlSerializer(_type, o);
+	}
+
+	static void Ignore(Type _type, XmlAttributeOverrides _o, HashSet<Type> _seen)
+	{
+		while (_type.IsArray || (_type.IsGenericType && _type.GetGenericArguments().Length == 1))
+			_type = _type.IsArray ? _type.GetElementType() : _type.GetGenericArguments()[0];
+		if (_type.IsPrimitive || _type == typeof(string) || _type.IsEnum || !_seen.Add(_type))
+			return;
+		foreach (MemberInfo m in _type.GetMembers(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+		{
+			Type t = m is FieldInfo ? ((FieldInfo)m).FieldType : m is PropertyInfo ? ((PropertyInfo)m).PropertyType : null;
+			if (t == null)
+				continue;
+			Type e = t;
+			while (e.IsArray)
+				e = e.GetElementType();
+			if (typeof(UnityEngine.Object).IsAssignableFrom(e))
+				_o.Add(_type, m.Name, new XmlAttributes { XmlIgnore = true });
+			else
+				Ignore(t, _o, _seen);
+		}
+		if (_type.BaseType != null)
+			Ignore(_type.BaseType, _o, _seen);
+	}
+
 	public static string SerializeObject(object _obj, Type _type)
 	{
 		StringWriter writer = new StringWriter();
-		new XmlSerializer(_type).Serialize(writer, _obj);
+		Serializer(_type).Serialize(writer, _obj);
 		return writer.ToString();
 	}
 
 	public static object DeserializeObject(string _xml, Type _type)
 	{
-		return new XmlSerializer(_type).Deserialize(new StringReader(_xml));
+		return Serializer(_type).Deserialize(new StringReader(_xml));
 	}
 
 	public static object DecryptObject(string _data, Type _type)
