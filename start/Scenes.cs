@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class Scenes
 {
-	static readonly Vector3 GamePlace = new Vector3(0, -5000, 0);
+	static readonly Vector3 GamePlace = new Vector3(-8000, 0, 0);	// a run is played near y = 0 (enemies beyond |y| 800 are dropped)
 	const float Spacing = 2000;
 
 	public static void Register()
@@ -73,8 +73,16 @@ public static class Scenes
 		tm.flows = Enum.GetNames(typeof(TutorialStage)).Select(n => (TutorialFlow)Wiring.Add(Wiring.Child(tm.transform, n), Named("Tutorial" + n, typeof(TutorialFlow)) ?? typeof(TutorialFlow), 1)).ToArray();
 		foreach (var c in singles.Where(c => c != ms).Concat(camParts)) Wiring.Add(c.gameObject, c.GetType(), 0);
 		foreach (var f in tm.flows) f.gameObject.SetActive(false);
+		var cats = ms.catsMenu;	// the cat list's parts point at one another
+		cats.catsMenuController.catsMenuSlotList = cats.catMenuSlotList;
+		cats.catMenuSlotList.catsMenuController = cats.catsMenuController;
+		foreach (var s in cats.catNormalIndexSlots) s.catMenuSlotList = cats.catMenuSlotList;
+		foreach (var t in new[] { cats.tDescription, cats.tDescription1 }) t.gameObject.AddComponent(typeof(WrapText));
+		cats.face.gameObject.AddComponent(typeof(Animation));
+		tm.curTutorial = null;	// none running until a Check* starts one
 
 		// places: each menu its own spot (the camera moves there), panels and the in-game UI fixed to the camera
+		foreach (var p in Wiring.Live.Where(c => (c is GameMenu || c is BasePanel) && InMenu(c.transform.parent)).ToList()) p.transform.parent = ms.transform;	// made inside the menu that named it first
 		int k = 0;
 		foreach (Transform t in ms.transform)
 		{
@@ -88,6 +96,18 @@ public static class Scenes
 			if (!p.transform.IsChildOf(fixedT) && !InMenu(p.transform)) { p.transform.parent = fixedT; p.transform.localPosition = Vector3.zero; p.gameObject.SetActive(false); }
 		ms.inGameUI.transform.parent = ms.inGameMenu.transform;
 		ms.inGameUI.gameObject.SetActive(true);
+		ms.fishPanel.redeemPanel.gameObject.SetActive(false);	// opens on ShowMenu
+		ms.inGameMenu.transform.localPosition = new Vector3(0, 0, 5);	// behind the panels
+		ms.infoMenu.transform.localPosition = new Vector3(0, 0, 3);
+		tm.skipBtn.transform.parent = ms.inGameUI.transform;
+		tm.skillButton = ms.inGameUI.fireBtn.gameObject;
+		ms.readyMenu.presentBtn.transform.parent = ms.readyMenu.liBaoObj.transform;	// the gift box the GetGift tutorial brings forward
+		ms.resultMenu.screenShotPanel.curTex = null;	// no shot taken yet
+		ms.resultMenu.missionPanel.transform.parent = fixedT;	// shown before the result menu, not inside it
+		ms.resultMenu.missionPanel.gameObject.SetActive(false);
+		ms.resultMenu.missionPanel.clearObj.AddComponent(typeof(Animator));
+		foreach (Component p in ms.resultMenu.GetComponentsInChildren(typeof(BasePanel), true)) p.gameObject.SetActive(false);
+		Database.Instance().screenShot = null;	// taken in a run
 		var cc = (CameraController)camParts[0];
 		var gamePlace = Wiring.Child(null, "GamePlace").transform;
 		gamePlace.position = GamePlace;
@@ -102,6 +122,7 @@ public static class Scenes
 		cam.transform.position = new Vector3(title.x, title.y, cam.transform.position.z);
 		foreach (var c in singles.Append(cc)) Layout(c.transform.root == c.transform ? c.transform : null, fixedT, ms.transform);
 		Prefabs(fixedT);
+		Run(ms, (PlayerController)player);
 	}
 
 	// Each button gets its own screen spot on its place (menu, camera-fixed panel or prefab), 120 px apart; panels sit between menu spots.
@@ -119,6 +140,26 @@ public static class Scenes
 			float off = place.IsChildOf(fixedT) ? 60 : 0, x = -360 + 120 * (i % 7) + off, y = 240 - 120 * (i / 7 % 5) + off;
 			var p = place.position;
 			b.transform.position = new Vector3(p.x + x, p.y + y, b.transform.position.z);
+		}
+	}
+
+	// The run: enemies come in from the right of the ship, the cat doors and the temp slot sit at the bottom of the in-game UI, the ship
+	// carries four cat seats (EquipSlot); all take drags (tag DragItem, layer 8; a seat reaches 100 up, where the dragged cat is drawn).
+	static void Run(MenuSystem ms, PlayerController player)
+	{
+		var em = EnemyManager.Instance();
+		em.transform.position = GamePlace + new Vector3(1000, 0, 0);
+		em.startDist = 800;
+		((BoxCollider)player.collider).size = new Vector3(300, 200, 100);
+		var slots = ms.inGameUI.weaponSlots.Cast<Component>().Append(WeaponManager.Instance().tempws)
+			.Concat(Enumerable.Range(0, 4).Select(i => Wiring.Add(Wiring.Child(player.transform, "equipSlots" + i), typeof(EquipSlot), 1))).ToArray();
+		for (int i = 0; i < slots.Length; i++)
+		{
+			bool seat = slots[i] is EquipSlot;
+			if (!seat) slots[i].transform.parent = ms.inGameUI.transform;
+			slots[i].transform.localPosition = seat ? new Vector3(100 * i - 650, -40, -1) : new Vector3(120 * i - 400, -250, -1);
+			Wiring.Button(slots[i].gameObject, new Vector3(90, seat ? 200 : 90, 50));
+			slots[i].tag = "DragItem";
 		}
 	}
 
@@ -161,6 +202,9 @@ public static class Scenes
 			((BoxCollider)g.collider).size = new Vector3(60, 60, 60);
 			g.tag = "Enemy";
 			g.layer = 8;
+			var e = g.GetComponent(typeof(Enemy));	// an armed enemy carries its gun
+			if (e) foreach (var f in Wiring.Fields(e.GetType()).Where(f => typeof(WeaponController).IsAssignableFrom(f.FieldType) && f.GetValue(e) == null))
+				f.SetValue(e, Wiring.Add(Wiring.Child(g.transform, f.Name), f.FieldType, 1));
 		}
 		var db = Database.Instance();
 		for (int i = 1; i <= 6; i++) Prefab("GamePlay/ship" + i + "_Previews", typeof(ShipInfo), null).GetComponent<ShipInfo>().id = i <= db.ships.Length ? db.ships[i - 1].id : 0;
@@ -171,6 +215,12 @@ public static class Scenes
 			wm.weapons = Enum.GetValues(typeof(WeaponType)).Cast<WeaponType>().Where(t => t != WeaponType.None).Select(t => new Weapon { name = t.ToString(), index = (int)t, type = t }).ToArray();
 		foreach (var w in wm.weapons.Where(w => w.prefab == null))
 			w.prefab = Prefab("Cats/" + w.type, typeof(CatController), null, controllers.FirstOrDefault(c => Key(c.Name) == Key(w.type.ToString())) ?? controllers.FirstOrDefault(c => c == typeof(WeaponController)));
+		foreach (var w in wm.weapons) ((CatController)w.prefab.GetComponent(typeof(CatController))).attackPreview = w.prefab;
+		foreach (var w in wm.weapons) Wiring.Add(((CatController)w.prefab.GetComponent(typeof(CatController))).deadBody, typeof(DragCat), 1);	// what a drag shows	// the menus' attack preview: the cat itself
+		var block = Prefab("UI/PropertyBlock", typeof(PropertyBlock), null);
+		foreach (var root in new[] { fixedT, MenuSystem.Instance().transform }) foreach (PropertyGroup g in root.GetComponentsInChildren(typeof(PropertyGroup), true)) g.prefab = block;
+		foreach (var d in db.itemInfos.Where(d => d.graphics == null)) d.graphics = (exSprite)Wiring.Child(db.transform, d.id).AddComponent(typeof(exSprite));
+		MenuSystem.Instance().dailyRewardPanel.list.itemObj = Prefab("UI/RewardItem", typeof(RewardItem), null);
 		Wiring.Prefab = false;
 	}
 }

@@ -17,8 +17,8 @@ public static class Wiring
 	public static bool Prefab;
 	public static Type PrefabRoot;
 	const int MaxDepth = 5;
-	// The actors a run creates (cats, enemies, their entities): fields of these types are set by the code, not by the scene.
-	static readonly Type[] Runtime = { typeof(Entity), typeof(Enemy), typeof(CatController), typeof(DragCat), typeof(WeaponController) };
+	// The actors a run creates (cats, enemies, their entities; the ship cards ShipBoard makes): fields of these types are set by the code, not by the scene.
+	static readonly Type[] Runtime = { typeof(Entity), typeof(Enemy), typeof(CatController), typeof(DragCat), typeof(WeaponController), typeof(ShipInfo) };
 	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 	public static GameObject Child(Transform parent, string name)
@@ -138,7 +138,7 @@ public static class Wiring
 			if (!Prefab && Shared(ft) && Live.FirstOrDefault(x => x && x.GetType() == ft) is Component live) return live;
 			if (!Prefab && depth == 0 && ft.Assembly == typeof(Database).Assembly && ft != typeof(CustomButton) && Object.FindObjectOfType(ft) is Component some) return some;
 			if (ft.IsAbstract || depth >= MaxDepth && ft.Assembly == typeof(Database).Assembly || ft == typeof(GameMenu) || ft == typeof(BasePanel) || Runtime.Any(r => r.IsAssignableFrom(ft))) return null;
-			return Add(Child(parent, name), ft, depth + 1);
+			return Add(Child(parent, name), ft, !Prefab && Shared(ft) ? 1 : depth + 1);	// a shared panel is wired as fully as one the scene holds at its top
 		}
 		if (Art(ft)) return Blank(ft, name);
 		return Default(ft, name, depth, parent);

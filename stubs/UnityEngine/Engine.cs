@@ -51,8 +51,8 @@ namespace UnityEngine
 		public static void RunSeconds(float s) { Run((int)Math.Ceiling(s / Time.FrameTime - 1e-4)); }
 		public static int Settle(int maxFrames = 600)
 		{
-			int n = 0;
-			do { Step(); n++; } while (n < maxFrames && Busy() && !QuitRequested);
+			int n = 0, calm = 0;	// two quiet frames: what one Update queues, another shows the next frame
+			do { Step(); n++; calm = Busy() ? 0 : calm + 1; } while (n < maxFrames && calm < 2 && !QuitRequested);
 			return n;
 		}
 		static bool Busy()

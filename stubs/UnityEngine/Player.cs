@@ -66,9 +66,10 @@ namespace UnityEngine
 						Engine.RunSeconds(s);
 						break;
 					case "show": sb.Append(Show()); break;
+					case "pause": case "resume": Engine.SendToAll("OnApplicationPause", cmd == "pause"); Engine.Settle(); break;
 					case "quit": case "exit": Application.Quit(); break;
 					default:
-						if (!cmd.StartsWith("#")) sb.AppendLine("unknown command: " + cmd + " (tap NAME, drag NAME NAME, key KEY, type TEXT, wait SECONDS, show, quit)");
+						if (!cmd.StartsWith("#")) sb.AppendLine("unknown command: " + cmd + " (tap NAME, drag NAME NAME, key KEY, type TEXT, wait SECONDS, show, pause, resume, quit)");
 						break;
 				}
 			}
