@@ -10,6 +10,9 @@ public static class Scenes
 	static readonly Vector3 GamePlace = new Vector3(-8000, 0, 0);	// a run is played near y = 0 (enemies beyond |y| 800 are dropped)
 	const float Spacing = 2000;
 
+	// a queued message shows on the next frame (MessageManager.Update): the player waits for it
+	static Scenes() { Engine.BusyChecks.Add(() => MessageManager.Instance() is MessageManager m && m.gameObject.activeInHierarchy && m.msgs.Count > 0 && !m.box.gameObject.activeInHierarchy); }
+
 	public static void Register()
 	{
 		Application.RegisterScene("Loader", Loader);
@@ -42,6 +45,7 @@ public static class Scenes
 	{
 		MainCamera();
 		Wiring.Add<LevelLoadManager>(new GameObject("LevelLoadManager"));
+		Wiring.Add<BugReportManager>(new GameObject("BugReportManager"));	// DontDestroyOnLoad; ConfigHelper takes the log callback after it
 	}
 
 	static void Game()
@@ -55,7 +59,7 @@ public static class Scenes
 		// singletons, in the start-up order: Database, ProfileManager, ConfigHelper first
 		var first = new[] { typeof(Database), typeof(ProfileManager), typeof(ConfigHelper) };
 		var types = first.Concat(typeof(Database).Assembly.GetTypes().Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract
-			&& t.GetMethod("Instance", BindingFlags.Static | BindingFlags.Public, null, Type.EmptyTypes, null) != null && !first.Contains(t) && !camParts.Any(c => c.GetType() == t))
+			&& t.GetMethod("Instance", BindingFlags.Static | BindingFlags.Public, null, Type.EmptyTypes, null) != null && !first.Contains(t) && !camParts.Any(c => c.GetType() == t) && t != typeof(BugReportManager))
 			.OrderBy(t => t.Name)).ToList();
 		var singles = types.Select(t => new GameObject(t.Name).AddComponent(t)).ToList();
 		Wiring.Live.AddRange(singles);
@@ -73,13 +77,30 @@ public static class Scenes
 		tm.flows = Enum.GetNames(typeof(TutorialStage)).Select(n => (TutorialFlow)Wiring.Add(Wiring.Child(tm.transform, n), Named("Tutorial" + n, typeof(TutorialFlow)) ?? typeof(TutorialFlow), 1)).ToArray();
 		foreach (var c in singles.Where(c => c != ms).Concat(camParts)) Wiring.Add(c.gameObject, c.GetType(), 0);
 		foreach (var f in tm.flows) f.gameObject.SetActive(false);
+		for (int i = 0; i < tm.flows.Length; i++) tm.flows[i].tutorialIndex = (TutorialStage)i;	// the flag each flow saves
 		var cats = ms.catsMenu;	// the cat list's parts point at one another
 		cats.catsMenuController.catsMenuSlotList = cats.catMenuSlotList;
 		cats.catMenuSlotList.catsMenuController = cats.catsMenuController;
 		foreach (var s in cats.catNormalIndexSlots) s.catMenuSlotList = cats.catMenuSlotList;
 		foreach (var t in new[] { cats.tDescription, cats.tDescription1 }) t.gameObject.AddComponent(typeof(WrapText));
 		cats.face.gameObject.AddComponent(typeof(Animation));
+		foreach (Component d in ms.GetComponentsInChildren(typeof(CatDescription), true).Append(cats.foodSlotMenu)) Wiring.Wire(d, 1);	// made deep, past the wiring depth
+		var slot = ms.catSlotMenu.slotMachine;	// the slot machine's clips: a swipe's face turns back, then the draw
+		var clips = (Animation)(slot.animation ?? slot.gameObject.AddComponent(typeof(Animation)));
+		slot.timerBar.transform.parent = Wiring.Child(slot.transform, "timer").transform;	// the code hides the bar's holder
+		foreach (var (n, f) in new[] { ("CatSlotMachine1", "NormalFace"), ("CatSlotMachineUp", "GetCat"), ("CatSlotMachineDrop", null) })
+		{
+			var clip = (AnimationClip)Wiring.Blank(typeof(AnimationClip), n);
+			if (f != null) clip.AddEvent(new AnimationEvent { time = 0.5f, functionName = f });
+			clips.AddClip(clip, n);
+		}
+		cats.foodSlotMenu.transform.parent = cats.transform;	// made first inside the old detail menu
+		cats.foodSlotMenu.food = new[] { "Small Food", "Medium Food", "Large Food" }.Select((n, i) => new FoodSlot { exp = 1000 * (i + 1), foodName = n, food = Wiring.Child(cats.foodSlotMenu.transform, n) }).ToArray();
+		Wiring.Wire(ms.readyMenu.shipSelectBoard.detailPanel, 1);	// made deep inside the team bar, past the wiring depth
+		foreach (var d in new[] { ms.catUpgradeMenu.catDescription, ms.catUpgradeMenu.upgradeCatDescription }) Wiring.Wire(d, 1);	// likewise, inside the cats menu
 		tm.curTutorial = null;	// none running until a Check* starts one
+		ms.readyPanel = ms.readyPanelChina = ms.GetComponentsInChildren<ReadyPanelChina>()[0];	// the China build's ready panel, as MenuSystem.Awake sets it
+		ms.readyPanelGlobal = ms.GetComponentsInChildren<ReadyPanelGlobal>()[0];
 
 		// places: each menu its own spot (the camera moves there), panels and the in-game UI fixed to the camera
 		foreach (var p in Wiring.Live.Where(c => (c is GameMenu || c is BasePanel) && InMenu(c.transform.parent)).ToList()) p.transform.parent = ms.transform;	// made inside the menu that named it first
@@ -92,14 +113,34 @@ public static class Scenes
 			t.localPosition = new Vector3(t.localPosition.x, t.localPosition.y, 0);
 			t.gameObject.SetActive(t == ms.titleMenu.transform);
 		}
+		foreach (GameMenu m in ms.GetComponentsInChildren(typeof(GameMenu), true)) if (m.navigate) m.navigate.transform.parent = fixedT;	// the lift bar is on the screen, not in its menu: a hidden menu can slide away
 		foreach (var p in Wiring.Live.Where(c => !singles.Contains(c) && c.gameObject.activeInHierarchy && c.gameObject != cam.gameObject).ToList())
 			if (!p.transform.IsChildOf(fixedT) && !InMenu(p.transform)) { p.transform.parent = fixedT; p.transform.localPosition = Vector3.zero; p.gameObject.SetActive(false); }
 		ms.inGameUI.transform.parent = ms.inGameMenu.transform;
 		ms.inGameUI.gameObject.SetActive(true);
 		ms.fishPanel.redeemPanel.gameObject.SetActive(false);	// opens on ShowMenu
+		var ch = (ConfigHelper)singles.First(c => c is ConfigHelper);
+		foreach (var t in new[] { ch.tMissionCount, ch.tMissionCount2 }) t.transform.parent = Wiring.Child(ms.readyMenu.transform, t.name + "Bubble").transform;	// the code hides the bubble, not ConfigHelper
 		ms.inGameMenu.transform.localPosition = new Vector3(0, 0, 5);	// behind the panels
 		ms.infoMenu.transform.localPosition = new Vector3(0, 0, 3);
+		ms.readyMenu.discountBtn.gameObject.SetActive(false);	// shown by DiscountPanel.ShowMenu while a discount runs
+		var np = ms.resultMenu.newbiePanel.transform; np.parent = fixedT; np.localPosition = Vector3.zero; np.gameObject.SetActive(false);	// a panel of its own (no code opens it)
+		var dmp = ms.readyMenu.dailyMissionPanel;	// an item for each daily mission; chests count from 1
+		Wiring.Grow(dmp, "missionItems", ConfigHelper.Instance().dailyMissionConfig.configData.Length);
+		foreach (var f in new[] { "presentBlocks", "presentButtons", "presentGotButtons" }) Wiring.Grow(ms.presentMenu, f, 6);	// PRESENT_SHOW_NUM
+		for (int i = 0; i < dmp.chests.Length; i++) { var c = dmp.chests[i]; c.chestID = i + 1; c.dmp = dmp; c.boxCollider = (BoxCollider)c.chestBtn.collider; }	// the chest's own button
+		((MessageManager)singles.First(c => c is MessageManager)).box.transform.localPosition = new Vector3(0, 0, -10);	// dialogs in front of the panels
+		foreach (var b in ms.bagPanel.bagPanel.boards) Wiring.Add(b, typeof(BagBoard), 1);	// the bag's pages
+		foreach (var b in ms.bagPanel.bagPanel.boards) foreach (var s in b.GetComponent<BagBoard>().items) s.bagBoard = b.GetComponent<BagBoard>();	// each slot's page
 		tm.skipBtn.transform.parent = ms.inGameUI.transform;
+		tm.skipBtn.gameObject.SetActive(false);	// shown by the tutorial
+		var rpc = ms.readyPanelChina;	// one cat bar, in a place where the panel's show position (local y -1500) is on screen
+		rpc.catSelectBar.gameObject.SetActive(false);	// others found it when wired
+		rpc.catSelectBar = rpc.catTeamBar.catSelectBar;
+		ms.levelPanel.gameObject.SetActive(true);	// active in the scene: its Awake hides it
+		foreach (var bar in new[] { rpc.catTeamBar, ms.levelPanel.catTeamBar }) { bar.shipBoard.gameObject.SetActive(false); bar.shipBoard = null; bar.catSelectBar.gameObject.SetActive(false); }	// cats only (the ship is fixed); the cat list opens from a slot
+		rpc.transform.parent = Wiring.Child(fixedT, "readyPanelPlace").transform;
+		rpc.transform.parent.localPosition = new Vector3(0, 1500, 0);
 		tm.skillButton = ms.inGameUI.fireBtn.gameObject;
 		ms.readyMenu.presentBtn.transform.parent = ms.readyMenu.liBaoObj.transform;	// the gift box the GetGift tutorial brings forward
 		ms.resultMenu.screenShotPanel.curTex = null;	// no shot taken yet
@@ -108,6 +149,13 @@ public static class Scenes
 		ms.resultMenu.missionPanel.clearObj.AddComponent(typeof(Animator));
 		foreach (Component p in ms.resultMenu.GetComponentsInChildren(typeof(BasePanel), true)) p.gameObject.SetActive(false);
 		Database.Instance().screenShot = null;	// taken in a run
+		ms.resultMenu.shareBtn.gameObject.AddComponent(typeof(UILayout));
+		var dm = (DialogManager)singles.First(c => c is DialogManager);	// the cat's result tips: "have a try" slides to an upgrade
+		dm.resultTips = new[] { "SlideToGotoUpgradeCats", "SlideToGotoUpgradeShip" }.Select(f => new DialogInfo { dialogInfo = f, funcObj = ms.resultMenu.gameObject, funcName = f }).ToArray();
+		dm.db.transform.parent = fixedT;
+		dm.db.transform.localPosition = new Vector3(0, 0, -10);	// in front of the result
+		dm.db.gameObject.SetActive(false);
+		ms.transform.position = new Vector3(0, 3000, 0);	// the story map's place (menuTargets[3]), away from the managers' own buttons at the origin
 		var cc = (CameraController)camParts[0];
 		var gamePlace = Wiring.Child(null, "GamePlace").transform;
 		gamePlace.position = GamePlace;
@@ -117,6 +165,8 @@ public static class Scenes
 		cc.blocker.transform.localPosition = new Vector3(0, 0, 20);	// behind a button the tutorial brings to the camera's z + 15
 		cc.blocker.gameObject.SetActive(false);
 		cc.fadePrefab.gameObject.SetActive(false);
+		((BoxCollider)cc.fadePrefab.collider).size = new Vector3(Screen.width, Screen.height, 1);	// the dark screen behind a panel: its collider keeps taps from the buttons behind
+		cc.fadePrefab.gameObject.layer = 8;
 		((InputManager)singles.First(c => c is InputManager)).aim.target = null;
 		var title = ms.titleMenu.cameraTarget.position;
 		cam.transform.position = new Vector3(title.x, title.y, cam.transform.position.z);
@@ -137,7 +187,7 @@ public static class Scenes
 			while (place.parent != null && place.parent != fixedT && place.parent != menus && place != root) place = place.parent;
 			count.TryGetValue(place, out int i);
 			count[place] = i + 1;
-			float off = place.IsChildOf(fixedT) ? 60 : 0, x = -360 + 120 * (i % 7) + off, y = 240 - 120 * (i / 7 % 5) + off;
+			float off = place.IsChildOf(fixedT) ? 60 : 0, x = -360 + 120 * (i % 7) + 24 * (i / 35 % 5) + off, y = 240 - 120 * (i / 7 % 5) - 24 * (i / 175 % 5) + off;
 			var p = place.position;
 			b.transform.position = new Vector3(p.x + x, p.y + y, b.transform.position.z);
 		}
@@ -149,18 +199,29 @@ public static class Scenes
 	{
 		var em = EnemyManager.Instance();
 		em.transform.position = GamePlace + new Vector3(1000, 0, 0);
-		em.startDist = 800;
+		em.startDist = 900;
 		((BoxCollider)player.collider).size = new Vector3(300, 200, 100);
+		player.collider.isTrigger = true;
+		player.tag = "Player";	// enemy guns aim at it
+		player.ship.fire.itemName = "ITEM_1";	// each cannon shot uses a Cannon item
+		InputManager.Instance().target = null;	// no enemy tapped yet: cats pick theirs in range
+		GameManager.Instance().puaseBtn.transform.parent = ms.inGameUI.transform;
+		GameManager.Instance().puaseBtn.transform.localPosition = new Vector3(420, 280, -1);
+		var pause = GameManager.Instance().pauseMenu;	// its buttons below the mission panel it shows
+		pause.homeBtn.transform.localPosition = new Vector3(-120, 180, -1);
+		pause.resumeBtn.transform.localPosition = new Vector3(120, 180, -1);
 		var slots = ms.inGameUI.weaponSlots.Cast<Component>().Append(WeaponManager.Instance().tempws)
 			.Concat(Enumerable.Range(0, 4).Select(i => Wiring.Add(Wiring.Child(player.transform, "equipSlots" + i), typeof(EquipSlot), 1))).ToArray();
 		for (int i = 0; i < slots.Length; i++)
 		{
 			bool seat = slots[i] is EquipSlot;
 			if (!seat) slots[i].transform.parent = ms.inGameUI.transform;
-			slots[i].transform.localPosition = seat ? new Vector3(100 * i - 650, -40, -1) : new Vector3(120 * i - 400, -250, -1);
-			Wiring.Button(slots[i].gameObject, new Vector3(90, seat ? 200 : 90, 50));
+			slots[i].transform.localPosition = seat ? new Vector3(100 * i - 650, -20, -1) : new Vector3(120 * i - 400, -270, -1);
+			Wiring.Button(slots[i].gameObject, new Vector3(90, seat ? 160 : 200, 50));
 			slots[i].tag = "DragItem";
+			((DragItem)slots[i].GetComponent(typeof(DragItem))).empty = true;
 		}
+		foreach (EquipSlot seat in player.GetComponentsInChildren(typeof(EquipSlot), true)) { UnityEngine.Object.Destroy(seat.weaponObj); seat.weaponObj = null; seat.weapon = null; }	// no cat seated yet
 	}
 
 	static bool InMenu(Transform t)
@@ -182,6 +243,19 @@ public static class Scenes
 		return go;
 	}
 
+	static readonly Dictionary<string, string> Shots = new Dictionary<string, string> { { "bullet", "Bullet" }, { "missle", "Missle" }, { "barrage", "Barrage" }, { "fang", "Fang" }, { "forzenShell", "FrozenShell" }, { "ball", "DragonBall" },
+		{ "bulletObjs", "Bullet" }, { "missleObjs", "Missle" }, { "barrageObjs", "Barrage" }, { "fangObjs", "Fang" }, { "frozenShellObj", "FrozenShell" } };	// one per cat level
+	static Component Arm(Component gun, WeaponFlag side)	// a gun's side and projectile prefab
+	{
+		gun.GetType().GetField("flag")?.SetValue(gun, side);
+		foreach (var f in Wiring.Fields(gun.GetType()).Where(f => Shots.ContainsKey(f.Name)))
+		{
+			var shot = Prefab("Shots/" + Shots[f.Name], Named(Shots[f.Name], typeof(Component)), null);
+			f.SetValue(gun, f.FieldType.IsArray ? Enumerable.Repeat(shot, 10).ToArray() : (object)shot);
+		}
+		return gun;
+	}
+
 	static Type Named(string name, Type baseType)
 	{
 		return typeof(Database).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && baseType.IsAssignableFrom(t) && !t.IsAbstract);
@@ -192,22 +266,36 @@ public static class Scenes
 	static void Prefabs(Transform fixedT)
 	{
 		Wiring.Prefab = true;
-		Prefab("UI/StoryModeMenu", typeof(StoryModeMenu), null).SetActive(false);
+		var story = Prefab("UI/StoryModeMenu", typeof(StoryModeMenu), null).GetComponent<StoryModeMenu>();
+		for (int i = 0; i < 30; i++) story.levelPoints[i].transform.localPosition = new Vector3(-405 + 90 * (i % 10), 120 - 120 * (i / 10), 0);	// the map: a chapter a row
+		for (int i = 0; i < 3; i++) { story.endlessLevelPoints[i].transform.localPosition = new Vector3(-300 + 300 * i, -240, 0); story.cheatBtns[i].transform.localPosition = new Vector3(120 * i, 240, 0); }
+		story.scrollingList.transform.localPosition = new Vector3(0, 0, 10);
+		story.gameObject.SetActive(false);
 		foreach (var n in new[] { "StoryModeReadyPanel", "MenuBackground", "StoryMissionPanel", "StoryModeResultMenu" })
 			Prefab("UI/" + n, Named(n, typeof(MonoBehaviour)), fixedT).SetActive(n == "MenuBackground");
+		((GameObject)Resources.Load("UI/StoryModeResultMenu")).GetComponent<StoryModeResultMenu>().shareBtn.gameObject.AddComponent(typeof(UILayout));
 		foreach (var n in new[] { "cn_2", "kr", "jp", "en" }) Prefab("UI/Logo/Logo_" + n, null, null, typeof(exSprite));
 		foreach (var n in Enum.GetNames(typeof(EnemyType)).Where(n => (int)Enum.Parse(typeof(EnemyType), n) < 100).Append("DropBomb"))
 		{
 			var g = Prefab("Enemy/" + n, Named(n, typeof(Enemy)) ?? (n == "DropBomb" ? typeof(DropBomb) : typeof(Enemy)), null, typeof(Entity));
 			((BoxCollider)g.collider).size = new Vector3(60, 60, 60);
+			g.collider.isTrigger = true;	// hits are trigger messages (ship, shots, cats' range)
+			((Entity)g.GetComponent(typeof(Entity))).alive = true;
 			g.tag = "Enemy";
 			g.layer = 8;
-			var e = g.GetComponent(typeof(Enemy));	// an armed enemy carries its gun
+			var e = g.GetComponent(typeof(Enemy));	// an armed enemy carries its gun; its HP bar sits in a holder the enemy hides
+			if (e) ((Enemy)e).bar.transform.parent = Wiring.Child(g.transform, "barHolder").transform;
 			if (e) foreach (var f in Wiring.Fields(e.GetType()).Where(f => typeof(WeaponController).IsAssignableFrom(f.FieldType) && f.GetValue(e) == null))
-				f.SetValue(e, Wiring.Add(Wiring.Child(g.transform, f.Name), f.FieldType, 1));
+				f.SetValue(e, Arm(Wiring.Add(Wiring.Child(g.transform, f.Name), f.FieldType, 1), WeaponFlag.Enemy));
 		}
 		var db = Database.Instance();
-		for (int i = 1; i <= 6; i++) Prefab("GamePlay/ship" + i + "_Previews", typeof(ShipInfo), null).GetComponent<ShipInfo>().id = i <= db.ships.Length ? db.ships[i - 1].id : 0;
+		for (int i = 1; i <= 6; i++)
+		{
+			var info = Prefab("GamePlay/ship" + i + "_Previews", typeof(ShipInfo), null).GetComponent<ShipInfo>();
+			info.id = i <= db.ships.Length ? db.ships[i - 1].id : 0;
+			UnityEngine.Object.DestroyImmediate(info.catSelectBar.gameObject);	// the board gives it its own
+		}
+		db.shipPreview = Enumerable.Range(1, 6).Select(i => (GameObject)Resources.Load("GamePlay/ship" + i + "_Previews", typeof(GameObject))).ToArray();	// a bought ship's picture
 		foreach (var s in db.shipSkills.Where(s => s.skillObj == null)) s.skillObj = Prefab("Skills/" + s.type, typeof(ShipSkill), null);
 		var wm = WeaponManager.Instance();
 		var controllers = typeof(Database).Assembly.GetTypes().Where(t => typeof(WeaponController).IsAssignableFrom(t) && !t.IsAbstract).ToList();
@@ -215,11 +303,38 @@ public static class Scenes
 			wm.weapons = Enum.GetValues(typeof(WeaponType)).Cast<WeaponType>().Where(t => t != WeaponType.None).Select(t => new Weapon { name = t.ToString(), index = (int)t, type = t }).ToArray();
 		foreach (var w in wm.weapons.Where(w => w.prefab == null))
 			w.prefab = Prefab("Cats/" + w.type, typeof(CatController), null, controllers.FirstOrDefault(c => Key(c.Name) == Key(w.type.ToString())) ?? controllers.FirstOrDefault(c => c == typeof(WeaponController)));
-		foreach (var w in wm.weapons) ((CatController)w.prefab.GetComponent(typeof(CatController))).attackPreview = w.prefab;
-		foreach (var w in wm.weapons) Wiring.Add(((CatController)w.prefab.GetComponent(typeof(CatController))).deadBody, typeof(DragCat), 1);	// what a drag shows	// the menus' attack preview: the cat itself
+		foreach (exSpriteAnimation a in wm.weapons[(int)WeaponType.BeamGun].prefab.GetComponentsInChildren(typeof(exSpriteAnimation), true))
+			while (a.animations.Count < 3) a.animations.Add((exSpriteAnimClip)Wiring.Blank(typeof(exSpriteAnimClip), "clip"));	// its beam clips by level
+		foreach (var w in wm.weapons)	// what a drag shows
+			((DragCat)Wiring.Add(((CatController)w.prefab.GetComponent(typeof(CatController))).deadBody, typeof(DragCat), 1)).ballon.gameObject.AddComponent(typeof(Animator));
+		foreach (var w in wm.weapons) { var r = (SphereCollider)Arm(w.prefab.GetComponent(typeof(WeaponController)), WeaponFlag.Player).collider; r.radius = 1000; r.isTrigger = true; }	// its range
+		foreach (var w in wm.weapons) if (w.prefab.GetComponent(typeof(MachineGunController)) is MachineGunController mg) mg.bulletTransform.parent = mg.gun;	// shots leave the turning gun
+		foreach (var w in wm.weapons)
+		{
+			Resources.RegisterPrefab("Cats/" + w.type + "Dead", ((CatController)w.prefab.GetComponent(typeof(CatController))).deadBody);	// a prefab, not a part of the cat
+			var pv = (GameObject)UnityEngine.Object.Instantiate(w.prefab);	// the menus' attack preview: the cat, marked as a preview
+			((CatController)pv.GetComponent(typeof(CatController))).isCatPreview = true;
+			Resources.RegisterPrefab("Cats/" + w.type + "Preview", pv);
+			((CatController)w.prefab.GetComponent(typeof(CatController))).attackPreview = pv;
+		}
 		var block = Prefab("UI/PropertyBlock", typeof(PropertyBlock), null);
-		foreach (var root in new[] { fixedT, MenuSystem.Instance().transform }) foreach (PropertyGroup g in root.GetComponentsInChildren(typeof(PropertyGroup), true)) g.prefab = block;
+		var listItem = Prefab("UI/ListItem", typeof(ListItem), null);	// a row of the ship-item shop
+		listItem.GetComponent<ListItem>().tDescription.gameObject.AddComponent(typeof(WrapText));
+		foreach (var root in new[] { fixedT, MenuSystem.Instance().transform })
+		{
+			foreach (PropertyGroup g in root.GetComponentsInChildren(typeof(PropertyGroup), true)) g.prefab = block;
+			foreach (ItemList l in root.GetComponentsInChildren(typeof(ItemList), true)) l.itemObject = listItem;
+		}
+		var teamSlot = Prefab("UI/CatTeamSlot", typeof(CatTeamSlot), null);
+		var srp = ((GameObject)Resources.Load("UI/StoryModeReadyPanel")).GetComponent<StoryModeReadyPanel>();	// its team bar: cats only, the ship is a preview
+		srp.catSelectBar = srp.catTeamBar.catSelectBar.gameObject;
+		srp.catTeamBar.shipBoard.gameObject.SetActive(false);
+		srp.catTeamBar.shipBoard = null;
+		var missionItem = Prefab("UI/MissionItem", typeof(MissionItem), null);
+		foreach (var root in new[] { fixedT, MenuSystem.Instance().transform, srp.transform }) foreach (MissionBoard b in root.GetComponentsInChildren(typeof(MissionBoard), true)) b.missionItemPrefab = missionItem;
+		foreach (var root in new[] { fixedT, MenuSystem.Instance().transform, ((GameObject)Resources.Load("UI/StoryModeReadyPanel")).transform }) foreach (CatTeamBar b in root.GetComponentsInChildren(typeof(CatTeamBar), true)) b.teamSlotObj = teamSlot;
 		foreach (var d in db.itemInfos.Where(d => d.graphics == null)) d.graphics = (exSprite)Wiring.Child(db.transform, d.id).AddComponent(typeof(exSprite));
+		foreach (var d in db.shipSkills.Where(d => d.graphics == null)) d.graphics = (exSprite)Wiring.Child(db.transform, d.type.ToString()).AddComponent(typeof(exSprite));
 		MenuSystem.Instance().dailyRewardPanel.list.itemObj = Prefab("UI/RewardItem", typeof(RewardItem), null);
 		Wiring.Prefab = false;
 	}

@@ -17,8 +17,8 @@ public static class Wiring
 	public static bool Prefab;
 	public static Type PrefabRoot;
 	const int MaxDepth = 5;
-	// The actors a run creates (cats, enemies, their entities; the ship cards ShipBoard makes): fields of these types are set by the code, not by the scene.
-	static readonly Type[] Runtime = { typeof(Entity), typeof(Enemy), typeof(CatController), typeof(DragCat), typeof(WeaponController), typeof(ShipInfo) };
+	// The actors a run creates (cats, enemies, their entities): fields of these types are set by the code, not by the scene.
+	static readonly Type[] Runtime = { typeof(Entity), typeof(Enemy), typeof(CatController), typeof(DragCat), typeof(WeaponController) };
 	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 	public static GameObject Child(Transform parent, string name)
@@ -29,7 +29,7 @@ public static class Wiring
 	}
 
 	// Components the game's code takes from its own object (GetComponent, audio, collider), as its objects in the scene carried them.
-	static readonly string[] Companions = { "EquipSlot WeaponSlot TempWeaponSlot:DragItem", "FlashBar Beam Jet AlphaChange LevelPoint:exSprite", "WrapText:exSpriteFont",
+	static readonly string[] Companions = { "EquipSlot WeaponSlot TempWeaponSlot:DragItem", "FlashBar Beam Jet AlphaChange LevelPoint exSpriteAnimation:exSprite", "WrapText:exSpriteFont",
 		"CheckBox LevelPoint MapButon MenuButton PushButton:CustomButton", "WeaponController CatController:SphereCollider Entity", "Ship:ColorFlash Entity BoxCollider",
 		"PlayerController Bullet CoinsBullet Fang Missle FrozenShell QigongBall RepairBullet EnemyBossPart:Entity", "EnemySnowman:EnemyMud",
 		"AudioManager WarningBox:AudioSource", "Entity ListItem BGFade:BoxCollider", "QigongSmoke:ParticleSystem", "exPlane:Renderer" };
@@ -49,6 +49,17 @@ public static class Wiring
 				if (!go.GetComponent(k)) { var kt = Find(k); if (typeof(MonoBehaviour).IsAssignableFrom(kt)) Add(go, kt, depth); else go.AddComponent(kt); }
 		Wire(c, depth);
 		return c;
+	}
+
+	// An array of parts the scene held with n elements (the default is 4): the missing ones made as the others.
+	public static void Grow(Component c, string field, int n)
+	{
+		var f = c.GetType().GetField(field);
+		var a = (Array)f.GetValue(c);
+		var b = Array.CreateInstance(f.FieldType.GetElementType(), n);
+		Array.Copy(a, b, Math.Min(a.Length, n));
+		for (int i = a.Length; i < n; i++) b.SetValue(Make(c.transform, field + i, b.GetType().GetElementType(), 1), i);
+		f.SetValue(c, b);
 	}
 
 	// Managers, menus and panels are one object in the scene that every holder points to.
@@ -77,7 +88,7 @@ public static class Wiring
 			if (ft != typeof(Transform) && typeof(Component).IsAssignableFrom(ft) && c.GetComponent(ft) is Component own && own != c) { f.SetValue(c, own); continue; }
 			if (ft == typeof(Transform) && f.Name == "myTransform") { f.SetValue(c, c.transform); continue; }
 			if (Owns(ft, c.GetType()) || Prefab && PrefabRoot != null && Owns(ft, PrefabRoot)) continue;
-			var up = ft == typeof(Transform) || !typeof(Component).IsAssignableFrom(ft) ? null : c.transform.parent;
+			var up = ft == typeof(Transform) || ft == typeof(CustomButton) || !typeof(Component).IsAssignableFrom(ft) ? null : c.transform.parent;
 			while (up != null && !up.GetComponent(ft)) up = up.parent;
 			if (up != null) { f.SetValue(c, up.GetComponent(ft)); continue; }
 			var made = Make(c.transform, f.Name, ft, depth);
@@ -93,8 +104,9 @@ public static class Wiring
 		if (text == null) return false;
 		try
 		{
-			var et = f.FieldType.GetElementType();
+			var et = typeof(Component).IsAssignableFrom(f.FieldType) ? f.FieldType : f.FieldType.GetElementType();	// one scene object: a list of one
 			value = f.FieldType == typeof(TextAsset) ? text : et != null && typeof(Component).IsAssignableFrom(et) ? Parts(c.transform, f.Name, et, text.text, depth) : Read(text.text, f.FieldType);
+			if (et == f.FieldType) value = ((Array)value).GetValue(0);
 			return true;
 		}
 		catch (Exception e) { for (; e.InnerException != null; e = e.InnerException) { } Debug.LogError("Scene/" + t.Name + "." + f.Name + ": " + e.Message); return false; }
@@ -137,8 +149,8 @@ public static class Wiring
 		{
 			if (!Prefab && Shared(ft) && Live.FirstOrDefault(x => x && x.GetType() == ft) is Component live) return live;
 			if (!Prefab && depth == 0 && ft.Assembly == typeof(Database).Assembly && ft != typeof(CustomButton) && Object.FindObjectOfType(ft) is Component some) return some;
-			if (ft.IsAbstract || depth >= MaxDepth && ft.Assembly == typeof(Database).Assembly || ft == typeof(GameMenu) || ft == typeof(BasePanel) || Runtime.Any(r => r.IsAssignableFrom(ft))) return null;
-			return Add(Child(parent, name), ft, !Prefab && Shared(ft) ? 1 : depth + 1);	// a shared panel is wired as fully as one the scene holds at its top
+			if (ft.IsAbstract || depth >= MaxDepth && ft.Assembly == typeof(Database).Assembly && ft != typeof(CustomButton) || ft == typeof(GameMenu) || ft == typeof(BasePanel) || Runtime.Any(r => r.IsAssignableFrom(ft))) return null;
+			return Add(Child(parent, name), ft, depth + 1);
 		}
 		if (Art(ft)) return Blank(ft, name);
 		return Default(ft, name, depth, parent);

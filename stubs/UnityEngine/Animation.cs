@@ -1,15 +1,24 @@
-// Stand-in for the Unity engine (UnityEngine.Animation, AnimationClip, Animator): which clip or state plays and since when; no curves.
+// Stand-in for the Unity engine (UnityEngine.Animation, AnimationClip, Animator): which clip or state plays and since when, clip events sent when due; no curves.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+	}
+
 	public class AnimationClip : Object
 	{
 		public float length { get; set; } = 1f;
 		public float frameRate = 60f;
 		public WrapMode wrapMode;
+		internal readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
+		public AnimationEvent[] events { get { return eventList.ToArray(); } }
+		public void AddEvent(AnimationEvent evt) { eventList.Add(evt); }
 	}
 
 	public class Animation : Behaviour
@@ -34,7 +43,25 @@ namespace UnityEngine
 			if (animation == null || !enabled || !gameObject.activeInHierarchy) return false;
 			current = animation;
 			startedAt = Time.time;
+			var c = GetClip(animation);
+			if (c) foreach (var e in c.eventList) pending.Add((this, animation, e, startedAt + e.time));
 			return true;
+		}
+
+		// Clip events: the named function is sent to the object once the clip has played that long (while it still plays).
+		static readonly List<(Animation a, string clip, AnimationEvent e, float due)> pending = new List<(Animation, string, AnimationEvent, float)>();
+		static Animation()
+		{
+			Engine.OnFrame += () =>
+			{
+				foreach (var p in pending.ToArray())
+				{
+					if (p.due > Time.time && p.a && p.a.current == p.clip) continue;
+					pending.Remove(p);
+					if (p.a && p.a.current == p.clip && p.a.gameObject.activeInHierarchy) p.a.gameObject.SendMessage(p.e.functionName, SendMessageOptions.DontRequireReceiver);
+				}
+			};
+			Engine.BusyChecks.Add(() => pending.Count > 0);
 		}
 		public void Stop() { current = null; }
 		public void Stop(string name) { if (current == name) current = null; }

@@ -121,6 +121,7 @@ namespace UnityEngine
 	{
 		static StreamWriter log;
 		static string logPath;
+		[ThreadStatic] static bool inCallback;
 		internal static readonly List<string> Errors = new List<string>();
 		public static bool isDebugBuild { get { return true; } }
 
@@ -153,9 +154,11 @@ namespace UnityEngine
 				catch (IOException) { }
 			}
 			var cb = Application.logCallback;
-			if (cb != null)
+			if (cb != null && !inCallback)	// as Unity: a log written inside the callback does not call it again
 			{
+				inCallback = true;
 				try { cb(text, stack, type); } catch (Exception e) { lock (Errors) Errors.Add("in log callback: " + e.Message); }
+				finally { inCallback = false; }
 			}
 		}
 		internal static void Reset() { lock (Errors) Errors.Clear(); }

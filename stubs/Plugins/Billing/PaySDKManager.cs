@@ -14,6 +14,6 @@ public static class PaySDKManager
 	internal static void Answer(bool paid)
 	{
 		Action e = paid ? validateCurrTransactionEvent : cancelCurrTransactionEvent;
-		if (e != null) e();
+		if (e != null) foreach (Action a in e.GetInvocationList()) if (!(a.Target is UnityEngine.Object o) || o) a();	// not the handlers of objects Engine.Reset destroyed
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the CMCC SMS billing SDK's Android bridge (SmsBillingAndroid): no SDK exit dialog (the game shows its own), no more-games page, music on.
+// Stand-in for the CMCC SMS billing SDK's Android bridge (SmsBillingAndroid): no SDK exit dialog (the game shows its own), no more-games page, music as the player last set it (no SDK sound prompt).
 using UnityEngine;
 
 public class SmsBillingAndroid
@@ -21,6 +21,6 @@ public class SmsBillingAndroid
 
 	public bool IsMusicEnabled()
 	{
-		return true;
+		return PlayerPrefs.GetFloat("BgmVol", 0.3f) > 0;
 	}
 }

@@ -24,6 +24,7 @@ public static class Language
 		PlayerPrefs.SetString(PrefKey, codes[(int)code]);
 		PlayerPrefs.Save();
 		sheets.Clear();
+		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject))) go.SendMessage("ChangedLanguage", code, SendMessageOptions.DontRequireReceiver);	// as M2H does: the live menus refresh their texts
 	}
 
 	public static bool IsCharacterBasedLanguage()

@@ -1,0 +1,194 @@
+// Tests of issue 12 (J16–J26): an endless run played frame by frame in the start's scene, driven by the player's commands.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class Issue12Tests
+{
+	// The start's scene with the tutorials done, the base shown, then the endless run departed as the ready panel's play button does
+	// (with the team given, as picked in the team bar; else the ship's default team).
+	internal static void StartRun(params WeaponType[] team)
+	{
+		Environment.SetEnvironmentVariable("NK_DATA_DIR", Path.Combine(Path.GetTempPath(), "nk-run-" + Guid.NewGuid().ToString("N")));
+		Engine.Reset();
+		Scenes.Start();
+		var db = Database.Instance();
+		for (int i = 0; i < db.tutorials.Length; i++) db.tutorials[i] = 0;
+		if (team.Length > 0) db.GetCurTeam().weapons = team;
+		Player.Execute("tap gameStartBtn");
+		var em = EnemyManager.Instance(); var gm = GameManager.Instance();
+		var level = em.levels[db.GetCurStageIndex()];
+		gm.SetupLevel(level); em.SetupCurLevel(level); gm.SetupTeam(db.GetCurTeam()); gm.SlideToPlay();
+		Player.Execute("wait 4");
+		if (MenuSystem.Instance().dailyRewardPanel.gameObject.activeInHierarchy) Player.Execute("tap dailyRewardPanel/okBtn");
+	}
+
+	static WeaponSlot Door(int i) { return MenuSystem.Instance().inGameUI.weaponSlots[i]; }
+
+	[Fact]
+	public void J16_CatFromDoorFightsOnSeatWaitsInTempSlotIsDiscardedElsewhere()
+	{
+		StartRun();
+		var seat = (EquipSlot)GameObject.Find("equipSlots0").GetComponent(typeof(EquipSlot));
+		Assert.False(Door(0).drag.empty);
+		var cat = Door(0).weapon.type;
+		Player.Execute("drag weaponSlots0 equipSlots0");
+		Assert.Equal(cat, seat.weapon.type);
+		Assert.NotNull(seat.cat);
+		Assert.True(Door(0).drag.empty);
+		Player.Execute("wait 3.5");
+		Assert.False(Door(0).drag.empty);
+		Player.Execute("drag weaponSlots0 tempws");
+		var temp = WeaponManager.Instance().tempws;
+		Assert.False(temp.drag.empty);
+		Assert.Equal(Door(0).weapon.type, temp.weapon.type);
+		Player.Execute("drag weaponSlots1 buffButtons3");
+		Assert.True(Door(1).drag.empty);
+		Assert.Single(GameObject.FindObjectsOfType(typeof(CatController)));
+	}
+
+	[Fact]
+	public void J21_EnemiesSpawnFromTheLevelsBlocksWithTheirPathsAndComeIn()
+	{
+		StartRun();
+		var em = EnemyManager.Instance();
+		Assert.NotEmpty(em.GetEnemyList());
+		var first = em.GetEnemyList()[0];
+		float x = first.transform.position.x;
+		Assert.True(first.GetComponent(typeof(CustomPath)));
+		int count = em.GetEnemyList().Count;
+		Player.Execute("wait 2");
+		Assert.True(!first || first.transform.position.x < x);
+		Assert.True(em.GetEnemyList().Count > count);
+	}
+
+	[Fact]
+	public void J17_ThreeCatsOfOneTypeMakeACombo()
+	{
+		StartRun(WeaponType.MachineGun, WeaponType.MachineGun);
+		var sm = ScoreManager.Instance();
+		Player.Execute("drag weaponSlots0 equipSlots0");
+		Player.Execute("drag weaponSlots1 equipSlots1");
+		Assert.Equal(0, sm.totalCombo);
+		Player.Execute("wait 3.5");
+		var type = Door(0).weapon.type;
+		Player.Execute("drag weaponSlots0 equipSlots2");
+		bool three = new[] { 0, 1, 2 }.All(i => ((EquipSlot)GameObject.Find("equipSlots" + i).GetComponent(typeof(EquipSlot))).weapon.type == type);
+		Assert.True(three);
+		Assert.Equal(1, sm.totalCombo);
+	}
+
+	[Fact]
+	public void J19_ASeatedMachineGunCatShootsAndDamagesTheEnemiesInRange()
+	{
+		StartRun(WeaponType.MachineGun, WeaponType.MachineGun);
+		var sm = ScoreManager.Instance();
+		Player.Execute("drag weaponSlots0 equipSlots0");
+		var gun = (MachineGunController)GameObject.Find("equipSlots0").GetComponentInChildren(typeof(MachineGunController));
+		for (int i = 0; i < 8 && sm.damage == 0; i++) Player.Execute("wait 1");
+		Assert.True(sm.damage > 0, "target " + gun.target + ", enemies at " + string.Join(" ", EnemyManager.Instance().GetEnemyList().ConvertAll(e => e.transform.position.x + "/" + e.HP)));
+		Assert.True(gun.damage > 0);
+	}
+
+	[Fact]
+	public void J18_TappingAnEnemyAimsTheCatsAtIt()
+	{
+		StartRun(WeaponType.MachineGun, WeaponType.MachineGun);
+		Player.Execute("drag weaponSlots0 equipSlots0");
+		var em = EnemyManager.Instance();
+		var enemy = em.GetEnemyList()[0];
+		enemy.name = "tapped";
+		var tap = Player.Execute("tap tapped");
+		Assert.True(enemy.transform == InputManager.Instance().aim.target, tap);
+		var cat = ((EquipSlot)GameObject.Find("equipSlots0").GetComponent(typeof(EquipSlot))).cat;
+		Assert.Equal(enemy.ent, cat.target);
+	}
+
+	[Fact]
+	public void J20_TheCannonUsesAnItemWithNoneLeftTheGamePausesAndOffersThemUnpaid()
+	{
+		StartRun();
+		var im = ItemManager.Instance(); var cannon = Database.Instance().GetItemData("ITEM_1").item;
+		while (im.GetItemNumInBag(cannon) > 1) im.DeleteItemFromBag(cannon);
+		if (im.GetItemNumInBag(cannon) == 0) im.AddItemToBag(cannon);
+		Player.Execute("tap fireBtn");
+		Assert.Equal(0, im.GetItemNumInBag(cannon));
+		Player.Execute("tap fireBtn");
+		Assert.Equal(0, Time.timeScale);
+		Assert.Contains("MessageBox/yesBtn", Player.Execute("show"));
+		Player.Execute("tap MessageBox/yesBtn");
+		Assert.Equal(0, im.GetItemNumInBag(cannon));
+	}
+
+	[Fact]
+	public void J24_PauseButtonAndBackKeyPauseResumeContinuesHomeReturnsToBase()
+	{
+		StartRun();
+		Player.Execute("tap puaseBtn");
+		var pause = GameManager.Instance().pauseMenu;
+		Assert.True(pause.gameObject.activeInHierarchy);
+		Assert.Equal(0, Time.timeScale);
+		Assert.Contains("missionPanel/textMission", Player.Execute("show"));
+		Player.Execute("tap resumeBtn");
+		Assert.False(pause.gameObject.activeInHierarchy);
+		Assert.True(Time.timeScale > 0);
+		Player.Execute("key Escape");
+		Assert.True(pause.gameObject.activeInHierarchy);
+		Player.Execute("tap homeBtn");
+		Player.Execute("wait 3");
+		Assert.False(GameManager.Instance().isInGamePlay);
+		Assert.True(MenuSystem.Instance().storyModeMenu.gameObject.activeInHierarchy);	// the endless run returns to the map
+	}
+
+	// The ship destroyed as an enemy's crash does it (Ship.OnTriggerEnter), then the count-down menu's buttons.
+	static string Die()
+	{
+		var pc = PlayerController.Instance();
+		pc.Hurt(pc.ship.HP + 1, HurtType.Explosion);
+		return Player.Execute("wait 1") + Player.Execute("show");
+	}
+
+	[Fact]
+	public void J25_DeathOffersContinueForFishDoublingThenRefusesWithTooFewFishThenDeclineEndsTheGame()
+	{
+		StartRun();
+		var db = Database.Instance(); var pc = PlayerController.Instance();
+		int fish = db.player.GetFish();
+		Assert.Contains("countDownMenu/countDownYesBtn [button]", Die());
+		Player.Execute("tap countDownYesBtn");
+		Assert.True(pc.ent.alive);
+		Assert.Equal(fish - 6, db.player.GetFish());
+		Die();
+		Player.Execute("tap countDownYesBtn");
+		Assert.Equal(fish - 18, db.player.GetFish());
+		Die();
+		Player.Execute("tap countDownYesBtn");
+		Assert.False(pc.ent.alive);
+		Assert.Equal(fish - 18, db.player.GetFish());
+		Assert.Contains("Insufficient fish", Player.Execute("show"));
+		Player.Execute("tap MessageBox/noBtn");
+		var over = Player.Execute("tap countDownNoBtn") + Player.Execute("show");
+		Assert.DoesNotContain("countDownMenu/countDownNoBtn", over);
+		Assert.Contains("missionPanel/textMission", over);	// the game-over result begins
+	}
+
+	// Issue 6: the continue costs what the count-down menu shows, 6·2^n fish up to 192.
+	[Fact]
+	public void ContinueCostShownAndChargedDoublesUpTo192()
+	{
+		StartRun();
+		var db = Database.Instance(); var menu = MenuSystem.Instance().countDownMenu;
+		db.AddFish(2000);
+		foreach (int cost in new[] { 6, 12, 24, 48, 96, 192, 192 })
+		{
+			Die();
+			Assert.Equal("x" + cost, menu.fishText.text);
+			int before = db.player.GetFish();
+			Player.Execute("tap countDownYesBtn");
+			Assert.Equal(before - cost, db.player.GetFish());
+		}
+	}
+}

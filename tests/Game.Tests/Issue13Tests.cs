@@ -1,0 +1,197 @@
+// Jobs of issue 13 (J27-J34: results, back to base, level-up, screenshot, share, cat tip) and the run's score and coin totals
+// (issue 6): a run started as the ready panels start it, ended through the game's own paths, then driven by typed commands.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class Issue13Tests
+{
+	static string X(string c) { return Player.Execute(c); }
+
+	// A returning player at the base (tutorials done, the day's reward panel closed).
+	static Database Base()
+	{
+		Environment.SetEnvironmentVariable("NK_DATA_DIR", Path.Combine(Path.GetTempPath(), "nk-i13-" + Guid.NewGuid().ToString("N")));
+		Engine.Reset();
+		Scenes.Start();
+		var db = Database.Instance();
+		for (int i = 0; i < db.tutorials.Length; i++) db.tutorials[i] = 0;
+		X("tap gameStartBtn");
+		X("key Escape");
+		return db;
+	}
+
+	// What ReadyPanelChina.GoToGame / StoryModeReadyPanel do for a level, then the run plays for a while.
+	static void Play(int level, float seconds)
+	{
+		var em = EnemyManager.Instance();
+		var gm = GameManager.Instance();
+		gm.SetupLevel(em.levels[level]);
+		em.SetupCurLevel(em.levels[level]);
+		gm.SetupTeam(Database.Instance().GetCurTeam());
+		gm.SlideToPlay();
+		X("wait " + seconds);
+	}
+
+	// The ship dies, the player declines the continue and closes the mission board: the endless result counts up.
+	static string EndlessResult()
+	{
+		PlayerController.Instance().Die();
+		X("wait 1");
+		X("tap countDownNoBtn");
+		X("tap missionPanel/okBtn");
+		return X("wait 8") + X("show");
+	}
+
+	[Fact]
+	public void J27EndlessResultKeepsBestDistanceAndRestartsTheLevel()
+	{
+		var db = Base();
+		Play(0, 5);
+		var screen = EndlessResult();
+		int d = (int)ScoreManager.Instance().GetDistance();
+		Assert.True(d > 0);
+		Assert.Contains($"resultMenu/distanceText \"{d:n0} km\"", screen);
+		Assert.Equal(d, PlayerPrefs.GetFloat("LevelMaxDistance" + db.GetCurStageIndex()));
+		screen = X("tap levelUpPanel/backBtn") + X("wait 6") + X("show");
+		Assert.Contains("resultMenu/homeBtn2 [button]", screen);
+		Assert.DoesNotContain("resultMenu/freeBtn", screen);
+		X("tap restartBtn");
+		X("wait 6");
+		Assert.True(GameManager.Instance().isInGamePlay);
+		Assert.Same(EnemyManager.Instance().levels[0], EnemyManager.Instance().GetCurLevel());
+		Assert.True(PlayerController.Instance().ent.alive);
+	}
+
+	[Fact]
+	public void J30HomeGoesBackToBaseAndKeepsTheRunsGains()
+	{
+		var db = Base();
+		Play(0, 5);
+		EndlessResult();
+		X("tap levelUpPanel/backBtn");
+		X("wait 6");
+		int coins = db.player.GetCoins(), level = db.GetPlayerLevel(), exp = db.player.GetLevelExp();
+		var screen = X("tap homeBtn2") + X("wait 4") + X("show");
+		Assert.DoesNotContain("resultMenu/", screen);
+		Assert.False(GameManager.Instance().isInGamePlay);
+		Assert.False(PlayerController.Instance().running);
+		Assert.False(EnemyManager.Instance().alive);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(MenuSystem.Instance().storyModeMenu.gameObject.activeInHierarchy);
+		Engine.Reset();
+		Scenes.Start();
+		db = Database.Instance();
+		Assert.Equal(new[] { coins, level, exp }, new[] { db.player.GetCoins(), db.GetPlayerLevel(), db.player.GetLevelExp() });
+	}
+
+	[Fact]
+	public void J31LevelUpGivesFishRefillsStaminaAndListsUnlockedShips()
+	{
+		var db = Base();
+		int fish = db.player.GetFish();
+		Play(0, 11);
+		var screen = EndlessResult();
+		Assert.Contains("levelUpPanel/textLevel \"LV.2\"", screen);
+		screen = X("tap levelUpPanel/backBtn") + X("wait 2") + X("show");
+		Assert.Contains("levelUpPanel/textLevel \"LV.3\"", screen);
+		var unlocked = db.ships.First(s => s.requireLevel == 3);
+		Assert.Contains(Language.Get(unlocked.name, "Ships"), MenuSystem.Instance().resultMenu.levelUpPanel.textMsg.text);
+		Assert.Equal(3, db.GetPlayerLevel());
+		Assert.Equal(fish + 2 * db.levelupFish, db.player.GetFish());
+		Assert.Equal(StaminaManager.Instance().maxStamina, db.player.GetStamina());
+	}
+
+	[Fact]
+	public void RunScoreAndCoinsComeFromKillsAndAreSavedOnce()
+	{
+		var db = Base();
+		int start = db.player.GetCoins();
+		Play(0, 6);
+		var sm = ScoreManager.Instance();
+		int coins0 = sm.GetTotalCoins(), score0 = sm.GetScore(), chain0 = sm.chain, kills = 0;
+		foreach (Enemy e in UnityEngine.Object.FindObjectsOfType(typeof(Enemy)))
+			{ kills++; e.Killed(); }
+		int coins = sm.GetTotalCoins();
+		Assert.True(kills > 0);
+		Assert.True(coins > coins0 && sm.GetScore() > score0);
+		Assert.Equal(chain0 + kills, sm.chain);
+		var screen = EndlessResult() + X("tap levelUpPanel/backBtn") + X("wait 6") + X("show");
+		Assert.Contains($"resultMenu/textCoins \"{coins:n0}\"", screen);
+		Assert.Equal(start + coins, db.player.GetCoins());
+		sm.Save();
+		Assert.Equal(start + coins, db.player.GetCoins());
+	}
+
+	[Fact]
+	public void J28StoryResultGivesExpFromScoreAndRewardItemsThenOkGoesToTheStoryMap()
+	{
+		var db = Base();
+		Play(14, 6);
+		foreach (Enemy e in UnityEngine.Object.FindObjectsOfType(typeof(Enemy))) e.Killed();
+		int score = ScoreManager.Instance().GetScore(), exp = db.player.GetLevelExp();
+		var items = EnemyManager.Instance().GetCurLevel().rewards.Select(r => db.GetItemData(r.itemID).item).ToArray();
+		var had = items.Select(i => ItemManager.Instance().GetItemNumInBag(i)).ToArray();
+		var screen = X("key h") + X("wait 6") + X("show");
+		Assert.Contains("StoryModeResultMenu(Clone)/bOK [button]", screen);
+		Assert.True(score > 0);
+		Assert.Equal(exp + Math.Min(score, 5000), db.player.GetLevelExp() + db.levelExp.Take(db.GetPlayerLevel() - 1).Sum());
+		var got = ScoreManager.Instance().GetLevelRewardResult();
+		Assert.Equal(items.Length, got.Length);
+		for (int i = 0; i < items.Length; i++) Assert.Equal(had[i] + got[i].gotNum, ItemManager.Instance().GetItemNumInBag(items[i]));
+		X("tap bOK");
+		X("wait 4");
+		Assert.True(MenuSystem.Instance().storyModeMenu.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void J32ComboScreenshotIsNotTakenAsTheCodeLeavesItOff()
+	{
+		var db = Base();
+		Play(0, 5);
+		InputManager.Instance().PowerUp(WeaponType.MachineGun);	// a combo: the cats power up and a shot is asked for in 2 s
+		X("wait 3");
+		Assert.False(db.screenShotOn);
+		Assert.Null(db.GetScreenShot());
+		var screen = EndlessResult();
+		Assert.Contains("resultMenu/distanceText", screen);
+		Assert.DoesNotContain("screenShotPanel", screen);
+	}
+
+	[Fact]
+	public void J33ShareButtonsStayHiddenEvenWithAnAppUrl()
+	{
+		Base();
+		Assert.True(ConfigHelper.Instance().SetURL("CNSMSURL", "http://example.invalid/app"));
+		Play(0, 5);
+		var screen = EndlessResult();
+		Assert.Contains("levelUpPanel/textLevel", screen);
+		Assert.DoesNotContain("shareBtn", screen);
+		MenuSystem.Instance().sharePanel.ShowMenu();
+		Assert.DoesNotContain("sharePanel", X("show"));
+	}
+
+	[Fact]
+	public void J34CatTipTypesItsTextAndItsButtonSlidesToTheUpgrade()
+	{
+		Base();
+		Play(0, 5);
+		EndlessResult();
+		X("tap levelUpPanel/backBtn");
+		X("wait 6");
+		DialogManager.Instance().RandomResultTip();
+		var db = DialogManager.Instance().db;
+		X("wait 0.5");
+		Assert.True(db.tDialog.text.Length > 0 && db.tDialog.text.Length < 20);
+		var screen = X("wait 2") + X("show");
+		Assert.Contains("db/tDialog \"SlideToGotoUpgrade", screen);
+		Assert.Contains("db/bGo [button]", screen);
+		X("tap bGo");
+		X("wait 4");
+		Assert.False(GameManager.Instance().isInGamePlay);
+		Assert.False(MenuSystem.Instance().resultMenu.gameObject.activeSelf);
+	}
+}

@@ -1,0 +1,199 @@
+// Tests of issue 14 (J35-J45): cats, gacha, ships, items and bag, driven through the start's scene and typed commands.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class Issue14Tests
+{
+	// A player past the tutorials with these coins, fish and bag items, on the base menu.
+	static Database Base(int coins, int fish, params string[] items)
+	{
+		Environment.SetEnvironmentVariable("NK_DATA_DIR", Path.Combine(Path.GetTempPath(), "nk-14-" + Guid.NewGuid().ToString("N")));
+		Engine.Reset();
+		Scenes.Start();
+		var db = Database.Instance();
+		for (int i = 0; i < db.tutorials.Length; i++) db.tutorials[i] = 0;
+		Player.Execute("tap gameStartBtn");
+		if (MenuSystem.Instance().dailyRewardPanel.gameObject.activeInHierarchy) Player.Execute("tap okBtn");
+		var p = (PlayerData)db.player.Decode();
+		p.coins = coins;
+		p.fish = fish;
+		p.itemsData.Clear();
+		db.player = p.Encode();
+		foreach (var it in items) ItemManager.Instance().AddItemToBag(db.GetItemData(it.Split(':')[0]).item, int.Parse(it.Split(':')[1]));
+		return db;
+	}
+
+	static Weapon Cat(WeaponType t) { return WeaponManager.Instance().weapons[(int)t]; }
+
+	static Database Reload()
+	{
+		Engine.Reset();
+		Scenes.Start();
+		return Database.Instance();
+	}
+
+	[Fact]
+	public void J35_CatListShowsStatsAndRedeemsACatFromFossils()
+	{
+		var db = Base(1000, 0, "ITEM_301:10");
+		var screen = Player.Execute("tap catsBtn") + Player.Execute("show");
+		Assert.Contains("catsMenu/textName \"BeamGun_Name\"", screen);	// the redeemable cat sorted to the front
+		Assert.Contains("catNormalIndexSlots1/unknown \"10/10\"", screen);
+		Player.Execute("tap redeemBtn");
+		Player.Execute("tap yesBtn");
+		Assert.Equal(ItemState.Bought, Cat(WeaponType.BeamGun).itemState);
+		Assert.Equal(0, ItemManager.Instance().GetFossilNumFromCatType(WeaponType.BeamGun));
+		var after = Player.Execute("show");
+		Assert.Contains("catsMenu/catDescription/propertyGroup/PropertyBlock(Clone)/tPoint", after);	// its stats, now owned
+		Assert.DoesNotContain("ERROR", screen + after);
+	}
+
+	[Fact]
+	public void J36_UpgradeACatForCoinsSavesItAndTooFewCoinsIsRefused()
+	{
+		var db = Base(400, 0);
+		Player.Execute("tap catsBtn");
+		Player.Execute("tap catNormalIndexSlots3/btn");	// MachineGun, owned
+		Player.Execute("tap catsMenu/upgradeBtn");
+		var screen = Player.Execute("tap catUpgradeMenu/upgradeBtn") + Player.Execute("show");
+		Assert.Contains("catUpgradeMenu/catDescription/textLevel \"LV.2\"", screen);
+		Assert.Equal(100, db.player.GetCoins());
+		Player.Execute("tap catUpgradeMenu/upgradeBtn");	// 600 more: refused
+		Assert.Contains("Insufficient coins.", Player.Execute("show"));
+		Assert.Equal(100, db.player.GetCoins());
+		Player.Execute("tap noBtn");
+		Player.Execute("tap upgradeToMaxBtn");	// no gift pack: the paid path, unpaid
+		Player.Execute("tap yesBtn");
+		Assert.Equal(1, Cat(WeaponType.MachineGun).GetLevel());
+		Reload();
+		Assert.Equal(1, Cat(WeaponType.MachineGun).GetLevel());
+		Assert.Equal(100, Database.Instance().player.GetCoins());
+	}
+
+	[Fact]
+	public void J37_FeedingACatWithFoodRaisesItsMood()
+	{
+		var db = Base(1000, 0, "ITEM_100:1");
+		Player.Execute("tap catsBtn");
+		Player.Execute("tap catNormalIndexSlots3/btn");
+		var mood = Cat(WeaponType.MachineGun).moodPoint;
+		Player.Execute("tap catsMenu/feedBtn");
+		Player.Execute("wait 3");
+		Assert.Equal(0, ItemManager.Instance().GetItemNumInBag("ITEM_100"));
+		Assert.Equal(mood + 0.1f, Cat(WeaponType.MachineGun).moodPoint, 3);
+		Assert.Equal(1000, db.player.GetCoins());
+		Player.Execute("tap catsMenu/feedBtn");	// no food left: 100 coins
+		Player.Execute("wait 3");
+		Assert.Equal(900, db.player.GetCoins());
+		Assert.True(Cat(WeaponType.MachineGun).moodPoint > mood + 0.1f);
+	}
+
+	[Fact]
+	public void J38_GachaRefusesTooFewCoinsDrawsForFishAndCrazyStaysUnpaid()
+	{
+		var db = Base(1000, 10);
+		Player.Execute("tap catSlotBtn");
+		Player.Execute("tap normalSlotBtn");
+		Assert.Contains("Insufficient coins.", Player.Execute("tap yesBtn") + Player.Execute("show"));
+		Assert.Equal(1000, db.player.GetCoins());
+		Player.Execute("tap noBtn");
+		int cats = WeaponManager.Instance().GetCatCount(), ships = db.ships.Count(s => s.itemState == ItemState.Bought);
+		Player.Execute("tap advanceSlotBtn");
+		Player.Execute("tap yesBtn");
+		var screen = Player.Execute("wait 12") + Player.Execute("show");
+		Assert.Contains("slotPanel/tName", screen);
+		Assert.True(db.player.itemsData.Count > 0 || db.player.GetFish() > 4 || WeaponManager.Instance().GetCatCount() > cats || db.ships.Count(s => s.itemState == ItemState.Bought) > ships);
+		int fish = db.player.GetFish(), items = db.player.itemsData.Sum(i => i.num);
+		Player.Execute("tap slotPanel/backBtn");
+		Player.Execute("tap crazySlotBtn");
+		Player.Execute("tap yesBtn");
+		Player.Execute("tap yesBtn");	// buy: billing answers unpaid
+		Player.Execute("wait 12");
+		Assert.Equal(fish, db.player.GetFish());
+		Assert.Equal(items, db.player.itemsData.Sum(i => i.num));
+	}
+
+	[Fact]
+	public void J45_BagSellsAMaxedCatsFossilsForCoinsAndRedeemsACat()
+	{
+		var db = Base(0, 0, "ITEM_301:10", "ITEM_303:3");
+		Cat(WeaponType.MachineGun).LevelupMax();
+		var screen = Player.Execute("tap bagBtn") + Player.Execute("show");
+		Assert.Contains("bagPanel/bagPanel/boards0/items6/tNum", screen);
+		var slots = ((BagBoard)MenuSystem.Instance().bagPanel.bagPanel.boards[0].GetComponent(typeof(BagBoard))).items;
+		int sell = Array.FindIndex(slots, s => s.itemInfo.itemID == "ITEM_303"), redeem = Array.FindIndex(slots, s => s.itemInfo.itemID == "ITEM_301");
+		Player.Execute("tap boards0/items" + sell + "/btn");
+		Player.Execute("tap sellBtn");
+		Assert.Equal(300, db.player.GetCoins());	// 3 x recycleCoin
+		Assert.Equal(0, ItemManager.Instance().GetItemNumInBag("ITEM_303"));
+		Player.Execute("tap okBtn");
+		Player.Execute("tap boards0/items" + redeem + "/btn");
+		Player.Execute("tap redeemBtn");
+		Assert.Equal(ItemState.Bought, Cat(WeaponType.BeamGun).itemState);
+		Assert.Equal(0, ItemManager.Instance().GetItemNumInBag("ITEM_301"));
+		Assert.DoesNotContain("ERROR", screen);
+	}
+
+	[Fact]
+	public void J43_ShipItemShopSellsForCoinsUpToTen()
+	{
+		var db = Base(1000, 0);
+		var shield = db.shipSkills[0];
+		shield.count = 9;
+		Player.Execute("tap itemBtn");
+		Player.Execute("tap ListItem(Clone)/btn");
+		Assert.Contains("ListItem(Clone)/tCount \"x10\"", Player.Execute("show"));
+		Player.Execute("tap ListItem(Clone)/btn");	// capped at 10
+		Assert.Equal(10, shield.count);
+		Assert.Equal(1000 - shield.coins, db.player.GetCoins());
+		db = Reload();
+		Assert.Equal(10, db.shipSkills[0].count);
+		Assert.Equal(1000 - shield.coins, db.player.GetCoins());
+	}
+
+	[Fact]
+	public void J41_ShipUpgradeForCoinsIsSavedAndTooFewCoinsIsRefused()
+	{
+		var db = Base(0, 0);
+		var ship = db.GetCurShip();
+		int cost = ship.GetLevelupCost().coins;
+		db.AddCoins(cost - 1);
+		Player.Execute("tap catSelectBar/shipBoard/upgradeBtn");
+		Player.Execute("tap shipUpgradeMenu/upgradeBtn");
+		Assert.Contains("Insufficient coins.", Player.Execute("show"));
+		Assert.Equal(0, ship.GetLevel());
+		Player.Execute("tap noBtn");
+		db.AddCoins(1);
+		Player.Execute("tap shipUpgradeMenu/upgradeBtn");
+		Assert.Equal(1, ship.GetLevel());
+		Assert.Equal(0, db.player.GetCoins());
+		Assert.Equal(1, Reload().GetCurShip().GetLevel());
+	}
+
+	[Fact]
+	public void J40_BuyAShipWithCoinsAndFishIsSavedAndTooFewFishIsRefused()
+	{
+		var db = Base(0, 0);
+		var ship = db.GetShipByID(100002);
+		db.AddCoins(ship.coins);
+		db.AddFish(ship.fish - 1);
+		Player.Execute("tap catSelectBar/shipBoard/rightButton");
+		var screen = Player.Execute("tap catSelectBar/shipBoard/rightButton") + Player.Execute("show");
+		Assert.Contains("shipBoard/detailPanel/textName \"Ship3\"", screen);
+		Player.Execute("tap catSelectBar/shipBoard/buyBtn");
+		Assert.Contains("Insufficient fish.", Player.Execute("tap yesBtn") + Player.Execute("show"));
+		Player.Execute("tap noBtn");
+		db.AddFish(1);
+		Player.Execute("tap catSelectBar/shipBoard/buyBtn");
+		Player.Execute("tap yesBtn");
+		Assert.Equal(ItemState.Bought, db.GetShipByID(100002).itemState);
+		Assert.Equal(0, db.player.GetCoins() + db.player.GetFish());
+		db = Reload();
+		Assert.Equal(ItemState.Bought, db.GetShipByID(100002).itemState);
+		Assert.Equal(100002, db.player.curShip);
+	}
+}
