@@ -18,20 +18,9 @@ public class RepairRobotController : WeaponController
 	public override void Awake () {
 		if(cat == null)
 			cat = GetComponent(typeof(CatController)) as CatController;
-		if(cat != null)
-		{
-			cat.levelUpFunc = LevelUp;
-			cat.setTargetFunc = SetTarget;
-			cat.powerUpFunc = PowerUp;
-			cat.powerDownFunc = PowerDown;
-			if(cat.isCatPreview)
-				SetLevel(1);
-		}
-	}
-	
-	public override void SetLevel (int _level) {
-		cat.level = _level;
-		LevelUp();
+		base.Awake();
+		if(cat != null && cat.isCatPreview)
+			SetLevel(1);
 	}
 	
 	public virtual float GetHPS (int _level) {

@@ -19,20 +19,9 @@ public class RobotController : WeaponController
 	public override void Awake () {
 		if(cat == null)
 			cat = GetComponent(typeof(CatController)) as CatController;
-		if(cat != null)
-		{
-			cat.levelUpFunc = LevelUp;
-			cat.setTargetFunc = SetTarget0;
-			cat.powerUpFunc = PowerUp;
-			cat.powerDownFunc = PowerDown;
-			if(cat.isCatPreview)
-				SetLevel(1);
-		}
-	}
-	
-	public override void SetLevel (int _level) {
-		cat.level = _level;
-		LevelUp();
+		base.Awake();
+		if(cat != null && cat.isCatPreview)
+			SetLevel(1);
 	}
 	
 	public override void LevelUp () {
@@ -75,11 +64,6 @@ public class RobotController : WeaponController
 	
 	public override void SetTarget (Entity _target) {
 		target = _target;
-	}
-	
-	public override void SetTarget0 () {
-		if(cat.target != null)
-			target = cat.target;
 	}
 	
 	public override void PowerUp () {

@@ -18,21 +18,9 @@ public class BeamWeaponController : WeaponController
 	{
 		if(cat == null)
 			cat = GetComponent(typeof(CatController)) as CatController;
-		if(cat != null)
-		{
-			cat.levelUpFunc = LevelUp;
-			cat.setTargetFunc = SetTarget0;
-			cat.powerUpFunc = PowerUp;
-			cat.powerDownFunc = PowerDown;
-			if(cat.isCatPreview)
-				SetLevel(1);
-		}
-	}
-	
-	public override void SetLevel (int _level)
-	{
-		cat.level = _level;
-		LevelUp();
+		base.Awake();
+		if(cat != null && cat.isCatPreview)
+			SetLevel(1);
 	}
 	
 	public override void LevelUp ()
@@ -73,12 +61,6 @@ public class BeamWeaponController : WeaponController
 	public override void SetTarget (Entity _target)
 	{
 		target = _target;
-	}
-	
-	public override void SetTarget0 ()
-	{
-		if(cat.target != null)
-			target = cat.target;
 	}
 	
 	public override void PowerUp ()

@@ -22,15 +22,9 @@ public class RichCatController : WeaponController
 	{
 		if(cat == null)
 			cat = GetComponent(typeof(CatController)) as CatController;
-		if(cat != null)
-		{
-			cat.levelUpFunc = LevelUp;
-			cat.setTargetFunc = SetTarget0;
-			cat.powerUpFunc = PowerUp;
-			cat.powerDownFunc = PowerDown;
-			if(cat.isCatPreview)
-				SetLevel(1);
-		}
+		base.Awake();
+		if(cat != null && cat.isCatPreview)
+			SetLevel(1);
 		if(shootTransform == null)
 			shootTransform = transform;
 	}
@@ -44,12 +38,6 @@ public class RichCatController : WeaponController
 			coinPool[i] = c.GetComponent(typeof(CoinsBullet)) as CoinsBullet;
 			c.SetActive(false);
 		}
-	}
-	
-	public override void SetLevel (int _level)
-	{
-		cat.level = _level;
-		LevelUp();
 	}
 	
 	public override void LevelUp ()
@@ -129,12 +117,6 @@ public class RichCatController : WeaponController
 	public override void SetTarget (Entity _target)
 	{
 		target = _target;
-	}
-	
-	public override void SetTarget0 ()
-	{
-		if(cat.target != null)
-			target = cat.target;
 	}
 	
 	public override void PowerUp ()
