@@ -39,16 +39,9 @@ namespace UnityEngine
 				return dir;
 			}
 		}
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static string temporaryCachePath { get { return persistentDataPath; } }
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static string loadedLevelName { get; private set; } = "";
-		public static bool isLoadingLevel { get { return HasPending; } }
-		public static int targetFrameRate { get; set; } = 30;
-		public static string version { get { return "1.0"; } }
 
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 		public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
@@ -103,7 +96,7 @@ namespace UnityEngine
 			loading++;
 			try
 			{
-				if (!additive) { Engine.DestroyScene(); loadedLevelName = name; Time.levelLoadTime = Time.time; }
+				if (!additive) { Engine.DestroyScene(); loadedLevelName = name; }
 				Engine.Build(build);
 			}
 			finally { loading--; }
@@ -123,7 +116,6 @@ namespace UnityEngine
 		static string logPath;
 		[ThreadStatic] static bool inCallback;
 		internal static readonly List<string> Errors = new List<string>();
-		public static bool isDebugBuild { get { return true; } }
 
 		public static void Log(object message) { Write(message, LogType.Log, null); }
 		public static void Log(object message, Object context) { Log(message); }
@@ -134,8 +126,6 @@ namespace UnityEngine
 		public static void LogException(Exception e) { Write(e.GetType().Name + ": " + e.Message, LogType.Exception, e.StackTrace); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void Break() { }
 
 		static void Write(object message, LogType type, string stack)
 		{

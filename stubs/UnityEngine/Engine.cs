@@ -12,14 +12,11 @@ namespace UnityEngine
 		public const float FrameTime = 1f / 30f;
 		public static float timeScale { get; set; } = 1f;
 		public static float deltaTime { get { return FrameTime * timeScale; } }
-		public static float unscaledDeltaTime { get { return FrameTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		internal static double now;
 		public static float time { get { return (float)now; } }
 		public static float realtimeSinceStartup { get { return frameCount * FrameTime; } }
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		public static int frameCount { get; internal set; }
-		internal static float levelLoadTime;
 	}
 
 	public static class Engine
@@ -43,7 +40,7 @@ namespace UnityEngine
 			foreach (var g in objects.ToArray()) { foreach (var c in g.components) c.destroyed = true; g.destroyed = true; }
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
 			hold = 0; QuitRequested = false;
-			Time.now = 0; Time.frameCount = 0; Time.timeScale = 1f; Time.levelLoadTime = 0f;
+			Time.now = 0; Time.frameCount = 0; Time.timeScale = 1f;
 			Input.Reset(); GUI.Reset(); Application.Reset(); Resources.Reset(); PlayerPrefs.Reload(); Debug.Reset(); TouchScreenKeyboard.Reset();
 		}
 

@@ -60,14 +60,7 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static Object[] LoadAll(string path, Type type)
-		{
-			var list = new List<Object>();
-			foreach (var pair in assets) if (pair.Key.StartsWith(path) && type.IsInstanceOfType(pair.Value)) list.Add(pair.Value);
-			return list.ToArray();
-		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
-		public static void UnloadAsset(Object o) { }
 		internal static void Reset() { assets.Clear(); }
 	}
 }
