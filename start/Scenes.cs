@@ -97,6 +97,12 @@ public static class Scenes
 		cats.foodSlotMenu.transform.parent = cats.transform;	// made first inside the old detail menu
 		cats.foodSlotMenu.food = new[] { "Small Food", "Medium Food", "Large Food" }.Select((n, i) => new FoodSlot { exp = 1000 * (i + 1), foodName = n, food = Wiring.Child(cats.foodSlotMenu.transform, n) }).ToArray();
 		Wiring.Wire(ms.readyMenu.shipSelectBoard.detailPanel, 1);	// made deep inside the team bar, past the wiring depth
+		var rm = ms.readyMenu; var ssb = rm.shipSelectBoard; var csb = rm.catTeamBar.catSelectBar;	// one team bar and one cat list in the ready menu, as its fields point
+		ssb.detailPanel.transform.parent = ssb.transform;
+		foreach (var x in new Component[] { rm.catTeamBar.shipBoard, csb.shipBoard, ssb.catTeamBar, ssb.catSelectBar, ssb.catSelectBarForShip }) UnityEngine.Object.DestroyImmediate(x.gameObject);
+		ssb.catTeamBar = rm.catTeamBar; ssb.catSelectBar = ssb.catSelectBarForShip = csb; rm.catTeamBar.shipBoard = csb.shipBoard = ssb;
+		csb.transform.parent = rm.transform; csb.gameObject.SetActive(false); rm.catTeamBar.gameObject.SetActive(false);	// the ship's equip slots open the list; no code shows this bar
+		ssb.skillSlot.selectBar.list = (ScrollingList)Wiring.Add(Wiring.Child(ssb.skillSlot.selectBar.transform, "list"), typeof(ScrollingList), 1);	// its own list, not the ship board it sits in
 		foreach (var d in new[] { ms.catUpgradeMenu.catDescription, ms.catUpgradeMenu.upgradeCatDescription }) Wiring.Wire(d, 1);	// likewise, inside the cats menu
 		tm.curTutorial = null;	// none running until a Check* starts one
 		ms.readyPanel = ms.readyPanelChina = ms.GetComponentsInChildren<ReadyPanelChina>()[0];	// the China build's ready panel, as MenuSystem.Awake sets it
@@ -134,11 +140,14 @@ public static class Scenes
 		foreach (var b in ms.bagPanel.bagPanel.boards) foreach (var s in b.GetComponent<BagBoard>().items) s.bagBoard = b.GetComponent<BagBoard>();	// each slot's page
 		tm.skipBtn.transform.parent = ms.inGameUI.transform;
 		tm.skipBtn.gameObject.SetActive(false);	// shown by the tutorial
+		tm.finger.gameObject.SetActive(false);	// shown while a tip points
+		tm.skipBtn.transform.position += new Vector3(0, 0, cam.transform.position.z + 45 - tm.skipBtn.transform.position.z);	// before the blocker: a tip's highlight can be skipped
 		var rpc = ms.readyPanelChina;	// one cat bar, in a place where the panel's show position (local y -1500) is on screen
+		foreach (var id in new[] { "ITEM_0", "ITEM_1", "ITEM_2", "ITEM_3" }) ((ShipSkillPurchaseSlot)Wiring.Add(Wiring.Child(rpc.transform, id), typeof(ShipSkillPurchaseSlot), 1)).keyID = id;	// the items to take along (no field holds them)
 		rpc.catSelectBar.gameObject.SetActive(false);	// others found it when wired
 		rpc.catSelectBar = rpc.catTeamBar.catSelectBar;
 		ms.levelPanel.gameObject.SetActive(true);	// active in the scene: its Awake hides it
-		foreach (var bar in new[] { rpc.catTeamBar, ms.levelPanel.catTeamBar }) { bar.shipBoard.gameObject.SetActive(false); bar.shipBoard = null; bar.catSelectBar.gameObject.SetActive(false); }	// cats only (the ship is fixed); the cat list opens from a slot
+		foreach (var bar in new[] { rpc.catTeamBar, ms.levelPanel.catTeamBar }) { UnityEngine.Object.DestroyImmediate(bar.shipBoard.gameObject); UnityEngine.Object.DestroyImmediate(bar.catSelectBar.shipBoard.gameObject); bar.catSelectBar.gameObject.SetActive(false); }	// cats only (the ship is fixed); the cat list opens from a slot
 		rpc.transform.parent = Wiring.Child(fixedT, "readyPanelPlace").transform;
 		rpc.transform.parent.localPosition = new Vector3(0, 1500, 0);
 		tm.skillButton = ms.inGameUI.fireBtn.gameObject;
@@ -162,7 +171,7 @@ public static class Scenes
 		cc.menuTargets = new[] { gamePlace, ms.readyMenu.cameraTarget, ms.titleMenu.cameraTarget, ms.transform };
 		cc.blocker.block = true;
 		Wiring.Button(cc.blocker.gameObject, new Vector3(Screen.width, Screen.height, 1));
-		cc.blocker.transform.localPosition = new Vector3(0, 0, 20);	// behind a button the tutorial brings to the camera's z + 15
+		cc.blocker.transform.localPosition = new Vector3(0, 0, 52);	// behind the panels (camera z + 50) and what the tutorials bring forward, before the in-game UI (+ 55) and the menus
 		cc.blocker.gameObject.SetActive(false);
 		cc.fadePrefab.gameObject.SetActive(false);
 		((BoxCollider)cc.fadePrefab.collider).size = new Vector3(Screen.width, Screen.height, 1);	// the dark screen behind a panel: its collider keeps taps from the buttons behind
@@ -200,6 +209,10 @@ public static class Scenes
 		var em = EnemyManager.Instance();
 		em.transform.position = GamePlace + new Vector3(1000, 0, 0);
 		em.startDist = 900;
+		em.enemyDetailPanel.tDescription.gameObject.AddComponent(typeof(WrapText));	// the new enemy's card wraps its text
+		Wiring.Grow(em, "customPath", Enum.GetValues(typeof(EnemyPath)).Length);	// a path per EnemyPath (a boss's guns take theirs)
+		Wiring.Grow(AudioManager.Instance(), "moneyClip", 2);	// a kill's coins; a boss's
+		Wiring.Grow(AudioManager.Instance(), "catAngry", 3);	// the slot machine's cat cries [1] or [2] by the swipe's speed
 		((BoxCollider)player.collider).size = new Vector3(300, 200, 100);
 		player.collider.isTrigger = true;
 		player.tag = "Player";	// enemy guns aim at it
@@ -210,8 +223,14 @@ public static class Scenes
 		var pause = GameManager.Instance().pauseMenu;	// its buttons below the mission panel it shows
 		pause.homeBtn.transform.localPosition = new Vector3(-120, 180, -1);
 		pause.resumeBtn.transform.localPosition = new Vector3(120, 180, -1);
+		var ocm = ms.openChestMenu;	// shown over the in-game UI: its buttons between those; a slot's open clip shows the chest's content, then ends
+		ocm.transform.localPosition += new Vector3(60, -60, 0);
+		var open = (AnimationClip)Wiring.Blank(typeof(AnimationClip), "uiOpenChest");
+		open.AddEvent(new AnimationEvent { time = 0.2f, functionName = "AfterOpenAnim" });
+		open.AddEvent(new AnimationEvent { time = 0.4f, functionName = "AfterAnim" });
+		foreach (var s in ocm.chestSlots) ((Animator)s.gameObject.AddComponent(typeof(Animator))).AddClip(open, "uiOpenChest");
 		var slots = ms.inGameUI.weaponSlots.Cast<Component>().Append(WeaponManager.Instance().tempws)
-			.Concat(Enumerable.Range(0, 4).Select(i => Wiring.Add(Wiring.Child(player.transform, "equipSlots" + i), typeof(EquipSlot), 1))).ToArray();
+			.Concat(Enumerable.Range(0, 4).Select(i => Wiring.Add(Wiring.Child(player.transform, "equipSlots" + i), typeof(EquipSlot), 1))).Append(player.ship.comboShip.equipSlot).ToArray();	// the combo ship's seat too (the tutorial shows it at its slot tip)
 		for (int i = 0; i < slots.Length; i++)
 		{
 			bool seat = slots[i] is EquipSlot;
@@ -285,6 +304,7 @@ public static class Scenes
 			g.layer = 8;
 			var e = g.GetComponent(typeof(Enemy));	// an armed enemy carries its gun; its HP bar sits in a holder the enemy hides
 			if (e) ((Enemy)e).bar.transform.parent = Wiring.Child(g.transform, "barHolder").transform;
+			if (e) Resources.RegisterPrefab("Enemy/" + n + "Preview", ((Enemy)e).preview);	// the card's picture: a prefab, not a part of the enemy
 			if (e) foreach (var f in Wiring.Fields(e.GetType()).Where(f => typeof(WeaponController).IsAssignableFrom(f.FieldType) && f.GetValue(e) == null))
 				f.SetValue(e, Arm(Wiring.Add(Wiring.Child(g.transform, f.Name), f.FieldType, 1), WeaponFlag.Enemy));
 		}
@@ -302,13 +322,20 @@ public static class Scenes
 		if (wm.weapons.Length == 0)
 			wm.weapons = Enum.GetValues(typeof(WeaponType)).Cast<WeaponType>().Where(t => t != WeaponType.None).Select(t => new Weapon { name = t.ToString(), index = (int)t, type = t }).ToArray();
 		foreach (var w in wm.weapons.Where(w => w.prefab == null))
-			w.prefab = Prefab("Cats/" + w.type, typeof(CatController), null, controllers.FirstOrDefault(c => Key(c.Name) == Key(w.type.ToString())) ?? controllers.FirstOrDefault(c => c == typeof(WeaponController)));
+			w.prefab = Prefab("Cats/" + w.type, typeof(CatController), null, controllers.FirstOrDefault(c => Key(c.Name) == Key(w.type.ToString())) ?? controllers.FirstOrDefault(c => c == typeof(WeaponController)), w.type == WeaponType.FireGun ? typeof(FireGunController) : null);	// the fire cat's own controller is no WeaponController
 		foreach (exSpriteAnimation a in wm.weapons[(int)WeaponType.BeamGun].prefab.GetComponentsInChildren(typeof(exSpriteAnimation), true))
 			while (a.animations.Count < 3) a.animations.Add((exSpriteAnimClip)Wiring.Blank(typeof(exSpriteAnimClip), "clip"));	// its beam clips by level
+		var bg = (BeamGunController)wm.weapons[(int)WeaponType.BeamGun].prefab.GetComponent(typeof(BeamGunController));
+		bg.target = null;	// found in its range
+		var band = (BoxCollider)bg.beam.gameObject.AddComponent(typeof(BoxCollider));	// the beam: a band to the right
+		band.isTrigger = true; band.size = new Vector3(2000, 780, 100); band.center = new Vector3(1000, 0, 0);	// across the lane the enemies come in (EnemyManager: y ±360)
 		foreach (var w in wm.weapons)	// what a drag shows
 			((DragCat)Wiring.Add(((CatController)w.prefab.GetComponent(typeof(CatController))).deadBody, typeof(DragCat), 1)).ballon.gameObject.AddComponent(typeof(Animator));
 		foreach (var w in wm.weapons) { var r = (SphereCollider)Arm(w.prefab.GetComponent(typeof(WeaponController)), WeaponFlag.Player).collider; r.radius = 1000; r.isTrigger = true; }	// its range
 		foreach (var w in wm.weapons) if (w.prefab.GetComponent(typeof(MachineGunController)) is MachineGunController mg) mg.bulletTransform.parent = mg.gun;	// shots leave the turning gun
+		var flame = (BoxCollider)((FireGunController)wm.weapons[(int)WeaponType.FireGun].prefab.GetComponent(typeof(FireGunController))).fire.gameObject.AddComponent(typeof(BoxCollider));	// the fire cat's flame: its reach
+		flame.size = new Vector3(400, 100, 100);
+		flame.isTrigger = true;
 		foreach (var w in wm.weapons)
 		{
 			Resources.RegisterPrefab("Cats/" + w.type + "Dead", ((CatController)w.prefab.GetComponent(typeof(CatController))).deadBody);	// a prefab, not a part of the cat
@@ -333,9 +360,19 @@ public static class Scenes
 		var missionItem = Prefab("UI/MissionItem", typeof(MissionItem), null);
 		foreach (var root in new[] { fixedT, MenuSystem.Instance().transform, srp.transform }) foreach (MissionBoard b in root.GetComponentsInChildren(typeof(MissionBoard), true)) b.missionItemPrefab = missionItem;
 		foreach (var root in new[] { fixedT, MenuSystem.Instance().transform, ((GameObject)Resources.Load("UI/StoryModeReadyPanel")).transform }) foreach (CatTeamBar b in root.GetComponentsInChildren(typeof(CatTeamBar), true)) b.teamSlotObj = teamSlot;
+		var selectSlot = Prefab("UI/CatSelectSlot", typeof(CatSelectSlot), null).GetComponent<CatSelectSlot>();	// a cat list's slot, copied for each cat
+		foreach (var root in new[] { fixedT, MenuSystem.Instance().transform, srp.transform }) foreach (CatSelectBar b in root.GetComponentsInChildren(typeof(CatSelectBar), true)) { UnityEngine.Object.DestroyImmediate(b.selectSlotObj.gameObject); b.selectSlotObj = selectSlot; }
+		var itemSlot = Prefab("UI/ItemSelectSlot", typeof(ItemSelectSlot), null).GetComponent<ItemSelectSlot>(); var shopSlot = Prefab("UI/ItemSelectBtn", typeof(ItemSelectSlot), null).GetComponent<ItemSelectSlot>();
+		shopSlot.isItemBtn = true;	// an item list's first slot opens the item shop
+		foreach (var root in new[] { fixedT, MenuSystem.Instance().transform }) foreach (ItemSelectBar b in root.GetComponentsInChildren(typeof(ItemSelectBar), true)) { UnityEngine.Object.DestroyImmediate(b.selectSlotObj.gameObject); UnityEngine.Object.DestroyImmediate(b.selectBtnObj.gameObject); b.selectSlotObj = itemSlot; b.selectBtnObj = shopSlot; }
 		foreach (var d in db.itemInfos.Where(d => d.graphics == null)) d.graphics = (exSprite)Wiring.Child(db.transform, d.id).AddComponent(typeof(exSprite));
 		foreach (var d in db.shipSkills.Where(d => d.graphics == null)) d.graphics = (exSprite)Wiring.Child(db.transform, d.type.ToString()).AddComponent(typeof(exSprite));
 		MenuSystem.Instance().dailyRewardPanel.list.itemObj = Prefab("UI/RewardItem", typeof(RewardItem), null);
+		var chest = Prefab("GamePlay/Chest", typeof(DropChestAnimHandler), null, typeof(Animation));	// a boss's chest: drops, then flies to the HUD's count
+		var drop = (AnimationClip)Wiring.Blank(typeof(AnimationClip), "ChestDrop");
+		drop.AddEvent(new AnimationEvent { time = 0.5f, functionName = "AfterChestDroped" });
+		chest.animation.clip = drop;
+		MenuSystem.Instance().inGameUI.chestPrefab = chest;
 		Wiring.Prefab = false;
 	}
 }

@@ -25,6 +25,7 @@ namespace UnityEngine
 	{
 		public AnimationClip clip;
 		public bool playAutomatically = true;
+		internal bool autoPlayed;
 		public WrapMode wrapMode;
 		readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
 		string current;
@@ -112,6 +113,27 @@ namespace UnityEngine
 			else stateTime = GetCurrentAnimatorStateInfo(0).normalizedTime;
 			stateHash = stateNameHash;
 			stateStart = Time.time;
+			AnimationClip c;
+			if (clips.TryGetValue(stateHash, out c)) foreach (var e in c.eventList) pending.Add((this, stateHash, stateStart, e));
+		}
+
+		// The controller's states (not a Unity member: the scene gives a state its clip); the clip's events are sent when due while the state plays.
+		readonly Dictionary<int, AnimationClip> clips = new Dictionary<int, AnimationClip>();
+		public void AddClip(AnimationClip clip, string stateName) { clips[StringToHash(stateName)] = clip; }
+		static readonly List<(Animator a, int state, float start, AnimationEvent e)> pending = new List<(Animator, int, float, AnimationEvent)>();
+		static Animator()
+		{
+			Engine.OnFrame += () =>
+			{
+				foreach (var p in pending.ToArray())
+				{
+					bool on = p.a && p.a.stateHash == p.state && p.a.stateStart == p.start;
+					if (on && p.start + p.e.time > Time.time) continue;
+					pending.Remove(p);
+					if (on && p.a.gameObject.activeInHierarchy) p.a.gameObject.SendMessage(p.e.functionName, SendMessageOptions.DontRequireReceiver);
+				}
+			};
+			Engine.BusyChecks.Add(() => pending.Count > 0);
 		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{

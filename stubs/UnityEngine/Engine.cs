@@ -41,7 +41,7 @@ namespace UnityEngine
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
 			hold = 0; QuitRequested = false;
 			Time.now = 0; Time.frameCount = 0; Time.timeScale = 1f;
-			Input.Reset(); GUI.Reset(); Application.Reset(); Resources.Reset(); PlayerPrefs.Reload(); Debug.Reset(); TouchScreenKeyboard.Reset();
+			Input.Reset(); GUI.Reset(); Application.Reset(); Resources.Reset(); PlayerPrefs.Reload(); Debug.Reset(); TouchScreenKeyboard.Reset(); Random.seed = Random.StartSeed;
 		}
 
 		public static void Run(int frames) { for (int i = 0; i < frames && !QuitRequested; i++) Step(); }
@@ -121,6 +121,7 @@ namespace UnityEngine
 			bool active = go.activeInHierarchy;
 			foreach (var c in go.components.ToArray())
 			{
+				if (c is Animation an && active && an.playAutomatically && !an.autoPlayed) an.autoPlayed = an.Play();	// its default clip, once
 				if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
 				if (active && !mb.awoken) { mb.awoken = true; Send(mb, "Awake"); }
 				bool want = go.activeInHierarchy && mb.enabledValue && !mb.destroyed;

@@ -41,7 +41,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		const int StartSeed = 12345;
+		internal const int StartSeed = 12345;
 		static int seedValue = StartSeed;
 		static System.Random rng = new System.Random(StartSeed);
 		public static int seed { get { return seedValue; } set { seedValue = value; rng = new System.Random(value); } }

@@ -69,7 +69,7 @@ namespace UnityEngine
 					case "pause": case "resume": Engine.SendToAll("OnApplicationPause", cmd == "pause"); Engine.Settle(); break;
 					case "quit": case "exit": Application.Quit(); break;
 					default:
-						if (!cmd.StartsWith("#")) sb.AppendLine("unknown command: " + cmd + " (tap NAME, drag NAME NAME, key KEY, type TEXT, wait SECONDS, show, pause, resume, quit)");
+						if (!cmd.StartsWith("#")) sb.AppendLine("unknown command: " + cmd + " (tap NAME, drag NAME NAME [SECONDS], key KEY, type TEXT, wait SECONDS, show, pause, resume, quit)");
 						break;
 				}
 			}
@@ -157,13 +157,16 @@ namespace UnityEngine
 		static string Drag(string arg)
 		{
 			var names = arg.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
-			if (names.Length < 2) return "usage: drag NAME NAME\n";
+			if (names.Length < 2) return "usage: drag NAME NAME [SECONDS]\n";
+			int last = names[1].LastIndexOf(' ');	// an optional last word: the swipe's duration (a frame is Time.FrameTime)
+			int steps = 8;
+			if (last > 0 && float.TryParse(names[1].Substring(last + 1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float secs))
+			{ steps = Math.Max(1, (int)Math.Round(secs / Time.FrameTime)); names[1] = names[1].Substring(0, last); }
 			var a = ScreenPoint(names[0], out _);
 			var b = ScreenPoint(names[1].Trim(), out _);
 			if (a == null || b == null) return "no active object named '" + (a == null ? names[0] : names[1]) + "'\n";
 			Input.mousePosition = new Vector3(a.Value.x, a.Value.y, 0f);
 			Input.SetMouse(0, true); Engine.Step();
-			const int steps = 8;
 			for (int i = 1; i <= steps; i++)
 			{
 				float f = i / (float)steps;

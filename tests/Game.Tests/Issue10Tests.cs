@@ -55,6 +55,17 @@ public class Issue10Tests
 	}
 
 	[Fact]
+	public void J2_DiscountFromTheServerAfterTheAccountSyncShowsItsTimer()
+	{
+		var dir = Start();
+		File.WriteAllText(Path.Combine(dir, "parse.json"), "{\"Discount\":[{\"startTime\":\"" + DateTime.UtcNow.ToString("o") + "\",\"during\":3600,\"productCategory\":\"specialPackage\"}]}");
+		Engine.Reset();
+		Scenes.Start();
+		foreach (int i in new[] { 0, 6, 8 }) Database.Instance().tutorials[i] = 0;
+		Assert.Matches("infoMenu/tDiscountRemains \"00:5\\d:\\d\\d\"", Run("tap gameStartBtn", "show"));
+	}
+
+	[Fact]
 	public void J3_BaseHubReachesItsMenusAndLockedButtonsTellHowToUnlock()
 	{
 		Start(0, 6, 8);
@@ -118,5 +129,32 @@ public class Issue10Tests
 		Assert.False(Engine.QuitRequested);
 		Run("tap yesBtn");
 		Assert.True(Engine.QuitRequested);
+	}
+
+	[Fact]
+	public void J5_FloatingTooltipNamesTheRewardItemThenGoesAway()
+	{
+		Start(0, 6, 8);
+		var tip = Run("tap gameStartBtn", "tap dailyRewardPanel/okBtn", "tap storyModeBtn", "tap levelPoints0", "tap rewardItemSlots0/btn", "show");
+		Assert.Contains("floatingPanel/text \"", tip);
+		Assert.DoesNotContain("floatingPanel/", Run("wait 3.5", "show"));
+	}
+
+	// A new profile's base tutorials, each step a tap on what it brings in front of the camera's blocker: the present, then the first story level.
+	[Fact]
+	public void NewProfileGetsThroughTheBaseTutorialsByTappingWhatTheyHighlight()
+	{
+		Start(0);
+		Run("tap gameStartBtn");
+		var tm = TutorialManager.Instance();
+		Assert.True(tm.InTutorial(TutorialStage.GetGift));
+		Assert.DoesNotContain("optionMenu/", Run("tap readyMenu/optionBtn", "show"));	// the blocker takes other taps
+		Run("tap presentBtn", "tap presentButtons0", "tap MessageBox/okBtn", "tap presentMenu/backBtn");
+		Assert.True(tm.InTutorial(TutorialStage.Departure));
+		var run = Run("tap storyModeBtn", "tap levelPoints0", "tap startGameBtn", "show");
+		Assert.Equal(0, Database.Instance().tutorials[(int)TutorialStage.Departure]);
+		Assert.False(tm.InTutorial());
+		Assert.DoesNotContain("blocker", run);
+		Assert.True(GameManager.Instance().isInGamePlay);
 	}
 }

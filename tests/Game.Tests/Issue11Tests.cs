@@ -50,6 +50,8 @@ public class Issue11Tests
 		Assert.Contains("MessageBox/textYes \"Go to slot\"", show);
 		Assert.False(GameManager.Instance().isInGamePlay);
 		Assert.Equal(5, StaminaManager.Instance().GetCurrentStamina());
+		Assert.Contains("MenuSystem/slotMenu/normalSlotBtn [button]", X("tap yesBtn", "show"));	// "Go to slot": the gacha
+		Assert.False(MenuSystem.Instance().isSliding);
 	}
 
 	[Fact]
@@ -113,6 +115,36 @@ public class Issue11Tests
 		X("tap yesBtn");
 		Assert.Equal(0, StaminaManager.Instance().GetCurrentStamina());
 		Assert.False(GameManager.Instance().isInGamePlay);
+	}
+
+	[Fact]
+	public void J15_InGameTutorialTipsFollowAsThePlayerDragsCatsThenTheEncounterComes()
+	{
+		Base(true);
+		X("tap backBtn", "wait 3", "tap backBtn");	// the goal and drag tips
+		Assert.Contains("tipBar/text \"Drag a cat onto your ship.\"", X("show"));
+		var seat = (EquipSlot)GameObject.Find("equipSlots0").GetComponent(typeof(EquipSlot));
+		X("drag weaponSlots0 equipSlots0");
+		Assert.NotNull(seat.cat);
+		seat.cat.Hurt(25);	// tired, as its time on board makes it
+		Assert.Contains("TutorialHealthTip/backBtn", X("wait 3", "show"));
+		Assert.DoesNotContain("ERROR", X("tap backBtn", "drag weaponSlots0 equipSlots0", "wait 2"));	// the tired cat replaced: the encounter's wave
+		Assert.Equal(1, EnemyManager.Instance().blockIndex);
+	}
+
+	[Fact]
+	public void J15_MenuTutorialDepartureHighlightsTheStoryButtonThenTheLevelAndSavesItsFlagAtStart()
+	{
+		var db = Base(false, d => d.tutorials[(int)TutorialStage.Departure] = 1);
+		var tm = TutorialManager.Instance();
+		Assert.True(tm.InTutorial(TutorialStage.Departure));
+		Assert.Contains("Main Camera/blocker [button]", X("show"));
+		Assert.Equal(Camera.main.transform.position.z + 15, MenuSystem.Instance().readyMenu.storyModeBtn.transform.position.z, 1);
+		X("tap storyModeBtn");
+		Assert.Equal(1, tm.curTutorial.stage);
+		X("tap levelPoints0", "tap startGameBtn");
+		Assert.Equal(0, db.tutorials[(int)TutorialStage.Departure]);
+		Assert.True(GameManager.Instance().isInGamePlay);
 	}
 
 	[Fact]

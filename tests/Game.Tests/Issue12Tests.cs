@@ -27,6 +27,7 @@ public class Issue12Tests
 	}
 
 	static WeaponSlot Door(int i) { return MenuSystem.Instance().inGameUI.weaponSlots[i]; }
+	static EquipSlot Seat(int i) { return (EquipSlot)GameObject.Find("equipSlots" + i).GetComponent(typeof(EquipSlot)); }
 
 	[Fact]
 	public void J16_CatFromDoorFightsOnSeatWaitsInTempSlotIsDiscardedElsewhere()
@@ -48,6 +49,72 @@ public class Issue12Tests
 		Player.Execute("drag weaponSlots1 buffButtons3");
 		Assert.True(Door(1).drag.empty);
 		Assert.Single(GameObject.FindObjectsOfType(typeof(CatController)));
+	}
+
+	// A seated cat dragged onto another seat swaps with it; a cat whose energy runs out dies and its (new) seat is sold.
+	[Fact]
+	public void J16_SeatedCatsSwapAndADeadCatsSeatIsSold()
+	{
+		StartRun(WeaponType.MachineGun, WeaponType.MachineGun);
+		Player.Execute("drag weaponSlots0 equipSlots0");
+		Player.Execute("drag weaponSlots1 equipSlots1");
+		var c0 = Seat(0).cat; var c1 = Seat(1).cat;
+		Player.Execute("drag equipSlots0 equipSlots1");
+		Assert.Same(c1, Seat(0).cat);
+		Assert.Same(c0, Seat(1).cat);
+		Assert.Equal(Seat(0).transform, c1.transform.parent);
+		c1.Hurt(c1.LifeTime);	// its energy gone, as an enemy's laser does
+		Player.Execute("wait 1");
+		Assert.True(Seat(0).IsEmpty());
+		Assert.False(Seat(1).IsEmpty());
+		Assert.False(c1);
+	}
+
+	// Six combos in a row (each cat of the type seated while three or more sit; a powered cat tires fast) call the combo ship with a cat of that type.
+	[Fact]
+	public void J17_SixCombosCallTheComboShip()
+	{
+		StartRun(WeaponType.MachineGun, WeaponType.MachineGun);
+		var ship = PlayerController.Instance().ship;
+		ship.HP = ship.maxHP = 1e5f;	// the run lasts while the doors refill
+		for (int k = 0, seat = 0; k < 30 && !ship.comboShip.hasInit; k++, Player.Execute("wait 0.5"))
+			for (int j = 0; j < 2; j++) if (!Door(j).drag.empty) Player.Execute("drag weaponSlots" + j + " equipSlots" + seat++ % 4);
+		Assert.True(ship.comboShip.hasInit);
+		Assert.True(ScoreManager.Instance().combo >= 6);
+		Assert.Equal(WeaponType.MachineGun, ship.comboShip.equipSlot.weapon.type);
+		Assert.True(ship.comboShip.equipSlot.cat);
+	}
+
+	// The beam cat fires once an enemy is in range; its beam hurts the enemies it reaches.
+	[Fact]
+	public void J19_ASeatedBeamCatsBeamDamagesEnemies()
+	{
+		StartRun(WeaponType.BeamGun, WeaponType.BeamGun);
+		var sm = ScoreManager.Instance(); var ship = PlayerController.Instance().ship;
+		ship.HP = ship.maxHP = 1e5f;
+		Player.Execute("drag weaponSlots0 equipSlots0");
+		var gun = (BeamGunController)Seat(0).GetComponentInChildren(typeof(BeamGunController));
+		for (int i = 0; i < 15 && sm.damage == 0; i++) Player.Execute("wait 1");
+		Assert.True(!gun.target || gun.target.GetComponent(typeof(Entity)), "target " + gun.target);	// an enemy (or its missile) in range, or killed
+		Assert.True(gun.damage > 0);
+		Assert.True(sm.damage > 0, "enemies at " + string.Join(" ", EnemyManager.Instance().GetEnemyList().ConvertAll(e => e.transform.position.ToString())));
+	}
+
+	// The nurse cat heals the seated cat with the least energy (not a nurse): it stays near full while it would drop 1.5 a second.
+	[Fact]
+	public void J19_ANurseCatKeepsASeatedCatsEnergyUp()
+	{
+		StartRun(WeaponType.Nurse, WeaponType.MachineGun);
+		var ship = PlayerController.Instance().ship;
+		ship.HP = ship.maxHP = 1e5f;
+		for (int k = 0; k < 4 && !(Seat(0).cat && Seat(1).cat); k++, Player.Execute("wait 3"))
+			for (int j = 0; j < 2; j++)
+				if (!Door(j).drag.empty) Player.Execute("drag weaponSlots" + j + (Door(j).weapon.type == WeaponType.Nurse ? " equipSlots1" : Seat(0).cat ? " buffButtons3" : " equipSlots0"));
+		var cat = Seat(0).cat;
+		Assert.Equal(WeaponType.Nurse, Seat(1).weapon.type);
+		Player.Execute("wait 6");
+		Assert.Equal(cat, ((NurseCat)Seat(1).GetComponentInChildren(typeof(NurseCat))).targetCat);
+		Assert.True(cat.GetEnergy() > cat.LifeTime - 4, cat.GetEnergy() + "/" + cat.LifeTime);
 	}
 
 	[Fact]
@@ -173,6 +240,40 @@ public class Issue12Tests
 		var over = Player.Execute("tap countDownNoBtn") + Player.Execute("show");
 		Assert.DoesNotContain("countDownMenu/countDownNoBtn", over);
 		Assert.Contains("missionPanel/textMission", over);	// the game-over result begins
+	}
+
+	// The continue brings the ship back (Ship.Reborn, the skills' rebornFunc) and RebornFinish fires its skills again (each counts as an item used).
+	[Fact]
+	public void J25_ContinueRestoresHPAndRunsRebornFinish()
+	{
+		StartRun();
+		var pc = PlayerController.Instance(); var dm = DailyMissionManager.Instance();
+		Die();
+		int used = dm.missionList[4].times, reborn = dm.missionList[7].times;
+		Player.Execute("tap countDownYesBtn");
+		Assert.Equal(pc.ship.maxHP, pc.ship.HP);
+		Assert.True(pc.running);
+		Assert.True(dm.missionList[4].times > used);
+		Assert.Equal(reborn + 1, dm.missionList[7].times);
+	}
+
+	// The paid continue asks billing ("iapreborn", 2 yuan); unpaid, the count-down runs on and ends the game.
+	[Fact]
+	public void J25_PaidContinueLeftUnpaidTheCountDownRunsOnToGameOver()
+	{
+		StartRun();
+		PaySDK.AnswerPaidForTest(false);
+		var pc = PlayerController.Instance();
+		Die();
+		int deals = PaySDK.Requests.Count;
+		Player.Execute("tap payToRebornBtn");
+		Player.Execute("tap MessageBox/yesBtn");
+		Assert.Equal("2", PaySDK.Requests[deals].price);
+		Assert.False(pc.ent.alive);
+		var over = Player.Execute("wait 6") + Player.Execute("show");
+		Assert.False(pc.ent.alive);
+		Assert.DoesNotContain("countDownMenu/countDownNoBtn", over);
+		Assert.Contains("missionPanel/textMission", over);
 	}
 
 	// Issue 6: the continue costs what the count-down menu shows, 6·2^n fish up to 192.

@@ -11,14 +11,15 @@ public class Issue13Tests
 {
 	static string X(string c) { return Player.Execute(c); }
 
-	// A returning player at the base (tutorials done, the day's reward panel closed).
-	static Database Base()
+	// A returning player at the base (tutorials done, the day's reward panel closed), of the level given.
+	static Database Base(int level = 1)
 	{
 		Environment.SetEnvironmentVariable("NK_DATA_DIR", Path.Combine(Path.GetTempPath(), "nk-i13-" + Guid.NewGuid().ToString("N")));
 		Engine.Reset();
 		Scenes.Start();
 		var db = Database.Instance();
 		for (int i = 0; i < db.tutorials.Length; i++) db.tutorials[i] = 0;
+		if (level > 1) { var p = (PlayerData)db.player.Decode(); p.level = level; db.player = p.Encode(); }
 		X("tap gameStartBtn");
 		X("key Escape");
 		return db;
@@ -193,5 +194,60 @@ public class Issue13Tests
 		X("wait 4");
 		Assert.False(GameManager.Instance().isInGamePlay);
 		Assert.False(MenuSystem.Instance().resultMenu.gameObject.activeSelf);
+	}
+
+	// Kills every enemy on the field each second (the cats' job) until done() or a minute has passed.
+	static void KillUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 60 && !done(); i++)
+		{
+			foreach (Enemy e in UnityEngine.Object.FindObjectsOfType(typeof(Enemy))) if (e.ent.alive) e.Killed();
+			X("wait 1");
+		}
+	}
+
+	// J27: a boss killed in an endless run drops a chest; after the mission board the chest menu opens it (coins, fish or an
+	// item given), then its back button shows the result.
+	[Fact]
+	public void J27BossChestIsOpenedOnTheResultThenTheResultCountsUp()
+	{
+		var db = Base();
+		Play(0, 1);
+		KillUntil(() => ChestManager.Instance().HasChest());	// Endless1's third sequence is a boss
+		var c = ChestManager.Instance().GetChest(0);
+		Func<int> have = c.GetChestType() == ChestType.Coin ? db.player.GetCoins : c.GetChestType() == ChestType.Fish ? db.player.GetFish
+			: () => ItemManager.Instance().GetItemNumInBag(db.GetItemData(c.GetItemID()).item);
+		int had = have();
+		Assert.Contains("openChestMenu/openChestBtn [button]", EndlessResult());
+		var screen = X("tap openChestBtn") + X("wait 5") + X("show");
+		Assert.Equal(had + (c.GetChestType() == ChestType.Item ? 1 : c.GetNum()), have());
+		Assert.Contains("openChestMenu/descriptionTitle", screen);
+		screen = X("tap backToMenuBtn") + X("wait 8") + X("show");
+		Assert.DoesNotContain("openChestMenu/", screen);
+		Assert.Contains("resultMenu/distanceText", screen);
+	}
+
+	// J29: the daily level (ParseSeed's row, opened from the base as J13 does) played to its end: the mission's 2 fish and the
+	// run's coins counted up on its result and added to the player's data; OK goes back to the base.
+	[Fact]
+	public void J29DailyLevelResultCountsUpFishAndCoinsThenOkGoesToBase()
+	{
+		var db = Base(5);	// the button shows from level 5
+		X("tap bLevel");
+		int fish = db.player.GetFish(), coins = db.player.GetCoins();
+		X("tap bPlay");
+		var rm = GameManager.Instance().dailyLevelResultMenu;
+		KillUntil(() => rm.gameObject.activeSelf);
+		var screen = X("wait 4") + X("show");
+		int run = ScoreManager.Instance().GetTotalCoins();
+		Assert.True(run > 0);
+		Assert.Contains($"dailyLevelResultMenu/tFish \"{fish + 2}\"", screen);
+		Assert.Contains($"dailyLevelResultMenu/tCoins \"{coins + run}\"", screen);
+		Assert.Equal(new[] { fish + 2, coins + run }, new[] { db.player.GetFish(), db.player.GetCoins() });
+		X("tap bOK");
+		X("wait 4");
+		Assert.False(rm.gameObject.activeSelf);
+		Assert.False(GameManager.Instance().isInGamePlay);
+		Assert.True(MenuSystem.Instance().readyMenu.gameObject.activeInHierarchy);
 	}
 }

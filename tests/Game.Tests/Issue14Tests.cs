@@ -162,7 +162,7 @@ public class Issue14Tests
 		var ship = db.GetCurShip();
 		int cost = ship.GetLevelupCost().coins;
 		db.AddCoins(cost - 1);
-		Player.Execute("tap catSelectBar/shipBoard/upgradeBtn");
+		Player.Execute("tap shipSelectBoard/upgradeBtn");
 		Player.Execute("tap shipUpgradeMenu/upgradeBtn");
 		Assert.Contains("Insufficient coins.", Player.Execute("show"));
 		Assert.Equal(0, ship.GetLevel());
@@ -181,19 +181,78 @@ public class Issue14Tests
 		var ship = db.GetShipByID(100002);
 		db.AddCoins(ship.coins);
 		db.AddFish(ship.fish - 1);
-		Player.Execute("tap catSelectBar/shipBoard/rightButton");
-		var screen = Player.Execute("tap catSelectBar/shipBoard/rightButton") + Player.Execute("show");
-		Assert.Contains("shipBoard/detailPanel/textName \"Ship3\"", screen);
-		Player.Execute("tap catSelectBar/shipBoard/buyBtn");
+		Player.Execute("tap shipSelectBoard/rightButton");
+		var screen = Player.Execute("tap shipSelectBoard/rightButton") + Player.Execute("show");
+		Assert.Contains("shipSelectBoard/detailPanel/textName \"Ship3\"", screen);
+		Player.Execute("tap shipSelectBoard/buyBtn");
 		Assert.Contains("Insufficient fish.", Player.Execute("tap yesBtn") + Player.Execute("show"));
 		Player.Execute("tap noBtn");
 		db.AddFish(1);
-		Player.Execute("tap catSelectBar/shipBoard/buyBtn");
+		Player.Execute("tap shipSelectBoard/buyBtn");
 		Player.Execute("tap yesBtn");
 		Assert.Equal(ItemState.Bought, db.GetShipByID(100002).itemState);
 		Assert.Equal(0, db.player.GetCoins() + db.player.GetFish());
 		db = Reload();
 		Assert.Equal(ItemState.Bought, db.GetShipByID(100002).itemState);
 		Assert.Equal(100002, db.player.curShip);
+	}
+
+	[Fact]
+	public void J39_AShipSeatTakesAnOwnedCatFromTheListTheTeamBarShowsItAndTheRunSavesIt()
+	{
+		var db = Base(0, 0);
+		Cat(WeaponType.BeamGun).itemState = ItemState.Bought;
+		var first = db.GetCurTeam().weapons[0];
+		Player.Execute("tap shipSelectBoard/target/ship1_Previews(Clone)/equipSlots1");
+		Assert.Single(Player.Execute("show").Split('\n'), l => l.EndsWith("readyMenu/catSelectBar/list/target/CatSelectSlot(Clone)/btn [button]"));	// the one owned cat not in the team
+		Player.Execute("tap CatSelectSlot(Clone)/btn");
+		Assert.Equal(new[] { first, WeaponType.BeamGun }, db.GetCurTeam().weapons);
+		Player.Execute("tap readyBtn");
+		Assert.Equal(WeaponType.BeamGun, MenuSystem.Instance().readyPanelChina.catTeamBar.teamSlots[1].weapon);
+		Player.Execute("tap playBtn");
+		Assert.Equal(WeaponType.BeamGun, Reload().GetCurTeam().weapons[1]);
+	}
+
+	[Fact]
+	public void J44_ItemSlotsPickAShipItemBuyAShieldForFishOrRefuseAndBuyTheTickedArmorAtDeparture()
+	{
+		var db = Base(600, 5);
+		db.shipSkills[0].count = 2;
+		Player.Execute("tap shipSelectBoard/skillSlot/btn");
+		Player.Execute("tap selectBar/list/target/ItemSelectSlot(Clone)/btn");
+		Assert.Equal(db.shipSkills[0].type, db.player.item);
+		Assert.Contains("shipSelectBoard/skillSlot/tCount \"x2\"", Player.Execute("show"));
+		Player.Execute("tap readyBtn");
+		Player.Execute("tap ITEM_0/btn");
+		Player.Execute("tap yesBtn");
+		Assert.Contains("ReadyPanelChina/ITEM_0/tNum \"1\"", Player.Execute("show"));
+		Assert.Equal(0, db.player.GetFish());
+		Player.Execute("tap ITEM_0/btn");
+		Player.Execute("tap yesBtn");	// no fish left: refused
+		Assert.Equal(1, ItemManager.Instance().GetItemNumInBag("ITEM_0"));
+		Player.Execute("tap okBtn");
+		Player.Execute("tap ITEM_3/btn");	// the armor ticked: bought with coins at departure
+		Player.Execute("tap playBtn");
+		Assert.Equal(100, db.player.GetCoins());
+		Assert.True(GameManager.Instance().isInGamePlay);
+	}
+
+	[Fact]
+	public void J38_NormalDrawTakesOnlyAFastSwipeAndLandsTheDraw()
+	{
+		var db = Base(4000, 0);
+		int cats = WeaponManager.Instance().GetCatCount(), ships = db.ships.Count(s => s.itemState == ItemState.Bought);
+		Player.Execute("tap catSlotBtn");
+		Player.Execute("tap normalSlotBtn");
+		Player.Execute("tap yesBtn");
+		Assert.Equal(0, db.player.GetCoins());
+		Player.Execute("drag freeBtn backBtn");	// too slow: no spin
+		Assert.DoesNotContain("slotPanel/tName", Player.Execute("wait 3") + Player.Execute("show"));
+		Player.Execute("drag freeBtn backBtn 0.1");	// a finger's swipe
+		Assert.Contains("slotPanel/tName", Player.Execute("wait 5") + Player.Execute("show"));
+		int coins = db.player.GetCoins(), fish = db.player.GetFish(), items = db.player.itemsData.Sum(i => i.num);
+		Assert.True(coins + fish + items > 0 || WeaponManager.Instance().GetCatCount() > cats || db.ships.Count(s => s.itemState == ItemState.Bought) > ships);
+		db = Reload();
+		Assert.Equal(coins + fish + items, db.player.GetCoins() + db.player.GetFish() + db.player.itemsData.Sum(i => i.num));
 	}
 }

@@ -85,7 +85,7 @@ public class Issue15Tests
 	{
 		Base();
 		var s = Taps("dailyRewardPanel/okBtn", "readyMenu/catsBtn", "catsMenu/upgradeBtn", "catUpgradeMenu/upgradeBtn", "catUpgradeMenu/backBtn", "catsMenu/backBtn",
-			"readyMenu/catTeamBar/shipBoard/upgradeBtn", "shipUpgradeMenu/upgradeBtn", "shipUpgradeMenu/backBtn", "dailyMissionBtn");
+			"readyMenu/shipSelectBoard/upgradeBtn", "shipUpgradeMenu/upgradeBtn", "shipUpgradeMenu/backBtn", "dailyMissionBtn");
 		Assert.Contains("dailyMissionPanel/aPoint \"20\"", s);
 		Assert.Contains("MessageBox/textDescription \"你获得了", Taps("chests0/chestBtn"));
 		var chest = DailyMissionManager.Instance().dailyMissionRewardConfig.configData[0];
@@ -168,5 +168,25 @@ public class Issue15Tests
 		Database.Instance().player.nextRechargeTime = DateTime.Now.AddSeconds(-1);
 		Assert.Contains("infoMenu/tStamina \"5\"", Player.Execute("wait 0.1") + Player.Execute("show"));
 		Assert.InRange((P.nextRechargeTime - DateTime.Now).TotalSeconds, 590, 600);	// the next one an interval later
+	}
+
+	// J47: a run's actions count up the day's missions as they happen (a continue bought with fish, the endless run finished; the
+	// ship's skills the continue re-opens count as items used), saved; the base's panel shows their action points.
+	[Fact]
+	public void J47_ARunsActionsCountUpDailyMissionsShownOnThePanel()
+	{
+		Issue12Tests.StartRun();
+		var d = DailyMissionManager.Instance().missionList;
+		PlayerController.Instance().Die();
+		Player.Execute("wait 1");
+		Player.Execute("tap countDownYesBtn");
+		Assert.True(d[7].IsClear() && !d[0].IsClear());
+		PlayerController.Instance().Die();
+		Player.Execute("wait 1");
+		Player.Execute("tap countDownNoBtn");
+		Assert.True(d[0].IsClear());
+		Again();
+		Assert.Contains("dailyMissionPanel/aPoint \"30\"", Taps("dailyMissionBtn"));
+		Assert.True(MenuSystem.Instance().readyMenu.dailyMissionPanel.missionItems[7].finishFlag.activeSelf);
 	}
 }

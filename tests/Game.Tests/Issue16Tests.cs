@@ -136,6 +136,22 @@ public class Issue16Tests
 		Assert.Contains("coinPanel/textPay0 \"10\"", s);
 	}
 
+	// A discount row on the server (Parse's CheckDiscount cloud function), read by the next online start.
+	[Fact]
+	public void J56_ServerDiscountIsOfferedAtStart()
+	{
+		Base();
+		var parse = Path.Combine(dir, "parse.json");
+		var rows = (System.Collections.Hashtable)UniParseJSON.JSONHelper.JsonDecode(File.ReadAllText(parse));
+		rows["Discount"] = UniParseJSON.JSONHelper.JsonDecode("[{\"startTime\":\"" + DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ")
+			+ "\",\"during\":7200,\"amount\":8000,\"oldPrice\":10,\"newPrice\":5,\"productCategory\":\"com.nk.coinspack1\"}]");
+		File.WriteAllText(parse, UniParseJSON.JSONHelper.JsonEncode(rows));
+		Engine.Reset();
+		Scenes.Start();
+		Assert.Contains("infoMenu/tDiscountRemains \"01:59:", Run("tap gameStartBtn", "show"));
+		Assert.Contains("coinPanel/textPay0 \"5\"", Run("tap fishBtn", "tap fishPanel/backBtn", "tap coinsBtn", "show"));
+	}
+
 	[Fact]
 	public void J57_NewbiePackIsRequestedAndCancelled()
 	{
@@ -209,5 +225,30 @@ public class Issue16Tests
 		Scenes.Start();
 		Assert.False(Stats.Analytics.adsOn);
 		Assert.Equal(fish, P.fish);
+	}
+
+	// The paid continue of the count-down menu ("iapreborn"): cancelled, the count-down goes on; paid, the ship is back, no fish spent.
+	[Fact]
+	public void J59_PaidContinueRebornsTheShip()
+	{
+		Issue12Tests.StartRun();
+		var pc = PlayerController.Instance();
+		int fish = P.fish;
+		pc.Hurt(pc.ship.HP + 1, HurtType.Explosion);
+		Run("wait 1", "tap payToRebornBtn");
+		float left = pc.countDnwonToggle;
+		var s = Run("tap MessageBox/yesBtn", "wait 0.5", "show");
+		Assert.Equal("原地复活", PaySDK.Requests.Last().productName);
+		Assert.Equal(TransactionState.NotDeal, Last.state);
+		Assert.True(pc.countDnwonToggle < left);
+		Assert.Contains("countDownMenu/payToRebornBtn [button]", s);
+		PaySDK.AnswerPaidForTest(true);
+		try { s = Run("tap payToRebornBtn", "tap MessageBox/yesBtn", "wait 0.5", "show"); }
+		finally { PaySDK.AnswerPaidForTest(false); }
+		Assert.Equal(TransactionState.Done, Last.state);
+		Assert.True(pc.ent.alive);
+		Assert.Equal(pc.ship.maxHP, pc.ship.HP);
+		Assert.Equal(fish, P.fish);
+		Assert.DoesNotContain("countDownMenu/", s);
 	}
 }

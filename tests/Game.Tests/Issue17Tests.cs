@@ -191,6 +191,23 @@ public class Issue17Tests
 		Assert.Equal(0, EnemyManager.Instance().enemyStatusDict[EnemyType.EnemyBomb].status);
 	}
 
+	// A best distance kept by an earlier run survives a restart; a shorter run from the ready panel, lost, leaves it.
+	[Fact]
+	public void J72_BestDistanceKeptAcrossRuns()
+	{
+		Base(start: false);
+		var key = "LevelMaxDistance" + Database.Instance().GetCurStageIndex();
+		PlayerPrefs.SetFloat(key, 900);	// as ResultMenu keeps it
+		Base();
+		foreach (var c in new[] { "tap readyBtn", "tap playBtn", "wait 1" }) Player.Execute(c);
+		PlayerController.Instance().Die();
+		var s = string.Concat(new[] { "wait 1", "tap countDownNoBtn", "tap missionPanel/okBtn", "wait 1", "show" }.Select(Player.Execute));
+		Assert.Contains("resultMenu/distanceText", s);
+		Assert.True(ScoreManager.Instance().GetDistance() is > 0 and < 900);
+		Assert.Equal(900, PlayerPrefs.GetFloat(key));
+		Assert.False(MenuSystem.Instance().resultMenu.maxDistanceIndicator.activeSelf);
+	}
+
 	[Fact]
 	public void J73_NewerConfigAndLevelDownloaded()
 	{

@@ -45,6 +45,17 @@ public class Issue18Tests
 	}
 
 	[Fact]
+	public void J78_StoryMapCheatButtonClearsTheFirstChapter()
+	{
+		Base();
+		Assert.Contains("StoryModeMenu(Clone)/cheatBtns0 [button]", Player.Execute("tap storyModeBtn") + Player.Execute("show"));
+		Player.Execute("tap cheatBtns0");
+		var em = EnemyManager.Instance();
+		Assert.All(Enumerable.Range(0, 9), i => Assert.True(em.GetStoryLevelFinished(i)));
+		Assert.False(em.GetStoryLevelFinished(9));
+	}
+
+	[Fact]
 	public void J79_MapSelectScrollsToALevelAndSelectsIt()
 	{
 		Base();
@@ -75,6 +86,9 @@ public class Issue18Tests
 		Player.Execute("tap playBtn");
 		Player.Execute("key Q");
 		Assert.Equal(2, Time.timeScale);
+		Player.Execute("key E");	// J78's E, as the tester reads it
+		Assert.Equal(1, Time.timeScale);
+		Player.Execute("key Q");
 		Player.Execute("key W");
 		Assert.Equal(1, Time.timeScale);
 		Enemy e = null;	// the first enemy in reach: the one the tester wears down
@@ -83,6 +97,17 @@ public class Issue18Tests
 		float hp = e.HP;
 		Player.Execute("wait 1");
 		Assert.InRange(hp - e.HP, 45, 75);	// 50 a second, at the run's game speed
+	}
+
+	[Fact]
+	public void J81_AutoPlayDragsCatsFromTheDoorsOntoTheSeats()
+	{
+		Base();
+		InputManager.Instance().AIOn = true;	// the tester's switch, set in the scene
+		Player.Execute("tap readyBtn");
+		Player.Execute("tap playBtn");
+		Player.Execute("wait 2");
+		Assert.Contains(PlayerController.Instance().GetComponentsInChildren<EquipSlot>(), s => s.weapon != null && s.cat != null);
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 // Stand-in for the studio's account / cloud-save service with Facebook sign-in (Account): nobody is signed in and there is no
-// server; the "cloud" copy is kept in memory and answers with the local data, so no conflict arises and every sync ends at once.
+// server; the "cloud" copy is kept in memory and answers with the local data, so no conflict arises. The service's sign-in sync, like a
+// server's round-trip, is done a frame after the game (a new engine run: its host object) first asks.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -9,7 +10,9 @@ public class Account
 	static Account instance;
 	public static Account Instance() { return instance ?? (instance = new Account()); }
 
-	public bool isSyncDone = true;
+	GameObject host;
+	int askedAt;
+	public bool isSyncDone { get { if (!host) { host = new GameObject("Account"); UnityEngine.Object.DontDestroyOnLoad(host); askedAt = Time.frameCount; } return Time.frameCount > askedAt; } }
 	public bool needBlockUI;
 	public Action onBlockUI;
 	public Action onDeBlockUI;
@@ -23,7 +26,6 @@ public class Account
 	public IEnumerator InitPlayerAndDevice(string localData)
 	{
 		remoteContent = localData;
-		isSyncDone = true;
 		Debug.Log("[Account] InitPlayerAndDevice: local data kept, no server");
 		yield break;
 	}

@@ -440,7 +440,7 @@ public class AIManager : MonoBehaviour
                 equipCount++;
         }
         
-        weaponCount = 0;
+        weaponCount = MenuSystem.Instance().inGameUI.weaponSlots.Length;
         curPlan = new PlanInfo( equipCount, weaponCount );
         
         for( i=0; i<im.equipSlots.Length; i++ )
@@ -448,6 +448,8 @@ public class AIManager : MonoBehaviour
             if( im.equipSlots[i].gameObject.activeInHierarchy )
                 curPlan.equips[i].slot = im.equipSlots[i];
         }
+        for( i=0; i<weaponCount; i++ )
+            curPlan.weapons[i].slot = MenuSystem.Instance().inGameUI.weaponSlots[i];
         
         expectWeapons = new ExpectWeapon[wm.equipedWeapons.Count];
         for( i=0; i<wm.equipedWeapons.Count; i++ )

@@ -164,7 +164,7 @@ public class ReadyPanelChina : ReadyPanel
 		if(wm.GetCatCount() < d.GetCurShip().cats)
 		{
 			am.PlaySound( am.errorClip );
-			mm.AddMessage(Language.Get("Message","Menu"), Language.Get("NotEnoughCat","Tip"), new CallableAction(MenuSystem.Instance().catsMenu.SlideToSlotMenu));
+			mm.AddMessage(Language.Get("Message","Menu"), Language.Get("NotEnoughCat","Tip"), new CallableAction(MenuSystem.Instance().readyMenu.SlideToCatSlotMenu));
 			mm.SetYNDisplay( Language.Get("GotoSlot","Menu"), Language.Get("I SEE","Menu") );
 			return;
 		}
