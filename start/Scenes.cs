@@ -157,6 +157,7 @@ public static class Scenes
 		ms.resultMenu.missionPanel.gameObject.SetActive(false);
 		ms.resultMenu.missionPanel.clearObj.AddComponent(typeof(Animator));
 		foreach (Component p in ms.resultMenu.GetComponentsInChildren(typeof(BasePanel), true)) p.gameObject.SetActive(false);
+		ms.levelUpPanel.transform.parent = fixedT;	// the story result shows it too, while the endless result is hidden
 		Database.Instance().screenShot = null;	// taken in a run
 		ms.resultMenu.shareBtn.gameObject.AddComponent(typeof(UILayout));
 		var dm = (DialogManager)singles.First(c => c is DialogManager);	// the cat's result tips: "have a try" slides to an upgrade
@@ -300,11 +301,12 @@ public static class Scenes
 			((BoxCollider)g.collider).size = new Vector3(60, 60, 60);
 			g.collider.isTrigger = true;	// hits are trigger messages (ship, shots, cats' range)
 			((Entity)g.GetComponent(typeof(Entity))).alive = true;
-			g.tag = "Enemy";
+			if (n != "DropBomb") g.tag = "Enemy";	// a bomber's bomb is no Enemy: shots and the ship pass it
 			g.layer = 8;
 			var e = g.GetComponent(typeof(Enemy));	// an armed enemy carries its gun; its HP bar sits in a holder the enemy hides
 			if (e) ((Enemy)e).bar.transform.parent = Wiring.Child(g.transform, "barHolder").transform;
 			if (e) Resources.RegisterPrefab("Enemy/" + n + "Preview", ((Enemy)e).preview);	// the card's picture: a prefab, not a part of the enemy
+			if (e is EnemyBomber eb) { UnityEngine.Object.DestroyImmediate(eb.launcher.dropBomb.gameObject); eb.launcher.dropBomb = null; }	// the launcher makes its bombs from Enemy/DropBomb
 			if (e) foreach (var f in Wiring.Fields(e.GetType()).Where(f => typeof(WeaponController).IsAssignableFrom(f.FieldType) && f.GetValue(e) == null))
 				f.SetValue(e, Arm(Wiring.Add(Wiring.Child(g.transform, f.Name), f.FieldType, 1), WeaponFlag.Enemy));
 		}
@@ -358,7 +360,7 @@ public static class Scenes
 		srp.catTeamBar.shipBoard.gameObject.SetActive(false);
 		srp.catTeamBar.shipBoard = null;
 		var missionItem = Prefab("UI/MissionItem", typeof(MissionItem), null);
-		foreach (var root in new[] { fixedT, MenuSystem.Instance().transform, srp.transform }) foreach (MissionBoard b in root.GetComponentsInChildren(typeof(MissionBoard), true)) b.missionItemPrefab = missionItem;
+		foreach (var root in new[] { fixedT, MenuSystem.Instance().transform, srp.transform }.Concat(new[] { "StoryModeResultMenu", "StoryMissionPanel" }.Select(n => ((GameObject)Resources.Load("UI/" + n)).transform))) foreach (MissionBoard b in root.GetComponentsInChildren(typeof(MissionBoard), true)) b.missionItemPrefab = missionItem;
 		foreach (var root in new[] { fixedT, MenuSystem.Instance().transform, ((GameObject)Resources.Load("UI/StoryModeReadyPanel")).transform }) foreach (CatTeamBar b in root.GetComponentsInChildren(typeof(CatTeamBar), true)) b.teamSlotObj = teamSlot;
 		var selectSlot = Prefab("UI/CatSelectSlot", typeof(CatSelectSlot), null).GetComponent<CatSelectSlot>();	// a cat list's slot, copied for each cat
 		foreach (var root in new[] { fixedT, MenuSystem.Instance().transform, srp.transform }) foreach (CatSelectBar b in root.GetComponentsInChildren(typeof(CatSelectBar), true)) { UnityEngine.Object.DestroyImmediate(b.selectSlotObj.gameObject); b.selectSlotObj = selectSlot; }

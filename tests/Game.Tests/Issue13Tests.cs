@@ -136,13 +136,15 @@ public class Issue13Tests
 		int score = ScoreManager.Instance().GetScore(), exp = db.player.GetLevelExp();
 		var items = EnemyManager.Instance().GetCurLevel().rewards.Select(r => db.GetItemData(r.itemID).item).ToArray();
 		var had = items.Select(i => ItemManager.Instance().GetItemNumInBag(i)).ToArray();
+		var missions = EnemyManager.Instance().GetCurLevel().missionList.Where(m => !m.IsClear()).ToArray();	// a mission cleared now also gives its reward
 		var screen = X("key h") + X("wait 6") + X("show");
+		Func<string, int> fromMissions = id => missions.Where(m => m.IsClearInLevel() && m.reward.Contains("\"" + id + "\"")).Sum(m => m.reward.Contains("\"num\"") ? Convert.ToInt32(((System.Collections.Hashtable)UniParseJSON.JSONHelper.JsonDecode(m.reward))["num"]) : 1);
 		Assert.Contains("StoryModeResultMenu(Clone)/bOK [button]", screen);
 		Assert.True(score > 0);
 		Assert.Equal(exp + Math.Min(score, 5000), db.player.GetLevelExp() + db.levelExp.Take(db.GetPlayerLevel() - 1).Sum());
 		var got = ScoreManager.Instance().GetLevelRewardResult();
 		Assert.Equal(items.Length, got.Length);
-		for (int i = 0; i < items.Length; i++) Assert.Equal(had[i] + got[i].gotNum, ItemManager.Instance().GetItemNumInBag(items[i]));
+		for (int i = 0; i < items.Length; i++) Assert.Equal(had[i] + got[i].gotNum + fromMissions(items[i].itemID), ItemManager.Instance().GetItemNumInBag(items[i]));
 		X("tap bOK");
 		X("wait 4");
 		Assert.True(MenuSystem.Instance().storyModeMenu.gameObject.activeInHierarchy);
