@@ -19,6 +19,24 @@ namespace UnityEngine
 		internal readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
 		public AnimationEvent[] events { get { return eventList.ToArray(); } }
 		public void AddEvent(AnimationEvent evt) { eventList.Add(evt); }
+
+		// Clip events: the named function is sent to the object once the clip has played that long (while it still plays).
+		static readonly List<(Behaviour b, System.Func<bool> playing, AnimationEvent e, float due)> pending = new List<(Behaviour, System.Func<bool>, AnimationEvent, float)>();
+		internal void SendEvents(Behaviour b, System.Func<bool> playing, float start) { foreach (var e in eventList) pending.Add((b, playing, e, start + e.time)); }
+		static AnimationClip()
+		{
+			Engine.OnFrame += () =>
+			{
+				foreach (var p in pending.ToArray())
+				{
+					bool on = p.b && p.playing();
+					if (on && p.due > Time.time) continue;
+					pending.Remove(p);
+					if (on && p.b.gameObject.activeInHierarchy) p.b.gameObject.SendMessage(p.e.functionName, SendMessageOptions.DontRequireReceiver);
+				}
+			};
+			Engine.BusyChecks.Add(() => pending.Count > 0);
+		}
 	}
 
 	public class Animation : Behaviour
@@ -45,24 +63,8 @@ namespace UnityEngine
 			current = animation;
 			startedAt = Time.time;
 			var c = GetClip(animation);
-			if (c) foreach (var e in c.eventList) pending.Add((this, animation, e, startedAt + e.time));
+			if (c) c.SendEvents(this, () => current == animation, startedAt);
 			return true;
-		}
-
-		// Clip events: the named function is sent to the object once the clip has played that long (while it still plays).
-		static readonly List<(Animation a, string clip, AnimationEvent e, float due)> pending = new List<(Animation, string, AnimationEvent, float)>();
-		static Animation()
-		{
-			Engine.OnFrame += () =>
-			{
-				foreach (var p in pending.ToArray())
-				{
-					if (p.due > Time.time && p.a && p.a.current == p.clip) continue;
-					pending.Remove(p);
-					if (p.a && p.a.current == p.clip && p.a.gameObject.activeInHierarchy) p.a.gameObject.SendMessage(p.e.functionName, SendMessageOptions.DontRequireReceiver);
-				}
-			};
-			Engine.BusyChecks.Add(() => pending.Count > 0);
 		}
 		public void Stop() { current = null; }
 		public void Stop(string name) { if (current == name) current = null; }
@@ -114,27 +116,13 @@ namespace UnityEngine
 			stateHash = stateNameHash;
 			stateStart = Time.time;
 			AnimationClip c;
-			if (clips.TryGetValue(stateHash, out c)) foreach (var e in c.eventList) pending.Add((this, stateHash, stateStart, e));
+			int h = stateHash; float start = stateStart;
+			if (clips.TryGetValue(h, out c)) c.SendEvents(this, () => stateHash == h && stateStart == start, start);
 		}
 
 		// The controller's states (not a Unity member: the scene gives a state its clip); the clip's events are sent when due while the state plays.
 		readonly Dictionary<int, AnimationClip> clips = new Dictionary<int, AnimationClip>();
 		public void AddClip(AnimationClip clip, string stateName) { clips[StringToHash(stateName)] = clip; }
-		static readonly List<(Animator a, int state, float start, AnimationEvent e)> pending = new List<(Animator, int, float, AnimationEvent)>();
-		static Animator()
-		{
-			Engine.OnFrame += () =>
-			{
-				foreach (var p in pending.ToArray())
-				{
-					bool on = p.a && p.a.stateHash == p.state && p.a.stateStart == p.start;
-					if (on && p.start + p.e.time > Time.time) continue;
-					pending.Remove(p);
-					if (on && p.a.gameObject.activeInHierarchy) p.a.gameObject.SendMessage(p.e.functionName, SendMessageOptions.DontRequireReceiver);
-				}
-			};
-			Engine.BusyChecks.Add(() => pending.Count > 0);
-		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			return new AnimatorStateInfo { nameHash = stateHash, normalizedTime = stateTime + (Time.time - stateStart) * speed };
