@@ -136,7 +136,7 @@ public class Issue10Tests
 	{
 		Start(0, 6, 8);
 		var tip = Run("tap gameStartBtn", "tap dailyRewardPanel/okBtn", "tap storyModeBtn", "tap levelPoints0", "tap rewardItemSlots0/btn", "show");
-		Assert.Contains("floatingPanel/text \"", tip);
+		Assert.Contains("floatingPanel/text \"Small Food", tip);
 		Assert.DoesNotContain("floatingPanel/", Run("wait 3.5", "show"));
 	}
 

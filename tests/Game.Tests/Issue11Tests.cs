@@ -76,7 +76,7 @@ public class Issue11Tests
 		var db = Base();
 		var show = X("tap storyModeBtn", "tap levelPoints0", "show");
 		Assert.Contains("titleText \"STAGE 1-1\"", show);
-		Assert.Contains("missionBoard/MissionItem(Clone)/tDescription \"KillEnemies\"", show);
+		Assert.Contains("missionBoard/MissionItem(Clone)/tDescription \"Defeat 5 enemies\"", show);
 		int fish = db.player.GetFish();
 		X("tap buySkillBtn", "tap yesBtn");
 		Assert.Equal(fish - db.GetItemData("ITEM_1").item.fish, db.player.GetFish());
@@ -94,7 +94,7 @@ public class Issue11Tests
 		Assert.False(MenuSystem.Instance().levelPanel.gameObject.activeSelf);
 		db.tutorials[0] = 0;
 		var show = X("tap bLevel", "show");
-		Assert.Contains("levelPanel/missionInfo/MissionItem(Clone)/tDescription \"FinishLevel\"", show);
+		Assert.Contains("levelPanel/missionInfo/MissionItem(Clone)/tDescription \"Clear the level\"", show);
 		Assert.Equal("Daily1", MenuSystem.Instance().levelPanel.GetCurLevel().name);
 		X("tap bBuy");
 		Assert.DoesNotContain("MessageBox/yesBtn", X("show"));	// the reward needs the mission clear

@@ -38,7 +38,7 @@ public class Issue12HudTests
 		var type = em.enemyDetailPanel.enemyType;
 		Assert.Contains("enemyDetailBtn [button]", Player.Execute("show"));
 		Player.Execute("tap enemyDetailBtn");
-		Assert.Contains("EnemyDetailPanel/tName \"" + type + "\"", Player.Execute("show"));
+		Assert.Contains("EnemyDetailPanel/tName \"Bomb\"", Player.Execute("show"));
 		Assert.Equal(0, Time.timeScale);
 		Player.Execute("tap EnemyDetailPanel/backBtn");
 		Assert.True(Time.timeScale > 0);
@@ -70,7 +70,7 @@ public class Issue12HudTests
 		var pc = PlayerController.Instance();
 		Assert.True(pc.healBuff.IsOn());
 		Assert.Contains("inGameUI/buffTimers1 \"1:2", Player.Execute("show"));
-		Assert.Contains("floatingPanel/text \"HealBuffText\"", Player.Execute("tap buffButtons1") + Player.Execute("show"));
+		Assert.Contains("floatingPanel/text \"Your ship is repaired by 10 HP a second", Player.Execute("tap buffButtons1") + Player.Execute("show"));
 		pc.ship.HP = pc.ship.maxHP / 2;
 		Player.Execute("wait 1");
 		Assert.True(pc.ship.HP >= pc.ship.maxHP / 2 + 9, "HP " + pc.ship.HP);

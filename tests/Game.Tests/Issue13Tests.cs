@@ -190,7 +190,7 @@ public class Issue13Tests
 		X("wait 0.5");
 		Assert.True(db.tDialog.text.Length > 0 && db.tDialog.text.Length < 20);
 		var screen = X("wait 2") + X("show");
-		Assert.Contains("db/tDialog \"SlideToGotoUpgrade", screen);
+		Assert.Contains("db/tDialog \"Try upgrading your", screen);
 		Assert.Contains("db/bGo [button]", screen);
 		X("tap bGo");
 		X("wait 4");

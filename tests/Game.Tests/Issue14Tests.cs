@@ -41,7 +41,7 @@ public class Issue14Tests
 	{
 		var db = Base(1000, 0, "ITEM_301:10");
 		var screen = Player.Execute("tap catsBtn") + Player.Execute("show");
-		Assert.Contains("catsMenu/textName \"BeamGun_Name\"", screen);	// the redeemable cat sorted to the front
+		Assert.Contains("catsMenu/textName \"Beam Gun\"", screen);	// the redeemable cat sorted to the front
 		Assert.Contains("catNormalIndexSlots1/unknown \"10/10\"", screen);
 		Player.Execute("tap redeemBtn");
 		Player.Execute("tap yesBtn");
@@ -183,7 +183,7 @@ public class Issue14Tests
 		db.AddFish(ship.fish - 1);
 		Player.Execute("tap shipSelectBoard/rightButton");
 		var screen = Player.Execute("tap shipSelectBoard/rightButton") + Player.Execute("show");
-		Assert.Contains("shipSelectBoard/detailPanel/textName \"Ship3\"", screen);
+		Assert.Contains("shipSelectBoard/detailPanel/textName \"Master Roshi\"", screen);
 		Player.Execute("tap shipSelectBoard/buyBtn");
 		Assert.Contains("Insufficient fish.", Player.Execute("tap yesBtn") + Player.Execute("show"));
 		Player.Execute("tap noBtn");
