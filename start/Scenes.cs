@@ -218,6 +218,11 @@ public static class Scenes
 		player.collider.isTrigger = true;
 		player.tag = "Player";	// enemy guns aim at it
 		player.ship.fire.itemName = "ITEM_1";	// each cannon shot uses a Cannon item
+		player.ship.fire.shipSkill = ShipSkillType.Cannon;
+		player.ship.fire.interval = 5;
+		var cannon = (CannonSkill)player.ship.fire.gameObject.AddComponent(typeof(CannonSkill));	// its shells
+		cannon.bomb = (GameObject)Resources.Load("Shots/FishBomb", typeof(GameObject));
+		cannon.count = 3;
 		InputManager.Instance().target = null;	// no enemy tapped yet: cats pick theirs in range
 		GameManager.Instance().puaseBtn.transform.parent = ms.inGameUI.transform;
 		GameManager.Instance().puaseBtn.transform.localPosition = new Vector3(420, 280, -1);
@@ -318,7 +323,18 @@ public static class Scenes
 			UnityEngine.Object.DestroyImmediate(info.catSelectBar.gameObject);	// the board gives it its own
 		}
 		db.shipPreview = Enumerable.Range(1, 6).Select(i => (GameObject)Resources.Load("GamePlay/ship" + i + "_Previews", typeof(GameObject))).ToArray();	// a bought ship's picture
-		foreach (var s in db.shipSkills.Where(s => s.skillObj == null)) s.skillObj = Prefab("Skills/" + s.type, typeof(ShipSkill), null);
+		foreach (var s in db.shipSkills.Where(s => s.skillObj == null))	// a skill's own part sets its hooks; its bag item, its cooldown
+		{
+			var k = (ShipSkill)(s.skillObj = Prefab("Skills/" + s.type, Named(s.type + "Skill", typeof(MonoBehaviour)) ?? typeof(ShipSkill), null, typeof(ShipSkill))).GetComponent(typeof(ShipSkill));
+			k.shipSkill = s.type; k.interval = 10;
+			k.itemName = s.type == ShipSkillType.Shield ? "ITEM_0" : s.type == ShipSkillType.Boost ? "ITEM_2" : s.type == ShipSkillType.Armor ? "ITEM_3" : "";
+		}
+		var shield = ((ShieldSkill)db.shipSkills[(int)ShipSkillType.Shield].skillObj.GetComponent(typeof(ShieldSkill))).shield;	// a trigger around the ship, off until used
+		((SphereCollider)shield.AddComponent(typeof(SphereCollider))).radius = 300;
+		shield.collider.isTrigger = true;
+		shield.tag = "Shield";
+		shield.SetActive(false);
+		((FishBomb)Prefab("Shots/FishBomb", typeof(FishBomb), null, typeof(Entity)).GetComponent(typeof(FishBomb))).toDestroy = true;	// the cannon's shell
 		var wm = WeaponManager.Instance();
 		var controllers = typeof(Database).Assembly.GetTypes().Where(t => typeof(WeaponController).IsAssignableFrom(t) && !t.IsAbstract).ToList();
 		if (wm.weapons.Length == 0)

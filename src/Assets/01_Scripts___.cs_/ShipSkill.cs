@@ -25,7 +25,6 @@ public class ShipSkill : MonoBehaviour {
 	
 	public void Awake (){
         im = InputManager.Instance();
-		rebornFunc = () => { Refresh(); return ready; };
 	}
 	
 	public void Start (){
@@ -67,6 +66,8 @@ public class ShipSkill : MonoBehaviour {
 	}
 	
 	public void Open (){
+		if(openFunc != null)
+			openFunc();
 		DailyMissionManager.Instance().DailyMissionCheck_UseItem();
 	}
 	

@@ -1,0 +1,24 @@
+// Game class missing from the files (the boost's skill component): the enemies boosted for a while.
+using UnityEngine;
+
+[System.Serializable]
+public class BoostSkill : MonoBehaviour {
+	ShipSkill skill;
+	public float time;
+	
+	public void Awake (){
+		skill = GetComponent(typeof(ShipSkill)) as ShipSkill;
+		skill.openFunc = Open;
+	}
+	
+	public bool Open (){
+		skill.Fire();
+		EnemyManager.Instance().BoostEnemy();
+		Invoke("Finish", time);
+		return true;
+	}
+	
+	public void Finish (){
+		EnemyManager.Instance().BoostFinish();
+	}
+}

@@ -1,0 +1,28 @@
+// Game class missing from the files (the shield's skill component): a Shield-tagged trigger around the ship for a while.
+using UnityEngine;
+
+[System.Serializable]
+public class ShieldSkill : MonoBehaviour {
+	ShipSkill skill;
+	public GameObject shield;
+	public float time;
+	
+	public void Awake (){
+		skill = GetComponent(typeof(ShipSkill)) as ShipSkill;
+		skill.openFunc = Open;
+		skill.rebornFunc = () => { skill.Refresh(); return skill.ready; };
+	}
+	
+	public bool Open (){
+		if(!skill.Fire())
+			return false;
+		shield.SetActive(true);
+		CancelInvoke("Close");
+		Invoke("Close", time);
+		return true;
+	}
+	
+	public void Close (){
+		shield.SetActive(false);
+	}
+}
