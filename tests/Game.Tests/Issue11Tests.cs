@@ -11,7 +11,7 @@ public class Issue11Tests
 	static string X(params string[] lines) { return string.Concat(lines.Select(Player.Execute)); }
 
 	// A new profile (its data folder new), the scene started; past the tutorials unless asked, at the base with the daily reward closed.
-	static Database Base(bool tutorials = false, Action<Database> setup = null)
+	internal static Database Base(bool tutorials = false, Action<Database> setup = null)
 	{
 		Environment.SetEnvironmentVariable("NK_DATA_DIR", Path.Combine(Path.GetTempPath(), "nk-11-" + Guid.NewGuid().ToString("N")));
 		Engine.Reset();
@@ -33,12 +33,19 @@ public class Issue11Tests
 		var show = X("tap readyBtn", "show");
 		Assert.Contains("ReadyPanelChina/textMission \"", show);
 		var armor = db.GetItemData("ITEM_3").item;
-		ItemManager.Instance().itemsUsedInLevel.Add(armor);	// selected, as ShipSkillPurchaseSlot does
 		int coins = Coins(db);
-		X("tap playBtn");
+		X("tap ITEM_3/btn", "tap playBtn");	// the armor selected, bought at departure
 		Assert.Equal(coins - armor.coins, Coins(db));
 		Assert.True(GameManager.Instance().isInGamePlay);
 		Assert.Equal(4, StaminaManager.Instance().GetCurrentStamina());
+		var ship = PlayerController.Instance().ship;	// the armor used up, its bar shown, taking the hits first
+		Assert.Equal(0, ItemManager.Instance().GetItemNumInBag(armor));
+		X("wait 1");
+		Assert.True(MenuSystem.Instance().inGameUI.armorBarGameObject.activeInHierarchy);
+		float hp = ship.HP;
+		PlayerController.Instance().Hurt(10, HurtType.Shell);
+		Assert.Equal(hp, ship.HP);
+		Assert.Equal(ship.armor.GetMax() - 10, ship.armor.Get());
 	}
 
 	[Fact]

@@ -30,4 +30,40 @@ public class Issue23Tests
 		X("wait 5");
 		Assert.False(btn.HPCircle.gameObject.activeInHierarchy);
 	}
+
+	[Fact]
+	public void J20_TheShieldButtonTurnsEnemiesAwayForAWhile()
+	{
+		Issue12Tests.StartRun();
+		var im = ItemManager.Instance(); var ship = PlayerController.Instance().ship;
+		im.AddItemToBag(Item("ITEM_0"));
+		int n = im.GetItemNumInBag(Item("ITEM_0"));
+		float hp = ship.HP;
+		X("tap skillBtn");
+		Assert.Equal(n - 1, im.GetItemNumInBag(Item("ITEM_0")));
+		var enemy = EnemyManager.Instance().GetEnemyList().First();
+		enemy.transform.position = ship.transform.position + new Vector3(200, 0, 0);	// flies into the shield
+		X("wait 0.5");
+		Assert.False(enemy.ent.alive);
+		Assert.Equal(hp, ship.HP);
+		X("wait 5");
+		enemy = EnemyManager.Instance().GetEnemyList().First();
+		enemy.transform.position = ship.transform.position;	// the shield gone: it hits the ship
+		X("wait 0.5");
+		Assert.True(ship.HP < hp);
+	}
+
+	[Fact]
+	public void J10_ABoostTakenAlongSpeedsTheEnemiesUpForAWhile()
+	{
+		Issue11Tests.Base();
+		var em = EnemyManager.Instance();
+		X("tap readyBtn", "tap ITEM_2/btn", "tap playBtn");
+		Assert.Equal(0, ItemManager.Instance().GetItemNumInBag(Item("ITEM_2")));
+		Assert.True(em.boosting);
+		Assert.False(em.alive);	// no new wave while boosting
+		X("wait 5");
+		Assert.False(em.boosting);
+		Assert.True(em.alive);
+	}
 }

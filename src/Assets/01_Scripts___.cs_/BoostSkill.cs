@@ -13,12 +13,17 @@ public class BoostSkill : MonoBehaviour {
 	
 	public bool Open (){
 		skill.Fire();
+		life = 0;
 		EnemyManager.Instance().BoostEnemy();
-		Invoke("Finish", time);
 		return true;
 	}
 	
-	public void Finish (){
-		EnemyManager.Instance().BoostFinish();
+	float life;
+	public void Update (){
+		if(EnemyManager.Instance().boosting){
+			life += TimerController.deltaTime;
+			if(life >= time)
+				EnemyManager.Instance().BoostFinish();
+		}
 	}
 }

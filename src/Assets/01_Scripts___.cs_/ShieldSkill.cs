@@ -16,13 +16,17 @@ public class ShieldSkill : MonoBehaviour {
 	public bool Open (){
 		if(!skill.Fire())
 			return false;
+		life = 0;
 		shield.SetActive(true);
-		CancelInvoke("Close");
-		Invoke("Close", time);
 		return true;
 	}
 	
-	public void Close (){
-		shield.SetActive(false);
+	float life;
+	public void Update (){
+		if(shield.activeSelf){
+			life += TimerController.deltaTime;
+			if(life >= time)
+				shield.SetActive(false);
+		}
 	}
 }
