@@ -183,6 +183,7 @@ public class Issue12Tests
 		if (im.GetItemNumInBag(cannon) == 0) im.AddItemToBag(cannon);
 		Player.Execute("tap fireBtn");
 		Assert.Equal(0, im.GetItemNumInBag(cannon));
+		Player.Execute("wait 5");	// cooled down
 		Player.Execute("tap fireBtn");
 		Assert.Equal(0, Time.timeScale);
 		Assert.Contains("MessageBox/yesBtn", Player.Execute("show"));
@@ -214,6 +215,7 @@ public class Issue12Tests
 	static string Die()
 	{
 		var pc = PlayerController.Instance();
+		pc.Hurt(pc.ship.armor.Get(), HurtType.Explosion);	// the armor a continue gives goes first
 		pc.Hurt(pc.ship.HP + 1, HurtType.Explosion);
 		return Player.Execute("wait 1") + Player.Execute("show");
 	}
