@@ -125,7 +125,7 @@ public class Issue11Tests
 	}
 
 	[Fact]
-	public void J15_InGameTutorialTipsFollowAsThePlayerDragsCatsThenTheEncounterComes()
+	public void J15_InGameTutorialTipsFollowAsThePlayerPlaysItToTheCannonAndItsFlagIsSaved()
 	{
 		Base(true);
 		X("tap backBtn", "wait 3", "tap backBtn");	// the goal and drag tips
@@ -136,7 +136,31 @@ public class Issue11Tests
 		seat.cat.Hurt(25);	// tired, as its time on board makes it
 		Assert.Contains("TutorialHealthTip/backBtn", X("wait 3", "show"));
 		Assert.DoesNotContain("ERROR", X("tap backBtn", "drag weaponSlots0 equipSlots0", "wait 2"));	// the tired cat replaced: the encounter's wave
-		Assert.Equal(1, EnemyManager.Instance().blockIndex);
+		var em = EnemyManager.Instance(); var ship = PlayerController.Instance().ship; var im = InputManager.Instance(); var doors = MenuSystem.Instance().inGameUI.weaponSlots;
+		Assert.Equal(1, em.blockIndex);
+		for (int i = 0; i < 20 && (ship.HP >= ship.maxHP * 0.99f || em.GetEnemyCount() > 0); i++) X("wait 2");	// the wave hits the ship
+		X("wait 1", "tap backBtn", "drag weaponSlots1 equipSlots0");	// the repair cat mends it
+		for (int i = 0; i < 10 && ship.HP < ship.maxHP * 0.99f; i++) X("wait 1");
+		X("wait 4", "tap backBtn");	// the slot tip; then three machine guns aboard, the repair cat thrown off
+		for (int k = 0; k < 10 && im.weaponCount[(int)WeaponType.MachineGun] < 3; k++)
+		{
+			for (int d = 0; d < doors.Length; d++)
+				if (!doors[d].drag.empty)
+					X("drag weaponSlots" + d + " " + (doors[d].weapon.type == WeaponType.MachineGun ? im.equipSlots.Cast<EquipSlot>().First(e => e.cat == null).name : "buffButtons3"));
+			X("wait 1");
+		}
+		for (int i = 0; i < 10 && em.GetEnemyCount() > 0; i++) X("wait 1");
+		X("wait 1", "tap backBtn");	// the combo tip; a tired machine gun replaced
+		for (int k = 0; k < 6 && !doors.Any(w => !w.drag.empty && w.weapon.type == WeaponType.MachineGun); k++) X("wait 1");
+		var tired = im.equipSlots.Cast<EquipSlot>().First(e => e.cat != null && e.weapon.type == WeaponType.MachineGun);
+		tired.cat.Hurt(25);
+		X("wait 0.5", "drag weaponSlots" + System.Array.FindIndex(doors, w => !w.drag.empty && w.weapon.type == WeaponType.MachineGun) + " " + tired.name);
+		Assert.Contains("TutorialShipSkillTip/backBtn", X("wait 4", "show"));
+		Assert.Contains("tipBar/text \"Tap an enemy to attack it.\"", X("tap backBtn", "show"));
+		Assert.Contains("tipBar/text \"You are ready. Good luck, captain!\"", X("tap fireBtn", "show"));
+		Assert.Equal(1, Database.Instance().tutorials[0]);
+		X("wait 6");
+		Assert.Equal(0, Database.Instance().tutorials[0]);
 	}
 
 	[Fact]
