@@ -327,7 +327,7 @@ public static class Scenes
 		{
 			var k = (ShipSkill)(s.skillObj = Prefab("Skills/" + s.type, Named(s.type + "Skill", typeof(MonoBehaviour)) ?? typeof(ShipSkill), null, typeof(ShipSkill))).GetComponent(typeof(ShipSkill));
 			k.shipSkill = s.type; k.interval = 10;
-			k.itemName = s.type == ShipSkillType.Shield ? "ITEM_0" : s.type == ShipSkillType.Boost ? "ITEM_2" : s.type == ShipSkillType.Armor ? "ITEM_3" : "";
+			k.itemName = db.itemInfos.FirstOrDefault(i => i.name == s.type.ToString())?.id ?? "";	// the item of its name
 		}
 		var shield = ((ShieldSkill)db.shipSkills[(int)ShipSkillType.Shield].skillObj.GetComponent(typeof(ShieldSkill))).shield;	// a trigger around the ship, off until used
 		((SphereCollider)shield.AddComponent(typeof(SphereCollider))).radius = 300;

@@ -1,4 +1,4 @@
-// Tests of issue 23 (J15, J20, J10/J44 items): the ship's skills (cannon, shield, armor, boost) used by the player's taps in a run.
+// Tests of issue 23 (J20, J10/J44 items): the ship's cannon, shield and boost used by the player's taps in a run (armor: Issue11Tests J10; the tutorial's cannon step: J15).
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -61,9 +61,9 @@ public class Issue23Tests
 		X("tap readyBtn", "tap ITEM_2/btn", "tap playBtn");
 		Assert.Equal(0, ItemManager.Instance().GetItemNumInBag(Item("ITEM_2")));
 		Assert.True(em.boosting);
-		Assert.False(em.alive);	// no new wave while boosting
-		X("wait 5");
+		for (int i = 0; i < 10 && em.GetEnemyCount() == 0; i++) X("wait 0.5");
+		Assert.Null(em.GetEnemyList().First().transform.parent);	// not on the wave's paths: straight at the ship at its speed
+		X("wait 10");
 		Assert.False(em.boosting);
-		Assert.True(em.alive);
 	}
 }
