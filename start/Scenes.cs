@@ -263,17 +263,26 @@ public static class Scenes
 		return go;
 	}
 
-	static readonly Dictionary<string, string> Shots = new Dictionary<string, string> { { "bullet", "Bullet" }, { "missle", "Missle" }, { "barrage", "Barrage" }, { "fang", "Fang" }, { "forzenShell", "FrozenShell" }, { "ball", "DragonBall" },
+	static readonly Dictionary<string, string> Shots = new Dictionary<string, string> { { "bullet", "Bullet" }, { "missle", "Missle" }, { "barrage", "Barrage" }, { "fang", "Fang" }, { "forzenShell", "FrozenShell" }, { "ballPrefab", "DragonBall" }, { "PandaController.ballPrefab", "QigongBall" }, { "coin", "CoinsBullet" },
 		{ "bulletObjs", "Bullet" }, { "missleObjs", "Missle" }, { "barrageObjs", "Barrage" }, { "fangObjs", "Fang" }, { "frozenShellObj", "FrozenShell" } };	// one per cat level
 	static Component Arm(Component gun, WeaponFlag side)	// a gun's side and projectile prefab
 	{
 		gun.GetType().GetField("flag")?.SetValue(gun, side);
+		var made = new Dictionary<string, GameObject>();	// one prefab of each shot a gun fires
 		foreach (var f in Wiring.Fields(gun.GetType()).Where(f => Shots.ContainsKey(f.Name)))
 		{
-			var shot = Prefab("Shots/" + Shots[f.Name], Named(Shots[f.Name], typeof(Component)), null);
+			var name = Shots.GetValueOrDefault(gun.GetType().Name + "." + f.Name, Shots[f.Name]);
+			var shot = made.TryGetValue(name, out var m) ? m : made[name] = Prefab("Shots/" + name, Named(name, typeof(Component)), null);
 			f.SetValue(gun, f.FieldType.IsArray ? Enumerable.Repeat(shot, 10).ToArray() : (object)shot);
 		}
 		return gun;
+	}
+
+	static AnimationClip Clip(string name, params string[] events)	// a clip sending its events 0.2 s apart
+	{
+		var clip = (AnimationClip)Wiring.Blank(typeof(AnimationClip), name);
+		for (int i = 0; i < events.Length; i++) clip.AddEvent(new AnimationEvent { time = 0.2f * i, functionName = events[i] });
+		return clip;
 	}
 
 	static Type Named(string name, Type baseType)
@@ -324,7 +333,7 @@ public static class Scenes
 		if (wm.weapons.Length == 0)
 			wm.weapons = Enum.GetValues(typeof(WeaponType)).Cast<WeaponType>().Where(t => t != WeaponType.None).Select(t => new Weapon { name = t.ToString(), index = (int)t, type = t }).ToArray();
 		foreach (var w in wm.weapons.Where(w => w.prefab == null))
-			w.prefab = Prefab("Cats/" + w.type, typeof(CatController), null, controllers.FirstOrDefault(c => Key(c.Name) == Key(w.type.ToString())) ?? controllers.FirstOrDefault(c => c == typeof(WeaponController)), w.type == WeaponType.FireGun ? typeof(FireGunController) : null);	// the fire cat's own controller is no WeaponController
+			w.prefab = Prefab("Cats/" + w.type, typeof(CatController), null, controllers.FirstOrDefault(c => Key(c.Name) == Key(w.type.ToString())) ?? controllers.FirstOrDefault(c => c == typeof(WeaponController)), w.type == WeaponType.FireGun ? typeof(FireGunController) : w.type == WeaponType.LaserGun ? typeof(LaserGunController) : null);	// the fire and laser cats' own controllers are no WeaponControllers
 		foreach (exSpriteAnimation a in wm.weapons[(int)WeaponType.BeamGun].prefab.GetComponentsInChildren(typeof(exSpriteAnimation), true))
 			while (a.animations.Count < 3) a.animations.Add((exSpriteAnimClip)Wiring.Blank(typeof(exSpriteAnimClip), "clip"));	// its beam clips by level
 		var bg = (BeamGunController)wm.weapons[(int)WeaponType.BeamGun].prefab.GetComponent(typeof(BeamGunController));
@@ -334,10 +343,34 @@ public static class Scenes
 		foreach (var w in wm.weapons)	// what a drag shows
 			((DragCat)Wiring.Add(((CatController)w.prefab.GetComponent(typeof(CatController))).deadBody, typeof(DragCat), 1)).ballon.gameObject.AddComponent(typeof(Animator));
 		foreach (var w in wm.weapons) { var r = (SphereCollider)Arm(w.prefab.GetComponent(typeof(WeaponController)), WeaponFlag.Player).collider; r.radius = 1000; r.isTrigger = true; }	// its range
+		var dc = (DragonBallController)wm.weapons[(int)WeaponType.Dragonball].prefab.GetComponent(typeof(DragonBallController));
+		dc.gun.localEulerAngles = new Vector3(0, 0, -90);	// its balls fly up the gun: to the right, a ball's size wide
+		((BoxCollider)dc.ballPrefab[0].collider).size = new Vector3(100, 100, 100);
+		var burst = (SphereCollider)((Barrage)((BarrageLauncherController)wm.weapons[(int)WeaponType.BarrageLauncher].prefab.GetComponent(typeof(BarrageLauncherController))).barrage.GetComponent(typeof(Barrage))).explosion.gameObject.AddComponent(typeof(SphereCollider));
+		burst.radius = 100; burst.isTrigger = true;	// a barrage shot's burst, around the point it flies to (100 from its target)
+		var blast = (SphereCollider)Prefab("Shots/QigongExplosion", typeof(QigongExplosion), null).AddComponent(typeof(SphereCollider));	// the panda's ball bursts into a smoke that holds and hurts the enemies in it
+		blast.radius = 150; blast.isTrigger = true;
+		((QigongBall)((PandaController)wm.weapons[(int)WeaponType.PandaCat].prefab.GetComponent(typeof(PandaController))).ballPrefab[0].GetComponent(typeof(QigongBall))).explosionObj = blast.gameObject;
+		var ray = (BoxCollider)((Fang)((FunnelController)wm.weapons[(int)WeaponType.Funnel].prefab.GetComponent(typeof(FunnelController))).fang.GetComponent(typeof(Fang))).beam.gameObject.AddComponent(typeof(BoxCollider));
+		ray.isTrigger = true; ray.size = new Vector3(40, 400, 100); ray.center = new Vector3(0, 200, 0);	// the fang's beam: up from the fang, which turns to its target
 		foreach (var w in wm.weapons) if (w.prefab.GetComponent(typeof(MachineGunController)) is MachineGunController mg) mg.bulletTransform.parent = mg.gun;	// shots leave the turning gun
-		var flame = (BoxCollider)((FireGunController)wm.weapons[(int)WeaponType.FireGun].prefab.GetComponent(typeof(FireGunController))).fire.gameObject.AddComponent(typeof(BoxCollider));	// the fire cat's flame: its reach
-		flame.size = new Vector3(400, 100, 100);
+		var fg = (FireGunController)wm.weapons[(int)WeaponType.FireGun].prefab.GetComponent(typeof(FireGunController));
+		fg.fire.transform.parent = fg.fireGun;	// the flame leaves the turning gun, up along it (the gun turns it to the right)
+		var flame = (BoxCollider)fg.fire.gameObject.AddComponent(typeof(BoxCollider));	// the fire cat's flame: its reach
+		flame.size = new Vector3(100, 800, 100); flame.center = new Vector3(0, 400, 0);
 		flame.isTrigger = true;
+		foreach (var (t, field, relay, state, events) in new[] { (WeaponType.FrozenGun, "catAnimation", typeof(FrozenShellAnimEvent), "FrozenCat_attack_Animation", "LaunchShell"), (WeaponType.RichCat, "guardAnimation", typeof(RichCatGuardAnimation), null, "Attack"),
+			(WeaponType.RepairCat, "repairAnimation", typeof(RepairCatAnimation), null, "SelectTool PlaySound Ready"), (WeaponType.PandaCat, "anim", typeof(PandaAttackAnimation), "CAT13_attack", "Attack"), (WeaponType.Dragonball, "actionAnimatino", typeof(DragonBallFireAction), null, "Fire ActionFinish") })
+		{	// the cats that attack through their animation's events: a relay on the animation's object passes them to the cat's controller
+			var gun = wm.weapons[(int)t].prefab.GetComponents(typeof(MonoBehaviour)).First(c => c.GetType().GetField(field) != null);
+			var a = (Component)gun.GetType().GetField(field).GetValue(gun);
+			Wiring.Add(a.gameObject, relay, 1);
+			var names = events.Split(' ');
+			if (a is exSpriteAnimation sa) { sa.defaultAnimation.eventInfos.AddRange(names.Select((n, i) => new exSpriteAnimClip.EventInfo { time = 0.2f * i, methodName = n })); continue; }
+			var clip = Clip(state ?? field, names);
+			if (a is Animator am) { am.AddClip(clip, state); ((Animation)a.gameObject.AddComponent(typeof(Animation))).clip = Clip("CAT13_idle", "Ready"); }	// the panda's first state, played as it comes
+			else { ((Animation)a).AddClip(clip, clip.name); if (state == null) ((Animation)a).clip = clip; }
+		}
 		foreach (var w in wm.weapons)
 		{
 			Resources.RegisterPrefab("Cats/" + w.type + "Dead", ((CatController)w.prefab.GetComponent(typeof(CatController))).deadBody);	// a prefab, not a part of the cat

@@ -31,8 +31,8 @@ public static class Wiring
 	// Components the game's code takes from its own object (GetComponent, audio, collider), as its objects in the scene carried them.
 	static readonly string[] Companions = { "EquipSlot WeaponSlot TempWeaponSlot:DragItem", "FlashBar Beam Jet AlphaChange LevelPoint exSpriteAnimation:exSprite", "WrapText:exSpriteFont",
 		"CheckBox LevelPoint MapButon MenuButton PushButton:CustomButton", "WeaponController CatController:SphereCollider Entity", "Ship:ColorFlash Entity BoxCollider",
-		"PlayerController Bullet CoinsBullet Fang Missle FrozenShell QigongBall RepairBullet EnemyBossPart:Entity", "EnemySnowman:EnemyMud",
-		"AudioManager WarningBox:AudioSource", "Entity ListItem BGFade:BoxCollider", "QigongSmoke:ParticleSystem", "exPlane:Renderer" };
+		"PlayerController Bullet Barrage CoinsBullet DragonBall Fang Missle FrozenShell QigongBall RepairBullet EnemyBossPart:Entity", "EnemySnowman:EnemyMud",
+		"AudioManager WarningBox:AudioSource", "Entity ListItem BGFade:BoxCollider", "QigongSmoke QigongExplosion:ParticleSystem", "exPlane:Renderer" };
 	static Type Find(string name)
 	{
 		return new[] { typeof(Database), typeof(exSprite), typeof(Camera) }.SelectMany(t => t.Assembly.GetTypes()).First(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
@@ -85,6 +85,7 @@ public static class Wiring
 			var v = f.GetValue(c);
 			if (v != null && !(v is Object o && !o)) continue;
 			var ft = f.FieldType;
+			if (f.Name == "target" && Prefab && PrefabRoot == typeof(CatController)) continue;	// an enemy the cat picks in its range
 			if (ft != typeof(Transform) && typeof(Component).IsAssignableFrom(ft) && c.GetComponent(ft) is Component own && own != c) { f.SetValue(c, own); continue; }
 			if (ft == typeof(Transform) && f.Name == "myTransform") { f.SetValue(c, c.transform); continue; }
 			if (Owns(ft, c.GetType()) || Prefab && PrefabRoot != null && Owns(ft, PrefabRoot)) continue;
@@ -171,7 +172,8 @@ public static class Wiring
 		g.tag = "CustomButton";
 	}
 
-	// What Unity's serializer gives a field the scene left empty: "", an empty list or array (one blank for art), a new serializable object.
+	// What Unity's serializer gives a field the scene left empty: "", an empty list or array (one blank for art), a new serializable object
+	// (its places the scene set: children of the holder).
 	static object Default(Type ft, string name, int depth, Transform parent = null)
 	{
 		if (ft == typeof(string)) return "";
@@ -191,7 +193,7 @@ public static class Wiring
 			var o = Activator.CreateInstance(ft);
 			for (var t = ft; t != null && t != typeof(object); t = t.BaseType)
 				foreach (var f in t.GetFields(All))
-					if (f.GetValue(o) == null && !f.IsNotSerialized && f.IsPublic && !typeof(Object).IsAssignableFrom(f.FieldType) && Default(f.FieldType, f.Name, depth + 1) is object v) f.SetValue(o, v);
+					if (f.GetValue(o) == null && !f.IsNotSerialized && f.IsPublic && (f.FieldType == typeof(Transform) && parent != null ? Child(parent, f.Name).transform : typeof(Object).IsAssignableFrom(f.FieldType) ? null : Default(f.FieldType, f.Name, depth + 1)) is object v) f.SetValue(o, v);	// a place: a child of the holder
 			return o;
 		}
 		return null;

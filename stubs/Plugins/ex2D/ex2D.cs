@@ -20,7 +20,16 @@ public class exSpriteAnimClip : Object
 		public int index = -1;
 	}
 
+	// an event: the named method is sent to the animation's object when the clip reaches its time
+	[System.Serializable]
+	public class EventInfo
+	{
+		public float time;
+		public string methodName;
+	}
+
 	public List<FrameInfo> frameInfos = new List<FrameInfo>();
+	public List<EventInfo> eventInfos = new List<EventInfo>();
 	public float length = 1f;
 	public bool loop;
 }
@@ -185,8 +194,13 @@ public class exSpriteAnimation : MonoBehaviour
 	void Update()
 	{
 		if (!playing || paused || curClip == null) return;
+		exSpriteAnimClip clip = curClip;
+		float from = curTime;
 		curTime += Time.deltaTime * speed;
 		float len = Mathf.Max(curClip.length, 0.0001f);
+		foreach (exSpriteAnimClip.EventInfo e in clip.eventInfos.ToArray())
+			if (e.time >= from && e.time < curTime || clip.loop && e.time + len >= from && e.time + len < curTime) gameObject.SendMessage(e.methodName, SendMessageOptions.DontRequireReceiver);
+		if (curClip != clip || !playing) return;
 		if (curTime >= len)
 		{
 			if (curClip.loop) curTime %= len;
