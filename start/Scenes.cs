@@ -217,6 +217,8 @@ public static class Scenes
 		((BoxCollider)player.collider).size = new Vector3(300, 200, 100);
 		player.collider.isTrigger = true;
 		player.tag = "Player";	// enemy guns aim at it
+		var cp = player.ship.comboshipPos;	// the combo ship comes in from the left to its place above the ship, and leaves that way
+		cp.startPos.localPosition = cp.hidePos.localPosition = new Vector3(-1200, 250, 0); cp.pos.localPosition = new Vector3(0, 250, 0);
 		player.ship.fire.itemName = "ITEM_1";	// each cannon shot uses a Cannon item
 		InputManager.Instance().target = null;	// no enemy tapped yet: cats pick theirs in range
 		GameManager.Instance().puaseBtn.transform.parent = ms.inGameUI.transform;

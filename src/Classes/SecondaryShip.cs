@@ -93,7 +93,11 @@ public class SecondaryShip : MonoBehaviour
     {
         Component[] weapons = GetComponentsInChildren(typeof(WeaponController), true);
         for (int i = 0; i < weapons.Length; i++)
+        {
             (weapons[i] as WeaponController).enabled = _enabled;
+            foreach (Collider c in weapons[i].GetComponents(typeof(Collider)))
+                c.enabled = _enabled;    // a disabled script still gets trigger messages (before its Start)
+        }
     }
 
     public virtual void Update()
