@@ -99,6 +99,8 @@ public static class Scenes
 		Wiring.Wire(ms.readyMenu.shipSelectBoard.detailPanel, 1);	// made deep inside the team bar, past the wiring depth
 		var rm = ms.readyMenu; var ssb = rm.shipSelectBoard; var csb = rm.catTeamBar.catSelectBar;	// one team bar and one cat list in the ready menu, as its fields point
 		ssb.detailPanel.transform.parent = ssb.transform;
+		var dbar = (DifficultyBar)Wiring.Add(Wiring.Child(ssb.transform, "difficultyBar"), typeof(DifficultyBar), 1);	// in the ship board its field points to: its knob slides 300 down or up
+		dbar.from = -300; dbar.to = 300;
 		foreach (var x in new Component[] { rm.catTeamBar.shipBoard, csb.shipBoard, ssb.catTeamBar, ssb.catSelectBar, ssb.catSelectBarForShip }) UnityEngine.Object.DestroyImmediate(x.gameObject);
 		ssb.catTeamBar = rm.catTeamBar; ssb.catSelectBar = ssb.catSelectBarForShip = csb; rm.catTeamBar.shipBoard = csb.shipBoard = ssb;
 		csb.transform.parent = rm.transform; csb.gameObject.SetActive(false); rm.catTeamBar.gameObject.SetActive(false);	// the ship's equip slots open the list; no code shows this bar
@@ -306,9 +308,9 @@ public static class Scenes
 			Prefab("UI/" + n, Named(n, typeof(MonoBehaviour)), fixedT).SetActive(n == "MenuBackground");
 		((GameObject)Resources.Load("UI/StoryModeResultMenu")).GetComponent<StoryModeResultMenu>().shareBtn.gameObject.AddComponent(typeof(UILayout));
 		foreach (var n in new[] { "cn_2", "kr", "jp", "en" }) Prefab("UI/Logo/Logo_" + n, null, null, typeof(exSprite));
-		foreach (var n in Enum.GetNames(typeof(EnemyType)).Where(n => (int)Enum.Parse(typeof(EnemyType), n) < 100).Append("DropBomb"))
+		foreach (var n in Enum.GetNames(typeof(EnemyType)).Where(n => (int)Enum.Parse(typeof(EnemyType), n) < 100).Append("DropBomb"))	// the second bomb is defused by a tap
 		{
-			var g = Prefab("Enemy/" + n, Named(n, typeof(Enemy)) ?? (n == "DropBomb" ? typeof(DropBomb) : typeof(Enemy)), null, typeof(Entity));
+			var g = Prefab("Enemy/" + n, Named(n, typeof(Enemy)) ?? (n == "DropBomb" ? typeof(DropBomb) : n == "EnemyBomb2" ? typeof(EnemyTapBomb) : typeof(Enemy)), null, typeof(Entity));
 			((BoxCollider)g.collider).size = new Vector3(60, 60, 60);
 			g.collider.isTrigger = true;	// hits are trigger messages (ship, shots, cats' range)
 			((Entity)g.GetComponent(typeof(Entity))).alive = true;

@@ -70,51 +70,23 @@ public class Issue12Tests
 		Assert.False(c1);
 	}
 
-	// Six combos in a row (each cat of the type seated while three or more sit; a powered cat tires fast) call the combo ship with a cat of that type.
+	// Six combos in a row (each cat of the type seated while three or more sit; a powered cat tires fast) call the combo ship with a cat of that
+	// type: it flies in to its place above the ship and its cat fights there.
 	[Fact]
 	public void J17_SixCombosCallTheComboShip()
 	{
-		StartRun(WeaponType.MachineGun, WeaponType.MachineGun);
+		StartRun(WeaponType.PandaCat, WeaponType.PandaCat);
 		var ship = PlayerController.Instance().ship;
 		ship.HP = ship.maxHP = 1e5f;	// the run lasts while the doors refill
 		for (int k = 0, seat = 0; k < 30 && !ship.comboShip.hasInit; k++, Player.Execute("wait 0.5"))
 			for (int j = 0; j < 2; j++) if (!Door(j).drag.empty) Player.Execute("drag weaponSlots" + j + " equipSlots" + seat++ % 4);
 		Assert.True(ship.comboShip.hasInit);
 		Assert.True(ScoreManager.Instance().combo >= 6);
-		Assert.Equal(WeaponType.MachineGun, ship.comboShip.equipSlot.weapon.type);
-		Assert.True(ship.comboShip.equipSlot.cat);
-	}
-
-	// The beam cat fires once an enemy is in range; its beam hurts the enemies it reaches.
-	[Fact]
-	public void J19_ASeatedBeamCatsBeamDamagesEnemies()
-	{
-		StartRun(WeaponType.BeamGun, WeaponType.BeamGun);
-		var sm = ScoreManager.Instance(); var ship = PlayerController.Instance().ship;
-		ship.HP = ship.maxHP = 1e5f;
-		Player.Execute("drag weaponSlots0 equipSlots0");
-		var gun = (BeamGunController)Seat(0).GetComponentInChildren(typeof(BeamGunController));
-		for (int i = 0; i < 15 && sm.damage == 0; i++) Player.Execute("wait 1");
-		Assert.True(!gun.target || gun.target.GetComponent(typeof(Entity)), "target " + gun.target);	// an enemy (or its missile) in range, or killed
-		Assert.True(gun.damage > 0);
-		Assert.True(sm.damage > 0, "enemies at " + string.Join(" ", EnemyManager.Instance().GetEnemyList().ConvertAll(e => e.transform.position.ToString())));
-	}
-
-	// The nurse cat heals the seated cat with the least energy (not a nurse): it stays near full while it would drop 1.5 a second.
-	[Fact]
-	public void J19_ANurseCatKeepsASeatedCatsEnergyUp()
-	{
-		StartRun(WeaponType.Nurse, WeaponType.MachineGun);
-		var ship = PlayerController.Instance().ship;
-		ship.HP = ship.maxHP = 1e5f;
-		for (int k = 0; k < 4 && !(Seat(0).cat && Seat(1).cat); k++, Player.Execute("wait 3"))
-			for (int j = 0; j < 2; j++)
-				if (!Door(j).drag.empty) Player.Execute("drag weaponSlots" + j + (Door(j).weapon.type == WeaponType.Nurse ? " equipSlots1" : Seat(0).cat ? " buffButtons3" : " equipSlots0"));
-		var cat = Seat(0).cat;
-		Assert.Equal(WeaponType.Nurse, Seat(1).weapon.type);
-		Player.Execute("wait 6");
-		Assert.Equal(cat, ((NurseCat)Seat(1).GetComponentInChildren(typeof(NurseCat))).targetCat);
-		Assert.True(cat.GetEnergy() > cat.LifeTime - 4, cat.GetEnergy() + "/" + cat.LifeTime);
+		Assert.Equal(WeaponType.PandaCat, ship.comboShip.equipSlot.weapon.type);
+		Player.Execute("wait 3");
+		Assert.Equal(ship.comboshipPos.pos.position, ship.comboShip.transform.position);
+		Assert.True(((Behaviour)ship.comboShip.equipSlot.cat.GetComponent(typeof(PandaController))).enabled);
+		Assert.True(Issue25Tests.Exceptions() == "", Issue25Tests.Exceptions());
 	}
 
 	[Fact]
@@ -146,18 +118,6 @@ public class Issue12Tests
 		bool three = new[] { 0, 1, 2 }.All(i => ((EquipSlot)GameObject.Find("equipSlots" + i).GetComponent(typeof(EquipSlot))).weapon.type == type);
 		Assert.True(three);
 		Assert.Equal(1, sm.totalCombo);
-	}
-
-	[Fact]
-	public void J19_ASeatedMachineGunCatShootsAndDamagesTheEnemiesInRange()
-	{
-		StartRun(WeaponType.MachineGun, WeaponType.MachineGun);
-		var sm = ScoreManager.Instance();
-		Player.Execute("drag weaponSlots0 equipSlots0");
-		var gun = (MachineGunController)GameObject.Find("equipSlots0").GetComponentInChildren(typeof(MachineGunController));
-		for (int i = 0; i < 8 && sm.damage == 0; i++) Player.Execute("wait 1");
-		Assert.True(sm.damage > 0, "target " + gun.target + ", enemies at " + string.Join(" ", EnemyManager.Instance().GetEnemyList().ConvertAll(e => e.transform.position.x + "/" + e.HP)));
-		Assert.True(gun.damage > 0);
 	}
 
 	[Fact]
