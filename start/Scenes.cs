@@ -308,9 +308,9 @@ public static class Scenes
 			Prefab("UI/" + n, Named(n, typeof(MonoBehaviour)), fixedT).SetActive(n == "MenuBackground");
 		((GameObject)Resources.Load("UI/StoryModeResultMenu")).GetComponent<StoryModeResultMenu>().shareBtn.gameObject.AddComponent(typeof(UILayout));
 		foreach (var n in new[] { "cn_2", "kr", "jp", "en" }) Prefab("UI/Logo/Logo_" + n, null, null, typeof(exSprite));
-		foreach (var n in Enum.GetNames(typeof(EnemyType)).Where(n => (int)Enum.Parse(typeof(EnemyType), n) < 100).Append("DropBomb"))	// the second bomb is defused by a tap
+		foreach (var n in Enum.GetNames(typeof(EnemyType)).Where(n => (int)Enum.Parse(typeof(EnemyType), n) < 100).Append("DropBomb"))
 		{
-			var g = Prefab("Enemy/" + n, Named(n, typeof(Enemy)) ?? (n == "DropBomb" ? typeof(DropBomb) : n == "EnemyBomb2" ? typeof(EnemyTapBomb) : typeof(Enemy)), null, typeof(Entity));
+			var g = Prefab("Enemy/" + n, Named(n, typeof(Enemy)) ?? (n == "DropBomb" ? typeof(DropBomb) : n == "EnemyBomb2" ? typeof(EnemyTapBomb) : typeof(Enemy)), null, typeof(Entity));	// the second bomb: a tap defuses it
 			((BoxCollider)g.collider).size = new Vector3(60, 60, 60);
 			g.collider.isTrigger = true;	// hits are trigger messages (ship, shots, cats' range)
 			((Entity)g.GetComponent(typeof(Entity))).alive = true;
@@ -348,7 +348,7 @@ public static class Scenes
 			((DragCat)Wiring.Add(((CatController)w.prefab.GetComponent(typeof(CatController))).deadBody, typeof(DragCat), 1)).ballon.gameObject.AddComponent(typeof(Animator));
 		foreach (var w in wm.weapons) { var r = (SphereCollider)Arm(w.prefab.GetComponent(typeof(WeaponController)), WeaponFlag.Player).collider; r.radius = 1000; r.isTrigger = true; }	// its range
 		var dc = (DragonBallController)wm.weapons[(int)WeaponType.Dragonball].prefab.GetComponent(typeof(DragonBallController));
-		dc.gun.localEulerAngles = new Vector3(0, 0, -90);	// its balls fly up the gun: to the right, a ball's size wide
+		dc.gun.localEulerAngles = new Vector3(0, 0, -90);	// its balls fly up the gun: to the right, a ball 100 across
 		((BoxCollider)dc.ballPrefab[0].collider).size = new Vector3(100, 100, 100);
 		var burst = (SphereCollider)((Barrage)((BarrageLauncherController)wm.weapons[(int)WeaponType.BarrageLauncher].prefab.GetComponent(typeof(BarrageLauncherController))).barrage.GetComponent(typeof(Barrage))).explosion.gameObject.AddComponent(typeof(SphereCollider));
 		burst.radius = 100; burst.isTrigger = true;	// a barrage shot's burst, around the point it flies to (100 from its target)

@@ -85,7 +85,7 @@ public static class Wiring
 			var v = f.GetValue(c);
 			if (v != null && !(v is Object o && !o)) continue;
 			var ft = f.FieldType;
-			if (f.Name == "target" && Prefab && PrefabRoot == typeof(CatController)) continue;	// an enemy the cat picks in its range
+			if (f.Name.StartsWith("target") && Prefab && PrefabRoot == typeof(CatController)) continue;	// an enemy (or cat) the cat picks in its range
 			if (ft != typeof(Transform) && typeof(Component).IsAssignableFrom(ft) && c.GetComponent(ft) is Component own && own != c) { f.SetValue(c, own); continue; }
 			if (ft == typeof(Transform) && f.Name == "myTransform") { f.SetValue(c, c.transform); continue; }
 			if (Owns(ft, c.GetType()) || Prefab && PrefabRoot != null && Owns(ft, PrefabRoot)) continue;
