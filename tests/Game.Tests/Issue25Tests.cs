@@ -32,9 +32,10 @@ public class Issue25Tests
 					if (!doors[j].drag.empty) Player.Execute("drag weaponSlots" + j + (nurse && doors[j].weapon.type == t ? " equipSlots1" : Seat(0).cat ? " buffButtons3" : " equipSlots0"));
 			Assert.Equal(t, Seat(nurse ? 1 : 0).weapon.type);
 			var cat = Seat(0).cat;
-			for (int i = 0; i < 10 && !(repair ? ship.HP > 5e4f : !nurse && sm.damage > 0); i++) Player.Execute("wait 1");
+			float hp = ship.HP; int mends = 0;	// a repairer mends the ship again and again
+			for (int i = 0; i < 10 && !(repair ? mends > 1 : !nurse && sm.damage > 0); i++, hp = ship.HP) { Player.Execute("wait 1"); if (ship.HP > hp) mends++; }
 			if (nurse) Assert.True(cat.GetEnergy() > cat.LifeTime - 4 && ((NurseCat)Seat(1).GetComponentInChildren(typeof(NurseCat))).targetCat == cat, cat.GetEnergy() + "/" + cat.LifeTime);
-			else Assert.True(repair ? ship.HP > 5e4f : sm.damage > 0, t + " did nothing");
+			else Assert.True(repair ? mends > 1 : sm.damage > 0, t + " did nothing");
 			Assert.True(Exceptions() == "", t + ": " + Exceptions());
 		}
 	}
