@@ -36,7 +36,7 @@ public static class Scenes
 		var cam = (Camera)go.AddComponent(typeof(Camera));
 		cam.orthographic = true;
 		cam.orthographicSize = Screen.height / 2;
-		go.transform.position = new Vector3(0, 0, -100);
+		go.transform.position = new Vector3(0, 0, -200);	// behind the gacha's holder (z -100, CatSlotMachine.SlotCat) and its fade
 		Wiring.Live.Add(cam);
 		return cam;
 	}
@@ -127,15 +127,15 @@ public static class Scenes
 		ms.fishPanel.redeemPanel.gameObject.SetActive(false);	// opens on ShowMenu
 		var ch = (ConfigHelper)singles.First(c => c is ConfigHelper);
 		foreach (var t in new[] { ch.tMissionCount, ch.tMissionCount2 }) t.transform.parent = Wiring.Child(ms.readyMenu.transform, t.name + "Bubble").transform;	// the code hides the bubble, not ConfigHelper
-		ms.inGameMenu.transform.localPosition = new Vector3(0, 0, 5);	// behind the panels
-		ms.infoMenu.transform.localPosition = new Vector3(0, 0, 3);
+		ms.inGameMenu.transform.localPosition = new Vector3(0, 0, 105);	// behind the panels and the gacha's fade
+		ms.infoMenu.transform.localPosition = new Vector3(0, 0, 103);
 		ms.readyMenu.discountBtn.gameObject.SetActive(false);	// shown by DiscountPanel.ShowMenu while a discount runs
 		var np = ms.resultMenu.newbiePanel.transform; np.parent = fixedT; np.localPosition = Vector3.zero; np.gameObject.SetActive(false);	// a panel of its own (no code opens it)
 		var dmp = ms.readyMenu.dailyMissionPanel;	// an item for each daily mission; chests count from 1
 		Wiring.Grow(dmp, "missionItems", ConfigHelper.Instance().dailyMissionConfig.configData.Length);
 		foreach (var f in new[] { "presentBlocks", "presentButtons", "presentGotButtons" }) Wiring.Grow(ms.presentMenu, f, 6);	// PRESENT_SHOW_NUM
 		for (int i = 0; i < dmp.chests.Length; i++) { var c = dmp.chests[i]; c.chestID = i + 1; c.dmp = dmp; c.boxCollider = (BoxCollider)c.chestBtn.collider; }	// the chest's own button
-		((MessageManager)singles.First(c => c is MessageManager)).box.transform.localPosition = new Vector3(0, 0, -10);	// dialogs in front of the panels
+		((MessageManager)singles.First(c => c is MessageManager)).box.transform.localPosition = new Vector3(0, 0, -18);	// dialogs in front of the panels (a panel: 6 nearer below)
 		foreach (var b in ms.bagPanel.bagPanel.boards) Wiring.Add(b, typeof(BagBoard), 1);	// the bag's pages
 		foreach (var b in ms.bagPanel.bagPanel.boards) foreach (var s in b.GetComponent<BagBoard>().items) s.bagBoard = b.GetComponent<BagBoard>();	// each slot's page
 		tm.skipBtn.transform.parent = ms.inGameUI.transform;
@@ -163,7 +163,7 @@ public static class Scenes
 		var dm = (DialogManager)singles.First(c => c is DialogManager);	// the cat's result tips: "have a try" slides to an upgrade
 		dm.resultTips = new[] { "SlideToGotoUpgradeCats", "SlideToGotoUpgradeShip" }.Select(f => new DialogInfo { dialogInfo = f, funcObj = ms.resultMenu.gameObject, funcName = f }).ToArray();
 		dm.db.transform.parent = fixedT;
-		dm.db.transform.localPosition = new Vector3(0, 0, -10);	// in front of the result
+		dm.db.transform.localPosition = new Vector3(0, 0, -24);	// in front of the result
 		dm.db.gameObject.SetActive(false);
 		ms.transform.position = new Vector3(0, 3000, 0);	// the story map's place (menuTargets[3]), away from the managers' own buttons at the origin
 		var cc = (CameraController)camParts[0];
@@ -172,11 +172,13 @@ public static class Scenes
 		cc.menuTargets = new[] { gamePlace, ms.readyMenu.cameraTarget, ms.titleMenu.cameraTarget, ms.transform };
 		cc.blocker.block = true;
 		Wiring.Button(cc.blocker.gameObject, new Vector3(Screen.width, Screen.height, 1));
-		cc.blocker.transform.localPosition = new Vector3(0, 0, 52);	// behind the panels (camera z + 50) and what the tutorials bring forward, before the in-game UI (+ 55) and the menus
+		cc.blocker.transform.localPosition = new Vector3(0, 0, 52);	// behind the panels (camera z + 50 and nearer) and what the tutorials bring forward, before the in-game UI (+ 155) and the menus
+		// a panel in front of the fixed menus (result, pause), one opened over a panel in front of that: each one's fade (its z + 4 or 5) covers what is behind
+		foreach (Transform t in fixedT) t.localPosition += new Vector3(0, 0, t.GetComponent(typeof(BasePanel)) || t.name == "readyPanelPlace" ? -6 : 0) * ("fishPanel coinPanel staminaPanel waitingPanel sharePanel levelupPanel selectFoodPanel languagePanel EnemyDetailPanel".Split(' ').Contains(t.name) ? 2 : 1);
 		cc.blocker.gameObject.SetActive(false);
 		cc.fadePrefab.gameObject.SetActive(false);
-		((BoxCollider)cc.fadePrefab.collider).size = new Vector3(Screen.width, Screen.height, 1);	// the dark screen behind a panel: its collider keeps taps from the buttons behind
-		cc.fadePrefab.gameObject.layer = 8;
+		Wiring.Button(cc.fadePrefab.gameObject, new Vector3(Screen.width, Screen.height, 1));	// the dark screen behind a panel: a blocking button keeps taps from the buttons behind
+		((CustomButton)cc.fadePrefab.gameObject.AddComponent(typeof(CustomButton))).block = true;
 		((InputManager)singles.First(c => c is InputManager)).aim.target = null;
 		var title = ms.titleMenu.cameraTarget.position;
 		cam.transform.position = new Vector3(title.x, title.y, cam.transform.position.z);
