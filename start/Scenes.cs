@@ -104,6 +104,9 @@ public static class Scenes
 		csb.transform.parent = rm.transform; csb.gameObject.SetActive(false); rm.catTeamBar.gameObject.SetActive(false);	// the ship's equip slots open the list; no code shows this bar
 		ssb.skillSlot.selectBar.list = (ScrollingList)Wiring.Add(Wiring.Child(ssb.skillSlot.selectBar.transform, "list"), typeof(ScrollingList), 1);	// its own list, not the ship board it sits in
 		foreach (var d in new[] { ms.catUpgradeMenu.catDescription, ms.catUpgradeMenu.upgradeCatDescription }) Wiring.Wire(d, 1);	// likewise, inside the cats menu
+		var sum = ms.shipUpgradeMenu;	// its own two ship details, before and after the upgrade
+		sum.originShipDetail = (ShipDetailPanel)Wiring.Add(Wiring.Child(sum.transform, "originShipDetail"), typeof(ShipDetailPanel), 1);
+		sum.upgradedShipDetail = (ShipDetailPanel)Wiring.Add(Wiring.Child(sum.transform, "upgradedShipDetail"), typeof(ShipDetailPanel), 1);
 		tm.curTutorial = null;	// none running until a Check* starts one
 		ms.readyPanel = ms.readyPanelChina = ms.GetComponentsInChildren<ReadyPanelChina>()[0];	// the China build's ready panel, as MenuSystem.Awake sets it
 		ms.readyPanelGlobal = ms.GetComponentsInChildren<ReadyPanelGlobal>()[0];
@@ -226,6 +229,8 @@ public static class Scenes
 		var pause = GameManager.Instance().pauseMenu;	// its buttons below the mission panel it shows
 		pause.homeBtn.transform.localPosition = new Vector3(-120, 180, -1);
 		pause.resumeBtn.transform.localPosition = new Vector3(120, 180, -1);
+		pause.missionPanel = (MissionPanel)Wiring.Add(Wiring.Child(pause.transform, "missionPanel"), typeof(MissionPanel), 1);	// its own, a board without buttons
+		foreach (var b in new[] { pause.missionPanel.backBtn, pause.missionPanel.okBtn }) UnityEngine.Object.DestroyImmediate(b.gameObject);
 		var ocm = ms.openChestMenu;	// shown over the in-game UI: its buttons between those; a slot's open clip shows the chest's content, then ends
 		ocm.transform.localPosition += new Vector3(60, -60, 0);
 		var open = (AnimationClip)Wiring.Blank(typeof(AnimationClip), "uiOpenChest");
