@@ -163,6 +163,11 @@ public static class Scenes
 		ms.levelUpPanel.transform.parent = fixedT;	// the story result shows it too, while the endless result is hidden
 		Database.Instance().screenShot = null;	// taken in a run
 		ms.resultMenu.shareBtn.gameObject.AddComponent(typeof(UILayout));
+		var shop = (ShopManager)singles.First(c => c is ShopManager);	// buttons in the panels they belong to; the fish packs' "save" labels on their buttons, shown when due
+		foreach (var (b, p) in new (Component, Component)[] { (shop.fishFreeBtn, ms.fishPanel), (shop.coinsFreeBtn, ms.coinPanel), (shop.staminaFreeBtn, ms.staminaPanel), (ms.fishPanel.logoutBtn, ms.fishPanel.userPanel.transform), (ms.fishPanel.userBtn, ms.fishPanel.userPanel.transform), (ms.resultMenu.screenShotBtn, ms.resultMenu.screenShotPanel) })
+		{ b.transform.parent = p.transform; b.transform.localPosition = Vector3.zero; }
+		for (int i = 0; i < 4; i++) { var h = Wiring.Child(ms.fishPanel.shopItemBtns[i].transform, "save"); shop.shopPacks[i].tSave.transform.parent = h.transform; h.SetActive(false); }
+		foreach (var g in new Component[] { ms.coinPanel.shopItemBtns[3], ms.staminaPanel.shopItemBtns[3], ((ShipBoard)ms.readyMenu.shipSelectBoard).freeUpgradeBtn, ms.dailyRewardPanel.questionMenu, tm.pauseButton }) g.gameObject.SetActive(false);	// no code shows these (the panels use three packs)
 		var dm = (DialogManager)singles.First(c => c is DialogManager);	// the cat's result tips: "have a try" slides to an upgrade
 		dm.resultTips = new[] { "SlideToGotoUpgradeCats", "SlideToGotoUpgradeShip" }.Select(f => new DialogInfo { dialogInfo = f, funcObj = ms.resultMenu.gameObject, funcName = f }).ToArray();
 		dm.db.transform.parent = fixedT;
@@ -215,6 +220,7 @@ public static class Scenes
 		var em = EnemyManager.Instance();
 		em.transform.position = GamePlace + new Vector3(1000, 0, 0);
 		em.startDist = 900;
+		em.enemyDetailBtn.gameObject.SetActive(false);	// shown by SetupCurLevel when a new enemy is due
 		em.enemyDetailPanel.tDescription.gameObject.AddComponent(typeof(WrapText));	// the new enemy's card wraps its text
 		Wiring.Grow(em, "customPath", Enum.GetValues(typeof(EnemyPath)).Length);	// a path per EnemyPath (a boss's guns take theirs)
 		Wiring.Grow(AudioManager.Instance(), "moneyClip", 2);	// a kill's coins; a boss's

@@ -199,7 +199,7 @@ public class Issue12Tests
 		Assert.True(pause.gameObject.activeInHierarchy);
 		Assert.Equal(0, Time.timeScale);
 		Assert.Contains("missionPanel/textMission", Player.Execute("show"));
-		Player.Execute("tap resumeBtn");
+		Assert.DoesNotContain("missionPanel", Player.Execute("tap resumeBtn") + Player.Execute("show"));
 		Assert.False(pause.gameObject.activeInHierarchy);
 		Assert.True(Time.timeScale > 0);
 		Player.Execute("key Escape");

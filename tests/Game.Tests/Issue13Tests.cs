@@ -60,6 +60,7 @@ public class Issue13Tests
 		screen = X("tap levelUpPanel/backBtn") + X("wait 6") + X("show");
 		Assert.Contains("resultMenu/homeBtn2 [button]", screen);
 		Assert.DoesNotContain("resultMenu/freeBtn", screen);
+		Assert.Contains("resultMenu/restartBtn [button]", X("tap catUpgradeBtn") + X("tap catUpgradeMenu/backBtn") + X("wait 2") + X("show"));	// closing a panel over the result taps nothing behind it
 		X("tap restartBtn");
 		X("wait 6");
 		Assert.True(GameManager.Instance().isInGamePlay);
@@ -145,6 +146,7 @@ public class Issue13Tests
 		var got = ScoreManager.Instance().GetLevelRewardResult();
 		Assert.Equal(items.Length, got.Length);
 		for (int i = 0; i < items.Length; i++) Assert.Equal(had[i] + got[i].gotNum + fromMissions(items[i].itemID), ItemManager.Instance().GetItemNumInBag(items[i]));
+		X("tap levelUpPanel/backBtn");	// the level-up panel over the result first
 		X("tap bOK");
 		X("wait 4");
 		Assert.True(MenuSystem.Instance().storyModeMenu.gameObject.activeInHierarchy);
@@ -246,6 +248,7 @@ public class Issue13Tests
 		Assert.Contains($"dailyLevelResultMenu/tFish \"{fish + 2}\"", screen);
 		Assert.Contains($"dailyLevelResultMenu/tCoins \"{coins + run}\"", screen);
 		Assert.Equal(new[] { fish + 2, coins + run }, new[] { db.player.GetFish(), db.player.GetCoins() });
+		Assert.DoesNotContain("MessageBox/noBtn", X("tap bBuy") + X("tap noBtn") + X("show"));	// the reward's buy prompt declined, nothing pressed behind it
 		X("tap bOK");
 		X("wait 4");
 		Assert.False(rm.gameObject.activeSelf);

@@ -108,8 +108,8 @@ public class Issue14Tests
 		Assert.Contains("slotPanel/tName", screen);
 		Assert.True(db.player.itemsData.Count > 0 || db.player.GetFish() > 4 || WeaponManager.Instance().GetCatCount() > cats || db.ships.Count(s => s.itemState == ItemState.Bought) > ships);
 		int fish = db.player.GetFish(), items = db.player.itemsData.Sum(i => i.num);
-		Player.Execute("tap slotPanel/backBtn");
-		Player.Execute("tap crazySlotBtn");
+		Assert.DoesNotContain("slotPanel/", Player.Execute("tap slotPanel/backBtn") + Player.Execute("show"));	// the draw's panel takes its back tap
+		Assert.Contains("MessageBox/yesBtn", Player.Execute("tap crazySlotBtn") + Player.Execute("show"));
 		Player.Execute("tap yesBtn");
 		Player.Execute("tap yesBtn");	// buy: billing answers unpaid
 		Player.Execute("wait 12");
@@ -162,7 +162,9 @@ public class Issue14Tests
 		var ship = db.GetCurShip();
 		int cost = ship.GetLevelupCost().coins;
 		db.AddCoins(cost - 1);
-		Player.Execute("tap shipSelectBoard/upgradeBtn");
+		var screen = Player.Execute("tap shipSelectBoard/upgradeBtn") + Player.Execute("show");
+		Assert.Contains("originShipDetail/textLevel \"LV.1\"", screen);
+		Assert.Contains("upgradedShipDetail/textLevel \"LV.2\"", screen);
 		Player.Execute("tap shipUpgradeMenu/upgradeBtn");
 		Assert.Contains("Insufficient coins.", Player.Execute("show"));
 		Assert.Equal(0, ship.GetLevel());
@@ -170,6 +172,7 @@ public class Issue14Tests
 		db.AddCoins(1);
 		Player.Execute("tap shipUpgradeMenu/upgradeBtn");
 		Assert.Equal(1, ship.GetLevel());
+		Assert.Contains("upgradedShipDetail/textLevel \"LV.3\"", Player.Execute("show"));
 		Assert.Equal(0, db.player.GetCoins());
 		Assert.Equal(1, Reload().GetCurShip().GetLevel());
 	}

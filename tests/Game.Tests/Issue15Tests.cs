@@ -87,6 +87,7 @@ public class Issue15Tests
 		var s = Taps("dailyRewardPanel/okBtn", "readyMenu/catsBtn", "catsMenu/upgradeBtn", "catUpgradeMenu/upgradeBtn", "catUpgradeMenu/backBtn", "catsMenu/backBtn",
 			"readyMenu/shipSelectBoard/upgradeBtn", "shipUpgradeMenu/upgradeBtn", "shipUpgradeMenu/backBtn", "dailyMissionBtn");
 		Assert.Contains("dailyMissionPanel/aPoint \"20\"", s);
+		Assert.DoesNotContain("fishPanel/", Taps("chests1/chestBtn", "chests2/chestBtn"));	// locked: the info bar behind the panel takes no tap
 		Assert.Contains("MessageBox/textDescription \"你获得了", Taps("chests0/chestBtn"));
 		var chest = DailyMissionManager.Instance().dailyMissionRewardConfig.configData[0];
 		Assert.True(chest.IsClear());
