@@ -237,6 +237,13 @@ public static class Scenes
 		pause.resumeBtn.transform.localPosition = new Vector3(120, 180, -1);
 		pause.missionPanel = (MissionPanel)Wiring.Add(Wiring.Child(pause.transform, "missionPanel"), typeof(MissionPanel), 1);	// its own, a board without buttons
 		foreach (var b in new[] { pause.missionPanel.backBtn, pause.missionPanel.okBtn }) UnityEngine.Object.DestroyImmediate(b.gameObject);
+		var pm = ms.presentMenu; var sl = pm.scrollingList;	// the present pages side by side on the scrolled list, a screen apart, each with its own buttons
+		sl.target.parent = pm.transform; sl.target.localPosition = Vector3.zero; sl.direction = ScrollingDirection.Horizontal; sl.blockNum = 6; sl.blockSize = Screen.width; sl.start = 6 * Screen.width;
+		for (int i = 0; i < 6; i++)
+		{
+			var page = pm.presentBlocks[i].transform; page.parent = sl.target; page.localPosition = new Vector3((i + 0.5f) * Screen.width, 0, 0);
+			foreach (var b in new[] { pm.presentButtons[i].transform, pm.presentGotButtons[i].transform }) { var off = b.position - pm.transform.position; b.parent = page; b.localPosition = new Vector3(off.x, off.y, 0); }
+		}
 		var ocm = ms.openChestMenu;	// shown over the in-game UI: its buttons between those; a slot's open clip shows the chest's content, then ends
 		ocm.transform.localPosition += new Vector3(60, -60, 0);
 		var open = (AnimationClip)Wiring.Blank(typeof(AnimationClip), "uiOpenChest");

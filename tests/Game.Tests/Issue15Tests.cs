@@ -139,8 +139,8 @@ public class Issue15Tests
 
 		Again();
 		var s = Taps("presentBtn");
-		Assert.DoesNotContain("presentMenu/presentButtons0 ", s);
-		Assert.Contains("presentMenu/presentButtons1 ", s);
+		Assert.DoesNotContain("presentBlocks0/presentButtons0 ", s);
+		Assert.Contains("presentBlocks1/presentButtons1 ", s);
 		Assert.Contains("readyMenu/presentBtnNum/numText \"5\"", s);
 	}
 

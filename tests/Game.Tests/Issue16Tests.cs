@@ -52,7 +52,7 @@ public class Issue16Tests
 		File.WriteAllText(Path.Combine(dir, "umeng.json"), "{\"CNSMSRedeem" + v + "\":\"1\",\"CNSMSADWALL" + v + "\":\"1\"}");
 		s = Run("tap fishPanel/backBtn", "tap fishBtn", "show");
 		Assert.Contains("fishPanel/redeemBtn [button]", s);
-		Assert.Contains("ShopManager/fishFreeBtn [button]", s);
+		Assert.Contains("fishPanel/fishFreeBtn [button]", s);
 	}
 
 	[Fact]
