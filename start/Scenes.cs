@@ -138,7 +138,7 @@ public static class Scenes
 		Wiring.Grow(dmp, "missionItems", ConfigHelper.Instance().dailyMissionConfig.configData.Length);
 		foreach (var f in new[] { "presentBlocks", "presentButtons", "presentGotButtons" }) Wiring.Grow(ms.presentMenu, f, 6);	// PRESENT_SHOW_NUM
 		for (int i = 0; i < dmp.chests.Length; i++) { var c = dmp.chests[i]; c.chestID = i + 1; c.dmp = dmp; c.boxCollider = (BoxCollider)c.chestBtn.collider; }	// the chest's own button
-		((MessageManager)singles.First(c => c is MessageManager)).box.transform.localPosition = new Vector3(0, 0, -18);	// dialogs in front of the panels (a panel: 6 nearer below)
+		((MessageManager)singles.First(c => c is MessageManager)).box.transform.localPosition = new Vector3(0, 0, -18);	// dialogs in front of the panels (as a panel, 6 nearer below: -24)
 		foreach (var b in ms.bagPanel.bagPanel.boards) Wiring.Add(b, typeof(BagBoard), 1);	// the bag's pages
 		foreach (var b in ms.bagPanel.bagPanel.boards) foreach (var s in b.GetComponent<BagBoard>().items) s.bagBoard = b.GetComponent<BagBoard>();	// each slot's page
 		tm.skipBtn.transform.parent = ms.inGameUI.transform;
