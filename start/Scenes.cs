@@ -36,7 +36,7 @@ public static class Scenes
 		var cam = (Camera)go.AddComponent(typeof(Camera));
 		cam.orthographic = true;
 		cam.orthographicSize = Screen.height / 2;
-		go.transform.position = new Vector3(0, 0, -100);
+		go.transform.position = new Vector3(0, 0, -200);	// behind the gacha's holder (z -100, CatSlotMachine.SlotCat) and its fade
 		Wiring.Live.Add(cam);
 		return cam;
 	}
@@ -106,6 +106,9 @@ public static class Scenes
 		csb.transform.parent = rm.transform; csb.gameObject.SetActive(false); rm.catTeamBar.gameObject.SetActive(false);	// the ship's equip slots open the list; no code shows this bar
 		ssb.skillSlot.selectBar.list = (ScrollingList)Wiring.Add(Wiring.Child(ssb.skillSlot.selectBar.transform, "list"), typeof(ScrollingList), 1);	// its own list, not the ship board it sits in
 		foreach (var d in new[] { ms.catUpgradeMenu.catDescription, ms.catUpgradeMenu.upgradeCatDescription }) Wiring.Wire(d, 1);	// likewise, inside the cats menu
+		var sum = ms.shipUpgradeMenu;	// its own two ship details, before and after the upgrade
+		sum.originShipDetail = (ShipDetailPanel)Wiring.Add(Wiring.Child(sum.transform, "originShipDetail"), typeof(ShipDetailPanel), 1);
+		sum.upgradedShipDetail = (ShipDetailPanel)Wiring.Add(Wiring.Child(sum.transform, "upgradedShipDetail"), typeof(ShipDetailPanel), 1);
 		tm.curTutorial = null;	// none running until a Check* starts one
 		ms.readyPanel = ms.readyPanelChina = ms.GetComponentsInChildren<ReadyPanelChina>()[0];	// the China build's ready panel, as MenuSystem.Awake sets it
 		ms.readyPanelGlobal = ms.GetComponentsInChildren<ReadyPanelGlobal>()[0];
@@ -129,15 +132,15 @@ public static class Scenes
 		ms.fishPanel.redeemPanel.gameObject.SetActive(false);	// opens on ShowMenu
 		var ch = (ConfigHelper)singles.First(c => c is ConfigHelper);
 		foreach (var t in new[] { ch.tMissionCount, ch.tMissionCount2 }) t.transform.parent = Wiring.Child(ms.readyMenu.transform, t.name + "Bubble").transform;	// the code hides the bubble, not ConfigHelper
-		ms.inGameMenu.transform.localPosition = new Vector3(0, 0, 5);	// behind the panels
-		ms.infoMenu.transform.localPosition = new Vector3(0, 0, 3);
+		ms.inGameMenu.transform.localPosition = new Vector3(0, 0, 105);	// behind the panels and the gacha's fade
+		ms.infoMenu.transform.localPosition = new Vector3(0, 0, 103);
 		ms.readyMenu.discountBtn.gameObject.SetActive(false);	// shown by DiscountPanel.ShowMenu while a discount runs
 		var np = ms.resultMenu.newbiePanel.transform; np.parent = fixedT; np.localPosition = Vector3.zero; np.gameObject.SetActive(false);	// a panel of its own (no code opens it)
 		var dmp = ms.readyMenu.dailyMissionPanel;	// an item for each daily mission; chests count from 1
 		Wiring.Grow(dmp, "missionItems", ConfigHelper.Instance().dailyMissionConfig.configData.Length);
 		foreach (var f in new[] { "presentBlocks", "presentButtons", "presentGotButtons" }) Wiring.Grow(ms.presentMenu, f, 6);	// PRESENT_SHOW_NUM
 		for (int i = 0; i < dmp.chests.Length; i++) { var c = dmp.chests[i]; c.chestID = i + 1; c.dmp = dmp; c.boxCollider = (BoxCollider)c.chestBtn.collider; }	// the chest's own button
-		((MessageManager)singles.First(c => c is MessageManager)).box.transform.localPosition = new Vector3(0, 0, -10);	// dialogs in front of the panels
+		((MessageManager)singles.First(c => c is MessageManager)).box.transform.localPosition = new Vector3(0, 0, -18);	// dialogs in front of the panels (as a panel, 6 nearer below: -24)
 		foreach (var b in ms.bagPanel.bagPanel.boards) Wiring.Add(b, typeof(BagBoard), 1);	// the bag's pages
 		foreach (var b in ms.bagPanel.bagPanel.boards) foreach (var s in b.GetComponent<BagBoard>().items) s.bagBoard = b.GetComponent<BagBoard>();	// each slot's page
 		tm.skipBtn.transform.parent = ms.inGameUI.transform;
@@ -162,10 +165,15 @@ public static class Scenes
 		ms.levelUpPanel.transform.parent = fixedT;	// the story result shows it too, while the endless result is hidden
 		Database.Instance().screenShot = null;	// taken in a run
 		ms.resultMenu.shareBtn.gameObject.AddComponent(typeof(UILayout));
+		var shop = (ShopManager)singles.First(c => c is ShopManager);	// buttons in the panels they belong to; the fish packs' "save" labels on their buttons, shown when due
+		foreach (var (b, p) in new (Component, Component)[] { (shop.fishFreeBtn, ms.fishPanel), (shop.coinsFreeBtn, ms.coinPanel), (shop.staminaFreeBtn, ms.staminaPanel), (ms.fishPanel.logoutBtn, ms.fishPanel.userPanel.transform), (ms.fishPanel.userBtn, ms.fishPanel.userPanel.transform), (ms.resultMenu.screenShotBtn, ms.resultMenu.screenShotPanel) })
+		{ b.transform.parent = p.transform; b.transform.localPosition = Vector3.zero; }
+		for (int i = 0; i < 4; i++) { var h = Wiring.Child(ms.fishPanel.shopItemBtns[i].transform, "save"); shop.shopPacks[i].tSave.transform.parent = h.transform; h.SetActive(false); }
+		foreach (var g in new Component[] { ms.coinPanel.shopItemBtns[3], ms.staminaPanel.shopItemBtns[3], ((ShipBoard)ms.readyMenu.shipSelectBoard).freeUpgradeBtn, ms.dailyRewardPanel.questionMenu, tm.pauseButton }) g.gameObject.SetActive(false);	// no code shows these (the panels use three packs)
 		var dm = (DialogManager)singles.First(c => c is DialogManager);	// the cat's result tips: "have a try" slides to an upgrade
 		dm.resultTips = new[] { "SlideToGotoUpgradeCats", "SlideToGotoUpgradeShip" }.Select(f => new DialogInfo { dialogInfo = f, funcObj = ms.resultMenu.gameObject, funcName = f }).ToArray();
 		dm.db.transform.parent = fixedT;
-		dm.db.transform.localPosition = new Vector3(0, 0, -10);	// in front of the result
+		dm.db.transform.localPosition = new Vector3(0, 0, -24);	// in front of the result
 		dm.db.gameObject.SetActive(false);
 		ms.transform.position = new Vector3(0, 3000, 0);	// the story map's place (menuTargets[3]), away from the managers' own buttons at the origin
 		var cc = (CameraController)camParts[0];
@@ -174,11 +182,13 @@ public static class Scenes
 		cc.menuTargets = new[] { gamePlace, ms.readyMenu.cameraTarget, ms.titleMenu.cameraTarget, ms.transform };
 		cc.blocker.block = true;
 		Wiring.Button(cc.blocker.gameObject, new Vector3(Screen.width, Screen.height, 1));
-		cc.blocker.transform.localPosition = new Vector3(0, 0, 52);	// behind the panels (camera z + 50) and what the tutorials bring forward, before the in-game UI (+ 55) and the menus
+		cc.blocker.transform.localPosition = new Vector3(0, 0, 52);	// behind the panels (camera z + 50 and nearer) and what the tutorials bring forward, before the in-game UI (+ 155) and the menus
+		// a panel in front of the fixed menus (result, pause), one opened over a panel in front of that: each one's fade (its z + 4 or 5) covers what is behind
+		foreach (Transform t in fixedT) t.localPosition += new Vector3(0, 0, t.GetComponent(typeof(BasePanel)) || t.name == "readyPanelPlace" ? -6 : 0) * ("fishPanel coinPanel staminaPanel waitingPanel sharePanel levelupPanel selectFoodPanel languagePanel EnemyDetailPanel".Split(' ').Contains(t.name) ? 2 : 1);
 		cc.blocker.gameObject.SetActive(false);
 		cc.fadePrefab.gameObject.SetActive(false);
-		((BoxCollider)cc.fadePrefab.collider).size = new Vector3(Screen.width, Screen.height, 1);	// the dark screen behind a panel: its collider keeps taps from the buttons behind
-		cc.fadePrefab.gameObject.layer = 8;
+		Wiring.Button(cc.fadePrefab.gameObject, new Vector3(Screen.width, Screen.height, 1));	// the dark screen behind a panel: a blocking button keeps taps from the buttons behind
+		((CustomButton)cc.fadePrefab.gameObject.AddComponent(typeof(CustomButton))).block = true;
 		((InputManager)singles.First(c => c is InputManager)).aim.target = null;
 		var title = ms.titleMenu.cameraTarget.position;
 		cam.transform.position = new Vector3(title.x, title.y, cam.transform.position.z);
@@ -212,6 +222,7 @@ public static class Scenes
 		var em = EnemyManager.Instance();
 		em.transform.position = GamePlace + new Vector3(1000, 0, 0);
 		em.startDist = 900;
+		em.enemyDetailBtn.gameObject.SetActive(false);	// shown by SetupCurLevel when a new enemy is due
 		em.enemyDetailPanel.tDescription.gameObject.AddComponent(typeof(WrapText));	// the new enemy's card wraps its text
 		Wiring.Grow(em, "customPath", Enum.GetValues(typeof(EnemyPath)).Length);	// a path per EnemyPath (a boss's guns take theirs)
 		Wiring.Grow(AudioManager.Instance(), "moneyClip", 2);	// a kill's coins; a boss's
@@ -233,6 +244,15 @@ public static class Scenes
 		var pause = GameManager.Instance().pauseMenu;	// its buttons below the mission panel it shows
 		pause.homeBtn.transform.localPosition = new Vector3(-120, 180, -1);
 		pause.resumeBtn.transform.localPosition = new Vector3(120, 180, -1);
+		pause.missionPanel = (MissionPanel)Wiring.Add(Wiring.Child(pause.transform, "missionPanel"), typeof(MissionPanel), 1);	// its own, a board without buttons
+		foreach (var b in new[] { pause.missionPanel.backBtn, pause.missionPanel.okBtn }) UnityEngine.Object.DestroyImmediate(b.gameObject);
+		var pm = ms.presentMenu; var sl = pm.scrollingList;	// the present pages side by side on the scrolled list, a screen apart, each with its own buttons
+		sl.target.parent = pm.transform; sl.target.localPosition = Vector3.zero; sl.direction = ScrollingDirection.Horizontal; sl.blockNum = 6; sl.blockSize = Screen.width; sl.start = 6 * Screen.width;
+		for (int i = 0; i < 6; i++)
+		{
+			var page = pm.presentBlocks[i].transform; page.parent = sl.target; page.localPosition = new Vector3((i + 0.5f) * Screen.width, 0, 0);
+			foreach (var b in new[] { pm.presentButtons[i].transform, pm.presentGotButtons[i].transform }) { var off = b.position - pm.transform.position; b.parent = page; b.localPosition = new Vector3(off.x, off.y, 0); }
+		}
 		var ocm = ms.openChestMenu;	// shown over the in-game UI: its buttons between those; a slot's open clip shows the chest's content, then ends
 		ocm.transform.localPosition += new Vector3(60, -60, 0);
 		var open = (AnimationClip)Wiring.Blank(typeof(AnimationClip), "uiOpenChest");
