@@ -69,6 +69,7 @@ public class Issue14Tests
 		Player.Execute("tap upgradeToMaxBtn");	// no gift pack: the paid path, unpaid
 		Player.Execute("tap yesBtn");
 		Assert.Equal(1, Cat(WeaponType.MachineGun).GetLevel());
+		Assert.Contains("catsMenu/catDescription/textLevel \"LV.2\"", Player.Execute("tap catUpgradeMenu/backBtn") + Player.Execute("show"));
 		Reload();
 		Assert.Equal(1, Cat(WeaponType.MachineGun).GetLevel());
 		Assert.Equal(100, Database.Instance().player.GetCoins());

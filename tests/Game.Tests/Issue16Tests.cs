@@ -118,7 +118,8 @@ public class Issue16Tests
 	public void J56_DiscountIsOfferedAndItsEndRestoresThePrices()
 	{
 		Base();
-		Assert.Contains("infoMenu/tDiscountRemains \"01:59:", RunWithSavedDiscount(DateTime.UtcNow.AddHours(2)));
+		var end = DateTime.UtcNow.AddSeconds(15);
+		Assert.Contains("infoMenu/tDiscountRemains \"00:00:", RunWithSavedDiscount(end));
 		var s = Run("tap fishBtn", "tap fishPanel/backBtn", "tap coinsBtn", "show");
 		Assert.Contains("coinPanel/textGet0 \"8000\"", s);
 		Assert.Contains("coinPanel/textPay0 \"5\"", s);
@@ -126,11 +127,8 @@ public class Issue16Tests
 		Run("tap coinPanel/shopItemBtns0");
 		Assert.Equal(fish - 5, P.fish);
 		Assert.Equal(coins + 8000, P.coins);
-
-		var end = DateTime.UtcNow.AddSeconds(1);
-		RunWithSavedDiscount(end);
 		System.Threading.Thread.Sleep(TimeSpan.FromMilliseconds(Math.Max(0, (end - DateTime.UtcNow).TotalMilliseconds + 50)));
-		s = Run("wait 0.1", "tap fishBtn", "tap fishPanel/backBtn", "tap coinsBtn", "show");
+		s = Run("wait 0.1", "tap MessageBox/okBtn", "tap coinPanel/backBtn", "tap coinsBtn", "show");
 		Assert.Equal(0, ProfileManager.Instance().getDiscountCount());
 		Assert.Contains("coinPanel/textGet0 \"5000\"", s);
 		Assert.Contains("coinPanel/textPay0 \"10\"", s);

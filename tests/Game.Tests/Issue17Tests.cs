@@ -71,14 +71,15 @@ public class Issue17Tests
 	{
 		Base();
 		Assert.Contains("TapStartInTitleMenu", Stats.Analytics.Events);
-		Database.Instance().Save();
-		Assert.True(File.Exists(Path.Combine(dir, "actions.dat")));
-		var rows = (System.Collections.ArrayList)((System.Collections.Hashtable)UniParseJSON.JSONHelper.JsonDecode(Parse))["PlayerEvent"];
-		Assert.Single(rows);
-		Assert.Contains("PlayerStatus", (string)((System.Collections.Hashtable)rows[0])["EventData"]);
+		Func<string> events = () => (string)((System.Collections.Hashtable)((System.Collections.ArrayList)((System.Collections.Hashtable)UniParseJSON.JSONHelper.JsonDecode(Parse))["PlayerEvent"])[0])["EventData"];
+		Assert.Contains("PlayerStatus", events());
+		foreach (var c in new[] { "tap catsBtn", "tap catNormalIndexSlots3/btn", "tap catsMenu/upgradeBtn", "tap catUpgradeMenu/upgradeBtn" }) Player.Execute(c);
 		var before = Parse;
-		Base(start: false);
+		Base(start: false);	// a restart the same day: nothing uploaded, the saved events kept
 		Assert.Equal(before, Parse);
+		PlayerPrefs.SetInt("EventUploadDay", -1);	// the next day
+		Base(start: false);
+		Assert.Contains("Event\\\":\\\"UpgradeCat", events());
 	}
 
 	[Fact]

@@ -43,7 +43,7 @@ public class CatUpgradeMenu : BasePanel {
 		upgradeToMaxBtn.releaseFunc = new CallableAction(this.RequestUpgradeMax);
 	}
 
-	public new virtual void ShowMenu() {
+	public override void ShowMenu() {
 		WeaponManager weaponMgr = WeaponManager.Instance();
 		if (weapon == WeaponType.None) return;
 		base.ShowMenu();
@@ -68,7 +68,7 @@ public class CatUpgradeMenu : BasePanel {
 		AudioManager.Instance().fxVol = 0;
 	}
 
-	public new virtual void HideMenu() {
+	public override void HideMenu() {
 		base.HideMenu();
 		gameObject.SetActive(false);
 		MenuSystem menuSystem = MenuSystem.Instance();

@@ -122,6 +122,7 @@ public class ShopPack : MonoBehaviour
 		{
 			
 			tDiscount.gameObject.SetActive(false);
+			LoadConfig();
 			int xPos = 0;
 			textPay.gameObject.transform.localPosition = new Vector3(xPos, textPay.gameObject.transform.localPosition.y, textPay.gameObject.transform.localPosition.z);
 		}

@@ -675,11 +675,11 @@ public class ProfileManager : MonoBehaviour {
     
     public virtual IEnumerator LoadData(){
         LoadEnemyStatus();
-		LoadGameData();		
-		
 		//load data analytics
 		if (DataAnalytics.Instance() != null)
 			DataAnalytics.Instance().LoadEvents();
+		LoadGameData();		
+		
 	
 	   if(Application.internetReachability != NetworkReachability.NotReachable){
             //load save data from cloud:
