@@ -179,12 +179,20 @@ public class Issue14Tests
 	public void J40_BuyAShipWithCoinsAndFishIsSavedAndTooFewFishIsRefused()
 	{
 		var db = Base(0, 0);
+		Assert.Contains("ship3_Previews(Clone)/textLevel \"Unlocks at Level 5\"", Player.Execute("show"));	// at level 1
+		var p = (PlayerData)db.player.Decode();
+		p.level = 4;
+		db.player = p.Encode();
+		db.Save();
+		db = Reload();
+		Player.Execute("tap gameStartBtn");
 		var ship = db.GetShipByID(100002);
 		db.AddCoins(ship.coins);
 		db.AddFish(ship.fish - 1);
 		Player.Execute("tap shipSelectBoard/rightButton");
 		var screen = Player.Execute("tap shipSelectBoard/rightButton") + Player.Execute("show");
 		Assert.Contains("shipSelectBoard/detailPanel/textName \"Ship3\"", screen);
+		Assert.DoesNotContain("Unlocks at Level 5", screen);
 		Player.Execute("tap shipSelectBoard/buyBtn");
 		Assert.Contains("Insufficient fish.", Player.Execute("tap yesBtn") + Player.Execute("show"));
 		Player.Execute("tap noBtn");
