@@ -73,6 +73,9 @@ public class Issue14Tests
 		Reload();
 		Assert.Equal(1, Cat(WeaponType.MachineGun).GetLevel());
 		Assert.Equal(100, Database.Instance().player.GetCoins());
+		Cat(WeaponType.MachineGun).SetLevel(3);	// its last upgrade evolves it
+		foreach (var c in new[] { "tap gameStartBtn", "tap catsBtn", "tap catNormalIndexSlots3/btn", "tap catsMenu/upgradeBtn" }) Player.Execute(c);
+		Assert.Contains("catUpgradeMenu/textUpgrade \"" + Language.Get("EVOLVE", "Menu"), Player.Execute("show"));
 	}
 
 	[Fact]
@@ -171,8 +174,11 @@ public class Issue14Tests
 		db.AddCoins(1);
 		Player.Execute("tap shipUpgradeMenu/upgradeBtn");
 		Assert.Equal(1, ship.GetLevel());
+		db.AddCoins(ship.GetLevelupCost().coins);	// the whole price of the next level: one currency a level
+		Player.Execute("tap shipUpgradeMenu/upgradeBtn");
+		Assert.Equal(2, ship.GetLevel());
 		Assert.Equal(0, db.player.GetCoins());
-		Assert.Equal(1, Reload().GetCurShip().GetLevel());
+		Assert.Equal(2, Reload().GetCurShip().GetLevel());
 	}
 
 	[Fact]
