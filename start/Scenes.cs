@@ -143,7 +143,7 @@ public static class Scenes
 		tm.finger.gameObject.SetActive(false);	// shown while a tip points
 		tm.skipBtn.transform.position += new Vector3(0, 0, cam.transform.position.z + 45 - tm.skipBtn.transform.position.z);	// before the blocker: a tip's highlight can be skipped
 		var rpc = ms.readyPanelChina;	// one cat bar, in a place where the panel's show position (local y -1500) is on screen
-		foreach (var id in new[] { "ITEM_0", "ITEM_1", "ITEM_2", "ITEM_3" }) ((ShipSkillPurchaseSlot)Wiring.Add(Wiring.Child(rpc.transform, id), typeof(ShipSkillPurchaseSlot), 1)).keyID = id;	// the items to take along (no field holds them)
+		foreach (var id in new[] { "ITEM_0", "ITEM_1", "ITEM_2", "ITEM_3" }) { var ps = (ShipSkillPurchaseSlot)Wiring.Add(Wiring.Child(rpc.transform, id), typeof(ShipSkillPurchaseSlot), 1); ps.keyID = id; ps.tValue.text = ConfigHelper.Instance().itemConfig.GetItemData(id).fish.ToString(); }	// the items to take along (no field holds them), with their fish price
 		rpc.catSelectBar.gameObject.SetActive(false);	// others found it when wired
 		rpc.catSelectBar = rpc.catTeamBar.catSelectBar;
 		ms.levelPanel.gameObject.SetActive(true);	// active in the scene: its Awake hides it

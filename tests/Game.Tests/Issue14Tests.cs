@@ -238,7 +238,7 @@ public class Issue14Tests
 		Assert.Equal(db.shipSkills[0].type, db.player.item);
 		Assert.Contains("shipSelectBoard/skillSlot/tCount \"x2\"", Player.Execute("show"));
 		Player.Execute("tap readyBtn");
-		Player.Execute("tap ITEM_0/btn");
+		Assert.Contains(string.Format(Language.Get("BuyShipSkill_2", "Menu"), 5, "Shield"), Player.Execute("tap ITEM_0/btn") + Player.Execute("show"));
 		Player.Execute("tap yesBtn");
 		Assert.Contains("ReadyPanelChina/ITEM_0/tNum \"1\"", Player.Execute("show"));
 		Assert.Equal(0, db.player.GetFish());
