@@ -239,6 +239,8 @@ public class MissionManager : MonoBehaviour
 
 	void Count(EMissionType _type, System.Predicate<MissionDetail> _match)
 	{
+		if (!inGame && _type != EMissionType.NewShip)
+			return;	// a run's counts end with it; a ship is bought at the base
 		foreach (MissionDetail d in GetCurMissions())
 			if (d.type == _type && (_match == null || _match(d)))
 				SetValue(d, d.progress + 1);

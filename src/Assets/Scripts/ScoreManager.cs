@@ -1,5 +1,5 @@
 // The run's score sheet: score, coins, kill chain and cat combos, flown distance (ship speed while the player flies) and the story
-// level's reward items; Save adds the run's coins and items to the player's data once per run.
+// level's reward items; Save adds the run's coins and items to the player's data once per run, at the call whose result its caller shows.
 using UnityEngine;
 using System.Collections;
 
@@ -22,6 +22,7 @@ public class ScoreManager : MonoBehaviour
 
 	bool inGame;
 	bool saved;
+	int saves;	// Save calls this run: a story result saves its exp first, then reads the run's pay at its second
 	LevelRewardResult[] rewardResults = new LevelRewardResult[0];
 
 	public static ScoreManager Instance()
@@ -36,6 +37,7 @@ public class ScoreManager : MonoBehaviour
 		score = coins = chain = maxChain = combo = comboCount = totalCombo = 0;
 		distance = damage = playTime = 0;
 		saved = false;
+		saves = 0;
 		rewardResults = new LevelRewardResult[0];
 	}
 
@@ -173,7 +175,7 @@ public class ScoreManager : MonoBehaviour
 	public virtual void Save()
 	{
 		Database data = Database.Instance();
-		if (!saved)
+		if (!saved && ++saves >= (EnemyManager.Instance().GetCurLevel().mode == GameMode.Story ? 2 : 1))
 		{
 			saved = true;
 			data.AddCoins(GetTotalCoins());
