@@ -11,40 +11,42 @@ public class Issue13Tests
 {
 	static string X(string c) { return Player.Execute(c); }
 
-	// A returning player at the base (tutorials done, the day's reward panel closed), of the level given.
+	// A returning player at the base (the tutorials a player plays done, the day's reward panel closed), of the level given.
 	static Database Base(int level = 1)
 	{
 		Environment.SetEnvironmentVariable("NK_DATA_DIR", Path.Combine(Path.GetTempPath(), "nk-i13-" + Guid.NewGuid().ToString("N")));
 		Engine.Reset();
 		Scenes.Start();
 		var db = Database.Instance();
-		for (int i = 0; i < db.tutorials.Length; i++) db.tutorials[i] = 0;
+		for (int i = 0; i < (int)TutorialStage.Combat; i++) db.tutorials[i] = 0;
 		if (level > 1) { var p = (PlayerData)db.player.Decode(); p.level = level; db.player = p.Encode(); }
 		X("tap gameStartBtn");
 		X("key Escape");
 		return db;
 	}
 
-	// What ReadyPanelChina.GoToGame / StoryModeReadyPanel do for a level, then the run plays for a while.
+	// The endless run (level 0) departed from the ready panel, or the story's first level (14) from its map, played for a while.
 	static void Play(int level, float seconds)
 	{
-		var em = EnemyManager.Instance();
-		var gm = GameManager.Instance();
-		gm.SetupLevel(em.levels[level]);
-		em.SetupCurLevel(em.levels[level]);
-		gm.SetupTeam(Database.Instance().GetCurTeam());
-		gm.SlideToPlay();
+		foreach (var c in level == 0 ? new[] { "tap readyBtn", "tap playBtn" } : new[] { "tap storyModeBtn", "tap levelPoints0", "tap startGameBtn" }) X(c);
 		X("wait " + seconds);
 	}
 
-	// The ship dies, the player declines the continue and closes the mission board: the endless result counts up.
+	// The enemies sink the ship (no cat seated), the player declines the continue and closes the mission board: the endless result counts up.
 	static string EndlessResult()
 	{
-		PlayerController.Instance().Die();
-		X("wait 1");
+		for (int i = 0; i < 120 && !MenuSystem.Instance().countDownMenu.gameObject.activeInHierarchy; i++) X("wait 1");
 		X("tap countDownNoBtn");
 		X("tap missionPanel/okBtn");
 		return X("wait 8") + X("show");
+	}
+
+	// The result screen once its count has run, each level-up panel closed on the way.
+	static string PastLevelUps()
+	{
+		string s;
+		for (int i = 0; (s = X("wait 5") + X("show")).Contains("levelUpPanel/backBtn [button]") && i < 5; i++) X("tap levelUpPanel/backBtn");
+		return s;
 	}
 
 	[Fact]
@@ -57,7 +59,7 @@ public class Issue13Tests
 		Assert.True(d > 0);
 		Assert.Contains($"resultMenu/distanceText \"{d:n0} km\"", screen);
 		Assert.Equal(d, PlayerPrefs.GetFloat("LevelMaxDistance" + db.GetCurStageIndex()));
-		screen = X("tap levelUpPanel/backBtn") + X("wait 6") + X("show");
+		screen = PastLevelUps();
 		Assert.Contains("resultMenu/homeBtn2 [button]", screen);
 		Assert.DoesNotContain("resultMenu/freeBtn", screen);
 		X("tap restartBtn");
@@ -73,8 +75,7 @@ public class Issue13Tests
 		var db = Base();
 		Play(0, 5);
 		EndlessResult();
-		X("tap levelUpPanel/backBtn");
-		X("wait 6");
+		PastLevelUps();
 		int coins = db.player.GetCoins(), level = db.GetPlayerLevel(), exp = db.player.GetLevelExp();
 		var screen = X("tap homeBtn2") + X("wait 4") + X("show");
 		Assert.DoesNotContain("resultMenu/", screen);
@@ -131,21 +132,23 @@ public class Issue13Tests
 	public void J28StoryResultGivesExpFromScoreAndRewardItemsThenOkGoesToTheStoryMap()
 	{
 		var db = Base();
-		Play(14, 6);
-		foreach (Enemy e in UnityEngine.Object.FindObjectsOfType(typeof(Enemy))) e.Killed();
-		int score = ScoreManager.Instance().GetScore(), exp = db.player.GetLevelExp();
+		Play(14, 1);
+		int exp = db.player.GetLevelExp();
 		var items = EnemyManager.Instance().GetCurLevel().rewards.Select(r => db.GetItemData(r.itemID).item).ToArray();
 		var had = items.Select(i => ItemManager.Instance().GetItemNumInBag(i)).ToArray();
 		var missions = EnemyManager.Instance().GetCurLevel().missionList.Where(m => !m.IsClear()).ToArray();	// a mission cleared now also gives its reward
-		var screen = X("key h") + X("wait 6") + X("show");
+		KillUntil(() => MenuSystem.Instance().storyModeResultMenu.gameObject.activeSelf);
+		var screen = PastLevelUps();
+		int score = ScoreManager.Instance().GetScore(), run = ScoreManager.Instance().GetTotalCoins();
 		Func<string, int> fromMissions = id => missions.Where(m => m.IsClearInLevel() && m.reward.Contains("\"" + id + "\"")).Sum(m => m.reward.Contains("\"num\"") ? Convert.ToInt32(((System.Collections.Hashtable)UniParseJSON.JSONHelper.JsonDecode(m.reward))["num"]) : 1);
-		Assert.Contains("StoryModeResultMenu(Clone)/bOK [button]", screen);
-		Assert.True(score > 0);
+		Assert.Contains("StoryModeResultMenu(Clone)/bOK2 [button]", screen);
+		Assert.True(score > 0 && run > 0);
+		Assert.Contains($"StoryModeResultMenu(Clone)/tCoins \"{run:n0}\"", screen);
 		Assert.Equal(exp + Math.Min(score, 5000), db.player.GetLevelExp() + db.levelExp.Take(db.GetPlayerLevel() - 1).Sum());
 		var got = ScoreManager.Instance().GetLevelRewardResult();
 		Assert.Equal(items.Length, got.Length);
 		for (int i = 0; i < items.Length; i++) Assert.Equal(had[i] + got[i].gotNum + fromMissions(items[i].itemID), ItemManager.Instance().GetItemNumInBag(items[i]));
-		X("tap bOK");
+		X("tap bOK2");
 		X("wait 4");
 		Assert.True(MenuSystem.Instance().storyModeMenu.gameObject.activeInHierarchy);
 	}
