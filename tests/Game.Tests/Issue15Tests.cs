@@ -49,30 +49,24 @@ public class Issue15Tests
 		return s + Player.Execute("show");
 	}
 
-	// J46 and issue 6: a run's kills (Enemy.Killed reports them) clear the main mission and pay its reward; the mission panel of
-	// the result advances the chain (SetNextMission), which is saved and read by the base's unlock tips.
+	// J46 and issue 6: a run's kills clear the main mission and pay its reward; the mission panel of the result advances the chain (SetNextMission), which is saved and read by the base's unlock tips.
 	[Fact]
 	public void J46_MainMissionClearedByARunThenTheChainAdvances()
 	{
 		Base(db => db.tutorials[3] = 1);	// ships still locked
 		Assert.Contains("Clear 4 more missions", Taps("dailyRewardPanel/okBtn", "readyMenu/shipsEmptyBtn"));
-		Taps("MessageBox/okBtn", "storyModeBtn", "levelPoints0", "startGameBtn");
+		Taps("MessageBox/okBtn", "readyBtn", "playBtn");
+		Player.Execute("drag weaponSlots0 equipSlots0");	// a cat seated: its shots kill, then the enemies sink the ship
 		var mm = MissionManager.Instance();
 		var first = mm.GetCurMission();
 		Assert.Equal("M1", first.mid);
 		int fish = P.fish;
-		var killed = new System.Collections.Generic.HashSet<Enemy>();
-		for (int i = 0; i < 60 && !first.IsClear(); i++)
-		{
-			foreach (Enemy e in UnityEngine.Object.FindObjectsOfType(typeof(Enemy))) if (killed.Add(e) && !first.IsClear()) e.Killed();
-			Player.Execute("wait 1");
-		}
+		for (int i = 0; i < 200 && !MenuSystem.Instance().countDownMenu.gameObject.activeInHierarchy; i++) Player.Execute("wait 1");
+		Player.Execute("wait 1");
+		Taps("countDownNoBtn");
+		Player.Execute("wait 4");
 		Assert.True(first.IsClear());
 		Assert.Equal(fish + 2, P.fish);
-
-		var gm = GameManager.Instance();	// as its game over does
-		gm.StartCoroutine(gm.missionResultMenu.ShowResultMissionMenu());
-		Player.Execute("wait 4");
 		Assert.Equal(1, mm.curMissionIndex);
 		Assert.Equal("M2", mm.GetCurMission().mid);
 		Again();
