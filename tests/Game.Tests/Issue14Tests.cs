@@ -69,9 +69,13 @@ public class Issue14Tests
 		Player.Execute("tap upgradeToMaxBtn");	// no gift pack: the paid path, unpaid
 		Player.Execute("tap yesBtn");
 		Assert.Equal(1, Cat(WeaponType.MachineGun).GetLevel());
+		Assert.Contains("catsMenu/catDescription/textLevel \"LV.2\"", Player.Execute("tap catUpgradeMenu/backBtn") + Player.Execute("show"));
 		Reload();
 		Assert.Equal(1, Cat(WeaponType.MachineGun).GetLevel());
 		Assert.Equal(100, Database.Instance().player.GetCoins());
+		Cat(WeaponType.MachineGun).SetLevel(3);	// its last upgrade evolves it
+		foreach (var c in new[] { "tap gameStartBtn", "tap catsBtn", "tap catNormalIndexSlots3/btn", "tap catsMenu/upgradeBtn" }) Player.Execute(c);
+		Assert.Contains("catUpgradeMenu/textUpgrade \"" + Language.Get("EVOLVE", "Menu"), Player.Execute("show"));
 	}
 
 	[Fact]
@@ -173,20 +177,31 @@ public class Issue14Tests
 		Player.Execute("tap shipUpgradeMenu/upgradeBtn");
 		Assert.Equal(1, ship.GetLevel());
 		Assert.Contains("upgradedShipDetail/textLevel \"LV.3\"", Player.Execute("show"));
+		db.AddCoins(ship.GetLevelupCost().coins);	// the whole price of the next level: one currency a level
+		Player.Execute("tap shipUpgradeMenu/upgradeBtn");
+		Assert.Equal(2, ship.GetLevel());
 		Assert.Equal(0, db.player.GetCoins());
-		Assert.Equal(1, Reload().GetCurShip().GetLevel());
+		Assert.Equal(2, Reload().GetCurShip().GetLevel());
 	}
 
 	[Fact]
 	public void J40_BuyAShipWithCoinsAndFishIsSavedAndTooFewFishIsRefused()
 	{
 		var db = Base(0, 0);
+		Assert.Contains("ship3_Previews(Clone)/textLevel \"Unlocks at Level 5\"", Player.Execute("show"));	// at level 1
+		var p = (PlayerData)db.player.Decode();
+		p.level = 4;
+		db.player = p.Encode();
+		db.Save();
+		db = Reload();
+		Player.Execute("tap gameStartBtn");
 		var ship = db.GetShipByID(100002);
 		db.AddCoins(ship.coins);
 		db.AddFish(ship.fish - 1);
 		Player.Execute("tap shipSelectBoard/rightButton");
 		var screen = Player.Execute("tap shipSelectBoard/rightButton") + Player.Execute("show");
 		Assert.Contains("shipSelectBoard/detailPanel/textName \"Master Roshi\"", screen);
+		Assert.DoesNotContain("Unlocks at Level 5", screen);
 		Player.Execute("tap shipSelectBoard/buyBtn");
 		Assert.Contains("Insufficient fish.", Player.Execute("tap yesBtn") + Player.Execute("show"));
 		Player.Execute("tap noBtn");
@@ -226,7 +241,7 @@ public class Issue14Tests
 		Assert.Equal(db.shipSkills[0].type, db.player.item);
 		Assert.Contains("shipSelectBoard/skillSlot/tCount \"x2\"", Player.Execute("show"));
 		Player.Execute("tap readyBtn");
-		Player.Execute("tap ITEM_0/btn");
+		Assert.Contains(string.Format(Language.Get("BuyShipSkill_2", "Menu"), 5, "Shield"), Player.Execute("tap ITEM_0/btn") + Player.Execute("show"));
 		Player.Execute("tap yesBtn");
 		Assert.Contains("ReadyPanelChina/ITEM_0/tNum \"1\"", Player.Execute("show"));
 		Assert.Equal(0, db.player.GetFish());
