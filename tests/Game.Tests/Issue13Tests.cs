@@ -138,7 +138,7 @@ public class Issue13Tests
 		var items = EnemyManager.Instance().GetCurLevel().rewards.Select(r => db.GetItemData(r.itemID).item).ToArray();
 		var had = items.Select(i => ItemManager.Instance().GetItemNumInBag(i)).ToArray();
 		var missions = EnemyManager.Instance().GetCurLevel().missionList.Where(m => !m.IsClear()).ToArray();	// a mission cleared now also gives its reward
-		KillUntil(() => MenuSystem.Instance().storyModeResultMenu.gameObject.activeSelf);
+		SeatCatsUntil(() => MenuSystem.Instance().storyModeResultMenu.gameObject.activeSelf);
 		var screen = PastLevelUps();
 		int score = ScoreManager.Instance().GetScore(), run = ScoreManager.Instance().GetTotalCoins();
 		Func<string, int> fromMissions = id => missions.Where(m => m.IsClearInLevel() && m.reward.Contains("\"" + id + "\"")).Sum(m => m.reward.Contains("\"num\"") ? Convert.ToInt32(((System.Collections.Hashtable)UniParseJSON.JSONHelper.JsonDecode(m.reward))["num"]) : 1);
@@ -176,6 +176,18 @@ public class Issue13Tests
 			foreach (Enemy e in UnityEngine.Object.FindObjectsOfType(typeof(Enemy))) if (e.ent.alive) e.Killed();
 			X("wait 1");
 		}
+	}
+
+	// The player seats the cats from the doors on the empty seats each second (the ship kept afloat) until done() or two minutes have passed.
+	static void SeatCatsUntil(Func<bool> done)
+	{
+		var ship = PlayerController.Instance().ship;
+		ship.HP = ship.maxHP = 1e5f;
+		for (int i = 0; i < 120 && !done(); i++, X("wait 1"))
+			for (int j = 0; j < 3; j++)
+				if (GameObject.Find("weaponSlots" + j) && !MenuSystem.Instance().inGameUI.weaponSlots[j].drag.empty
+					&& InputManager.Instance().equipSlots.FirstOrDefault(s => s.gameObject.activeInHierarchy && s.IsEmpty()) is EquipSlot seat)
+					X("drag weaponSlots" + j + " " + seat.name);
 	}
 
 	// J27: a boss killed in an endless run drops a chest; after the mission board the chest menu opens it (coins, fish or an

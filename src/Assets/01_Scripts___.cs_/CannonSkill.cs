@@ -10,7 +10,6 @@ public class CannonSkill : MonoBehaviour {
 	public void Awake (){
 		skill = GetComponent(typeof(ShipSkill)) as ShipSkill;
 		skill.openFunc = Open;
-		skill.rebornFunc = () => { skill.Refresh(); return skill.ready; };
 	}
 	
 	public bool Open (){

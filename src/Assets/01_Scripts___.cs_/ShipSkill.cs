@@ -25,6 +25,7 @@ public class ShipSkill : MonoBehaviour {
 	
 	public void Awake (){
         im = InputManager.Instance();
+		rebornFunc = () => { Refresh(); return ready; };
 	}
 	
 	public void Start (){
