@@ -106,6 +106,11 @@ public static class Scenes
 		csb.transform.parent = rm.transform; csb.gameObject.SetActive(false); rm.catTeamBar.gameObject.SetActive(false);	// the ship's equip slots open the list; no code shows this bar
 		ssb.skillSlot.selectBar.list = (ScrollingList)Wiring.Add(Wiring.Child(ssb.skillSlot.selectBar.transform, "list"), typeof(ScrollingList), 1);	// its own list, not the ship board it sits in
 		foreach (var d in new[] { ms.catUpgradeMenu.catDescription, ms.catUpgradeMenu.upgradeCatDescription }) Wiring.Wire(d, 1);	// likewise, inside the cats menu
+		var cum = ms.catUpgradeMenu;	// the next level and its price are parts of the detail and buttons the code hides at LV.MAX
+		foreach (var (part, holder) in new (Component, Component)[] { (cum.upgradeCatDescription, cum.upgradeCatDetail.transform), (cum.upgradeBlueprintSprite, cum.upgradeBlueprint.transform), (cum.upgradeBlueprintText, cum.upgradeBlueprint.transform),
+			(cum.upgradeBlueprint.transform, cum.upgradeBtn), (cum.textCoins, cum.upgradeBtn), (cum.iconCoin.transform, cum.upgradeBtn), (cum.iconFish.transform, cum.upgradeBtn), (cum.textFree, cum.upgradeBtn), (cum.textUpgrade, cum.upgradeBtn), (cum.bUpgrade, cum.upgradeBtn),
+			(cum.upgradeToMaxText.transform, cum.upgradeToMaxBtn), (cum.upgradeToMaxFish.transform, cum.upgradeToMaxBtn), (cum.upgradeToMaxFishNum, cum.upgradeToMaxBtn), (cum.textBuyPrice, cum.upgradeToMaxBtn) })
+			part.transform.parent = holder.transform;
 		var sum = ms.shipUpgradeMenu;	// its own two ship details, before and after the upgrade
 		sum.originShipDetail = (ShipDetailPanel)Wiring.Add(Wiring.Child(sum.transform, "originShipDetail"), typeof(ShipDetailPanel), 1);
 		sum.upgradedShipDetail = (ShipDetailPanel)Wiring.Add(Wiring.Child(sum.transform, "upgradedShipDetail"), typeof(ShipDetailPanel), 1);
@@ -182,7 +187,7 @@ public static class Scenes
 		cc.menuTargets = new[] { gamePlace, ms.readyMenu.cameraTarget, ms.titleMenu.cameraTarget, ms.transform };
 		cc.blocker.block = true;
 		Wiring.Button(cc.blocker.gameObject, new Vector3(Screen.width, Screen.height, 1));
-		cc.blocker.transform.localPosition = new Vector3(0, 0, 52);	// behind the panels (camera z + 50 and nearer) and what the tutorials bring forward, before the in-game UI (+ 155) and the menus
+		cc.blocker.transform.localPosition = new Vector3(0, 0, 48);	// behind the panels and tips (camera z + 44 and nearer), the skip button (+ 45) and what the tutorials bring forward, before the story panels (+ 50), the in-game UI (+ 155) and the menus
 		// a panel in front of the fixed menus (result, pause), one opened over a panel in front of that: each one's fade (its z + 4 or 5) covers what is behind
 		foreach (Transform t in fixedT) t.localPosition += new Vector3(0, 0, t.GetComponent(typeof(BasePanel)) || t.name == "readyPanelPlace" ? -6 : 0) * ("fishPanel coinPanel staminaPanel waitingPanel sharePanel levelupPanel selectFoodPanel languagePanel EnemyDetailPanel".Split(' ').Contains(t.name) ? 2 : 1);
 		cc.blocker.gameObject.SetActive(false);
@@ -331,7 +336,9 @@ public static class Scenes
 		story.gameObject.SetActive(false);
 		foreach (var n in new[] { "StoryModeReadyPanel", "MenuBackground", "StoryMissionPanel", "StoryModeResultMenu" })
 			Prefab("UI/" + n, Named(n, typeof(MonoBehaviour)), fixedT).SetActive(n == "MenuBackground");
-		((GameObject)Resources.Load("UI/StoryModeResultMenu")).GetComponent<StoryModeResultMenu>().shareBtn.gameObject.AddComponent(typeof(UILayout));
+		var smr = ((GameObject)Resources.Load("UI/StoryModeResultMenu")).GetComponent<StoryModeResultMenu>();
+		smr.shareBtn.gameObject.AddComponent(typeof(UILayout));
+		smr.screenShotBtn.transform.parent = smr.screenShotPanel.transform;	// hidden with its panel while there is no shot, as the endless result's
 		foreach (var n in new[] { "cn_2", "kr", "jp", "en" }) Prefab("UI/Logo/Logo_" + n, null, null, typeof(exSprite));
 		foreach (var n in Enum.GetNames(typeof(EnemyType)).Where(n => (int)Enum.Parse(typeof(EnemyType), n) < 100).Append("DropBomb"))
 		{

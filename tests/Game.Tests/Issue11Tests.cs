@@ -173,7 +173,9 @@ public class Issue11Tests
 		Assert.Equal(Camera.main.transform.position.z + 15, MenuSystem.Instance().readyMenu.storyModeBtn.transform.position.z, 1);
 		X("tap storyModeBtn");
 		Assert.Equal(1, tm.curTutorial.stage);
-		X("tap levelPoints0", "tap startGameBtn");
+		X("tap levelPoints0", "tap StoryModeReadyPanel(Clone)/backBtn");	// behind the blocker: only the lit PLAY takes a tap
+		Assert.True(MenuSystem.Instance().storyModeReadyPanel.gameObject.activeInHierarchy);
+		X("tap startGameBtn");
 		Assert.Equal(0, db.tutorials[(int)TutorialStage.Departure]);
 		Assert.True(GameManager.Instance().isInGamePlay);
 	}

@@ -204,7 +204,8 @@ public class Issue12Tests
 	public void J25_ContinueRestoresHPAndRunsRebornFinish()
 	{
 		StartRun();
-		var pc = PlayerController.Instance(); var dm = DailyMissionManager.Instance();
+		var pc = PlayerController.Instance(); var dm = DailyMissionManager.Instance(); var im = ItemManager.Instance();
+		im.AddItemToBag(Database.Instance().GetItemData("ITEM_1").item, 5);
 		Die();
 		int used = dm.missionList[4].times, reborn = dm.missionList[7].times;
 		Player.Execute("tap countDownYesBtn");
@@ -212,6 +213,9 @@ public class Issue12Tests
 		Assert.True(pc.running);
 		Assert.True(dm.missionList[4].times > used);
 		Assert.Equal(reborn + 1, dm.missionList[7].times);
+		Player.Execute("wait 6");	// the cannon's free volley cooled down: the player's tap fires it again
+		Player.Execute("tap fireBtn");
+		Assert.Equal(4, im.GetItemNumInBag("ITEM_1"));
 	}
 
 	// The paid continue asks billing ("iapreborn", 2 yuan); unpaid, the count-down runs on and ends the game.

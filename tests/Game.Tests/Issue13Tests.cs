@@ -102,8 +102,10 @@ public class Issue13Tests
 		Assert.Contains("levelUpPanel/textLevel \"LV.2\"", screen);
 		screen = X("tap levelUpPanel/backBtn") + X("wait 2") + X("show");
 		Assert.Contains("levelUpPanel/textLevel \"LV.3\"", screen);
-		var unlocked = db.ships.First(s => s.requireLevel == 3);
-		Assert.Contains(Language.Get(unlocked.name, "Ships"), MenuSystem.Instance().resultMenu.levelUpPanel.textMsg.text);
+		Assert.DoesNotContain(Language.Get(db.GetShipByID(100001).name, "Ships"), MenuSystem.Instance().resultMenu.levelUpPanel.textMsg.text);	// a present's ship: no level unlocks it
+		for (int i = 0; i < 2; i++) screen = X("tap levelUpPanel/backBtn") + X("wait 2") + X("show");
+		Assert.Contains("levelUpPanel/textLevel \"LV.5\"", screen);
+		Assert.Contains(Language.Get(db.GetShipByID(100002).name, "Ships"), MenuSystem.Instance().resultMenu.levelUpPanel.textMsg.text);	// the ship of level 5
 		Assert.Equal(fish + (db.GetPlayerLevel() - 1) * db.levelupFish, db.player.GetFish());	// each level-up's fish
 		Assert.Equal(StaminaManager.Instance().maxStamina, db.player.GetStamina());
 	}
@@ -143,6 +145,7 @@ public class Issue13Tests
 		int score = ScoreManager.Instance().GetScore(), run = ScoreManager.Instance().GetTotalCoins();
 		Func<string, int> fromMissions = id => missions.Where(m => m.IsClearInLevel() && m.reward.Contains("\"" + id + "\"")).Sum(m => m.reward.Contains("\"num\"") ? Convert.ToInt32(((System.Collections.Hashtable)UniParseJSON.JSONHelper.JsonDecode(m.reward))["num"]) : 1);
 		Assert.Contains("StoryModeResultMenu(Clone)/bOK2 [button]", screen);
+		Assert.DoesNotContain("screenShotBtn", screen);	// J32: no shot taken, so no button to show it
 		Assert.True(score > 0 && run > 0);
 		Assert.Contains($"StoryModeResultMenu(Clone)/tCoins \"{run:n0}\"", screen);
 		Assert.Equal(exp + Math.Min(score, 5000), db.player.GetLevelExp() + db.levelExp.Take(db.GetPlayerLevel() - 1).Sum());

@@ -75,7 +75,12 @@ public class Issue14Tests
 		Assert.Equal(100, Database.Instance().player.GetCoins());
 		Cat(WeaponType.MachineGun).SetLevel(3);	// its last upgrade evolves it
 		foreach (var c in new[] { "tap gameStartBtn", "tap catsBtn", "tap catNormalIndexSlots3/btn", "tap catsMenu/upgradeBtn" }) Player.Execute(c);
-		Assert.Contains("catUpgradeMenu/textUpgrade \"" + Language.Get("EVOLVE", "Menu"), Player.Execute("show"));
+		Assert.Contains("catUpgradeMenu/upgradeBtn/textUpgrade \"" + Language.Get("EVOLVE", "Menu"), Player.Execute("show"));
+		ItemManager.Instance().AddItemToBag(Database.Instance().GetCatFossilData(WeaponType.MachineGun).item, 3);	// the evolve's toys: at LV.MAX no next level, price or button is left
+		var max = Player.Execute("tap catUpgradeMenu/upgradeBtn") + Player.Execute("show");
+		Assert.Contains("catUpgradeMenu/catDescription/textLevel \"LV.MAX\"", max);
+		Assert.DoesNotContain("upgradeCatDescription", max);
+		Assert.DoesNotContain("upgradeBlueprintText", max);
 	}
 
 	[Fact]
@@ -267,7 +272,9 @@ public class Issue14Tests
 		Player.Execute("drag freeBtn backBtn");	// too slow: no spin
 		Assert.DoesNotContain("slotPanel/tName", Player.Execute("wait 3") + Player.Execute("show"));
 		Player.Execute("drag freeBtn backBtn 0.1");	// a finger's swipe
-		Assert.Contains("slotPanel/tName", Player.Execute("wait 5") + Player.Execute("show"));
+		var drawn = Player.Execute("wait 5") + Player.Execute("show");
+		Assert.Contains("slotPanel/tName", drawn);
+		Assert.DoesNotMatch("tName \"(Fossil|Blueprint) ", drawn);	// an item's name as the Item sheet gives it
 		int coins = db.player.GetCoins(), fish = db.player.GetFish(), items = db.player.itemsData.Sum(i => i.num);
 		Assert.True(coins + fish + items > 0 || WeaponManager.Instance().GetCatCount() > cats || db.ships.Count(s => s.itemState == ItemState.Bought) > ships);
 		db = Reload();

@@ -25,7 +25,7 @@ public class ShipSkill : MonoBehaviour {
 	
 	public void Awake (){
         im = InputManager.Instance();
-		rebornFunc = () => { Refresh(); return ready; };
+		rebornFunc = () => { gameObject.SetActive(true); Refresh(); return ready; };
 	}
 	
 	public void Start (){
