@@ -250,6 +250,8 @@ public class Ship : MonoBehaviour {
 		if(Database.Instance().upgradeList[3].itemLevel[0])
 			subshipInfos[1].active = true;
 		
+		if(subships == null)
+			subships = new Subship[subshipInfos.Length];
 		if(subships != null && subships.Length > 0){
 			for(i = 0; i < subships.Length; i++){
 				if(subshipInfos[i].active){
