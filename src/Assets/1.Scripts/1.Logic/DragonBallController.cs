@@ -111,6 +111,9 @@ public class DragonBallController : WeaponController
     public virtual void ActionFinish()
     {
         stage = 0;
+        toggle = 0;
+        chargeStage = -1;
+        SetChargeStage(0);
         idleObj.SetActive(true);
         actionObj.SetActive(false);
     }
