@@ -591,7 +591,7 @@ public class Database : MonoBehaviour
 		int _blueprintNeed  = LevelUpBlueprint(_shipID);
 		int _number = ItemManager.Instance().GetItemNumInBag(_itemID);
 		
-		return _blueprintNeed != 0 && _number > _blueprintNeed;
+		return _blueprintNeed != 0 && _number >= _blueprintNeed;
 		
 	}
 

@@ -177,7 +177,7 @@ public class Level {
 	}
 	
 	public virtual string GetShipInfo() {
-		if (requirement != string.Empty) { 
+		if (!string.IsNullOrEmpty(requirement)) { 
 			Hashtable _info = (Hashtable)UniParseJSON.JSONHelper.JsonDecode(requirement);
 			
 			if (_info.ContainsKey("Ship")) {
@@ -191,7 +191,7 @@ public class Level {
 	}
 	
 	public virtual string GetCatInfo() {
-		if (requirement != string.Empty) { 
+		if (!string.IsNullOrEmpty(requirement)) { 
 			Hashtable _info = (Hashtable)UniParseJSON.JSONHelper.JsonDecode(requirement);
 			
 			if (_info.ContainsKey("Cats")) {
