@@ -229,9 +229,11 @@ public class DailyMissionManager : MonoBehaviour
 		for( i=0; i<missionList.Length; i++ )
 		{
 			if( missionList[i].IsClear() == false )
+			{
 				Debug.Log( string.Format( "mission {0} failed" , missionList[i].mid ) );
 			
-			missionList[i].SetClear( false );
+				missionList[i].SetClear( false );
+			}
 		}
 		objectiveNotice.ingame = false;
 	}
