@@ -171,7 +171,7 @@ public class ShipData {
 	public virtual int GetDamage(){
 		int tempDamage = GetDamageByLevel(GetLevel());
 		
-		return (Int32)(0);
+		return (Int32)(tempDamage);
 	}
 	
 	public virtual int GetHP(){
