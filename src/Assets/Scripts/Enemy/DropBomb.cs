@@ -27,7 +27,8 @@ public class DropBomb : MonoBehaviour {
 	
 	public virtual void Start () 
 	{
-		aim.SetActive(false);
+		if (stage == 0)
+			aim.SetActive(false);
 	}
 	
 	public virtual void Update () 
