@@ -47,7 +47,7 @@ public class EnemyBomber : Enemy {
 		
 		var level = Mathf.Floor(_level);
 		maxHP = baseHP * (1 + _level * growHP);
-		originSpeed = baseSpeed + (1 + _level * growSpeed);
+		originSpeed = baseSpeed * (1 + _level * growSpeed);
 	}
 	
 	public override void Start () 
