@@ -21,7 +21,7 @@ public class ReadyPanelChina : ReadyPanel
 	public virtual void CheckSkills()
 	{
 	    ReadyPanelChina _rpc = this;
-	    if(_rpc.CheckItem("ITEM_3") && _rpc.CheckItem("ITEM_2"))
+	    if(_rpc.CheckItem("ITEM_3") && _rpc.CheckItem("ITEM_2") && _rpc.CanAffordItems("ITEM_3", "ITEM_2"))
 		{
 			_rpc.PrepareItem("ITEM_3");
 			_rpc.PrepareItem("ITEM_2");
@@ -186,6 +186,17 @@ public class ReadyPanelChina : ReadyPanel
         return !(im.itemsUsedInLevel.Contains(idata.item) && im.GetItemNumInBag(idata.item) == 0
             && data.player.GetCoins() < idata.item.coins);
         
+    }
+
+    private bool CanAffordItems(string _itemA, string _itemB)
+    {
+        ItemManager im = ItemManager.Instance();
+        Database data = Database.Instance();
+        ItemData a = data.GetItemData(_itemA);
+        ItemData b = data.GetItemData(_itemB);
+        var costA = (im.itemsUsedInLevel.Contains(a.item) && im.GetItemNumInBag(a.item) == 0) ? a.item.coins : 0;
+        var costB = (im.itemsUsedInLevel.Contains(b.item) && im.GetItemNumInBag(b.item) == 0) ? b.item.coins : 0;
+        return data.player.GetCoins() >= costA + costB;
     }
 
     void PrepareItem(string _itemID)
