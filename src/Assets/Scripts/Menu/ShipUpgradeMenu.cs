@@ -143,7 +143,6 @@ public class ShipUpgradeMenu : BasePanel
 		ItemManager itemManager = ItemManager.Instance();
 		AudioManager audioManager = AudioManager.Instance();
 		
-		ShipData shipData = database.GetCurShip();
 		ItemData blueprintData = database.GetBlueprintData(shipData.id);
 		
 		// only can click bought ship
