@@ -149,7 +149,7 @@ public class PresentMenu : BasePanel
 		}
 		else if (instance.inGameUI.gameObject.activeInHierarchy)
 		{
-			MenuSystem.Instance().storyModeResultMenu.ShowResult();
+			if (instance.storyModeResultMenu != null) MenuSystem.Instance().storyModeResultMenu.ShowResult();
 		}
 		else if (instance.readyMenu.gameObject.activeInHierarchy)
 		{

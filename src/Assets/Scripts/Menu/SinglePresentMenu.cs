@@ -210,7 +210,7 @@ public class SinglePresentMenu : BasePanel
 		// return to inGameUI when present is free
 		else if(menuSys.inGameUI.gameObject.activeInHierarchy)
 		{
-			MenuSystem.Instance().storyModeResultMenu.ShowResult();
+			if (menuSys.storyModeResultMenu != null) MenuSystem.Instance().storyModeResultMenu.ShowResult();
 		}
 		// from gameready
 		else if (menuSys.readyMenu.gameObject.activeInHierarchy)
