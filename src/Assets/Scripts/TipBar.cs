@@ -12,7 +12,7 @@ public class TipBar : MonoBehaviour
 	
 	public virtual void Show(string _text)
 	{
-		if(text.text == _text)//manager may call multiple times
+		if(showing && text.text == _text)//manager may call multiple times
 			return;
 
 		transform.position 		= new Vector3(Camera.main.ViewportToWorldPoint(new Vector3(2, 1, Camera.main.nearClipPlane)).x, transform.position.y, transform.position.z);
