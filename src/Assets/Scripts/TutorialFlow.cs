@@ -82,6 +82,7 @@ public class TutorialFlow : MonoBehaviour
 			tm.tap.SetActive(false);
 			
 			cc.RemoveBlock();
+			curBtn				= null;
 			return;
 		}
 		
