@@ -75,8 +75,8 @@ public class MapButon : MonoBehaviour
 		
 		tMaxDistance.text = string.Format("{0}{1}", i, "km");
 		
-		int coinsFactor = (int)(l.coinsFactor - 1);
-		int expFactor = (int)(l.expFactor - 1);
+		float coinsFactor = l.coinsFactor - 1;
+		float expFactor = l.expFactor - 1;
 		
 		tCoins.text = string.Format(Language.Get("CoinsFactor", "Tip"), coinsFactor.ToString("P0"));
 		tExp.text = string.Format(Language.Get("ExpFactor", "Tip"), expFactor.ToString("P0"));
