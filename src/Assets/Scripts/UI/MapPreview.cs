@@ -23,8 +23,8 @@ public class MapPreview : MonoBehaviour
 		
 		string title = string.Format("LV.{0}", selectLevel.requireLevel);
 
-		int CoinsFactor = (int)(selectLevel.coinsFactor - 1);
-		int ExpFactor = (int)(selectLevel.expFactor - 1);
+		float CoinsFactor = selectLevel.coinsFactor - 1;
+		float ExpFactor = selectLevel.expFactor - 1;
 
 		tCoins.text = string.Format(Language.Get("CoinsFactor", "Tip"), CoinsFactor.ToString("P0"));
 		tExp.text = string.Format(Language.Get("ExpFactor", "Tip"), ExpFactor.ToString("P0"));
