@@ -310,6 +310,7 @@ public class ReadyMenu : GameMenu
 		}
 		
 		if(Database.Instance().tutorials[5] == 0){
+			itemBtn.gameObject.SetActive(true);
 			itemEmptyBtn.gameObject.collider.enabled = false;
 		}else{
 			itemBtn.gameObject.SetActive(false);
