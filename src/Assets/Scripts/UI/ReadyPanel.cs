@@ -70,8 +70,9 @@ public class GameMenu : MonoBehaviour
 		
 		AudioManager am = AudioManager.Instance();
 		
-		if(_target.cameraTarget != null)
-			target = _target;
+		if(_target.cameraTarget == null)
+			return;
+		target = _target;
 		
 		if(navigate != null){
 			iTween.MoveTo(navigate, iTween.Hash("time", 0.2f, "islocal", true, "y", -800, "oncompletetarget", gameObject, "oncomplete", "Sliding", "EaseType", iTween.EaseType.easeInQuad));
