@@ -291,7 +291,7 @@ public class Enemy : MonoBehaviour
 			{
 				HP = 0;
 				GameObject gimmic = Explode();
-				if(deadbody!=null)
+				if(deadbody!=null && gimmic!=null)
 				{
 					deadbody.transform.parent = gimmic.transform;
 					Entity ent = gimmic.AddComponent(typeof(Entity)) as Entity;
