@@ -6,7 +6,7 @@ public class PandaController : WeaponController
 {
 	private CatController cat;
 	public Animator anim;
-	List<Entity> target;
+	List<Entity> target=new List<Entity>();
 	int maxTargetCount=2;
 	
 	private Transform myTransform;
@@ -48,7 +48,7 @@ public class PandaController : WeaponController
 	
 	public override void Start () {
 		ballPool=new QigongBall[ballPoolSize];
-		target=new List<Entity>();
+		if(target==null)	target=new List<Entity>();
 		
 		for(var i=0;i<ballPoolSize;i++){
 			ballPool[i]=((GameObject)Instantiate(ballObj)).GetComponent(typeof(QigongBall)) as QigongBall;
