@@ -441,12 +441,13 @@ public class AIManager : MonoBehaviour
         }
         
         weaponCount = MenuSystem.Instance().inGameUI.weaponSlots.Length;
+        int j = 0;
         curPlan = new PlanInfo( equipCount, weaponCount );
         
         for( i=0; i<im.equipSlots.Length; i++ )
         {
             if( im.equipSlots[i].gameObject.activeInHierarchy )
-                curPlan.equips[i].slot = im.equipSlots[i];
+                curPlan.equips[j++].slot = im.equipSlots[i];
         }
         for( i=0; i<weaponCount; i++ )
             curPlan.weapons[i].slot = MenuSystem.Instance().inGameUI.weaponSlots[i];
