@@ -63,6 +63,7 @@ public class RedeemPanel : BasePanel {
         while(!pc.isDone) yield return null;   
 
         if (pc.items == null) {
+            ui.waitingPanel.HideMenu();
             MessageManager.Instance().AddMessage(
                 Language.Get("Message", "Menu"),
                 String.Format(Language.Get("NetworkErrorTip", "Tip"), -1)
