@@ -199,11 +199,11 @@ public class BagBoardManager : ScrollingList
 					{
 						if(i>=0&&i<=5)//first line
 						{
-							if(fossilList.Count != 0 && fossilList.Count-12>= (i+1)) 
+							if(fossilList.Count != 0 && fossilList.Count-6>= (i+1)) 
 							{
-								ItemData = data.GetItemData(fossilList[i+12].itemID);
+								ItemData = data.GetItemData(fossilList[i+6].itemID);
 								bagBoard.items[i].icon.SetSprite(ItemData.graphics.atlas, ItemData.graphics.index, true);
-								bagBoard.items[i].itemInfo = ItemManager.Instance().cloneItem(fossilList[i+12]);
+								bagBoard.items[i].itemInfo = ItemManager.Instance().cloneItem(fossilList[i+6]);
 								numInBag = ItemManager.Instance().GetItemNumInBag(bagBoard.items[i].itemInfo);
 								bagBoard.items[i].tNum.text = numInBag.ToString();
 								bagBoard.items[i].ShowItem(true);
@@ -338,11 +338,11 @@ public class BagBoardManager : ScrollingList
 					{
 						if(i>=0&&i<=5)//first line
 						{
-							if(fossilList.Count != 0 && fossilList.Count-12>= (i+1)) 
+							if(fossilList.Count != 0 && fossilList.Count-6>= (i+1)) 
 							{
-								ItemData = data.GetItemData(fossilList[i+12].itemID);
+								ItemData = data.GetItemData(fossilList[i+6].itemID);
 								bagBoard.items[i].icon.SetSprite(ItemData.graphics.atlas, ItemData.graphics.index, true);
-								bagBoard.items[i].itemInfo = ItemManager.Instance().cloneItem(fossilList[i+12]);
+								bagBoard.items[i].itemInfo = ItemManager.Instance().cloneItem(fossilList[i+6]);
 								numInBag = ItemManager.Instance().GetItemNumInBag(bagBoard.items[i].itemInfo);
 								bagBoard.items[i].tNum.text = numInBag.ToString();
 								bagBoard.items[i].ShowItem(true);
