@@ -38,7 +38,7 @@ public class ComboShip : SecondaryShip
 
         LockWeapon();
 
-        gameObject.SetActive(false);
+        enabled = false;
         fakeComboShip.transform.position = myTransform.position;
         myTransform.position = startPos.position;
         fakeComboShip.SetActive(true);
@@ -60,6 +60,7 @@ public class ComboShip : SecondaryShip
     {
         base.AfterHide();
         fakeComboShip.SetActive(false);
+        enabled = true;
         gameObject.SetActive(true);
     }
 
