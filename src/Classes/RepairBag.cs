@@ -15,6 +15,11 @@ public class RepairBag : MonoBehaviour
         btn.releaseFunc = new CallableAction(InitRepairSubship);
     }
 
+    public virtual void OnEnable()
+    {
+        activeToogle = 0;
+    }
+
     public virtual void Update()
     {
         if (gameObject.activeInHierarchy)
