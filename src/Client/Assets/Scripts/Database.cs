@@ -88,6 +88,7 @@
 			if (encode)
 			{
 				if(Analytics.DEBUG)Debug.LogError("already encoded !");
+				playerData.encode = true;
 				
 				playerData.distance = distance;
 				playerData.fish = fish;
