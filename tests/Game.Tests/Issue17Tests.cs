@@ -97,7 +97,7 @@ public class Issue17Tests
 	[Fact]
 	public void J67_RedeemCodeGrantsOnce()
 	{
-		var s = Base("{\"Redeem\":[{\"objectId\":\"r1\",\"Code\":\"KITTY2015\",\"Coins\":500,\"Fish\":30,\"Stamina\":2,\"Redeem\":false}]}", "{\"CNSMSRedeem3.3.28\":\"1\"}");
+		var s = Base("{\"Redeem\":[{\"objectId\":\"r1\",\"Code\":\"KITTY2015\",\"Coins\":500,\"Fish\":30,\"Stamina\":2,\"Redeem\":false}]}", "{\"CNSMSRedeem3.3.1\":\"1\"}");
 		var p = Database.Instance().player;
 		int coins = p.GetCoins(), fish = p.GetFish(), stamina = p.GetStamina();
 		foreach (var c in new[] { "tap fishBtn", "tap fishPanel/redeemBtn", "type KITTY2015", "tap redeemPanel/redeemBtn" }) s += Player.Execute(c);
@@ -112,7 +112,7 @@ public class Issue17Tests
 	[Fact]
 	public void J67_UsedUnknownOrOverlongCodeRefused()
 	{
-		Base("{\"Redeem\":[{\"objectId\":\"r1\",\"Code\":\"USED\",\"Coins\":500,\"Redeem\":true},{\"objectId\":\"r2\",\"Code\":\"ABCDEFGHIJKLMNOP\",\"Coins\":100,\"Redeem\":false}]}", "{\"CNSMSRedeem3.3.28\":\"1\"}");
+		Base("{\"Redeem\":[{\"objectId\":\"r1\",\"Code\":\"USED\",\"Coins\":500,\"Redeem\":true},{\"objectId\":\"r2\",\"Code\":\"ABCDEFGHIJKLMNOP\",\"Coins\":100,\"Redeem\":false}]}", "{\"CNSMSRedeem3.3.1\":\"1\"}");
 		int coins = Coins;
 		Player.Execute("tap fishBtn");
 		Player.Execute("tap fishPanel/redeemBtn");

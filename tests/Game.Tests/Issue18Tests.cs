@@ -113,7 +113,7 @@ public class Issue18Tests
 	[Fact]
 	public void J82_RedeemCodesGeneratedUploadedThenRedeemed()
 	{
-		Base("{\"CNSMSRedeem3.3.28\":\"1\"}");
+		Base("{\"CNSMSRedeem3.3.1\":\"1\"}");
 		var cm = Wiring.Add<ConfigManager>(new GameObject("ConfigManager"));
 		var s = Player.Execute("type 40") + Player.Execute("tap Add") + Player.Execute("tap Upload All") + Player.Execute("show");
 		var code = cm.redeemRecords.Single().code;

@@ -86,7 +86,7 @@ using UniParseJSON;
     }
 
     virtual public string GetBundleVersion() {
-        return string.Format("{0}.{1}.{2}", 3, Mathf.Floor(this.curGameVersion/10), this.curGameVersion - Mathf.Floor(this.curGameVersion/10));
+        return string.Format("{0}.{1}.{2}", 3, Mathf.Floor(this.curGameVersion/10), this.curGameVersion - Mathf.Floor(this.curGameVersion/10) * 10);
     }
 
     virtual public void LogWithFrame(string _logStr){
@@ -488,7 +488,7 @@ using UniParseJSON;
 						}
 					} else if (key == "DailyMissionVersion") {
 						float.TryParse(val, out settingVersion);
-						ver = missionConfig.version;
+						ver = dailyMissionConfig.version;
 						if (settingVersion > ver) {
 							Debug.Log(string.Format("Detect {0} new version {1}", key, settingVersion));
 							StartCoroutine (DownloadConfig (key, settingVersion));
