@@ -65,6 +65,9 @@ public class LevelSequence {
 	public LevelBlockSequence[] blockSeq;
 
 	public LevelSequence (LevelSequence _levelSeq) {
+		bonusLevel = _levelSeq.bonusLevel;
+		background = _levelSeq.background;
+		bgm = _levelSeq.bgm;
 		blockSeq = new LevelBlockSequence[_levelSeq.blockSeq.Length];
 		for (int i = 0; i < blockSeq.Length; i++)
 			blockSeq[i] = new LevelBlockSequence(_levelSeq.blockSeq[i]);
@@ -139,6 +142,7 @@ public class Level {
 		bgm = LevelBgmEnum.Level0;
 		coinsFactor = 1;
 		expFactor = 1;
+		missionList = new MissionDetail[0];
 	}
 
 	public virtual GameObject GetPreview()
@@ -149,7 +153,7 @@ public class Level {
 	public virtual void SetShipInfo(string _shipInfo) {
 		Hashtable _levelInfo = null;
 		
-		if (requirement != string.Empty) {
+		if (!string.IsNullOrEmpty(requirement)) {
 			_levelInfo = (Hashtable)UniParseJSON.JSONHelper.JsonDecode(requirement);
 			_levelInfo["Ship"] = _shipInfo;
 		}
@@ -164,7 +168,7 @@ public class Level {
 	public virtual void SetCatInfo(string _catInfo) {
 		Hashtable _levelInfo = null;
 		
-		if (requirement != string.Empty) {
+		if (!string.IsNullOrEmpty(requirement)) {
 			_levelInfo = (Hashtable)UniParseJSON.JSONHelper.JsonDecode(requirement);
 			_levelInfo["Cats"] = _catInfo;
 		}
