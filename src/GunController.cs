@@ -153,8 +153,11 @@ public class LaserGunController : MonoBehaviour {
         hit.transform.position=target2;
         
         float angle0 = Vector3.Angle(diff,Vector3.up);
-        line.SetPosition(0,laser.transform.position);
-        line.SetPosition(1,target2);
+        if(line != null)
+        {
+            line.SetPosition(0,laser.transform.position);
+            line.SetPosition(1,target2);
+        }
         
         
         if (diff.x <= 0) 
@@ -213,9 +216,12 @@ public class LaserGunController : MonoBehaviour {
             {
                 if (target != null && target.collider.enabled) return;
                 toggle = 0;
-                if((other.collider.GetComponent(typeof(Entity)) as Entity).CanTarget()) target = other.collider.GetComponent(typeof(Enemy)) as Enemy;
+                if((other.collider.GetComponent(typeof(Entity)) as Entity).CanTarget())
+                {
+                    target = other.collider.GetComponent(typeof(Enemy)) as Enemy;
 				
-                if(cat != null && !cat.isCatPreview)AudioManager.Instance().PlaySFX(laserClip);
+                    if(cat != null && !cat.isCatPreview)AudioManager.Instance().PlaySFX(laserClip);
+                }
             }
         } else if (flag == WeaponFlag.Enemy) {
             //碰vs碰出 funnel发射针
