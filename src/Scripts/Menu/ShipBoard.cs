@@ -67,6 +67,7 @@ public class ShipBoard : ScrollingList
 
     public virtual void Show() {
           GetShip();
+          if (ships == null) return;
           UpdateSize(ships[-1 + ships.Length].transform.localPosition.x + ((float) (400)));
     }
 
@@ -107,6 +108,7 @@ public class ShipBoard : ScrollingList
                       }
                 }
           }
+          if (ships == null) return;
           for (int i = 0; i < ships.Length; i++)
           {
                 ships[i].UpdateInfo();
