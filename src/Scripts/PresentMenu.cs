@@ -120,7 +120,7 @@ public class PresentMenu : BasePanel
 		Init();
 		int num = 0;
 		PresentManager instance = PresentManager.Instance();
-		while (instance.GetPresentGot(num))
+		while (GetPresentNotGotNum() > 0 && instance.GetPresentGot(num))
 		{
 			num = UnityEngine.Random.Range(0, PRESENT_SHOW_NUM);
 		}
