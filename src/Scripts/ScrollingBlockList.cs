@@ -44,7 +44,7 @@ public class ScrollingBlockList : ScrollingList
 		index = Mathf.Clamp(_index, 0, blockNum - 1);
 		if (direction == ScrollingDirection.Vertical)
 		{
-			target.transform.localPosition = new Vector3(target.transform.localPosition.x, blockListStart - ((float)_index - 0.5f) * blockSize, target.transform.localPosition.z);
+			target.transform.localPosition = new Vector3(target.transform.localPosition.x, blockListStart - ((float)_index + 0.5f) * blockSize, target.transform.localPosition.z);
 		}
 		else
 		{
@@ -57,7 +57,7 @@ public class ScrollingBlockList : ScrollingList
 		index = Mathf.Clamp(_index, 0, blockNum - 1);
 		if (direction == ScrollingDirection.Vertical)
 		{
-			iTween.MoveTo(target.gameObject, iTween.Hash("islocal", true, "y", blockListStart - ((float)_index - 0.5f) * blockSize, "time", 0.1f, "easetype", iTween.EaseType.easeOutQuad));
+			iTween.MoveTo(target.gameObject, iTween.Hash("islocal", true, "y", blockListStart - ((float)_index + 0.5f) * blockSize, "time", 0.1f, "easetype", iTween.EaseType.easeOutQuad));
 		}
 		else
 		{
