@@ -10,12 +10,12 @@ public class EnemyBlue : Enemy
     public EnemyMachineGun machineGun;
 
 
-    public virtual void EnableWeapon()
+    public override void EnableWeapon()
     {
         machineGun.gameObject.SetActive(true);
     }
 
-    public virtual void DisableWeapon()
+    public override void DisableWeapon()
     {
         machineGun.gameObject.SetActive(false);
     }
