@@ -80,7 +80,7 @@ public class EnemyBoss0 : Enemy
 		score =data.score;
 	
 		originSpeed = baseSpeed * (1 + growSpeed * _level);
-		machineGun.SetDamage( mgBaseDamage  + (1 + _level  * growSpeed2 ));
+		machineGun.SetDamage( baseDamage * (1 + _level * growSpeed2 ));
 		maxHP = baseHP * (1 + _level * growHP);
     }
 
