@@ -365,7 +365,7 @@ public class ItemManager : MonoBehaviour
 		{
 			if(_item2.type == ItemType.Shield)
 			return 1;
-			return -1;
+			return (_item2.type == ItemType.Cannon) ? 0 : -1;
 		}
 		else
 		if(_item1.type == ItemType.Boost)
@@ -376,7 +376,7 @@ public class ItemManager : MonoBehaviour
 			}
 			else
 			{
-				return -1;
+				return (_item2.type == ItemType.Boost) ? 0 : -1;
 			}
 		}
 		else
@@ -388,7 +388,7 @@ public class ItemManager : MonoBehaviour
 			}
 			else
 			{
-				return -1;
+				return (_item2.type == ItemType.Armor) ? 0 : -1;
 			}
 		}
 		else
@@ -403,15 +403,16 @@ public class ItemManager : MonoBehaviour
 			{
 				if(_item1.foodType == FoodType.Small)
 				{
-					return -1;
+					return (_item2.foodType == FoodType.Small) ? 0 : -1;
 				}
 				else
 				if(_item1.foodType == FoodType.Medium)
 				{
 					if(_item2.foodType == FoodType.Small)
 					return 1;
-					return -1;
+					return (_item2.foodType == FoodType.Medium) ? 0 : -1;
 				}
+				return (_item2.foodType == _item1.foodType) ? 0 : 1;
 			}
 			else
 			return -1;
@@ -432,7 +433,7 @@ public class ItemManager : MonoBehaviour
 				}
 				else
 				{
-					return 1;
+					return (_item1.shipID == _item2.shipID) ? 0 : 1;
 				}
 			}
 			else
@@ -454,7 +455,7 @@ public class ItemManager : MonoBehaviour
 				}
 				else
 				{
-					return 1;
+					return ((int)_item1.catType == (int)_item2.catType) ? 0 : 1;
 				}
 			}
 		}
