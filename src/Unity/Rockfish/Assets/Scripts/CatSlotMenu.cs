@@ -436,7 +436,7 @@ public class CatSlotMenu : GameMenu
             for (i = 0; i < itemPool.Length; i++)
             {
                 if (i >= 0 && i <= 14) total += 4.24f;
-                if (i == (itemPool.Length - 2) || i == (itemPool.Length - 1)) total += 5f;
+                else if (i == (itemPool.Length - 2) || i == (itemPool.Length - 1)) total += 5f;
                 else total += 5.3f;
             }
 
@@ -448,7 +448,7 @@ public class CatSlotMenu : GameMenu
             for (i = 0; i < itemPool.Length; i++)
             {
                 if (i >= 0 && i <= 14) currentWeight += 4.24f;
-                if (i == (itemPool.Length - 2) || i == (itemPool.Length - 1)) currentWeight += 5f;
+                else if (i == (itemPool.Length - 2) || i == (itemPool.Length - 1)) currentWeight += 5f;
                 else currentWeight += 5.3f;
                 if (currentWeight >= randomNumber)
                 {
@@ -615,7 +615,7 @@ public class CatSlotMenu : GameMenu
                  // total value
             for (i = 0; i < itemPool.Length; i++) {
                 if (i >= 0 && i <= 14) total += 4.24f;
-                if (i == (itemPool.Length - 2) || i == (itemPool.Length - 1)) total += 5f;
+                else if (i == (itemPool.Length - 2) || i == (itemPool.Length - 1)) total += 5f;
                 else total += 5.3f;
             }
 
@@ -627,7 +627,7 @@ public class CatSlotMenu : GameMenu
             for (i = 0; i < itemPool.Length; i++)
             {
                 if (i >= 0 && i <= 14) currentWeight += 4.24f;
-                if (i == (itemPool.Length - 2) || i == (itemPool.Length - 1)) currentWeight += 5f;
+                else if (i == (itemPool.Length - 2) || i == (itemPool.Length - 1)) currentWeight += 5f;
                 else currentWeight += 5.3f;
                 if (currentWeight >= randomNumber)
                 {
