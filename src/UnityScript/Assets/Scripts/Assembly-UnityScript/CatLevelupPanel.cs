@@ -49,7 +49,7 @@ public class CatLevelupPanel : BasePanel {
 		}
 		else
 		{
-			tLevel.text = string.Format("LV.{0}", num + _levelAdd);
+			tLevel.text = string.Format("LV.{0}", num);
 		}
 		tLevel2.text = tLevel.text;
 		preview = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)weaponManager.weapons[(int)_weapon].GetPreview(), ((UnityEngine.Component)this).transform.position, UnityEngine.Quaternion.identity);
