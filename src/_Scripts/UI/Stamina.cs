@@ -49,9 +49,9 @@ public class StaminaManager : MonoBehaviour
 										if(pushTimes >= 3)
 										{
 											if(PlayerPrefs.HasKey("PushDays")){
-												if(PlayerPrefs.GetInt("PushDays") == DateTime.Now.Day)
+												if(PlayerPrefs.GetInt("PushDays") != DateTime.Now.Day)
 												{
-													PlayerPrefs.SetInt("PushTimes", 0);
+													pushTimes = 0;
 												}
 											}
 										}
