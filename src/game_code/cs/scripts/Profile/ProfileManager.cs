@@ -350,10 +350,11 @@ public class ProfileManager : MonoBehaviour {
 		SaveData();
 		if(!Account.Instance().isSyncDone) return;
 		
-		if (XmlSaver.hasFile(dataFileName)) {
+		string path = GetDataPath()+ "/" + dataFileName ;
+		if (XmlSaver.hasFile(path)) {
 			string localDataStr;
 			try {
-				localDataStr = XmlSaver.LoadXML(dataFileName);
+				localDataStr = XmlSaver.LoadXML(path);
 			}catch(System.Exception e){
 				Debug.Log("failed to load dataFil! e: " + e);
 				return;
