@@ -81,6 +81,10 @@ public class Issue12Tests
 		Player.Execute("wait 3");
 		Assert.Equal(ship.comboshipPos.pos.position, ship.comboShip.transform.position);
 		Assert.True(((Behaviour)ship.comboShip.equipSlot.cat.GetComponent(typeof(PandaController))).enabled);
+		ship.comboShip.equipSlot.cat.Hurt(ship.comboShip.equipSlot.cat.LifeTime);	// its cat tired out: the ship flies off and can be called again
+		Player.Execute("wait 1");
+		Assert.True(ship.comboShip.gameObject.activeSelf && ship.comboShip.enabled);
+		Assert.False(ship.comboShip.hasInit);
 		Assert.True(Issue25Tests.Exceptions() == "", Issue25Tests.Exceptions());
 	}
 

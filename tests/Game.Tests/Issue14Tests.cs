@@ -147,6 +147,26 @@ public class Issue14Tests
 		Assert.DoesNotContain("ERROR", screen);
 	}
 
+	// Past six fossils the bag's second page goes on from the seventh; a blueprint's switch opens its own ship's upgrade, which the
+	// blueprints it holds pay.
+	[Fact]
+	public void J45_BagShowsEveryFossilAndABlueprintUpgradesItsShip()
+	{
+		var db = Base(0, 0, "ITEM_201:3", "ITEM_300:1", "ITEM_301:1", "ITEM_302:1", "ITEM_303:1", "ITEM_304:1", "ITEM_305:1", "ITEM_306:1", "ITEM_307:1");
+		var ship = db.GetShipByID(100001);
+		ship.itemState = ItemState.Bought;
+		ship.SetLevel(3);	// its next level costs 3 blueprints
+		Player.Execute("tap bagBtn");
+		Assert.Contains("boards1/items1/tNum \"1\"", Player.Execute("tap flipRightBtn") + Player.Execute("show"));
+		Player.Execute("tap flipLeftBtn");
+		Player.Execute("tap boards0/items0/btn");
+		Player.Execute("tap switchBtn");
+		Player.Execute("tap shipUpgradeMenu/upgradeBtn");
+		Assert.Equal(4, ship.GetLevel());
+		Assert.Equal(0, db.GetCurShip().GetLevel());
+		Assert.Equal(0, ItemManager.Instance().GetItemNumInBag("ITEM_201"));
+	}
+
 	[Fact]
 	public void J43_ShipItemShopSellsForCoinsUpToTen()
 	{
