@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J71 save and load through the start's scene: a damaged save file starts a new profile (the round trip is in Issue17Tests).
+// J71 save and load through the start's scene: a damaged save file starts a new profile (the round trip is in ServicesAndSaveTests).
 [Collection("engine")]
 public class SaveTests
 {

@@ -1,4 +1,4 @@
-// Test of the start (issue 9): the scenes built in code show the title; its start button leads to the tutorial (first run) or the base,
+// Test of the start: the scenes built in code show the title; its start button leads to the tutorial (first run) or the base,
 // with no error; a second run starts from the save the first one wrote.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Tests of issue 10 (J1-J5): title, info bar, base hub, options, dialogs and the back key, driven through the start's scene and the player's commands.
+// J1-J5: title, info bar, base hub, options, dialogs and the back key, driven through the start's scene and the player's commands.
 using System;
 using System.IO;
 using System.Linq;
@@ -6,12 +6,12 @@ using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class Issue10Tests
+public class TitleAndBaseTests
 {
 	// A new player's start in a fresh data folder; the given tutorials (Database.tutorials indexes) count as done.
 	static string Start(params int[] done)
 	{
-		var dir = Path.Combine(Path.GetTempPath(), "nk-i10-" + Guid.NewGuid().ToString("N"));
+		var dir = Path.Combine(Path.GetTempPath(), "nk-base-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("NK_DATA_DIR", dir);
 		Engine.Reset();
 		Scenes.Start();

@@ -1,11 +1,11 @@
-// Tests of issue 25 (J17–J19, J26): every cat type fights in a run, the tap bomb, the difficulty bar (the combo ship: Issue12Tests J17).
+// J17–J19, J26: every cat type fights in a run, the tap bomb, the difficulty bar (the combo ship: EndlessRunTests J17).
 using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class Issue25Tests
+public class CatTypesTests
 {
 	internal static string Exceptions()
 	{
@@ -24,7 +24,7 @@ public class Issue25Tests
 		{
 			if (t == WeaponType.Kitties || t == WeaponType.None) continue;
 			bool nurse = t == WeaponType.Nurse, repair = t == WeaponType.RepairRobot || t == WeaponType.RepairCat;
-			Issue12Tests.StartRun(t, nurse ? WeaponType.MachineGun : t);
+			EndlessRunTests.StartRun(t, nurse ? WeaponType.MachineGun : t);
 			var sm = ScoreManager.Instance(); var ship = PlayerController.Instance().ship; var doors = MenuSystem.Instance().inGameUI.weaponSlots;
 			ship.maxHP = 1e5f; ship.HP = 5e4f;
 			for (int k = 0; k < 4 && !(Seat(0).cat && (!nurse || Seat(1).cat)); k++, Player.Execute("wait 3"))
@@ -44,7 +44,7 @@ public class Issue25Tests
 	[Fact]
 	public void J18_TappingATapBombDefusesIt()
 	{
-		Issue12Tests.StartRun();
+		EndlessRunTests.StartRun();
 		var em = EnemyManager.Instance();
 		for (int i = 0; i < 10 && !em.GetEnemyList().Exists(e => e is EnemyTapBomb); i++) Player.Execute("wait 0.5");
 		var bomb = em.GetEnemyList().Find(e => e is EnemyTapBomb);

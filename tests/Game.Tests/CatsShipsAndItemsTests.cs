@@ -1,4 +1,4 @@
-// Tests of issue 14 (J35-J45): cats, gacha, ships, items and bag, driven through the start's scene and typed commands.
+// J35-J45: cats, gacha, ships, items and bag, driven through the start's scene and typed commands.
 using System;
 using System.IO;
 using System.Linq;
@@ -6,12 +6,12 @@ using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class Issue14Tests
+public class CatsShipsAndItemsTests
 {
 	// A player past the tutorials with these coins, fish and bag items, on the base menu.
 	static Database Base(int coins, int fish, params string[] items)
 	{
-		Environment.SetEnvironmentVariable("NK_DATA_DIR", Path.Combine(Path.GetTempPath(), "nk-14-" + Guid.NewGuid().ToString("N")));
+		Environment.SetEnvironmentVariable("NK_DATA_DIR", Path.Combine(Path.GetTempPath(), "nk-cats-" + Guid.NewGuid().ToString("N")));
 		Engine.Reset();
 		Scenes.Start();
 		var db = Database.Instance();

@@ -1,10 +1,10 @@
-// Tests of issue 23 (J20, J10/J44 items): the ship's cannon, shield and boost used by the player's taps in a run (armor: Issue11Tests J10; the tutorial's cannon step: J15).
+// J20, J10/J44 items: the ship's cannon, shield and boost used by the player's taps in a run (armor: DepartureTests J10; the tutorial's cannon step: J15).
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class Issue23Tests
+public class ShipSkillTests
 {
 	static string X(params string[] lines) { return string.Concat(lines.Select(Player.Execute)); }
 	static Item Item(string id) { return Database.Instance().GetItemData(id).item; }
@@ -12,7 +12,7 @@ public class Issue23Tests
 	[Fact]
 	public void J20_TheCannonFiresShellsThatHurtAnEnemyThenCoolsDown()
 	{
-		Issue12Tests.StartRun();
+		EndlessRunTests.StartRun();
 		var im = ItemManager.Instance();
 		im.AddItemToBag(Item("ITEM_1"));
 		int n = im.GetItemNumInBag(Item("ITEM_1"));
@@ -34,7 +34,7 @@ public class Issue23Tests
 	[Fact]
 	public void J20_TheShieldButtonTurnsEnemiesAwayForAWhile()
 	{
-		Issue12Tests.StartRun();
+		EndlessRunTests.StartRun();
 		var im = ItemManager.Instance(); var ship = PlayerController.Instance().ship;
 		im.AddItemToBag(Item("ITEM_0"));
 		int n = im.GetItemNumInBag(Item("ITEM_0"));
@@ -56,7 +56,7 @@ public class Issue23Tests
 	[Fact]
 	public void J10_ABoostTakenAlongSpeedsTheEnemiesUpForAWhile()
 	{
-		Issue11Tests.Base();
+		DepartureTests.Base();
 		var em = EnemyManager.Instance();
 		X("tap readyBtn", "tap ITEM_2/btn", "tap playBtn");
 		Assert.Equal(0, ItemManager.Instance().GetItemNumInBag(Item("ITEM_2")));

@@ -1,4 +1,4 @@
-// Issue 11 (J10–J15): endless and story ready panels, story map, daily level, departure and tutorials, driven from the start's scene by typed commands.
+// J10–J15: endless and story ready panels, story map, daily level, departure and tutorials, driven from the start's scene by typed commands.
 using System;
 using System.IO;
 using System.Linq;
@@ -6,14 +6,14 @@ using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class Issue11Tests
+public class DepartureTests
 {
 	static string X(params string[] lines) { return string.Concat(lines.Select(Player.Execute)); }
 
 	// A new profile (its data folder new), the scene started; past the tutorials unless asked, at the base with the daily reward closed.
 	internal static Database Base(bool tutorials = false, Action<Database> setup = null)
 	{
-		Environment.SetEnvironmentVariable("NK_DATA_DIR", Path.Combine(Path.GetTempPath(), "nk-11-" + Guid.NewGuid().ToString("N")));
+		Environment.SetEnvironmentVariable("NK_DATA_DIR", Path.Combine(Path.GetTempPath(), "nk-departure-" + Guid.NewGuid().ToString("N")));
 		Engine.Reset();
 		Scenes.Start();
 		var db = Database.Instance();

@@ -1,5 +1,5 @@
-// Jobs of issue 13 (J27-J32: results, back to base, level-up, screenshot) and the run's score and coin totals
-// (issue 6): a run started as the ready panels start it, ended through the game's own paths, then driven by typed commands.
+// J27-J32 (results, back to base, level-up, screenshot) and the run's score and coin totals:
+// a run started as the ready panels start it, ended through the game's own paths, then driven by typed commands.
 using System;
 using System.IO;
 using System.Linq;
@@ -7,14 +7,14 @@ using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class Issue13Tests
+public class RunResultTests
 {
 	static string X(string c) { return Player.Execute(c); }
 
 	// A returning player at the base (the tutorials a player plays done, the day's reward panel closed), of the level given.
 	static Database Base(int level = 1)
 	{
-		Environment.SetEnvironmentVariable("NK_DATA_DIR", Path.Combine(Path.GetTempPath(), "nk-i13-" + Guid.NewGuid().ToString("N")));
+		Environment.SetEnvironmentVariable("NK_DATA_DIR", Path.Combine(Path.GetTempPath(), "nk-result-" + Guid.NewGuid().ToString("N")));
 		Engine.Reset();
 		Scenes.Start();
 		var db = Database.Instance();

@@ -1,4 +1,4 @@
-// Tests of issue 12 (J16–J26): an endless run played frame by frame in the start's scene, driven by the player's commands.
+// J16–J26: an endless run played frame by frame in the start's scene, driven by the player's commands.
 using System;
 using System.IO;
 using System.Linq;
@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class Issue12Tests
+public class EndlessRunTests
 {
 	// The start's scene with the tutorials done, the base shown, then the endless run departed as the ready panel's play button does
 	// (with the team given, as picked in the team bar; else the ship's default team).
@@ -85,7 +85,7 @@ public class Issue12Tests
 		Player.Execute("wait 1");
 		Assert.True(ship.comboShip.gameObject.activeSelf && ship.comboShip.enabled);
 		Assert.False(ship.comboShip.hasInit);
-		Assert.True(Issue25Tests.Exceptions() == "", Issue25Tests.Exceptions());
+		Assert.True(CatTypesTests.Exceptions() == "", CatTypesTests.Exceptions());
 	}
 
 	[Fact]
@@ -241,7 +241,7 @@ public class Issue12Tests
 		Assert.Contains("missionPanel/textMission", over);
 	}
 
-	// Issue 6: the continue costs what the count-down menu shows, 6·2^n fish up to 192.
+	// The continue costs what the count-down menu shows, 6·2^n fish up to 192.
 	[Fact]
 	public void ContinueCostShownAndChargedDoublesUpTo192()
 	{

@@ -1,4 +1,4 @@
-// Tests of issue 17 (J60-J74): services, save and config jobs driven through the start's scene and the player's commands.
+// J60-J74: services, save and config jobs driven through the start's scene and the player's commands.
 using System;
 using System.IO;
 using System.Linq;
@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class Issue17Tests
+public class ServicesAndSaveTests
 {
 	string dir;
 
@@ -15,7 +15,7 @@ public class Issue17Tests
 	{
 		if (dir == null)
 		{
-			dir = Path.Combine(Path.GetTempPath(), "nk-17-" + Guid.NewGuid().ToString("N"));
+			dir = Path.Combine(Path.GetTempPath(), "nk-services-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("NK_DATA_DIR", dir);
 			Directory.CreateDirectory(dir);
 			if (parse != null) File.WriteAllText(Path.Combine(dir, "parse.json"), parse);

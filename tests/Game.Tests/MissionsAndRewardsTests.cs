@@ -1,17 +1,17 @@
-// Tests of issue 15 (J46–J52: missions, daily missions, daily reward, presents, update bonus, stamina, stage selectors) and of
-// issue 6's mission chain, each driven as a player drives it: the start's scenes and Player.Execute.
+// J46–J52 (missions and the main mission chain, daily missions, daily reward, presents, update bonus, stamina, stage
+// selectors), each driven as a player drives it: the start's scenes and Player.Execute.
 using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class Issue15Tests
+public class MissionsAndRewardsTests
 {
 	// A returning player (tutorials done; edit changes the loaded data) on the base after the title's start button; returns the screen.
 	static string Base(Action<Database> edit = null)
 	{
-		Environment.SetEnvironmentVariable("NK_DATA_DIR", Path.Combine(Path.GetTempPath(), "nk-15-" + Guid.NewGuid().ToString("N")));
+		Environment.SetEnvironmentVariable("NK_DATA_DIR", Path.Combine(Path.GetTempPath(), "nk-missions-" + Guid.NewGuid().ToString("N")));
 		Engine.Reset();
 		Scenes.Start();
 		var db = Database.Instance();
@@ -49,7 +49,7 @@ public class Issue15Tests
 		return s + Player.Execute("show");
 	}
 
-	// J46 and issue 6: a run's kills clear the main mission and pay its reward; the mission panel of the result advances the chain (SetNextMission), which is saved and read by the base's unlock tips.
+	// J46: a run's kills clear the main mission and pay its reward; the mission panel of the result advances the chain (SetNextMission), which is saved and read by the base's unlock tips.
 	[Fact]
 	public void J46_MainMissionClearedByARunThenTheChainAdvances()
 	{
@@ -170,7 +170,7 @@ public class Issue15Tests
 	[Fact]
 	public void J47_ARunsActionsCountUpDailyMissionsShownOnThePanel()
 	{
-		Issue12Tests.StartRun();
+		EndlessRunTests.StartRun();
 		var d = DailyMissionManager.Instance().missionList;
 		PlayerController.Instance().Die();
 		Player.Execute("wait 1");

@@ -1,4 +1,4 @@
-// Tests of issue 16 (J53–J59: fish, coin and stamina shops, discount, newbie pack, remove ads, transactions), driven as a player
+// J53–J59 (fish, coin and stamina shops, discount, newbie pack, remove ads, transactions), driven as a player
 // drives them: the start's scenes and Player.Execute. Billing answers unpaid unless a test itself calls PaySDK.AnswerPaidForTest.
 using System;
 using System.IO;
@@ -7,14 +7,14 @@ using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class Issue16Tests
+public class ShopTests
 {
 	static string dir;
 
 	// A returning player (tutorials done) on the base, the daily reward taken.
 	static void Base()
 	{
-		dir = Path.Combine(Path.GetTempPath(), "nk-16-" + Guid.NewGuid().ToString("N"));
+		dir = Path.Combine(Path.GetTempPath(), "nk-shop-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("NK_DATA_DIR", dir);
 		PaySDK.AnswerPaidForTest(false);
 		Engine.Reset();
@@ -215,7 +215,7 @@ public class Issue16Tests
 	[Fact]
 	public void J59_PaidContinueRebornsTheShip()
 	{
-		Issue12Tests.StartRun();
+		EndlessRunTests.StartRun();
 		var pc = PlayerController.Instance();
 		int fish = P.fish;
 		pc.Hurt(pc.ship.HP + 1, HurtType.Explosion);

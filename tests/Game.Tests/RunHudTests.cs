@@ -1,15 +1,15 @@
-// Tests of issue 12 (J21, J22, J26): bosses, new enemy cards, buffs, subships, friend help and the HUD's extras in a run of the start's scene.
+// J21, J22, J26: bosses, new enemy cards, buffs, subships, friend help and the HUD's extras in a run of the start's scene.
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class Issue12HudTests
+public class RunHudTests
 {
 	[Fact]
 	public void J21_ABossSoundsTheAlertStopsTheShipAndItsDeathDropsAChestCountedInTheHud()
 	{
-		Issue12Tests.StartRun();
+		EndlessRunTests.StartRun();
 		var em = EnemyManager.Instance(); var pc = PlayerController.Instance(); var sm = ScoreManager.Instance();
 		em.DestroyAllEnemies();	// the level's last sequence: its boss
 		em.blockIndex = em.GetLevelSequences().Length - 1;
@@ -33,7 +33,7 @@ public class Issue12HudTests
 	[Fact]
 	public void J21_ANewEnemyTypeShowsItsCardOnceThenNever()
 	{
-		Issue12Tests.StartRun();
+		EndlessRunTests.StartRun();
 		var em = EnemyManager.Instance();
 		var type = em.enemyDetailPanel.enemyType;
 		Assert.Contains("enemyDetailBtn [button]", Player.Execute("show"));
@@ -53,7 +53,7 @@ public class Issue12HudTests
 	// Three cats of one type seated from the doors (the third from the door's next cat): their combo powers them up.
 	static void Combo(WeaponType type)
 	{
-		Issue12Tests.StartRun(type, type);
+		EndlessRunTests.StartRun(type, type);
 		var em = EnemyManager.Instance();
 		em.alive = false;	// no more enemies: none hits the ship or passes over a seat
 		em.DestroyAllEnemies();

@@ -1,4 +1,4 @@
-// Tests of issue 18 (J78-J82): developer tools driven through the start's scene and the player's commands.
+// J78-J82: developer tools driven through the start's scene and the player's commands.
 using System;
 using System.IO;
 using System.Linq;
@@ -6,14 +6,14 @@ using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class Issue18Tests
+public class DeveloperToolsTests
 {
 	static string dir;
 
 	// A returning player (tutorials done) on the base after the title's start button; returns the screen.
 	static string Base(string umeng = "{}")
 	{
-		dir = Path.Combine(Path.GetTempPath(), "nk-18-" + Guid.NewGuid().ToString("N"));
+		dir = Path.Combine(Path.GetTempPath(), "nk-tools-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("NK_DATA_DIR", dir);
 		Directory.CreateDirectory(dir);
 		File.WriteAllText(Path.Combine(dir, "umeng.json"), umeng);
