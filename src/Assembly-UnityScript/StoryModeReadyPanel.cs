@@ -72,7 +72,6 @@ public class StoryModeReadyPanel : BasePanel
 
     public override void ShowMenu()
     {
-        StoryModeReadyPanel storyModeReadyPanel = this;
         if (RuntimeServices.EqualityOperator(curLevel, null))
         {
             return;
@@ -92,7 +91,7 @@ public class StoryModeReadyPanel : BasePanel
         InputManager.Instance().AddBackFunction(new CallableAction(HideMenu));
         MissionManager.Instance().LoadMission(curLevel);
         catSelectBar.SetActive(false);
-        storyModeReadyPanel.RefreshMenu();
+        RefreshMenu();
     }
 
     public override void HideMenu()
@@ -161,7 +160,6 @@ public class StoryModeReadyPanel : BasePanel
 
     private void RefreshMenu()
     {
-        StoryModeReadyPanel storyModeReadyPanel = this;
         Database database = Database.Instance();
         titleText.text = string.Format("{0} {1}", Language.Get("STAGE", "Menu"), curLevel.name);
         CatTeam catTeam = null;
@@ -217,7 +215,7 @@ public class StoryModeReadyPanel : BasePanel
                     itemData = database.GetItemData(curLevel.rewards[num].itemID);
                     rewardItemSlots[num].gameObject.SetActive(true);
                     rewardItemSlots[num].icon.SetSprite(itemData.graphics.atlas, itemData.graphics.index, true);
-                    rewardItemSlots[num].btn.releaseFunc = storyModeReadyPanel.ShowFloatingWindowFunction(string.Format("{0}\n{1}", Language.Get(itemData.id, "Item"), Language.Get(itemData.id + "_Desc", "Item")), num);
+                    rewardItemSlots[num].btn.releaseFunc = ShowFloatingWindowFunction(string.Format("{0}\n{1}", Language.Get(itemData.id, "Item"), Language.Get(itemData.id + "_Desc", "Item")), num);
                 }
                 else
                 {

@@ -72,15 +72,13 @@ public class ShipBoard : ScrollingList
     }
 
     public virtual void Left() {
-          ShipBoard shipBoard = this;
           int num = Mathf.Clamp(-1 + shipIndex, 0, -1 + ships.Length);
-          shipBoard.MoveIndex(num);
+          MoveIndex(num);
     }
 
     public virtual void Right() {
-          ShipBoard shipBoard = this;
           int num = Mathf.Clamp(1 + shipIndex, 0, -1 + ships.Length);
-          shipBoard.MoveIndex(num);
+          MoveIndex(num);
     }
 
     public virtual ShipData GetCurShip() {
@@ -155,13 +153,12 @@ public class ShipBoard : ScrollingList
     }
 
     public virtual void EndScrolling() {
-          ShipBoard shipBoard = this;
           int num = 0;
           for (int i = 0; i < ships.Length; i++)
           {
                 if (!(Mathf.Abs(transform.InverseTransformPoint(ships[i].transform.position).x) >= Mathf.Abs(transform.InverseTransformPoint(ships[num].transform.position).x))) num = i;
           }
-          shipBoard.MoveIndex(num);
+          MoveIndex(num);
     }
 
     public virtual void SelectShip() {
@@ -351,7 +348,6 @@ public class ShipBoard : ScrollingList
     }
 
     private void ShowBuyShip() {
-          ShipBoard shipBoard = this;
           int num = ships[shipIndex].shipData.coins;
           int num2 = ships[shipIndex].shipData.fish;
           if (ships[shipIndex].shipData.id != 100005)
@@ -360,7 +356,7 @@ public class ShipBoard : ScrollingList
 
                     if (num2 > 0) MessageManager.Instance().AddMessage(Language.Get("BUY", "Menu"), string.Format(Language.Get("BuyShipTip", "Tip"), num2.ToString(), Language.Get("fish", "Menu")), new CallableAction(BuyShip));
                     else {
-                         shipBoard.BuyShip();
+                         BuyShip();
                     }
                 }
           else

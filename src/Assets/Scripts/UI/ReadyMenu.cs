@@ -229,7 +229,6 @@ public class ReadyMenu : GameMenu
 	
 	override public void ShowMenu()
 	{
-		ReadyMenu _this = this;
 		Database.Instance().UpdateCatsMood();
 		
 		TutorialManager tutorialManager = TutorialManager.Instance();
@@ -251,7 +250,7 @@ public class ReadyMenu : GameMenu
 		InputManager.Instance().ClearBackFunction();
 		InputManager.Instance().AddBackFunction(new CallableAction(FadeToTitleMenu));
 		
-		_this.Init();
+		Init();
 		
 		if(ui.lastMenu != ui.titleMenu && ui.lastMenu != ui.readyMenu && !TutorialManager.Instance().InTutorial()){
 			if(Stats.Analytics.ShowAds(ECBLocation.Default)){

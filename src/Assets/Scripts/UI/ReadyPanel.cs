@@ -62,7 +62,6 @@ public class GameMenu : MonoBehaviour
 	
 	virtual public void SlideTo(GameMenu _target)
 	{
-		GameMenu _this = this;
 		if(MenuSystem.Instance().isSliding)
 			return;
 		
@@ -78,7 +77,7 @@ public class GameMenu : MonoBehaviour
 			iTween.MoveTo(navigate, iTween.Hash("time", 0.2f, "islocal", true, "y", -800, "oncompletetarget", gameObject, "oncomplete", "Sliding", "EaseType", iTween.EaseType.easeInQuad));
 			am.PlaySound(am.liftDown);
 		}else{
-			_this.Sliding();
+			Sliding();
 		}
 		
 		MenuSystem.Instance().isSliding = true;

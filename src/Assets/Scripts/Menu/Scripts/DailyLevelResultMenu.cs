@@ -30,7 +30,6 @@ public class DailyLevelResultMenu : MonoBehaviour
 	
 	public virtual IEnumerator ShowResult()
 	{
-	    DailyLevelResultMenu _dlrm = this;
 
 		ScoreManager sm = ScoreManager.Instance();
 		InputManager.Instance().ClearBackFunction();
@@ -71,8 +70,8 @@ public class DailyLevelResultMenu : MonoBehaviour
 		int fishAdd = data.player.GetFish() - totalFish;
 		int coinsAdd = data.player.GetCoins() - totalCoins;
 		
-		yield return StartCoroutine( _dlrm.AddFish(fishAdd) );
-		_dlrm.StartCoroutine( _dlrm.AddCoins(coinsAdd) );
+		yield return StartCoroutine( AddFish(fishAdd) );
+		StartCoroutine( AddCoins(coinsAdd) );
 		
 		iTween.MoveTo(buttons,iTween.Hash("y",0,"islocal",true,"time",0.5f));
 		

@@ -20,12 +20,11 @@ public class ReadyPanelChina : ReadyPanel
 	
 	public virtual void CheckSkills()
 	{
-	    ReadyPanelChina _rpc = this;
-	    if(_rpc.CheckItem("ITEM_3") && _rpc.CheckItem("ITEM_2") && _rpc.CanAffordItems("ITEM_3", "ITEM_2"))
+	    if(CheckItem("ITEM_3") && CheckItem("ITEM_2") && CanAffordItems("ITEM_3", "ITEM_2"))
 		{
-			_rpc.PrepareItem("ITEM_3");
-			_rpc.PrepareItem("ITEM_2");
-	        _rpc.GoToGame();
+			PrepareItem("ITEM_3");
+			PrepareItem("ITEM_2");
+	        GoToGame();
 		}
 		
 		else
@@ -38,7 +37,6 @@ public class ReadyPanelChina : ReadyPanel
 	
 	public override void ShowMenu ()
 	{
-	    ReadyPanelChina _rpc = this;
         base.ShowMenu ();
 		
 		EnemyManager em = EnemyManager.Instance();
@@ -47,8 +45,8 @@ public class ReadyPanelChina : ReadyPanel
 
 		gameObject.SetActive(true);
 		
-		_rpc.UpdateLevel();
-		_rpc.ShowReadyPanel();
+		UpdateLevel();
+		ShowReadyPanel();
 				
 		
 		if( TutorialManager.Instance().CheckTutorialSelectNewCat() )
@@ -58,7 +56,7 @@ public class ReadyPanelChina : ReadyPanel
 		if( TutorialManager.Instance().InTutorial(TutorialStage.Departure) )
 			TutorialManager.Instance().curTutorial.NextStage();
 		
-		InputManager.Instance().AddBackFunction( new CallableAction(_rpc.HideMenu) );
+		InputManager.Instance().AddBackFunction( new CallableAction(HideMenu) );
 		
 		UpdateMissionText();
 		
@@ -155,7 +153,6 @@ public class ReadyPanelChina : ReadyPanel
 	
 	protected override void GoToGame ()
 	{
-        ReadyPanelChina _rpc = this;
         base.GoToGame ();		
 		AudioManager am = AudioManager.Instance();
 		WeaponManager wm = WeaponManager.Instance();
@@ -169,7 +166,7 @@ public class ReadyPanelChina : ReadyPanel
 			return;
 		}
 		
-		_rpc.UpdateLevel();
+		UpdateLevel();
 		
 		EnemyManager em = EnemyManager.Instance();
 		em.SetupCurLevel( curLevel );

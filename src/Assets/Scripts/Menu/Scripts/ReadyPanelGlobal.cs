@@ -20,7 +20,6 @@ public class ReadyPanelGlobal : ReadyPanel
 	
 	public override void ShowMenu ()
 	{
-	    ReadyPanelGlobal _rpg = this;
         base.ShowMenu ();
 		
 		EnemyManager em = EnemyManager.Instance();
@@ -30,7 +29,7 @@ public class ReadyPanelGlobal : ReadyPanel
 		
 		gameObject.SetActive(true);
 
-		_rpg.ShowReadyPanel();
+		ShowReadyPanel();
 		curLevel = em.levels[Database.Instance().GetCurStageIndex()];
 		MissionManager.Instance().LoadMission(curLevel);
 		gm.SetupLevel( curLevel );
@@ -42,7 +41,7 @@ public class ReadyPanelGlobal : ReadyPanel
 		if( TutorialManager.Instance().InTutorial(TutorialStage.UnlockEndless) )
 			TutorialManager.Instance().curTutorial.NextStage();
 		
-		InputManager.Instance().AddBackFunction( new CallableAction(_rpg.HideMenu) );
+		InputManager.Instance().AddBackFunction( new CallableAction(HideMenu) );
 		
 		UpdateMissionText();
 		
