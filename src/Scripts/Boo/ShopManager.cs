@@ -450,7 +450,7 @@ public class ShopManager : UnityEngine.MonoBehaviour
 							if (_autoRetry)
 							{
 								UnityEngine.Debug.Log((System.Object)"AutoRetry");
-								((UnityEngine.Component)this).gameObject.SendMessage("AutoRetryValidate", (object)_transaction);
+								gameObject.SendMessage("AutoRetryValidate", _transaction);
 							}
 							UnityEngine.Debug.Log((System.Object)string.Format("result: {0} FAILD", _transaction.dealID));
 							Database.Instance().Save();

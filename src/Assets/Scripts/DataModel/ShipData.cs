@@ -75,11 +75,11 @@ public class ShipData {
 	}
 	
 	public virtual int GetLevel(){
-		return (Int32)(int.Parse(level));
+		return int.Parse(level);
 	}
 	
 	public virtual int GetMaxLevel(){
-		return (Int32)(levelupCost.Length);
+		return levelupCost.Length;
 	}
 	
 	public virtual LevelupCost GetLevelupCost(){
@@ -155,7 +155,7 @@ public class ShipData {
 		}
 		
 		
-		return (Int32)(hp);
+		return hp;
 	}
 	
 	public virtual int GetDamageByLevel( int _level  ){
@@ -166,16 +166,14 @@ public class ShipData {
 		for(i=0; i<_level;i+=1){
 			dm += GetLevelupShip(i).levelDamage;
 		}
-		return (Int32)(dm);
+		return dm;
 	}
 	public virtual int GetDamage(){
-		int tempDamage = GetDamageByLevel(GetLevel());
-		
-		return (Int32)(tempDamage);
+		return GetDamageByLevel(GetLevel());
 	}
 	
 	public virtual int GetHP(){
-		return (Int32)(GetHPByLevel(GetLevel()));
+		return GetHPByLevel(GetLevel());
 	}
 	
 	public virtual int GetCapacity(){
@@ -187,7 +185,7 @@ public class ShipData {
 			cp += GetLevelupShip(i).levelCapacity;
 		}
 		
-		return (Int32)(cp);
+		return cp;
 	}
 	
 	
@@ -225,7 +223,7 @@ public class ShipData {
 				}
 			}
 		}
-		return (Int32)(num);
+		return num;
 	}
 	
 	public virtual int GetTotalSubShipNum( SubshipType _subShipType  ){
@@ -237,7 +235,7 @@ public class ShipData {
 				num += 1;
 			}
 		}
-		return (Int32)(num);
+		return num;
 	}
 	
 	public virtual bool CatInSubship( WeaponType _weapon  ){

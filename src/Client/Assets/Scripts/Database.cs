@@ -180,7 +180,7 @@
 		}
 		
 		public virtual int GetStamina(){
-			return (Int32)(stamina ^ mask);
+			return stamina ^ mask;
 		}
 	
 		public virtual void SetStamina(int _stamina){
@@ -192,7 +192,7 @@
 		}
 	
 		public virtual int GetLevelExp(){
-			return (Int32)(levelExp ^ mask);
+			return levelExp ^ mask;
 		}
 	
 		public virtual void SetLevelExp(int _levelExp){
@@ -208,7 +208,7 @@
 		}
 		
 		public virtual int GetLevel(){
-			return (Int32)(level ^ mask);
+			return level ^ mask;
 		}
 		
 		public virtual void AddLevel( int _level  ){
@@ -220,7 +220,7 @@
 		}
 	
 		public virtual int GetDistance(){
-			return (Int32)(distance ^ mask);
+			return distance ^ mask;
 		}
 		
 		public virtual void SetCoins( int _coins  ){
@@ -235,11 +235,11 @@
 		
 		
 		public virtual int GetCoins(){
-			return (Int32)(coins ^ mask);
+			return coins ^ mask;
 		}
 		
 		public virtual int GetFish(){
-			return (Int32)(fish ^ mask);
+			return fish ^ mask;
 		}
 		
 		public virtual void AddDistance( int _distance  ){

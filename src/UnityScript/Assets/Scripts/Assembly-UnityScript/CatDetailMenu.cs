@@ -94,7 +94,7 @@ public class CatDetailMenu : GameMenu {
 				"Item",
 				"FeedCat"
 			});
-			if (((UnityEngine.Object)DataAnalytics.Instance() != (UnityEngine.Object)null))
+			if ((DataAnalytics.Instance() != null))
 			{
 				DataAnalytics instance2 = DataAnalytics.Instance();
 				Boo.Lang.Hash hash = new Boo.Lang.Hash();
@@ -290,7 +290,7 @@ public class CatDetailMenu : GameMenu {
 				"Level",
 				weaponManager.weapons[(int)weapon].GetLevel()
 			});
-			if ((UnityEngine.Object)DataAnalytics.Instance() != (UnityEngine.Object)null)
+			if (DataAnalytics.Instance() != null)
 			{
 				DataAnalytics instance4 = DataAnalytics.Instance();
 				Boo.Lang.Hash hash = new Boo.Lang.Hash();

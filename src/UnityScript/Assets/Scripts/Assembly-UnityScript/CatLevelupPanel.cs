@@ -19,13 +19,13 @@ public class CatLevelupPanel : BasePanel {
 
 	public virtual void ShowCat(WeaponType _weapon, int _levelAdd)
 	{
-		((UnityEngine.Component)this).gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		anim.Play("UpgradePanel");
-		if ((UnityEngine.Object)bgFade != (UnityEngine.Object)null)
+		if (bgFade != null)
 		{
 			bgFade.Hide();
 		}
-		bgFade = CameraController.Instance().ShowFade(((UnityEngine.Component)this).transform.position.z + 5f);
+		bgFade = CameraController.Instance().ShowFade(transform.position.z + 5f);
 		InputManager.Instance().AddBackFunction(new CallableAction(((CatLevelupPanel)this).HideMenu));
 		string text = string.Empty;
 		int i;
@@ -37,9 +37,9 @@ public class CatLevelupPanel : BasePanel {
 			}
 		}
 		tDescription.text = text;
-		if ((UnityEngine.Object)preview != (UnityEngine.Object)null)
+		if (preview != null)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)preview.gameObject);
+			UnityEngine.Object.Destroy(preview.gameObject);
 		}
 		WeaponManager weaponManager = WeaponManager.Instance();
 		int num = weaponManager.weapons[(int)_weapon].GetLevel() + _levelAdd;
@@ -52,8 +52,8 @@ public class CatLevelupPanel : BasePanel {
 			tLevel.text = string.Format("LV.{0}", num);
 		}
 		tLevel2.text = tLevel.text;
-		preview = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)weaponManager.weapons[(int)_weapon].GetPreview(), ((UnityEngine.Component)this).transform.position, UnityEngine.Quaternion.identity);
-		preview.transform.parent = ((UnityEngine.Component)this).transform;
+		preview = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(weaponManager.weapons[(int)_weapon].GetPreview(), transform.position, UnityEngine.Quaternion.identity);
+		preview.transform.parent = transform;
 		preview.transform.localPosition = new UnityEngine.Vector3(0f, 100f, -5f);
 		preview.transform.localScale = new UnityEngine.Vector3(1.5f, 1.5f, 1f);
 	}

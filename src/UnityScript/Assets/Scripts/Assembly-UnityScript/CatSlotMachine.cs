@@ -59,11 +59,11 @@ public class CatSlotMachine : MonoBehaviour {
 			((UnityEngine.Component)((UnityEngine.Component)timerBar).transform.parent).gameObject.SetActive(true);
 		}
 		int num = -100;
-		Vector3 localPosition = ((UnityEngine.Component)this).transform.parent.localPosition;
+		Vector3 localPosition = transform.parent.localPosition;
 		float z = localPosition.z = num;
 		Vector3 vector;
-		((UnityEngine.Component)this).transform.parent.localPosition = (vector = localPosition);
-		bgFade = CameraController.Instance().ShowFade(((UnityEngine.Component)this).transform.position.z + 5f);
+		transform.parent.localPosition = (vector = localPosition);
+		bgFade = CameraController.Instance().ShowFade(transform.position.z + 5f);
 		((UnityEngine.Component)tTip).gameObject.SetActive(true);
 		tTip.text = Language.Get("SlotCatTip", "Tip");
 	}
@@ -72,10 +72,10 @@ public class CatSlotMachine : MonoBehaviour {
 	{
 		MenuSystem.Instance().catSlotMenu.GetCat();
 		int num = 0;
-		Vector3 localPosition = ((UnityEngine.Component)this).transform.parent.localPosition;
+		Vector3 localPosition = transform.parent.localPosition;
 		float z = localPosition.z = num;
 		Vector3 vector;
-		((UnityEngine.Component)this).transform.parent.localPosition = (vector = localPosition);
+		transform.parent.localPosition = (vector = localPosition);
 	}
 
 	public virtual void AddCount()
@@ -114,16 +114,16 @@ public class CatSlotMachine : MonoBehaviour {
 	{
 		AddCount();
 		int num = 1;
-		Vector3 localScale = ((UnityEngine.Component)this).transform.parent.localScale;
+		Vector3 localScale = transform.parent.localScale;
 		float x = localScale.x = num;
 		Vector3 vector;
-		((UnityEngine.Component)this).transform.parent.localScale = (vector = localScale);
+		transform.parent.localScale = (vector = localScale);
 		catHead.SetFrame("CatSlotMachine", 0);
 		stage = 1;
 		if (slotType == 0 && count >= distCount)
 		{
 			stage = 4;
-			((UnityEngine.Component)this).gameObject.animation.Play("CatSlotMachineUp");
+			gameObject.animation.Play("CatSlotMachineUp");
 			((UnityEngine.Component)tTip).gameObject.SetActive(false);
 		}
 	}
@@ -131,13 +131,13 @@ public class CatSlotMachine : MonoBehaviour {
 	public virtual void Drop()
 	{
 		stage = 0;
-		((UnityEngine.Component)this).gameObject.animation.Play("CatSlotMachineDrop");
+		gameObject.animation.Play("CatSlotMachineDrop");
 		int num = 0;
-		Vector3 localPosition = ((UnityEngine.Component)this).transform.parent.localPosition;
+		Vector3 localPosition = transform.parent.localPosition;
 		float z = localPosition.z = num;
 		Vector3 vector;
-		((UnityEngine.Component)this).transform.parent.localPosition = (vector = localPosition);
-		if ((UnityEngine.Object)bgFade != (UnityEngine.Object)null)
+		transform.parent.localPosition = (vector = localPosition);
+		if (bgFade != null)
 		{
 			bgFade.Hide();
 		}
@@ -169,18 +169,18 @@ public class CatSlotMachine : MonoBehaviour {
 					if (!(num2 <= 0f))
 					{
 						int num3 = 1;
-						Vector3 localScale = ((UnityEngine.Component)this).transform.parent.localScale;
+						Vector3 localScale = transform.parent.localScale;
 						float x = localScale.x = num3;
 						Vector3 vector2;
-						((UnityEngine.Component)this).transform.parent.localScale = (vector2 = localScale);
+						transform.parent.localScale = (vector2 = localScale);
 					}
 					else
 					{
 						int num4 = -1;
-						Vector3 localScale2 = ((UnityEngine.Component)this).transform.parent.localScale;
+						Vector3 localScale2 = transform.parent.localScale;
 						float x2 = localScale2.x = num4;
 						Vector3 vector3;
-						((UnityEngine.Component)this).transform.parent.localScale = (vector3 = localScale2);
+						transform.parent.localScale = (vector3 = localScale2);
 					}
 					stage = 1;
 					if (!(Mathf.Abs(num2) <= 10000f))
@@ -195,8 +195,8 @@ public class CatSlotMachine : MonoBehaviour {
 						am.PlaySFX(normalClip);
 						am.PlaySFX(am.catAngry[2]);
 					}
-					((UnityEngine.Component)this).gameObject.animation.Stop();
-					((UnityEngine.Component)this).gameObject.animation.Play("CatSlotMachine1");
+					gameObject.animation.Stop();
+					gameObject.animation.Play("CatSlotMachine1");
 				}
 				else
 				{
@@ -217,11 +217,11 @@ public class CatSlotMachine : MonoBehaviour {
 				catHead.SetFrame("CatSlotMachine", 0);
 				stage = 4;
 				int num5 = 1;
-				Vector3 localScale3 = ((UnityEngine.Component)this).transform.parent.localScale;
+				Vector3 localScale3 = transform.parent.localScale;
 				float x3 = localScale3.x = num5;
 				Vector3 vector4;
-				((UnityEngine.Component)this).transform.parent.localScale = (vector4 = localScale3);
-				((UnityEngine.Component)this).gameObject.animation.Play("CatSlotMachineUp");
+				transform.parent.localScale = (vector4 = localScale3);
+				gameObject.animation.Play("CatSlotMachineUp");
 				((UnityEngine.Component)tTip).gameObject.SetActive(false);
 			}
 		}
