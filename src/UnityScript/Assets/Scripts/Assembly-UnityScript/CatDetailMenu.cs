@@ -61,7 +61,7 @@ public class CatDetailMenu : GameMenu {
 	{
 		feedBtn.releaseFunc = new CallableAction(SlotFood);
 		feedEmptyBtn.releaseFunc = new CallableAction(ShowFeedUnlock);
-		((UnityEngine.Component)freeUpgradeBtn).gameObject.SetActive(false);
+		freeUpgradeBtn.gameObject.SetActive(false);
 		freeUpgradeBtn.releaseFunc = new CallableAction(FreeUpgradeWithVideo);
 	}
 
@@ -171,22 +171,22 @@ public class CatDetailMenu : GameMenu {
 	public virtual void ShowFreeButton()
 	{
 		Database instance = Database.Instance();
-		((UnityEngine.Component)freeUpgradeBtn).gameObject.SetActive(true);
+		freeUpgradeBtn.gameObject.SetActive(true);
 		freeUpgradeBtn.releaseFunc = new CallableAction(FreeUpgradeWithVideo);
-		((exSpriteBorder)((UnityEngine.Component)freeUpgradeBtn).GetComponent(typeof(exSpriteBorder))).SetBorder(instance.blueBorder.guiBorder, instance.blueBorder.atlas, instance.blueBorder.index);
+		((exSpriteBorder)freeUpgradeBtn.GetComponent(typeof(exSpriteBorder))).SetBorder(instance.blueBorder.guiBorder, instance.blueBorder.atlas, instance.blueBorder.index);
 	}
 
 	public virtual void HideFreeButton()
 	{
-		((UnityEngine.Component)freeUpgradeBtn).gameObject.SetActive(false);
+		freeUpgradeBtn.gameObject.SetActive(false);
 	}
 
 	public virtual void GrayFreeButton()
 	{
 		Database instance = Database.Instance();
-		((UnityEngine.Component)freeUpgradeBtn).gameObject.SetActive(true);
+		freeUpgradeBtn.gameObject.SetActive(true);
 		freeUpgradeBtn.releaseFunc = new CallableAction(NoVideo);
-		((exSpriteBorder)((UnityEngine.Component)freeUpgradeBtn).GetComponent(typeof(exSpriteBorder))).SetBorder(instance.grayBorder.guiBorder, instance.grayBorder.atlas, instance.grayBorder.index);
+		((exSpriteBorder)freeUpgradeBtn.GetComponent(typeof(exSpriteBorder))).SetBorder(instance.grayBorder.guiBorder, instance.grayBorder.atlas, instance.grayBorder.index);
 	}
 
 	public virtual void NoVideo()
@@ -411,17 +411,17 @@ public class CatDetailMenu : GameMenu {
 		if (weaponManager.weapons[(int)weapon].GetLevel() == weaponManager.catMaxLevel)
 		{
 			textLevel.text = "LV.MAX";
-			((UnityEngine.Component)textCoins).gameObject.SetActive(false);
-			((UnityEngine.Component)textFish).gameObject.SetActive(false);
+			textCoins.gameObject.SetActive(false);
+			textFish.gameObject.SetActive(false);
 			upgradeBtn.SetEnabled(false);
 			upgradeFX.SetActive(false);
 			evolveFX.SetActive(false);
 			bUpgrade.SetBorder(instance.grayBorder.guiBorder, instance.grayBorder.atlas, instance.grayBorder.index);
-			((UnityEngine.Component)bUpgrade).gameObject.SetActive(false);
+			bUpgrade.gameObject.SetActive(false);
 		}
 		else
 		{
-			((UnityEngine.Component)bUpgrade).gameObject.SetActive(true);
+			bUpgrade.gameObject.SetActive(true);
 			textLevel.text = string.Format("LV.{0}", weaponManager.weapons[(int)weapon].GetLevel() + 1);
 			textCoins.text = weaponManager.weapons[(int)weapon].GetLevelupCost().coins.ToString("n0");
 			textFish.text = weaponManager.weapons[(int)weapon].GetLevelupCost().fish.ToString();
@@ -447,21 +447,21 @@ public class CatDetailMenu : GameMenu {
 			}
 			if (weaponManager.weapons[(int)weapon].GetLevelupCost().coins == 0)
 			{
-				((UnityEngine.Component)textFree).gameObject.SetActive(false);
-				((UnityEngine.Component)textCoins).gameObject.SetActive(false);
-				((UnityEngine.Component)textFish).gameObject.SetActive(true);
+				textFree.gameObject.SetActive(false);
+				textCoins.gameObject.SetActive(false);
+				textFish.gameObject.SetActive(true);
 			}
 			if (weaponManager.weapons[(int)weapon].GetLevelupCost().fish == 0)
 			{
-				((UnityEngine.Component)textFree).gameObject.SetActive(false);
-				((UnityEngine.Component)textCoins).gameObject.SetActive(true);
-				((UnityEngine.Component)textFish).gameObject.SetActive(false);
+				textFree.gameObject.SetActive(false);
+				textCoins.gameObject.SetActive(true);
+				textFish.gameObject.SetActive(false);
 			}
 			if (weaponManager.weapons[(int)weapon].GetLevelupCost().coins == 0 && weaponManager.weapons[(int)weapon].GetLevelupCost().fish == 0)
 			{
-				((UnityEngine.Component)textCoins).gameObject.SetActive(false);
-				((UnityEngine.Component)textFish).gameObject.SetActive(false);
-				((UnityEngine.Component)textFree).gameObject.SetActive(true);
+				textCoins.gameObject.SetActive(false);
+				textFish.gameObject.SetActive(false);
+				textFree.gameObject.SetActive(true);
 			}
 			upgradeBtn.SetEnabled(true);
 		}
@@ -479,15 +479,15 @@ public class CatDetailMenu : GameMenu {
 	{
 		WeaponManager weaponManager = WeaponManager.Instance();
 		moodPoint.SetValue(weaponManager.weapons[(int)weapon].moodPoint);
-		((UnityEngine.Component)face).animation.Play("catfacehappy");
+		face.animation.Play("catfacehappy");
 		if (WeaponManager.Instance().catsMoodOn)
 		{
-			((UnityEngine.Component)face).gameObject.SetActive(true);
+			face.gameObject.SetActive(true);
 			face.SetFrame("CatFace", WeaponManager.Instance().weapons[(int)weapon].mood);
 		}
 		else
 		{
-			((UnityEngine.Component)face).gameObject.SetActive(false);
+			face.gameObject.SetActive(false);
 		}
 	}
 }

@@ -56,15 +56,14 @@ public class CatSlotMachine : MonoBehaviour {
 		{
 			duration = 10f;
 			distCount = 10;
-			((UnityEngine.Component)((UnityEngine.Component)timerBar).transform.parent).gameObject.SetActive(true);
+			timerBar.transform.parent.gameObject.SetActive(true);
 		}
 		int num = -100;
 		Vector3 localPosition = transform.parent.localPosition;
-		float z = localPosition.z = num;
-		Vector3 vector;
-		transform.parent.localPosition = (vector = localPosition);
+		localPosition.z = num;
+		transform.parent.localPosition = localPosition;
 		bgFade = CameraController.Instance().ShowFade(transform.position.z + 5f);
-		((UnityEngine.Component)tTip).gameObject.SetActive(true);
+		tTip.gameObject.SetActive(true);
 		tTip.text = Language.Get("SlotCatTip", "Tip");
 	}
 
@@ -73,9 +72,8 @@ public class CatSlotMachine : MonoBehaviour {
 		MenuSystem.Instance().catSlotMenu.GetCat();
 		int num = 0;
 		Vector3 localPosition = transform.parent.localPosition;
-		float z = localPosition.z = num;
-		Vector3 vector;
-		transform.parent.localPosition = (vector = localPosition);
+		localPosition.z = num;
+		transform.parent.localPosition = localPosition;
 	}
 
 	public virtual void AddCount()
@@ -83,12 +81,11 @@ public class CatSlotMachine : MonoBehaviour {
 		count++;
 		tHit.text = string.Format("HIT x{0}", count);
 		int num = 1200;
-		Vector3 localPosition = ((UnityEngine.Component)tHit).transform.localPosition;
-		float x = localPosition.x = num;
-		Vector3 vector;
-		((UnityEngine.Component)tHit).transform.localPosition = (vector = localPosition);
-		iTween.Stop(((UnityEngine.Component)tHit).gameObject);
-		iTween.MoveTo(((UnityEngine.Component)tHit).gameObject, iTween.Hash(new object[6]
+		Vector3 localPosition = tHit.transform.localPosition;
+		localPosition.x = num;
+		tHit.transform.localPosition = localPosition;
+		iTween.Stop(tHit.gameObject);
+		iTween.MoveTo(tHit.gameObject, iTween.Hash(new object[6]
 		{
 			"islocal",
 			true,
@@ -97,7 +94,7 @@ public class CatSlotMachine : MonoBehaviour {
 			"x",
 			400
 		}));
-		iTween.MoveTo(((UnityEngine.Component)tHit).gameObject, iTween.Hash(new object[8]
+		iTween.MoveTo(tHit.gameObject, iTween.Hash(new object[8]
 		{
 			"islocal",
 			true,
@@ -115,16 +112,15 @@ public class CatSlotMachine : MonoBehaviour {
 		AddCount();
 		int num = 1;
 		Vector3 localScale = transform.parent.localScale;
-		float x = localScale.x = num;
-		Vector3 vector;
-		transform.parent.localScale = (vector = localScale);
+		localScale.x = num;
+		transform.parent.localScale = localScale;
 		catHead.SetFrame("CatSlotMachine", 0);
 		stage = 1;
 		if (slotType == 0 && count >= distCount)
 		{
 			stage = 4;
 			gameObject.animation.Play("CatSlotMachineUp");
-			((UnityEngine.Component)tTip).gameObject.SetActive(false);
+			tTip.gameObject.SetActive(false);
 		}
 	}
 
@@ -134,9 +130,8 @@ public class CatSlotMachine : MonoBehaviour {
 		gameObject.animation.Play("CatSlotMachineDrop");
 		int num = 0;
 		Vector3 localPosition = transform.parent.localPosition;
-		float z = localPosition.z = num;
-		Vector3 vector;
-		transform.parent.localPosition = (vector = localPosition);
+		localPosition.z = num;
+		transform.parent.localPosition = localPosition;
 		if (bgFade != null)
 		{
 			bgFade.Hide();
@@ -170,17 +165,15 @@ public class CatSlotMachine : MonoBehaviour {
 					{
 						int num3 = 1;
 						Vector3 localScale = transform.parent.localScale;
-						float x = localScale.x = num3;
-						Vector3 vector2;
-						transform.parent.localScale = (vector2 = localScale);
+						localScale.x = num3;
+						transform.parent.localScale = localScale;
 					}
 					else
 					{
 						int num4 = -1;
 						Vector3 localScale2 = transform.parent.localScale;
-						float x2 = localScale2.x = num4;
-						Vector3 vector3;
-						transform.parent.localScale = (vector3 = localScale2);
+						localScale2.x = num4;
+						transform.parent.localScale = localScale2;
 					}
 					stage = 1;
 					if (!(Mathf.Abs(num2) <= 10000f))
@@ -213,16 +206,15 @@ public class CatSlotMachine : MonoBehaviour {
 			}
 			else
 			{
-				((UnityEngine.Component)((UnityEngine.Component)timerBar).transform.parent).gameObject.SetActive(false);
+				timerBar.transform.parent.gameObject.SetActive(false);
 				catHead.SetFrame("CatSlotMachine", 0);
 				stage = 4;
 				int num5 = 1;
 				Vector3 localScale3 = transform.parent.localScale;
-				float x3 = localScale3.x = num5;
-				Vector3 vector4;
-				transform.parent.localScale = (vector4 = localScale3);
+				localScale3.x = num5;
+				transform.parent.localScale = localScale3;
 				gameObject.animation.Play("CatSlotMachineUp");
-				((UnityEngine.Component)tTip).gameObject.SetActive(false);
+				tTip.gameObject.SetActive(false);
 			}
 		}
 	}
