@@ -79,11 +79,11 @@ public class CountDownMenu : BasePanel {
 			catUpgradeBtn.gameObject.SetActive(false);
 		}
 		
-		int num		= PresentManager.Instance().GetPresentGotNum();
+		int presentCount		= PresentManager.Instance().GetPresentGotNum();
 		
-		presentBtnNum.ShowWithNum(num);
+		presentBtnNum.ShowWithNum(presentCount);
 		if (PresentManager.Instance().ShowInResult) {
-			if (num == 0) {
+			if (presentCount == 0) {
 				presentBtn.gameObject.SetActive(false);
 			} else {
 				presentBtn.gameObject.SetActive(true);

@@ -176,10 +176,10 @@ public class InGameUI : MonoBehaviour {
 	
 	void SetChestNum()
 	{
-		int num		= ChestManager.Instance().GetLength();
+		int chestCount		= ChestManager.Instance().GetLength();
 		if(chestGameObject != null)
 			Destroy(chestGameObject);
-		if(num == 0)
+		if(chestCount == 0)
 		{
 			chestNumText.gameObject.SetActive(false);
 		}
@@ -187,7 +187,7 @@ public class InGameUI : MonoBehaviour {
 		{
 			iTween.PunchScale(chestNumText.gameObject, new Vector3(1.1f, 1.1f, 1f), 1f);
 			chestNumText.gameObject.SetActive(true);
-			chestNumText.text	= "x" + num.ToString();
+			chestNumText.text	= "x" + chestCount.ToString();
 		}
 	}
 	

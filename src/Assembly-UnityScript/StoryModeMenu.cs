@@ -108,7 +108,7 @@ public class StoryModeMenu : GameMenu
     private void Init()
     {
         EnemyManager enemyManager = EnemyManager.Instance();
-        int num = 0;
+        int levelIndex = 0;
         leftBtn.releaseFunc = new CallableAction(Left);
         rightBtn.releaseFunc = new CallableAction(Right);
         backBtn.releaseFunc = new CallableAction(SlideToReadyMenu);
@@ -116,22 +116,22 @@ public class StoryModeMenu : GameMenu
         Level level = null;
         int missionCompleteNum = 0;
         latestLevel = 0;
-        num = 0;
-        while (num < levelPoints.Length)
+        levelIndex = 0;
+        while (levelIndex < levelPoints.Length)
         {
-            if (num > latestLevel && enemyManager.GetStoryLevelUnlocked(num))
+            if (levelIndex > latestLevel && enemyManager.GetStoryLevelUnlocked(levelIndex))
             {
-                latestLevel = num;
+                latestLevel = levelIndex;
             }
-            num = ++num;
+            levelIndex = ++levelIndex;
         }
-        num = 0;
-        while (num < levelPoints.Length)
+        levelIndex = 0;
+        while (levelIndex < levelPoints.Length)
         {
-            level = enemyManager.GetStoryLevel(num);
+            level = enemyManager.GetStoryLevel(levelIndex);
             missionCompleteNum = level.GetMissionCompleteNum();
-            SetLevelPoint(num, levelPoints[num], enemyManager.GetStoryLevelUnlocked(num), level);
-            num = ++num;
+            SetLevelPoint(levelIndex, levelPoints[levelIndex], enemyManager.GetStoryLevelUnlocked(levelIndex), level);
+            levelIndex = ++levelIndex;
         }
         index = EnemyManager.Instance().GetCurLevelChapter();
         if (index == (-1))
@@ -146,18 +146,18 @@ public class StoryModeMenu : GameMenu
         {
             index = 0;
         }
-        num = 0;
-        while (num < levelStatus.Length)
+        levelIndex = 0;
+        while (levelIndex < levelStatus.Length)
         {
-            levelStatus[num] = enemyManager.GetStoryLevelUnlocked(num);
-            num = ++num;
+            levelStatus[levelIndex] = enemyManager.GetStoryLevelUnlocked(levelIndex);
+            levelIndex = ++levelIndex;
         }
-        num = 0;
-        while (num < endlessLevelPoints.Length)
+        levelIndex = 0;
+        while (levelIndex < endlessLevelPoints.Length)
         {
-            level = enemyManager.GetEndlessLevel(num);
-            SetEndlessLevelPoint(endlessLevelPoints[num], enemyManager.GetStoryLevelFinished((((num + 1) * LEVEL_NUM) - 1)), num);
-            num = ++num;
+            level = enemyManager.GetEndlessLevel(levelIndex);
+            SetEndlessLevelPoint(endlessLevelPoints[levelIndex], enemyManager.GetStoryLevelFinished((((levelIndex + 1) * LEVEL_NUM) - 1)), levelIndex);
+            levelIndex = ++levelIndex;
         }
         RefreshMenu();
         UpdateIndex();
@@ -218,29 +218,29 @@ public class StoryModeMenu : GameMenu
     private void SetLevelPoint(int _levelIndex, LevelPoint _levelPoint, bool _active, Level _level)
     {
         MenuSpriteManager menuSpriteManager = MenuSpriteManager.Instance();
-        int num = 0;
+        int idx = 0;
         if (_active)
         {
             _levelPoint.btn.releaseFunc = GetStoryReadyPanelFunc(_level);
-            num = 0;
-            while (num < _levelPoint.stars.Length)
+            idx = 0;
+            while (idx < _levelPoint.stars.Length)
             {
-                _levelPoint.stars[num].gameObject.SetActive(true);
-                if (_level.missionList[num].IsClear())
+                _levelPoint.stars[idx].gameObject.SetActive(true);
+                if (_level.missionList[idx].IsClear())
                 {
-                    menuSpriteManager.SetSprite(_levelPoint.stars[num], "Level_Star_2");
+                    menuSpriteManager.SetSprite(_levelPoint.stars[idx], "Level_Star_2");
                 }
                 else
                 {
-                    menuSpriteManager.SetSprite(_levelPoint.stars[num], "Level_Star_1");
+                    menuSpriteManager.SetSprite(_levelPoint.stars[idx], "Level_Star_1");
                 }
-                num = ++num;
+                idx = ++idx;
             }
-            num = 0;
-            while (num < _levelPoint.linePoint.Length)
+            idx = 0;
+            while (idx < _levelPoint.linePoint.Length)
             {
-                _levelPoint.linePoint[num].color = COLOR_CYAN;
-                num = ++num;
+                _levelPoint.linePoint[idx].color = COLOR_CYAN;
+                idx = ++idx;
             }
             if (_levelIndex == latestLevel)
             {
@@ -258,17 +258,17 @@ public class StoryModeMenu : GameMenu
         else
         {
             _levelPoint.btn.releaseFunc = null;
-            num = 0;
-            while (num < _levelPoint.stars.Length)
+            idx = 0;
+            while (idx < _levelPoint.stars.Length)
             {
-                _levelPoint.stars[num].gameObject.SetActive(false);
-                num = ++num;
+                _levelPoint.stars[idx].gameObject.SetActive(false);
+                idx = ++idx;
             }
-            num = 0;
-            while (num < _levelPoint.linePoint.Length)
+            idx = 0;
+            while (idx < _levelPoint.linePoint.Length)
             {
-                _levelPoint.linePoint[num].color = COLOR_GRAY;
-                num = ++num;
+                _levelPoint.linePoint[idx].color = COLOR_GRAY;
+                idx = ++idx;
             }
             menuSpriteManager.SetSprite(_levelPoint.point, "Level_Point_1");
             _levelPoint.levelNum.topColor = COLOR_GRAY;

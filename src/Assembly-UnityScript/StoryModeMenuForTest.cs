@@ -93,13 +93,13 @@ public class StoryModeMenuForTest : BasePanel
     {
         Database database = Database.Instance();
         WeaponManager weaponManager = WeaponManager.Instance();
-        int num = 0;
-        num = 0;
-        while (num < weaponManager.weapons.Length)
+        int weaponIndex = 0;
+        weaponIndex = 0;
+        while (weaponIndex < weaponManager.weapons.Length)
         {
-            weaponManager.weapons[num].itemState = ItemState.Bought;
-            weaponManager.weapons[num].SetLevel(0);
-            num = ++num;
+            weaponManager.weapons[weaponIndex].itemState = ItemState.Bought;
+            weaponManager.weapons[weaponIndex].SetLevel(0);
+            weaponIndex = ++weaponIndex;
         }
         database.ships[0].SetLevel(0);
         database.ships[0].itemState = ItemState.Bought;

@@ -77,10 +77,10 @@ public class StoryModeReadyPanel : BasePanel
             return;
         }
         gameObject.SetActive(true);
-        float num = PANEL_ORIG_POSITION;
-        Vector3 vector = transform.localPosition;
-        vector.y = num;
-        transform.localPosition = vector;
+        float originY = PANEL_ORIG_POSITION;
+        Vector3 localPos = transform.localPosition;
+        localPos.y = originY;
+        transform.localPosition = localPos;
         am.PlaySound(am.menuPull);
         if (bgFade != null)
         {
@@ -127,10 +127,10 @@ public class StoryModeReadyPanel : BasePanel
 
     public virtual void HideImmediately()
     {
-        int num = 1200;
-        Vector3 vector = transform.localPosition;
-        vector.y = num;
-        transform.localPosition = vector;
+        int hiddenY = 1200;
+        Vector3 localPos = transform.localPosition;
+        localPos.y = hiddenY;
+        transform.localPosition = localPos;
         if (bgFade != null)
         {
             bgFade.Hide();
@@ -184,20 +184,20 @@ public class StoryModeReadyPanel : BasePanel
         bgPreview.transform.parent = bgTransform;
         bgPreview.transform.localPosition = Vector3.zero;
         MenuSpriteManager menuSpriteManager = MenuSpriteManager.Instance();
-        int num = 0;
-        num = 0;
-        while (num < stars.Length)
+        int index = 0;
+        index = 0;
+        while (index < stars.Length)
         {
-            stars[num].gameObject.SetActive(true);
-            if (curLevel.missionList[num].IsClear())
+            stars[index].gameObject.SetActive(true);
+            if (curLevel.missionList[index].IsClear())
             {
-                menuSpriteManager.SetSprite(stars[num], "Level_Star_4");
+                menuSpriteManager.SetSprite(stars[index], "Level_Star_4");
             }
             else
             {
-                menuSpriteManager.SetSprite(stars[num], "Level_Star_3");
+                menuSpriteManager.SetSprite(stars[index], "Level_Star_3");
             }
-            num = ++num;
+            index = ++index;
         }
         ItemData itemData = null;
         if (curLevel.rewards.Length == 0)
@@ -207,31 +207,31 @@ public class StoryModeReadyPanel : BasePanel
         else
         {
             rewardGameObject.SetActive(true);
-            num = 0;
-            while (num < 2)
+            index = 0;
+            while (index < 2)
             {
-                if (num < curLevel.rewards.Length)
+                if (index < curLevel.rewards.Length)
                 {
-                    itemData = database.GetItemData(curLevel.rewards[num].itemID);
-                    rewardItemSlots[num].gameObject.SetActive(true);
-                    rewardItemSlots[num].icon.SetSprite(itemData.graphics.atlas, itemData.graphics.index, true);
-                    rewardItemSlots[num].btn.releaseFunc = ShowFloatingWindowFunction(string.Format("{0}\n{1}", Language.Get(itemData.id, "Item"), Language.Get(itemData.id + "_Desc", "Item")), num);
+                    itemData = database.GetItemData(curLevel.rewards[index].itemID);
+                    rewardItemSlots[index].gameObject.SetActive(true);
+                    rewardItemSlots[index].icon.SetSprite(itemData.graphics.atlas, itemData.graphics.index, true);
+                    rewardItemSlots[index].btn.releaseFunc = ShowFloatingWindowFunction(string.Format("{0}\n{1}", Language.Get(itemData.id, "Item"), Language.Get(itemData.id + "_Desc", "Item")), index);
                 }
                 else
                 {
-                    rewardItemSlots[num].gameObject.SetActive(false);
+                    rewardItemSlots[index].gameObject.SetActive(false);
                 }
-                num = ++num;
+                index = ++index;
             }
         }
         missionBoard.gameObject.SetActive(true);
         missionBoard.UpdateMissionText();
-        float num2 = (-296f);
+        float rewardX = (-296f);
         shipSkillPurchaseBtn.SetActive(true);
-        float num3 = num2;
-        Vector3 vector = rewardGameObject.transform.localPosition;
-        vector.x = num3;
-        rewardGameObject.transform.localPosition = vector;
+        float newX = rewardX;
+        Vector3 rewardPos = rewardGameObject.transform.localPosition;
+        rewardPos.x = newX;
+        rewardGameObject.transform.localPosition = rewardPos;
     }
 
     private void ShowMissionPanel()
@@ -243,22 +243,22 @@ public class StoryModeReadyPanel : BasePanel
     private void RequestToBuyCannon()
     {
         ItemData itemData = Database.Instance().GetItemData(ITEM_ID);
-        int num = itemData.item.fish;
-        string text = Language.Get("BUY", "Menu");
-        string text2 = string.Format(Language.Get("BuyShipSkill_2", "Menu"), num.ToString(), itemData.name);
-        MessageManager.Instance().AddMessage(text, text2, new CallableAction(BuyCannon));
+        int fishCost = itemData.item.fish;
+        string title = Language.Get("BUY", "Menu");
+        string content = string.Format(Language.Get("BuyShipSkill_2", "Menu"), fishCost.ToString(), itemData.name);
+        MessageManager.Instance().AddMessage(title, content, new CallableAction(BuyCannon));
     }
 
     private void BuyCannon()
     {
         ItemData itemData = Database.Instance().GetItemData(ITEM_ID);
-        int num = itemData.item.fish;
-        if (Database.Instance().player.GetFish() < num)
+        int fishCost = itemData.item.fish;
+        if (Database.Instance().player.GetFish() < fishCost)
         {
             MessageManager.Instance().AddMessage(Language.Get("Fail", "Menu"), Language.Get("UpsightNotEnoughFish", "Tip"));
             return;
         }
-        Database.Instance().AddFish(-num);
+        Database.Instance().AddFish(-fishCost);
         if (!RuntimeServices.EqualityOperator(itemData, null))
         {
             ItemManager.Instance().AddItemToBag(itemData.item);

@@ -77,17 +77,17 @@ public class EnemyMissile2 : Enemy
     {
         EnemyManager enemyManager = EnemyManager.Instance();
         Transform transform = base.transform;
-        Vector3 vector3 = transform.position + new Vector3(0, 0, UnityEngine.Random.Range(-1f, 1f));
-        float x = 100;
-        float single = 1f;
+        Vector3 spawnPos = transform.position + new Vector3(0, 0, UnityEngine.Random.Range(-1f, 1f));
+        float offset = 100;
+        float moveTime = 1f;
 
-        GameObject gameObject = enemyManager.GenerateEnemy(EnemyType.EnemyMSGun, vector3, EnemyPath.FleetPath2, 1f, 0f);
-        iTween.MoveTo(gameObject, iTween.Hash(new object[] { "easetype", iTween.EaseType.easeOutQuad, "position", gameObject.transform.localPosition + new Vector3(-x, x, UnityEngine.Random.Range(-1f, 1f)), "islocal", true, "time", single }));
-        GameObject gameObject2 = enemyManager.GenerateEnemy(EnemyType.EnemyMSGun, vector3, EnemyPath.FleetPath2, 1f, 0f);
-        iTween.MoveTo(gameObject2, iTween.Hash(new object[] { "easetype", iTween.EaseType.easeOutQuad, "position", gameObject2.transform.localPosition + new Vector3(x, x, UnityEngine.Random.Range(-1f, 1f)), "islocal", true, "time", single }));
-        GameObject gameObject3 = enemyManager.GenerateEnemy(EnemyType.EnemyMSGun, vector3, EnemyPath.FleetPath2, 1f, 0f);
-        iTween.MoveTo(gameObject3, iTween.Hash(new object[] { "easetype", iTween.EaseType.easeOutQuad, "position", gameObject3.transform.localPosition + new Vector3(x, -x, UnityEngine.Random.Range(-1f, 1f)), "islocal", true, "time", single }));
-        GameObject gameObject4 = enemyManager.GenerateEnemy(EnemyType.EnemyMSGun, vector3, EnemyPath.FleetPath2, 1f, 0f);
-        iTween.MoveTo(gameObject4, iTween.Hash(new object[] { "easetype", iTween.EaseType.easeOutQuad, "position", gameObject4.transform.localPosition + new Vector3(-x, -x, UnityEngine.Random.Range(-1f, 1f)), "islocal", true, "time", single }));
+        GameObject topLeft = enemyManager.GenerateEnemy(EnemyType.EnemyMSGun, spawnPos, EnemyPath.FleetPath2, 1f, 0f);
+        iTween.MoveTo(topLeft, iTween.Hash(new object[] { "easetype", iTween.EaseType.easeOutQuad, "position", topLeft.transform.localPosition + new Vector3(-offset, offset, UnityEngine.Random.Range(-1f, 1f)), "islocal", true, "time", moveTime }));
+        GameObject topRight = enemyManager.GenerateEnemy(EnemyType.EnemyMSGun, spawnPos, EnemyPath.FleetPath2, 1f, 0f);
+        iTween.MoveTo(topRight, iTween.Hash(new object[] { "easetype", iTween.EaseType.easeOutQuad, "position", topRight.transform.localPosition + new Vector3(offset, offset, UnityEngine.Random.Range(-1f, 1f)), "islocal", true, "time", moveTime }));
+        GameObject bottomRight = enemyManager.GenerateEnemy(EnemyType.EnemyMSGun, spawnPos, EnemyPath.FleetPath2, 1f, 0f);
+        iTween.MoveTo(bottomRight, iTween.Hash(new object[] { "easetype", iTween.EaseType.easeOutQuad, "position", bottomRight.transform.localPosition + new Vector3(offset, -offset, UnityEngine.Random.Range(-1f, 1f)), "islocal", true, "time", moveTime }));
+        GameObject bottomLeft = enemyManager.GenerateEnemy(EnemyType.EnemyMSGun, spawnPos, EnemyPath.FleetPath2, 1f, 0f);
+        iTween.MoveTo(bottomLeft, iTween.Hash(new object[] { "easetype", iTween.EaseType.easeOutQuad, "position", bottomLeft.transform.localPosition + new Vector3(-offset, -offset, UnityEngine.Random.Range(-1f, 1f)), "islocal", true, "time", moveTime }));
     }
 }

@@ -79,12 +79,12 @@ public class EnemyMissile3 : Enemy
         EnemyManager enemyManager = EnemyManager.Instance();
         Transform transform = base.transform;
         float x = 100;
-        float single = 1f;
+        float moveTime = 1f;
 
-        Vector3 vector3 = transform.position + new Vector3(0, 0, UnityEngine.Random.Range(-1f, 1f));
-		GameObject gameObject3 = enemyManager.GenerateEnemy(EnemyType.EnemyMissile2, vector3, EnemyPath.FleetPath2, 0, 0);
-        iTween.MoveTo(gameObject3, iTween.Hash(new object[] { "easetype", iTween.EaseType.easeOutQuad, "position", gameObject3.transform.localPosition + new Vector3(0, -x, UnityEngine.Random.Range(-1f, 1f)), "islocal", true, "time", single }));
-        GameObject gameObject6 = enemyManager.GenerateEnemy(EnemyType.EnemyMissile2, vector3, EnemyPath.FleetPath2, 0, 0);
-        iTween.MoveTo(gameObject6, iTween.Hash(new object[] { "easetype", iTween.EaseType.easeOutQuad, "position", gameObject6.transform.localPosition + new Vector3(0, x, UnityEngine.Random.Range(-1f, 1f)), "islocal", true, "time", single }));
+        Vector3 spawnPos = transform.position + new Vector3(0, 0, UnityEngine.Random.Range(-1f, 1f));
+		GameObject firstEnemy = enemyManager.GenerateEnemy(EnemyType.EnemyMissile2, spawnPos, EnemyPath.FleetPath2, 0, 0);
+        iTween.MoveTo(firstEnemy, iTween.Hash(new object[] { "easetype", iTween.EaseType.easeOutQuad, "position", firstEnemy.transform.localPosition + new Vector3(0, -x, UnityEngine.Random.Range(-1f, 1f)), "islocal", true, "time", moveTime }));
+        GameObject secondEnemy = enemyManager.GenerateEnemy(EnemyType.EnemyMissile2, spawnPos, EnemyPath.FleetPath2, 0, 0);
+        iTween.MoveTo(secondEnemy, iTween.Hash(new object[] { "easetype", iTween.EaseType.easeOutQuad, "position", secondEnemy.transform.localPosition + new Vector3(0, x, UnityEngine.Random.Range(-1f, 1f)), "islocal", true, "time", moveTime }));
     }
 }

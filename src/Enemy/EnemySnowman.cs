@@ -88,10 +88,10 @@ public class EnemySnowman : Enemy
                 this.man1.gameObject.SetActive(false);
                 this.man2.gameObject.SetActive(true);
                 this.man2.gameObject.animation.Play("EnemySnowman_Grow");
-                int num = 100;
-                Vector3 vector3 = this.bar.transform.parent.localPosition;
-                vector3.y = num;
-                this.bar.transform.parent.localPosition = vector3;
+                int barY = 100;
+                Vector3 barPos = this.bar.transform.parent.localPosition;
+                barPos.y = barY;
+                this.bar.transform.parent.localPosition = barPos;
                 this.collider.isTrigger = true;
             }
         }
@@ -137,12 +137,12 @@ public class EnemySnowman : Enemy
 	public virtual void SetTarget()
     {
         InputManager instance = InputManager.Instance();
-        int num = UnityEngine.Random.Range(0, (int)instance.equipSlots.Length);
-        if (instance.equipSlots[num] == null)
+        int slotIndex = UnityEngine.Random.Range(0, (int)instance.equipSlots.Length);
+        if (instance.equipSlots[slotIndex] == null)
         {
             return;
         }
-        this.target = instance.equipSlots[num].transform;
+        this.target = instance.equipSlots[slotIndex].transform;
         this.aim.SetActive(true);
         this.aim.transform.parent = this.target;
         this.aim.transform.localPosition = new Vector3(0, 0, -100);
@@ -180,14 +180,14 @@ public class EnemySnowman : Enemy
                         component.alive = false;
                         GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.mudPrefab, component.transform.position, Quaternion.identity);
                         gameObject.transform.parent = component.transform;
-                        Vector3 vector3 = gameObject.transform.localPosition;
-                        vector3.z = -0.1f;
-                        gameObject.transform.localPosition = vector3;
-                        vector3 = gameObject.transform.localPosition;
-                        vector3.y = -30;
-                        gameObject.transform.localPosition = vector3;
-                        EnemyMud component1 = (EnemyMud)gameObject.GetComponent(typeof(EnemyMud));
-                        component1.equipSlot = component;
+                        Vector3 mudPos = gameObject.transform.localPosition;
+                        mudPos.z = -0.1f;
+                        gameObject.transform.localPosition = mudPos;
+                        mudPos = gameObject.transform.localPosition;
+                        mudPos.y = -30;
+                        gameObject.transform.localPosition = mudPos;
+                        EnemyMud enemyMud = (EnemyMud)gameObject.GetComponent(typeof(EnemyMud));
+                        enemyMud.equipSlot = component;
                     }
                     else
                     {

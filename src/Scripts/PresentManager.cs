@@ -61,39 +61,39 @@ public class PresentManager : MonoBehaviour
 
 	public virtual int GetPresentGotNum()
 	{
-		bool flag = true;
-		int num = default(int);
-		num = 0;
-		int num2 = default(int);
+		bool got = true;
+		int gotCount = default(int);
+		gotCount = 0;
+		int index = default(int);
 		LoadPresentInfo();
-		num2 = 0;
-		while (num2 < MAX_PRESENT_NUM)
+		index = 0;
+		while (index < MAX_PRESENT_NUM)
 		{
-			if (presentGot[num2] == flag)
+			if (presentGot[index] == got)
 			{
-				num++;
+				gotCount++;
 			}
-			num2++;
+			index++;
 		}
-		return num;
+		return gotCount;
 	}
 
 	public virtual int GetPresentNotGotNum()
 	{
-		int num = default(int);
-		num = 0;
-		int num2 = default(int);
+		int notGotCount = default(int);
+		notGotCount = 0;
+		int index = default(int);
 		LoadPresentInfo();
-		num2 = 0;
-		while (num2 < MAX_PRESENT_NUM)
+		index = 0;
+		while (index < MAX_PRESENT_NUM)
 		{
-			if (!presentGot[num2])
+			if (!presentGot[index])
 			{
-				num++;
+				notGotCount++;
 			}
-			num2++;
+			index++;
 		}
-		return num;
+		return notGotCount;
 	}
 
 	public virtual bool GetPresentGot(int _index)
@@ -115,14 +115,14 @@ public class PresentManager : MonoBehaviour
 
 	public virtual void GetPresent(int _index)
 	{
-		int num = Mathf.Clamp(_index, 0, MAX_PRESENT_NUM - 1);
-		if (num == 0)
+		int index = Mathf.Clamp(_index, 0, MAX_PRESENT_NUM - 1);
+		if (index == 0)
 		{
 			PresentGot(0);
 		}
 		else
 		{
-			ShopManager.Instance().BuySpecialPack(num);
+			ShopManager.Instance().BuySpecialPack(index);
 		}
 	}
 
@@ -175,11 +175,11 @@ public class PresentManager : MonoBehaviour
 			case 6:
 			{
 				database.AddFish(12);
-				AudioManager instance2 = AudioManager.Instance();
-				instance2.PlaySound(instance2.upgradeClip);
+				AudioManager audioManager = AudioManager.Instance();
+				audioManager.PlaySound(audioManager.upgradeClip);
 				string arg = Language.Get("BuySucessTip", "Tip");
-				string arg2 = Language.Get("fish", "Menu");
-				MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(arg, "12", arg2));
+				string fishName = Language.Get("fish", "Menu");
+				MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(arg, "12", fishName));
 				MenuSystem.Instance().fishPanel.shopItemBtns[0].gameObject.SetActive(false);
 				MenuSystem.Instance().fishPanel.greyBtn.gameObject.SetActive(true);
 				break;
@@ -200,38 +200,38 @@ public class PresentManager : MonoBehaviour
 
 	public virtual void SavePresentInfo()
 	{
-		bool flag = true;
+		bool got = true;
 		Database database = Database.Instance();
-		int num = default(int);
-		num = 0;
-		int num2 = default(int);
-		num2 = 0;
-		while (num2 < MAX_PRESENT_NUM)
+		int presentInfo = default(int);
+		presentInfo = 0;
+		int index = default(int);
+		index = 0;
+		while (index < MAX_PRESENT_NUM)
 		{
-			if (presentGot[num2] == flag)
+			if (presentGot[index] == got)
 			{
-				num = (int)((float)num + Mathf.Pow(2, num2));
+				presentInfo = (int)((float)presentInfo + Mathf.Pow(2, index));
 			}
-			num2++;
+			index++;
 		}
-		database.player.presentInfo = num;
+		database.player.presentInfo = presentInfo;
 		database.Save();
 	}
 
 	public virtual void LoadPresentInfo()
 	{
 		Database database = Database.Instance();
-		int num = default(int);
-		num = 0;
-		int num2 = default(int);
+		int presentInfo = default(int);
+		presentInfo = 0;
+		int index = default(int);
 		presentGot = new bool[MAX_PRESENT_NUM];
-		num = database.player.presentInfo;
-		for (num2 = MAX_PRESENT_NUM - 1; num2 >= 0; num2--)
+		presentInfo = database.player.presentInfo;
+		for (index = MAX_PRESENT_NUM - 1; index >= 0; index--)
 		{
-			if (!((float)num < Mathf.Pow(2, num2)))
+			if (!((float)presentInfo < Mathf.Pow(2, index)))
 			{
-				num = (int)((float)num - Mathf.Pow(2, num2));
-				presentGot[num2] = true;
+				presentInfo = (int)((float)presentInfo - Mathf.Pow(2, index));
+				presentGot[index] = true;
 			}
 		}
 	}
@@ -239,7 +239,7 @@ public class PresentManager : MonoBehaviour
 	private void GetThreeRandomCats()
 	{
 		MenuSystem instance = MenuSystem.Instance();
-		WeaponManager instance2 = WeaponManager.Instance();
+		WeaponManager weaponManager = WeaponManager.Instance();
 		instance.slotPanel.isTenGacha = true;
 		instance.slotPanel.times = 3;
 		instance.slotPanel.showNewItemFunc = new CallableAction(GetRandomCat);
@@ -249,28 +249,28 @@ public class PresentManager : MonoBehaviour
 	private void GetRandomCat()
 	{
 		MenuSystem instance = MenuSystem.Instance();
-		WeaponManager instance2 = WeaponManager.Instance();
+		WeaponManager weaponManager = WeaponManager.Instance();
 		List<int> list = new List<int>();
 		int num = default(int);
 		num = 0;
-		int num2 = default(int);
-		num2 = 0;
-		int num3 = default(int);
-		num3 = 0;
+		int catIndex = default(int);
+		catIndex = 0;
+		int randomIndex = default(int);
+		randomIndex = 0;
 		WeaponType type = default(WeaponType);
-		num2 = 0;
-		while (num2 < 15)
+		catIndex = 0;
+		while (catIndex < 15)
 		{
-			if (instance2.GetState((WeaponType)num2) != ItemState.Bought)
+			if (weaponManager.GetState((WeaponType)catIndex) != ItemState.Bought)
 			{
-				list.Add(num2);
+				list.Add(catIndex);
 			}
-			num2++;
+			catIndex++;
 		}
 		if (list.Count == 0)
 		{
-			num3 = UnityEngine.Random.Range(0, instance2.weapons.Length);
-			type = instance2.weapons[num3].type;
+			randomIndex = UnityEngine.Random.Range(0, weaponManager.weapons.Length);
+			type = weaponManager.weapons[randomIndex].type;
 			instance.slotPanel.ShowNewCat(type, isOwn: true);
 			for (int i = 0; i < 7; i++)
 			{
@@ -279,15 +279,15 @@ public class PresentManager : MonoBehaviour
 			Database.Instance().Save();
 			return;
 		}
-		num3 = UnityEngine.Random.Range(0, list.Count);
-		type = (WeaponType)list[num3];
+		randomIndex = UnityEngine.Random.Range(0, list.Count);
+		type = (WeaponType)list[randomIndex];
 		instance.slotPanel.ShowNewCat(type, WeaponManager.Instance().GetState(type) == ItemState.Bought);
 		WeaponManager.Instance().weapons[(int)type].SetLevel(DEFAULT_CAT_LEVEL);
 		WeaponManager.Instance().weapons[(int)type].itemState = ItemState.Bought;
 		WeaponManager.Instance().weapons[(int)type].newGet = 1;
 		MenuSystem.Instance().catsMenu.SetCat(type);
 		Database.Instance().Save();
-		list.RemoveAt(num3);
+		list.RemoveAt(randomIndex);
 	}
 
 	private void ShowPresentContent(int _index)

@@ -35,13 +35,13 @@ public class PresentMenu : BasePanel
 
 	public virtual void Awake()
 	{
-		int num = default(int);
+		int buttonIndex = default(int);
 		index = 0;
 		scrollingList.afterSetIndexFunc = new CallableAction(AfterScrolling);
 		PresentManager instance = PresentManager.Instance();
-		for (num = 0; num < PRESENT_SHOW_NUM; num++)
+		for (buttonIndex = 0; buttonIndex < PRESENT_SHOW_NUM; buttonIndex++)
 		{
-			presentButtons[num].releaseFunc = PresentFunction(num);
+			presentButtons[buttonIndex].releaseFunc = PresentFunction(buttonIndex);
 		}
 	}
 
@@ -78,22 +78,22 @@ public class PresentMenu : BasePanel
 
 	public override void ShowMenu()
 	{
-		int num = default(int);
+		int presentIndex = default(int);
 		PresentManager instance = PresentManager.Instance();
 		base.ShowMenu();
 		Init();
-		for (num = 0; num < PRESENT_SHOW_NUM; num++)
+		for (presentIndex = 0; presentIndex < PRESENT_SHOW_NUM; presentIndex++)
 		{
-			if (!instance.GetPresentGot(num))
+			if (!instance.GetPresentGot(presentIndex))
 			{
 				break;
 			}
 		}
-		if (num == PRESENT_SHOW_NUM)
+		if (presentIndex == PRESENT_SHOW_NUM)
 		{
-			num = 0;
+			presentIndex = 0;
 		}
-		SetIndex(num);
+		SetIndex(presentIndex);
 		if (TutorialManager.Instance().InTutorial(TutorialStage.GetGift))
 		{
 			Stats.Analytics.LogEvent("TapPresentButtonInTutorial");
@@ -118,13 +118,13 @@ public class PresentMenu : BasePanel
 	{
 		base.ShowMenu();
 		Init();
-		int num = 0;
+		int presentIndex = 0;
 		PresentManager instance = PresentManager.Instance();
-		while (GetPresentNotGotNum() > 0 && instance.GetPresentGot(num))
+		while (GetPresentNotGotNum() > 0 && instance.GetPresentGot(presentIndex))
 		{
-			num = UnityEngine.Random.Range(0, PRESENT_SHOW_NUM);
+			presentIndex = UnityEngine.Random.Range(0, PRESENT_SHOW_NUM);
 		}
-		SetIndex(num);
+		SetIndex(presentIndex);
 		if (TutorialManager.Instance().InTutorial(TutorialStage.GetGift))
 		{
 			TutorialManager.Instance().curTutorial.ShowMenu();
@@ -162,15 +162,15 @@ public class PresentMenu : BasePanel
 	public virtual void RefreshMenu()
 	{
 		PresentManager instance = PresentManager.Instance();
-		int num = default(int);
-		for (num = PRESENT_SHOW_NUM - 1; num >= 0; num--)
+		int presentIndex = default(int);
+		for (presentIndex = PRESENT_SHOW_NUM - 1; presentIndex >= 0; presentIndex--)
 		{
-			presentButtons[num].gameObject.SetActive(true);
-			presentGotButtons[num].gameObject.SetActive(false);
-			if (instance.GetPresentGot(num))
+			presentButtons[presentIndex].gameObject.SetActive(true);
+			presentGotButtons[presentIndex].gameObject.SetActive(false);
+			if (instance.GetPresentGot(presentIndex))
 			{
-				presentButtons[num].gameObject.SetActive(false);
-				presentGotButtons[num].gameObject.SetActive(true);
+				presentButtons[presentIndex].gameObject.SetActive(false);
+				presentGotButtons[presentIndex].gameObject.SetActive(true);
 			}
 		}
 	}
@@ -186,18 +186,18 @@ public class PresentMenu : BasePanel
 	public virtual int GetPresentNotGotNum()
 	{
 		PresentManager instance = PresentManager.Instance();
-		int num = PRESENT_SHOW_NUM;
-		int num2 = default(int);
-		num2 = 0;
-		while (num2 < PRESENT_SHOW_NUM)
+		int notGotCount = PRESENT_SHOW_NUM;
+		int presentIndex = default(int);
+		presentIndex = 0;
+		while (presentIndex < PRESENT_SHOW_NUM)
 		{
-			if (instance.GetPresentGot(num2))
+			if (instance.GetPresentGot(presentIndex))
 			{
-				num--;
+				notGotCount--;
 			}
-			num2++;
+			presentIndex++;
 		}
-		return num;
+		return notGotCount;
 	}
 
 	private void Init()

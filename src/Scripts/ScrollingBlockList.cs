@@ -84,9 +84,9 @@ public class ScrollingBlockList : ScrollingList
 
 	public virtual void EndScrolling()
 	{
-		int num = index;
+		int oldIndex = index;
 		UpdateIndex();
-		if (index != num)
+		if (index != oldIndex)
 		{
 			AfterSetIndex();
 			AudioManager.Instance().PlaySound(AudioManager.Instance().menuPush);
@@ -102,21 +102,21 @@ public class ScrollingBlockList : ScrollingList
 
 	private void UpdateIndex()
 	{
-		int num = default(int);
-		float num2 = default(float);
+		int curIndex = default(int);
+		float posX = default(float);
 		if (direction == ScrollingDirection.Vertical)
 		{
 			index = (int)((blockListStart - target.transform.localPosition.y) / blockSize);
 		}
 		else
 		{
-			num = index;
-			num2 = target.transform.localPosition.x;
-			if (!(num2 <= 0f - blockListEnd - (float)(num + 2) * blockSize) && !(num2 >= 0f - blockListEnd - ((float)(num + 1) * blockSize - scrollingMargin)))
+			curIndex = index;
+			posX = target.transform.localPosition.x;
+			if (!(posX <= 0f - blockListEnd - (float)(curIndex + 2) * blockSize) && !(posX >= 0f - blockListEnd - ((float)(curIndex + 1) * blockSize - scrollingMargin)))
 			{
 				index++;
 			}
-			else if (!(num2 <= 0f - blockListEnd - ((float)num * blockSize + scrollingMargin)) && !(num2 >= 0f - blockListEnd - (float)(num - 1) * blockSize))
+			else if (!(posX <= 0f - blockListEnd - ((float)curIndex * blockSize + scrollingMargin)) && !(posX >= 0f - blockListEnd - (float)(curIndex - 1) * blockSize))
 			{
 				index--;
 			}

@@ -82,9 +82,9 @@ public class EnemyBlue : Enemy
     	
     	
         float z = Mathf.LerpAngle( crash.transform.eulerAngles.z , angle , TimerController.deltaTime );
-        Vector3 vector = crash.transform.eulerAngles ;
-        vector.z = z;
-        crash.transform.eulerAngles = vector;
+        Vector3 angles = crash.transform.eulerAngles ;
+        angles.z = z;
+        crash.transform.eulerAngles = angles;
         
         Debug.DrawLine(transform.position, transform.position + vel * 100, Color.red);
     }

@@ -44,12 +44,12 @@ public class QuestionMenu : BasePanel
 
     public virtual bool GetQuestion() {
           int idx = 0;
-          bool result2;
-          if (!questionOn) result2 = false;
+          bool shown;
+          if (!questionOn) shown = false;
           else
           {
-                int num = idx;
-                if (num >= questions.Length) result2 = false;
+                int questionIndex = idx;
+                if (questionIndex >= questions.Length) shown = false;
                 else
                 {
                       textFish.text = questions[idx].fish.ToString();
@@ -62,10 +62,10 @@ public class QuestionMenu : BasePanel
                             else answerBtn[i].releaseFunc = new CallableAction(WrongAnswer);
                       }
                       ShowMenu();
-                      result2 = true;
+                      shown = true;
                 }
           }
-          return result2;
+          return shown;
     }
 
     public virtual void WrongAnswer() {

@@ -72,13 +72,13 @@ public class ShipBoard : ScrollingList
     }
 
     public virtual void Left() {
-          int num = Mathf.Clamp(-1 + shipIndex, 0, -1 + ships.Length);
-          MoveIndex(num);
+          int targetIndex = Mathf.Clamp(-1 + shipIndex, 0, -1 + ships.Length);
+          MoveIndex(targetIndex);
     }
 
     public virtual void Right() {
-          int num = Mathf.Clamp(1 + shipIndex, 0, -1 + ships.Length);
-          MoveIndex(num);
+          int targetIndex = Mathf.Clamp(1 + shipIndex, 0, -1 + ships.Length);
+          MoveIndex(targetIndex);
     }
 
     public virtual ShipData GetCurShip() {
@@ -92,12 +92,12 @@ public class ShipBoard : ScrollingList
                 for (int i = 0; i < ships.Length; i++)
                 {
                       GameObject shipObj = (GameObject) UnityEngine.Object.Instantiate(Resources.Load("GamePlay/ship" + (i + 1) + "_Previews", typeof(GameObject)));
-                      ShipInfo component = (ShipInfo) shipObj.GetComponent("ShipInfo");
-                      component.shipBoard = this;
-                      component.catSelectBar = catSelectBarForShip;
+                      ShipInfo shipInfo = (ShipInfo) shipObj.GetComponent("ShipInfo");
+                      shipInfo.shipBoard = this;
+                      shipInfo.catSelectBar = catSelectBarForShip;
                       shipObj.transform.parent = target.transform;
-                      component.Init();
-                      ships[i] = component;
+                      shipInfo.Init();
+                      ships[i] = shipInfo;
                       shipObj.transform.localPosition = new Vector3(i * 600f, 0f, 0f);
                       if (i == 0) shipObj.transform.localScale = new Vector3(1f, 1f, 1f);
                       else
@@ -153,12 +153,12 @@ public class ShipBoard : ScrollingList
     }
 
     public virtual void EndScrolling() {
-          int num = 0;
+          int closestIndex = 0;
           for (int i = 0; i < ships.Length; i++)
           {
-                if (!(Mathf.Abs(transform.InverseTransformPoint(ships[i].transform.position).x) >= Mathf.Abs(transform.InverseTransformPoint(ships[num].transform.position).x))) num = i;
+                if (!(Mathf.Abs(transform.InverseTransformPoint(ships[i].transform.position).x) >= Mathf.Abs(transform.InverseTransformPoint(ships[closestIndex].transform.position).x))) closestIndex = i;
           }
-          MoveIndex(num);
+          MoveIndex(closestIndex);
     }
 
     public virtual void SelectShip() {
@@ -210,10 +210,10 @@ public class ShipBoard : ScrollingList
             {
                   cannotbuyBtn.gameObject.SetActive(true);
                   cannotbuyBtn.releaseFunc = new CallableAction(() => {
-                        int num = MissionManager.Instance().curMissionIndex;
-                        int num2 = 2;
-                        string value = Language.Get("UnlockTip1", "Tip");
-                        MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(value, num2 - num));
+                        int missionIndex = MissionManager.Instance().curMissionIndex;
+                        int unlockIndex = 2;
+                        string tipFormat = Language.Get("UnlockTip1", "Tip");
+                        MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(tipFormat, unlockIndex - missionIndex));
                   });
                   buyBtn.releaseFunc = null;
                   upgradeBtn.releaseFunc = null;
@@ -264,10 +264,10 @@ public class ShipBoard : ScrollingList
                             buyNowBtn.gameObject.SetActive(false);
                             cannotbuyBtn.gameObject.SetActive(true);
                             cannotbuyBtn.releaseFunc = new CallableAction(() => {
-                                  int num = MissionManager.Instance().curMissionIndex;
-                                  int num2 = 2;
-                                  string value = Language.Get("UnlockTip1", "Tip");
-                                  MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(value, num2 - num));
+                                  int missionIndex = MissionManager.Instance().curMissionIndex;
+                                  int unlockIndex = 2;
+                                  string tipFormat = Language.Get("UnlockTip1", "Tip");
+                                  MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(tipFormat, unlockIndex - missionIndex));
                             });
                       }
                       else
@@ -348,13 +348,13 @@ public class ShipBoard : ScrollingList
     }
 
     private void ShowBuyShip() {
-          int num = ships[shipIndex].shipData.coins;
-          int num2 = ships[shipIndex].shipData.fish;
+          int coinCost = ships[shipIndex].shipData.coins;
+          int fishCost = ships[shipIndex].shipData.fish;
           if (ships[shipIndex].shipData.id != 100005)
-            if (num > 0) MessageManager.Instance().AddMessage(Language.Get("BUY", "Menu"), string.Format(Language.Get("BuyShipTip", "Tip"), num.ToString(), Language.Get("COINS", "Menu")), new CallableAction(BuyShip));
+            if (coinCost > 0) MessageManager.Instance().AddMessage(Language.Get("BUY", "Menu"), string.Format(Language.Get("BuyShipTip", "Tip"), coinCost.ToString(), Language.Get("COINS", "Menu")), new CallableAction(BuyShip));
             else {
 
-                    if (num2 > 0) MessageManager.Instance().AddMessage(Language.Get("BUY", "Menu"), string.Format(Language.Get("BuyShipTip", "Tip"), num2.ToString(), Language.Get("fish", "Menu")), new CallableAction(BuyShip));
+                    if (fishCost > 0) MessageManager.Instance().AddMessage(Language.Get("BUY", "Menu"), string.Format(Language.Get("BuyShipTip", "Tip"), fishCost.ToString(), Language.Get("fish", "Menu")), new CallableAction(BuyShip));
                     else {
                          BuyShip();
                     }

@@ -108,10 +108,10 @@ public class WeaponManager : MonoBehaviour
 		
 		public virtual void DamageTest()
 		{
-				int num = 9;
+				int weaponIndex = 9;
 				for(int i = 0; i < this.equipedWeapons.Count; i++)
 				{
-						equipedWeapons[i] = (WeaponType)num++;
+						equipedWeapons[i] = (WeaponType)weaponIndex++;
 				}
 		}
 		

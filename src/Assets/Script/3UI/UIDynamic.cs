@@ -118,15 +118,15 @@ public class UIPagePoint : UIPage
         {
             if (i == this.index)
             {
-                var color1 = this.points[i].color;
-                color1.a = 1;
-                this.points[i].color = color1;
+                var activeColor = this.points[i].color;
+                activeColor.a = 1;
+                this.points[i].color = activeColor;
             }
             else
             {
-                var color2 = this.points[i].color;
-                color2.a = 0.5f;
-                this.points[i].color = color2;
+                var inactiveColor = this.points[i].color;
+                inactiveColor.a = 0.5f;
+                this.points[i].color = inactiveColor;
             }
         }
     }
@@ -146,7 +146,7 @@ public class UISubshipIcon : UnityEngine.MonoBehaviour
         if (shipData == null)
             return;
 
-        var num = ((System.Array)shipData.catsAndSubShips).Length;
+        var count = ((System.Array)shipData.catsAndSubShips).Length;
         var weaponTotalNum = shipData.GetTotalSubShipNum(SubshipType.Weapon);
         var repairTotalNum = shipData.GetTotalSubShipNum(SubshipType.Repair);
         var goldTotalNum = shipData.GetTotalSubShipNum(SubshipType.Gold);
@@ -154,10 +154,10 @@ public class UISubshipIcon : UnityEngine.MonoBehaviour
         var repairNum = shipData.GetSubShipNum(SubshipType.Repair);
         var goldNum = shipData.GetSubShipNum(SubshipType.Gold);
 
-        if (shipData == null || num > this.MAX_NUM)
+        if (shipData == null || count > this.MAX_NUM)
             return;
 
-        num = shipData.GetSubShipNum(SubshipType.Weapon);
+        count = shipData.GetSubShipNum(SubshipType.Weapon);
 
         for (var i = 0; i < this.MAX_NUM; i++)
         if (i < weaponTotalNum)

@@ -26,15 +26,15 @@ public class DReward
 	
 	public virtual DailyMissionRewardItem GetReward() 
 	{
-		int r;
+		int rewardIndex;
 		System.Collections.Hashtable data = null;
 		DailyMissionRewardItem item = new DailyMissionRewardItem();
 		item.item.name = "鱼币";
 		
 		if( reward.Length > 0 )
 		{
-			r = Random.Range( 0, reward.Length );
-			data = (System.Collections.Hashtable)UniParseJSON.JSONHelper.JsonDecode( reward[r] );
+			rewardIndex = Random.Range( 0, reward.Length );
+			data = (System.Collections.Hashtable)UniParseJSON.JSONHelper.JsonDecode( reward[rewardIndex] );
 			
 			if( data.ContainsKey("fish") == true )				
 			{

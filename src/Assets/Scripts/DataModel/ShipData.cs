@@ -212,30 +212,30 @@ public class ShipData {
 	public virtual int GetSubShipNum( SubshipType _subShipType  ){
 		int i;
 		int j;
-		int num ;
-		num = 0;
+		int count ;
+		count = 0;
 		for(i=0; i<catsAndSubShips.Length; i+=1){
 			if (catsAndSubShips[i].subShip == _subShipType) {
 				for(j=0; j<team.weapons.Length; j+=1){
 					if (catsAndSubShips[i].cat == team.weapons[j]){
-						num += 1;
+						count += 1;
 					}
 				}
 			}
 		}
-		return num;
+		return count;
 	}
 	
 	public virtual int GetTotalSubShipNum( SubshipType _subShipType  ){
 		int i;
-		int num;
-		num = 0;
+		int count;
+		count = 0;
 		for(i=0; i<catsAndSubShips.Length; i+=1){
 			if (catsAndSubShips[i].subShip == _subShipType) {
-				num += 1;
+				count += 1;
 			}
 		}
-		return num;
+		return count;
 	}
 	
 	public virtual bool CatInSubship( WeaponType _weapon  ){

@@ -477,10 +477,10 @@ public class AIManager : MonoBehaviour
     public virtual  void SortByPoint( ExpectWeapon[] _array )
     {
         int i, j;
-        int flag;
+        int sorted;
         for( i=0; i<_array.Length-1; i++ )
         {
-            flag = 1; //排序成功标志
+            sorted = 1; //排序成功标志
             for( j=0; j<_array.Length-i-1; j++ )
             {
                 if( _array[j].point > _array[j+1].point )
@@ -488,10 +488,10 @@ public class AIManager : MonoBehaviour
                     ExpectWeapon tmp = _array[j];
                     _array[j] = _array[j+1];
                     _array[j+1] = tmp;
-                    flag = 0;
+                    sorted = 0;
                 }
             }
-            if(flag == 1)        
+            if(sorted == 1)        
                 return;
         }
     }

@@ -44,8 +44,8 @@ public class StaminaPanel : ShopPackPanel
         for (i = 0; i < 3; i++) {
             ShopPack sp = ShopManager.Instance().shopPacks[i + 7];
             
-            int flag =  0;
-            textPay[i].transform.localPosition = new Vector3(flag, textPay[i].transform.localPosition.y, textPay[i].transform.localPosition.z);
+            int payTextX =  0;
+            textPay[i].transform.localPosition = new Vector3(payTextX, textPay[i].transform.localPosition.y, textPay[i].transform.localPosition.z);
             textGet[i].text = sp.stamina.ToString();
             textPay[i].text = sp.payFish.ToString();
         }

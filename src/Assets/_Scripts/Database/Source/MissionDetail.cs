@@ -75,11 +75,11 @@ public class MissionDetail {
 			if (readData.ContainsKey("cookies"))
 				Database.Instance().player.AddStamina(Boo.Lang.Runtime.RuntimeServices.UnboxInt32(readData["cookies"]));
 			if (readData.ContainsKey("item")){
-				int num = 1;
+				int itemCount = 1;
 				if (readData.ContainsKey("num"))
-					num = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(readData["num"]);
+					itemCount = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(readData["num"]);
 				
-				ItemManager.Instance().AddItemToBag(Database.Instance().GetItemData((string)readData["item"]).item, num);
+				ItemManager.Instance().AddItemToBag(Database.Instance().GetItemData((string)readData["item"]).item, itemCount);
 			}
 		}
 	}

@@ -96,11 +96,11 @@ public class CatDetailMenu : GameMenu {
 			});
 			if ((DataAnalytics.Instance() != null))
 			{
-				DataAnalytics instance2 = DataAnalytics.Instance();
+				DataAnalytics analytics = DataAnalytics.Instance();
 				Boo.Lang.Hash hash = new Boo.Lang.Hash();
 				((Hashtable)hash).Add("Event", "FeedCat");
 				((Hashtable)hash).Add("Cat", WeaponManager.Instance().weapons[(int)weapon].type.ToString());
-				instance2.AddEvent((Hashtable)hash);
+				analytics.AddEvent((Hashtable)hash);
 			}
 			foodSlotMenu.SlotFood();
 		}
@@ -119,9 +119,9 @@ public class CatDetailMenu : GameMenu {
 	public virtual void ShowFeedUnlock()
 	{
 		int curMissionIndex = MissionManager.Instance().curMissionIndex;
-		int num = 2;
+		int unlockMissionIndex = 2;
 		string text = Language.Get("UnlockTip1", "Tip");
-		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(text, num - curMissionIndex));
+		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(text, unlockMissionIndex - curMissionIndex));
 	}
 
 	public override void ShowMenu()
@@ -200,42 +200,42 @@ public class CatDetailMenu : GameMenu {
 		AudioManager instance = AudioManager.Instance();
 		int coins = weaponManager.weapons[(int)weapon].GetLevelupCost().coins;
 		int fish = weaponManager.weapons[(int)weapon].GetLevelupCost().fish;
-		bool flag = coins <= WatchVideoManager.Instance().videoGoldValue;
-		if (flag)
+		bool canShow = coins <= WatchVideoManager.Instance().videoGoldValue;
+		if (canShow)
 		{
-			flag = (coins > 0);
+			canShow = (coins > 0);
 		}
-		if (flag)
+		if (canShow)
 		{
-			flag = (fish == 0);
+			canShow = (fish == 0);
 		}
-		if (!flag)
+		if (!canShow)
 		{
-			flag = (fish <= WatchVideoManager.Instance().videoFishValue);
-			if (flag)
+			canShow = (fish <= WatchVideoManager.Instance().videoFishValue);
+			if (canShow)
 			{
-				flag = (fish > 0);
+				canShow = (fish > 0);
 			}
-			if (flag)
+			if (canShow)
 			{
-				flag = (coins == 0);
+				canShow = (coins == 0);
 			}
 		}
-		if (flag)
+		if (canShow)
 		{
-			flag = (Database.Instance().tutorials[1] != 1);
+			canShow = (Database.Instance().tutorials[1] != 1);
 		}
-		return flag;
+		return canShow;
 	}
 
 	public virtual void FreeUpgrade()
 	{
 		Database instance = Database.Instance();
 		WeaponManager weaponManager = WeaponManager.Instance();
-		AudioManager instance2 = AudioManager.Instance();
+		AudioManager audioManager = AudioManager.Instance();
 		int coins = weaponManager.weapons[(int)weapon].GetLevelupCost().coins;
 		int fish = weaponManager.weapons[(int)weapon].GetLevelupCost().fish;
-		MessageManager instance3 = MessageManager.Instance();
+		MessageManager messageManager = MessageManager.Instance();
 		Stats.Analytics.LogEvent("UpgradeCat", new object[4]
 		{
 			"Cat",
@@ -247,11 +247,11 @@ public class CatDetailMenu : GameMenu {
 		weaponManager.weapons[(int)weapon].Levelup();
 		if (weaponManager.weapons[(int)weapon].GetLevel() == weaponManager.catMaxLevel)
 		{
-			instance2.PlaySound(instance2.upgradeMaxClip);
+			audioManager.PlaySound(audioManager.upgradeMaxClip);
 		}
 		else
 		{
-			instance2.PlaySound(instance2.upgradeClip);
+			audioManager.PlaySound(audioManager.upgradeClip);
 		}
 		instance.Save();
 		if (TutorialManager.Instance().InTutorial(TutorialStage.UpgradeCat))
@@ -265,19 +265,19 @@ public class CatDetailMenu : GameMenu {
 	{
 		Database instance = Database.Instance();
 		WeaponManager weaponManager = WeaponManager.Instance();
-		AudioManager instance2 = AudioManager.Instance();
+		AudioManager audioManager = AudioManager.Instance();
 		int coins = weaponManager.weapons[(int)weapon].GetLevelupCost().coins;
 		int fish = weaponManager.weapons[(int)weapon].GetLevelupCost().fish;
-		MessageManager instance3 = MessageManager.Instance();
+		MessageManager messageManager = MessageManager.Instance();
 		if (instance.player.GetCoins() < coins)
 		{
-			instance2.PlaySound(instance2.errorClip);
+			audioManager.PlaySound(audioManager.errorClip);
 			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient coins.", "Menu"), new CallableAction(((CoinPanel)MenuSystem.Instance().coinPanel).ShowMenu));
 			MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
 		}
 		else if (instance.player.GetFish() < fish)
 		{
-			instance2.PlaySound(instance2.errorClip);
+			audioManager.PlaySound(audioManager.errorClip);
 			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), new CallableAction(((FishPanel)MenuSystem.Instance().fishPanel).ShowMenu));
 			MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
 		}
@@ -292,12 +292,12 @@ public class CatDetailMenu : GameMenu {
 			});
 			if (DataAnalytics.Instance() != null)
 			{
-				DataAnalytics instance4 = DataAnalytics.Instance();
+				DataAnalytics analytics = DataAnalytics.Instance();
 				Boo.Lang.Hash hash = new Boo.Lang.Hash();
 				((Hashtable)hash).Add("Event", "UpgradeCat");
 				((Hashtable)hash).Add("Cat", weaponManager.weapons[(int)weapon].type.ToString());
 				((Hashtable)hash).Add("Level", weaponManager.weapons[(int)weapon].GetLevel());
-				instance4.AddEvent((Hashtable)hash);
+				analytics.AddEvent((Hashtable)hash);
 			}
 			if (coins > 0)
 			{
@@ -321,11 +321,11 @@ public class CatDetailMenu : GameMenu {
 			weaponManager.weapons[(int)weapon].Levelup();
 			if (weaponManager.weapons[(int)weapon].GetLevel() == weaponManager.catMaxLevel)
 			{
-				instance2.PlaySound(instance2.upgradeMaxClip);
+				audioManager.PlaySound(audioManager.upgradeMaxClip);
 			}
 			else
 			{
-				instance2.PlaySound(instance2.upgradeClip);
+				audioManager.PlaySound(audioManager.upgradeClip);
 			}
 			instance.Save();
 			if (TutorialManager.Instance().InTutorial(TutorialStage.UpgradeCat))
@@ -345,7 +345,7 @@ public class CatDetailMenu : GameMenu {
 	public virtual void RequestUpgradeMax()
 	{
 		ShopIAPItem shopIAPItem = new ShopIAPItem();
-		int num = (int)weapon;
+		int catIndex = (int)weapon;
 		Boo.Lang.Hash hash = new Boo.Lang.Hash();
 		((Hashtable)hash).Add("cm", "CM_PRODUCT_ID");
 		((Hashtable)hash).Add("unicom", "UNICOM_PRODUCT_ID");
@@ -360,7 +360,7 @@ public class CatDetailMenu : GameMenu {
 			},
 			{
 				"cat",
-				num
+				catIndex
 			},
 			{
 				"productname",

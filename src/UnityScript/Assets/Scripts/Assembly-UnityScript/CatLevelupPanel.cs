@@ -42,14 +42,14 @@ public class CatLevelupPanel : BasePanel {
 			UnityEngine.Object.Destroy(preview.gameObject);
 		}
 		WeaponManager weaponManager = WeaponManager.Instance();
-		int num = weaponManager.weapons[(int)_weapon].GetLevel() + _levelAdd;
-		if (num == weaponManager.catMaxLevel)
+		int newLevel = weaponManager.weapons[(int)_weapon].GetLevel() + _levelAdd;
+		if (newLevel == weaponManager.catMaxLevel)
 		{
 			tLevel.text = "LV.MAX";
 		}
 		else
 		{
-			tLevel.text = string.Format("LV.{0}", num);
+			tLevel.text = string.Format("LV.{0}", newLevel);
 		}
 		tLevel2.text = tLevel.text;
 		preview = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(weaponManager.weapons[(int)_weapon].GetPreview(), transform.position, UnityEngine.Quaternion.identity);

@@ -58,9 +58,9 @@ public class CatSlotMachine : MonoBehaviour {
 			distCount = 10;
 			timerBar.transform.parent.gameObject.SetActive(true);
 		}
-		int num = -100;
+		int targetZ = -100;
 		Vector3 localPosition = transform.parent.localPosition;
-		localPosition.z = num;
+		localPosition.z = targetZ;
 		transform.parent.localPosition = localPosition;
 		bgFade = CameraController.Instance().ShowFade(transform.position.z + 5f);
 		tTip.gameObject.SetActive(true);
@@ -70,9 +70,9 @@ public class CatSlotMachine : MonoBehaviour {
 	public virtual void GetCat()
 	{
 		MenuSystem.Instance().catSlotMenu.GetCat();
-		int num = 0;
+		int targetZ = 0;
 		Vector3 localPosition = transform.parent.localPosition;
-		localPosition.z = num;
+		localPosition.z = targetZ;
 		transform.parent.localPosition = localPosition;
 	}
 
@@ -80,9 +80,9 @@ public class CatSlotMachine : MonoBehaviour {
 	{
 		count++;
 		tHit.text = string.Format("HIT x{0}", count);
-		int num = 1200;
+		int startX = 1200;
 		Vector3 localPosition = tHit.transform.localPosition;
-		localPosition.x = num;
+		localPosition.x = startX;
 		tHit.transform.localPosition = localPosition;
 		iTween.Stop(tHit.gameObject);
 		iTween.MoveTo(tHit.gameObject, iTween.Hash(new object[6]
@@ -110,9 +110,9 @@ public class CatSlotMachine : MonoBehaviour {
 	public virtual void NormalFace()
 	{
 		AddCount();
-		int num = 1;
+		int scaleX = 1;
 		Vector3 localScale = transform.parent.localScale;
-		localScale.x = num;
+		localScale.x = scaleX;
 		transform.parent.localScale = localScale;
 		catHead.SetFrame("CatSlotMachine", 0);
 		stage = 1;
@@ -128,9 +128,9 @@ public class CatSlotMachine : MonoBehaviour {
 	{
 		stage = 0;
 		gameObject.animation.Play("CatSlotMachineDrop");
-		int num = 0;
+		int targetZ = 0;
 		Vector3 localPosition = transform.parent.localPosition;
-		localPosition.z = num;
+		localPosition.z = targetZ;
 		transform.parent.localPosition = localPosition;
 		if (bgFade != null)
 		{
@@ -154,29 +154,29 @@ public class CatSlotMachine : MonoBehaviour {
 			timeOnScreen += TimerController.deltaTime;
 			if (Input.GetMouseButtonUp(0))
 			{
-				Vector3 vector = UnityEngine.Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, UnityEngine.Camera.main.nearClipPlane));
-				float num = startPos.x - vector.x;
-				float num2 = num / timeOnScreen;
-				if (!(Mathf.Abs(num2) <= 3000f))
+				Vector3 endPos = UnityEngine.Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, UnityEngine.Camera.main.nearClipPlane));
+				float deltaX = startPos.x - endPos.x;
+				float swipeSpeed = deltaX / timeOnScreen;
+				if (!(Mathf.Abs(swipeSpeed) <= 3000f))
 				{
 					catHead.SetFrame("CatSlotMachine", 0);
 					AddCount();
-					if (!(num2 <= 0f))
+					if (!(swipeSpeed <= 0f))
 					{
-						int num3 = 1;
+						int scaleX = 1;
 						Vector3 localScale = transform.parent.localScale;
-						localScale.x = num3;
+						localScale.x = scaleX;
 						transform.parent.localScale = localScale;
 					}
 					else
 					{
-						int num4 = -1;
-						Vector3 localScale2 = transform.parent.localScale;
-						localScale2.x = num4;
-						transform.parent.localScale = localScale2;
+						int scaleX = -1;
+						Vector3 localScale = transform.parent.localScale;
+						localScale.x = scaleX;
+						transform.parent.localScale = localScale;
 					}
 					stage = 1;
-					if (!(Mathf.Abs(num2) <= 10000f))
+					if (!(Mathf.Abs(swipeSpeed) <= 10000f))
 					{
 						catHead.SetFrame("CatSlotMachine", 2);
 						am.PlaySFX(advanceClip);
@@ -209,10 +209,10 @@ public class CatSlotMachine : MonoBehaviour {
 				timerBar.transform.parent.gameObject.SetActive(false);
 				catHead.SetFrame("CatSlotMachine", 0);
 				stage = 4;
-				int num5 = 1;
-				Vector3 localScale3 = transform.parent.localScale;
-				localScale3.x = num5;
-				transform.parent.localScale = localScale3;
+				int scaleX = 1;
+				Vector3 localScale = transform.parent.localScale;
+				localScale.x = scaleX;
+				transform.parent.localScale = localScale;
 				gameObject.animation.Play("CatSlotMachineUp");
 				tTip.gameObject.SetActive(false);
 			}

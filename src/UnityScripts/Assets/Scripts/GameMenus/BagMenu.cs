@@ -282,10 +282,10 @@ public class BagBoard : MonoBehaviour
 			{
 				if (items[i].itemInfo.itemID != string.Empty)
 				{
-					int num = ItemManager.Instance().GetItemNumInBag(items[i].itemInfo);
-					if (num > 0)
+					int itemCount = ItemManager.Instance().GetItemNumInBag(items[i].itemInfo);
+					if (itemCount > 0)
 					{
-						ItemManager.Instance().DeleteMultiItemsFromBag(items[i].itemInfo, num);
+						ItemManager.Instance().DeleteMultiItemsFromBag(items[i].itemInfo, itemCount);
 						messageType = string.Empty;
 						message = string.Empty;
 						string itemName = string.Empty;
@@ -295,21 +295,21 @@ public class BagBoard : MonoBehaviour
 							itemName = Language.Get(items[i].itemInfo.itemID, "Item");
 							if (items[i].itemInfo.itemID == "ITEM_204" || items[i].itemInfo.itemID == "ITEM_205")
 							{
-								message = string.Format(Language.Get("SellItemsAndRewardFish", "Tip"), itemName, num.ToString(), (num * ConfigHelper.Instance().recycleCoin).ToString());
-								Database.Instance().AddCoins(num * ConfigHelper.Instance().recycleCoin);
+								message = string.Format(Language.Get("SellItemsAndRewardFish", "Tip"), itemName, itemCount.ToString(), (itemCount * ConfigHelper.Instance().recycleCoin).ToString());
+								Database.Instance().AddCoins(itemCount * ConfigHelper.Instance().recycleCoin);
 							}
 							else
 							{
-								message = string.Format(Language.Get("SellItemsAndRewardFish", "Tip"), itemName, num.ToString(), (num * ConfigHelper.Instance().recycleCoin).ToString());
-								Database.Instance().AddCoins(num * ConfigHelper.Instance().recycleCoin);
+								message = string.Format(Language.Get("SellItemsAndRewardFish", "Tip"), itemName, itemCount.ToString(), (itemCount * ConfigHelper.Instance().recycleCoin).ToString());
+								Database.Instance().AddCoins(itemCount * ConfigHelper.Instance().recycleCoin);
 							}
 						}
 						else if (items[i].itemInfo.type == ItemType.Fossil)
 						{
 							messageType = Language.Get("GetItem", "Tip");
 							itemName = Language.Get(items[i].itemInfo.itemID, "Item");
-							message = string.Format(Language.Get("SellItemsAndRewardFish", "Tip"), itemName, num.ToString(), (num * ConfigHelper.Instance().recycleCoin).ToString());
-							Database.Instance().AddCoins(num * ConfigHelper.Instance().recycleCoin);
+							message = string.Format(Language.Get("SellItemsAndRewardFish", "Tip"), itemName, itemCount.ToString(), (itemCount * ConfigHelper.Instance().recycleCoin).ToString());
+							Database.Instance().AddCoins(itemCount * ConfigHelper.Instance().recycleCoin);
 						}
 					}
 					MessageManager.Instance().AddMessage(messageType, message);

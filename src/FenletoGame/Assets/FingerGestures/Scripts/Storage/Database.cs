@@ -209,12 +209,12 @@ public class Level {
 	}
 	
 	public virtual int GetMissionCompleteNum() {
-		int num = 0;
+		int completeCount = 0;
 		for (int i = 0; i < missionList.Length; ++i) {
 			if (missionList[i].IsClear())
-				++num;
+				++completeCount;
 		}
-		return num;
+		return completeCount;
 	}
 }
 
