@@ -44,7 +44,7 @@ public class ScrollingBlockList : ScrollingList
 		index = Mathf.Clamp(_index, 0, blockNum - 1);
 		if (direction == ScrollingDirection.Vertical)
 		{
-			target.transform.localPosition = new Vector3(target.transform.localPosition.x, blockListStart - ((float)_index - 0.5f) * blockSize, target.transform.localPosition.z);
+			target.transform.localPosition = new Vector3(target.transform.localPosition.x, blockListStart - ((float)_index + 0.5f) * blockSize, target.transform.localPosition.z);
 		}
 		else
 		{
@@ -57,7 +57,7 @@ public class ScrollingBlockList : ScrollingList
 		index = Mathf.Clamp(_index, 0, blockNum - 1);
 		if (direction == ScrollingDirection.Vertical)
 		{
-			iTween.MoveTo(target.gameObject, iTween.Hash("islocal", true, "y", blockListStart - ((float)_index - 0.5f) * blockSize, "time", 0.1f, "easetype", iTween.EaseType.easeOutQuad));
+			iTween.MoveTo(target.gameObject, iTween.Hash("islocal", true, "y", blockListStart - ((float)_index + 0.5f) * blockSize, "time", 0.1f, "easetype", iTween.EaseType.easeOutQuad));
 		}
 		else
 		{
@@ -84,9 +84,9 @@ public class ScrollingBlockList : ScrollingList
 
 	public virtual void EndScrolling()
 	{
-		int num = index;
+		int oldIndex = index;
 		UpdateIndex();
-		if (index != num)
+		if (index != oldIndex)
 		{
 			AfterSetIndex();
 			AudioManager.Instance().PlaySound(AudioManager.Instance().menuPush);
@@ -102,21 +102,21 @@ public class ScrollingBlockList : ScrollingList
 
 	private void UpdateIndex()
 	{
-		int num = default(int);
-		float num2 = default(float);
+		int curIndex = default(int);
+		float posX = default(float);
 		if (direction == ScrollingDirection.Vertical)
 		{
 			index = (int)((blockListStart - target.transform.localPosition.y) / blockSize);
 		}
 		else
 		{
-			num = index;
-			num2 = target.transform.localPosition.x;
-			if (!(num2 <= 0f - blockListEnd - (float)(num + 2) * blockSize) && !(num2 >= 0f - blockListEnd - ((float)(num + 1) * blockSize - scrollingMargin)))
+			curIndex = index;
+			posX = target.transform.localPosition.x;
+			if (!(posX <= 0f - blockListEnd - (float)(curIndex + 2) * blockSize) && !(posX >= 0f - blockListEnd - ((float)(curIndex + 1) * blockSize - scrollingMargin)))
 			{
 				index++;
 			}
-			else if (!(num2 <= 0f - blockListEnd - ((float)num * blockSize + scrollingMargin)) && !(num2 >= 0f - blockListEnd - (float)(num - 1) * blockSize))
+			else if (!(posX <= 0f - blockListEnd - ((float)curIndex * blockSize + scrollingMargin)) && !(posX >= 0f - blockListEnd - (float)(curIndex - 1) * blockSize))
 			{
 				index--;
 			}

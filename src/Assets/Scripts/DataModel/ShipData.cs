@@ -75,11 +75,11 @@ public class ShipData {
 	}
 	
 	public virtual int GetLevel(){
-		return (Int32)(int.Parse(level));
+		return int.Parse(level);
 	}
 	
 	public virtual int GetMaxLevel(){
-		return (Int32)(levelupCost.Length);
+		return levelupCost.Length;
 	}
 	
 	public virtual LevelupCost GetLevelupCost(){
@@ -155,7 +155,7 @@ public class ShipData {
 		}
 		
 		
-		return (Int32)(hp);
+		return hp;
 	}
 	
 	public virtual int GetDamageByLevel( int _level  ){
@@ -166,16 +166,14 @@ public class ShipData {
 		for(i=0; i<_level;i+=1){
 			dm += GetLevelupShip(i).levelDamage;
 		}
-		return (Int32)(dm);
+		return dm;
 	}
 	public virtual int GetDamage(){
-		int tempDamage = GetDamageByLevel(GetLevel());
-		
-		return (Int32)(0);
+		return GetDamageByLevel(GetLevel());
 	}
 	
 	public virtual int GetHP(){
-		return (Int32)(GetHPByLevel(GetLevel()));
+		return GetHPByLevel(GetLevel());
 	}
 	
 	public virtual int GetCapacity(){
@@ -187,7 +185,7 @@ public class ShipData {
 			cp += GetLevelupShip(i).levelCapacity;
 		}
 		
-		return (Int32)(cp);
+		return cp;
 	}
 	
 	
@@ -214,30 +212,30 @@ public class ShipData {
 	public virtual int GetSubShipNum( SubshipType _subShipType  ){
 		int i;
 		int j;
-		int num ;
-		num = 0;
+		int count ;
+		count = 0;
 		for(i=0; i<catsAndSubShips.Length; i+=1){
 			if (catsAndSubShips[i].subShip == _subShipType) {
 				for(j=0; j<team.weapons.Length; j+=1){
 					if (catsAndSubShips[i].cat == team.weapons[j]){
-						num += 1;
+						count += 1;
 					}
 				}
 			}
 		}
-		return (Int32)(num);
+		return count;
 	}
 	
 	public virtual int GetTotalSubShipNum( SubshipType _subShipType  ){
 		int i;
-		int num;
-		num = 0;
+		int count;
+		count = 0;
 		for(i=0; i<catsAndSubShips.Length; i+=1){
 			if (catsAndSubShips[i].subShip == _subShipType) {
-				num += 1;
+				count += 1;
 			}
 		}
-		return (Int32)(num);
+		return count;
 	}
 	
 	public virtual bool CatInSubship( WeaponType _weapon  ){

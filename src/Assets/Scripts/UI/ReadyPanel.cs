@@ -62,7 +62,6 @@ public class GameMenu : MonoBehaviour
 	
 	virtual public void SlideTo(GameMenu _target)
 	{
-		GameMenu _this = this;
 		if(MenuSystem.Instance().isSliding)
 			return;
 		
@@ -70,14 +69,15 @@ public class GameMenu : MonoBehaviour
 		
 		AudioManager am = AudioManager.Instance();
 		
-		if(_target.cameraTarget != null)
-			target = _target;
+		if(_target.cameraTarget == null)
+			return;
+		target = _target;
 		
 		if(navigate != null){
 			iTween.MoveTo(navigate, iTween.Hash("time", 0.2f, "islocal", true, "y", -800, "oncompletetarget", gameObject, "oncomplete", "Sliding", "EaseType", iTween.EaseType.easeInQuad));
 			am.PlaySound(am.liftDown);
 		}else{
-			_this.Sliding();
+			Sliding();
 		}
 		
 		MenuSystem.Instance().isSliding = true;

@@ -441,12 +441,13 @@ public class AIManager : MonoBehaviour
         }
         
         weaponCount = MenuSystem.Instance().inGameUI.weaponSlots.Length;
+        int j = 0;
         curPlan = new PlanInfo( equipCount, weaponCount );
         
         for( i=0; i<im.equipSlots.Length; i++ )
         {
             if( im.equipSlots[i].gameObject.activeInHierarchy )
-                curPlan.equips[i].slot = im.equipSlots[i];
+                curPlan.equips[j++].slot = im.equipSlots[i];
         }
         for( i=0; i<weaponCount; i++ )
             curPlan.weapons[i].slot = MenuSystem.Instance().inGameUI.weaponSlots[i];
@@ -476,10 +477,10 @@ public class AIManager : MonoBehaviour
     public virtual  void SortByPoint( ExpectWeapon[] _array )
     {
         int i, j;
-        int flag;
+        int sorted;
         for( i=0; i<_array.Length-1; i++ )
         {
-            flag = 1; //排序成功标志
+            sorted = 1; //排序成功标志
             for( j=0; j<_array.Length-i-1; j++ )
             {
                 if( _array[j].point > _array[j+1].point )
@@ -487,10 +488,10 @@ public class AIManager : MonoBehaviour
                     ExpectWeapon tmp = _array[j];
                     _array[j] = _array[j+1];
                     _array[j+1] = tmp;
-                    flag = 0;
+                    sorted = 0;
                 }
             }
-            if(flag == 1)        
+            if(sorted == 1)        
                 return;
         }
     }

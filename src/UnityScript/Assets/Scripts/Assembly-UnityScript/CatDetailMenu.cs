@@ -61,7 +61,7 @@ public class CatDetailMenu : GameMenu {
 	{
 		feedBtn.releaseFunc = new CallableAction(SlotFood);
 		feedEmptyBtn.releaseFunc = new CallableAction(ShowFeedUnlock);
-		((UnityEngine.Component)freeUpgradeBtn).gameObject.SetActive(false);
+		freeUpgradeBtn.gameObject.SetActive(false);
 		freeUpgradeBtn.releaseFunc = new CallableAction(FreeUpgradeWithVideo);
 	}
 
@@ -94,13 +94,13 @@ public class CatDetailMenu : GameMenu {
 				"Item",
 				"FeedCat"
 			});
-			if (((UnityEngine.Object)DataAnalytics.Instance() != (UnityEngine.Object)null))
+			if ((DataAnalytics.Instance() != null))
 			{
-				DataAnalytics instance2 = DataAnalytics.Instance();
+				DataAnalytics analytics = DataAnalytics.Instance();
 				Boo.Lang.Hash hash = new Boo.Lang.Hash();
 				((Hashtable)hash).Add("Event", "FeedCat");
 				((Hashtable)hash).Add("Cat", WeaponManager.Instance().weapons[(int)weapon].type.ToString());
-				instance2.AddEvent((Hashtable)hash);
+				analytics.AddEvent((Hashtable)hash);
 			}
 			foodSlotMenu.SlotFood();
 		}
@@ -119,9 +119,9 @@ public class CatDetailMenu : GameMenu {
 	public virtual void ShowFeedUnlock()
 	{
 		int curMissionIndex = MissionManager.Instance().curMissionIndex;
-		int num = 2;
+		int unlockMissionIndex = 2;
 		string text = Language.Get("UnlockTip1", "Tip");
-		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(text, num - curMissionIndex));
+		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(text, unlockMissionIndex - curMissionIndex));
 	}
 
 	public override void ShowMenu()
@@ -171,22 +171,22 @@ public class CatDetailMenu : GameMenu {
 	public virtual void ShowFreeButton()
 	{
 		Database instance = Database.Instance();
-		((UnityEngine.Component)freeUpgradeBtn).gameObject.SetActive(true);
+		freeUpgradeBtn.gameObject.SetActive(true);
 		freeUpgradeBtn.releaseFunc = new CallableAction(FreeUpgradeWithVideo);
-		((exSpriteBorder)((UnityEngine.Component)freeUpgradeBtn).GetComponent(typeof(exSpriteBorder))).SetBorder(instance.blueBorder.guiBorder, instance.blueBorder.atlas, instance.blueBorder.index);
+		((exSpriteBorder)freeUpgradeBtn.GetComponent(typeof(exSpriteBorder))).SetBorder(instance.blueBorder.guiBorder, instance.blueBorder.atlas, instance.blueBorder.index);
 	}
 
 	public virtual void HideFreeButton()
 	{
-		((UnityEngine.Component)freeUpgradeBtn).gameObject.SetActive(false);
+		freeUpgradeBtn.gameObject.SetActive(false);
 	}
 
 	public virtual void GrayFreeButton()
 	{
 		Database instance = Database.Instance();
-		((UnityEngine.Component)freeUpgradeBtn).gameObject.SetActive(true);
+		freeUpgradeBtn.gameObject.SetActive(true);
 		freeUpgradeBtn.releaseFunc = new CallableAction(NoVideo);
-		((exSpriteBorder)((UnityEngine.Component)freeUpgradeBtn).GetComponent(typeof(exSpriteBorder))).SetBorder(instance.grayBorder.guiBorder, instance.grayBorder.atlas, instance.grayBorder.index);
+		((exSpriteBorder)freeUpgradeBtn.GetComponent(typeof(exSpriteBorder))).SetBorder(instance.grayBorder.guiBorder, instance.grayBorder.atlas, instance.grayBorder.index);
 	}
 
 	public virtual void NoVideo()
@@ -200,42 +200,42 @@ public class CatDetailMenu : GameMenu {
 		AudioManager instance = AudioManager.Instance();
 		int coins = weaponManager.weapons[(int)weapon].GetLevelupCost().coins;
 		int fish = weaponManager.weapons[(int)weapon].GetLevelupCost().fish;
-		bool flag = coins <= WatchVideoManager.Instance().videoGoldValue;
-		if (flag)
+		bool canShow = coins <= WatchVideoManager.Instance().videoGoldValue;
+		if (canShow)
 		{
-			flag = (coins > 0);
+			canShow = (coins > 0);
 		}
-		if (flag)
+		if (canShow)
 		{
-			flag = (fish == 0);
+			canShow = (fish == 0);
 		}
-		if (!flag)
+		if (!canShow)
 		{
-			flag = (fish <= WatchVideoManager.Instance().videoFishValue);
-			if (flag)
+			canShow = (fish <= WatchVideoManager.Instance().videoFishValue);
+			if (canShow)
 			{
-				flag = (fish > 0);
+				canShow = (fish > 0);
 			}
-			if (flag)
+			if (canShow)
 			{
-				flag = (coins == 0);
+				canShow = (coins == 0);
 			}
 		}
-		if (flag)
+		if (canShow)
 		{
-			flag = (Database.Instance().tutorials[1] != 1);
+			canShow = (Database.Instance().tutorials[1] != 1);
 		}
-		return flag;
+		return canShow;
 	}
 
 	public virtual void FreeUpgrade()
 	{
 		Database instance = Database.Instance();
 		WeaponManager weaponManager = WeaponManager.Instance();
-		AudioManager instance2 = AudioManager.Instance();
+		AudioManager audioManager = AudioManager.Instance();
 		int coins = weaponManager.weapons[(int)weapon].GetLevelupCost().coins;
 		int fish = weaponManager.weapons[(int)weapon].GetLevelupCost().fish;
-		MessageManager instance3 = MessageManager.Instance();
+		MessageManager messageManager = MessageManager.Instance();
 		Stats.Analytics.LogEvent("UpgradeCat", new object[4]
 		{
 			"Cat",
@@ -247,11 +247,11 @@ public class CatDetailMenu : GameMenu {
 		weaponManager.weapons[(int)weapon].Levelup();
 		if (weaponManager.weapons[(int)weapon].GetLevel() == weaponManager.catMaxLevel)
 		{
-			instance2.PlaySound(instance2.upgradeMaxClip);
+			audioManager.PlaySound(audioManager.upgradeMaxClip);
 		}
 		else
 		{
-			instance2.PlaySound(instance2.upgradeClip);
+			audioManager.PlaySound(audioManager.upgradeClip);
 		}
 		instance.Save();
 		if (TutorialManager.Instance().InTutorial(TutorialStage.UpgradeCat))
@@ -265,19 +265,19 @@ public class CatDetailMenu : GameMenu {
 	{
 		Database instance = Database.Instance();
 		WeaponManager weaponManager = WeaponManager.Instance();
-		AudioManager instance2 = AudioManager.Instance();
+		AudioManager audioManager = AudioManager.Instance();
 		int coins = weaponManager.weapons[(int)weapon].GetLevelupCost().coins;
 		int fish = weaponManager.weapons[(int)weapon].GetLevelupCost().fish;
-		MessageManager instance3 = MessageManager.Instance();
+		MessageManager messageManager = MessageManager.Instance();
 		if (instance.player.GetCoins() < coins)
 		{
-			instance2.PlaySound(instance2.errorClip);
+			audioManager.PlaySound(audioManager.errorClip);
 			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient coins.", "Menu"), new CallableAction(((CoinPanel)MenuSystem.Instance().coinPanel).ShowMenu));
 			MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
 		}
 		else if (instance.player.GetFish() < fish)
 		{
-			instance2.PlaySound(instance2.errorClip);
+			audioManager.PlaySound(audioManager.errorClip);
 			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("Insufficient fish.", "Menu"), new CallableAction(((FishPanel)MenuSystem.Instance().fishPanel).ShowMenu));
 			MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"), Language.Get("I SEE", "Menu"));
 		}
@@ -290,14 +290,14 @@ public class CatDetailMenu : GameMenu {
 				"Level",
 				weaponManager.weapons[(int)weapon].GetLevel()
 			});
-			if ((UnityEngine.Object)DataAnalytics.Instance() != (UnityEngine.Object)null)
+			if (DataAnalytics.Instance() != null)
 			{
-				DataAnalytics instance4 = DataAnalytics.Instance();
+				DataAnalytics analytics = DataAnalytics.Instance();
 				Boo.Lang.Hash hash = new Boo.Lang.Hash();
 				((Hashtable)hash).Add("Event", "UpgradeCat");
 				((Hashtable)hash).Add("Cat", weaponManager.weapons[(int)weapon].type.ToString());
 				((Hashtable)hash).Add("Level", weaponManager.weapons[(int)weapon].GetLevel());
-				instance4.AddEvent((Hashtable)hash);
+				analytics.AddEvent((Hashtable)hash);
 			}
 			if (coins > 0)
 			{
@@ -321,11 +321,11 @@ public class CatDetailMenu : GameMenu {
 			weaponManager.weapons[(int)weapon].Levelup();
 			if (weaponManager.weapons[(int)weapon].GetLevel() == weaponManager.catMaxLevel)
 			{
-				instance2.PlaySound(instance2.upgradeMaxClip);
+				audioManager.PlaySound(audioManager.upgradeMaxClip);
 			}
 			else
 			{
-				instance2.PlaySound(instance2.upgradeClip);
+				audioManager.PlaySound(audioManager.upgradeClip);
 			}
 			instance.Save();
 			if (TutorialManager.Instance().InTutorial(TutorialStage.UpgradeCat))
@@ -345,7 +345,7 @@ public class CatDetailMenu : GameMenu {
 	public virtual void RequestUpgradeMax()
 	{
 		ShopIAPItem shopIAPItem = new ShopIAPItem();
-		int num = (int)weapon;
+		int catIndex = (int)weapon;
 		Boo.Lang.Hash hash = new Boo.Lang.Hash();
 		((Hashtable)hash).Add("cm", "CM_PRODUCT_ID");
 		((Hashtable)hash).Add("unicom", "UNICOM_PRODUCT_ID");
@@ -360,7 +360,7 @@ public class CatDetailMenu : GameMenu {
 			},
 			{
 				"cat",
-				num
+				catIndex
 			},
 			{
 				"productname",
@@ -411,17 +411,17 @@ public class CatDetailMenu : GameMenu {
 		if (weaponManager.weapons[(int)weapon].GetLevel() == weaponManager.catMaxLevel)
 		{
 			textLevel.text = "LV.MAX";
-			((UnityEngine.Component)textCoins).gameObject.SetActive(false);
-			((UnityEngine.Component)textFish).gameObject.SetActive(false);
+			textCoins.gameObject.SetActive(false);
+			textFish.gameObject.SetActive(false);
 			upgradeBtn.SetEnabled(false);
 			upgradeFX.SetActive(false);
 			evolveFX.SetActive(false);
 			bUpgrade.SetBorder(instance.grayBorder.guiBorder, instance.grayBorder.atlas, instance.grayBorder.index);
-			((UnityEngine.Component)bUpgrade).gameObject.SetActive(false);
+			bUpgrade.gameObject.SetActive(false);
 		}
 		else
 		{
-			((UnityEngine.Component)bUpgrade).gameObject.SetActive(true);
+			bUpgrade.gameObject.SetActive(true);
 			textLevel.text = string.Format("LV.{0}", weaponManager.weapons[(int)weapon].GetLevel() + 1);
 			textCoins.text = weaponManager.weapons[(int)weapon].GetLevelupCost().coins.ToString("n0");
 			textFish.text = weaponManager.weapons[(int)weapon].GetLevelupCost().fish.ToString();
@@ -447,21 +447,21 @@ public class CatDetailMenu : GameMenu {
 			}
 			if (weaponManager.weapons[(int)weapon].GetLevelupCost().coins == 0)
 			{
-				((UnityEngine.Component)textFree).gameObject.SetActive(false);
-				((UnityEngine.Component)textCoins).gameObject.SetActive(false);
-				((UnityEngine.Component)textFish).gameObject.SetActive(true);
+				textFree.gameObject.SetActive(false);
+				textCoins.gameObject.SetActive(false);
+				textFish.gameObject.SetActive(true);
 			}
 			if (weaponManager.weapons[(int)weapon].GetLevelupCost().fish == 0)
 			{
-				((UnityEngine.Component)textFree).gameObject.SetActive(false);
-				((UnityEngine.Component)textCoins).gameObject.SetActive(true);
-				((UnityEngine.Component)textFish).gameObject.SetActive(false);
+				textFree.gameObject.SetActive(false);
+				textCoins.gameObject.SetActive(true);
+				textFish.gameObject.SetActive(false);
 			}
 			if (weaponManager.weapons[(int)weapon].GetLevelupCost().coins == 0 && weaponManager.weapons[(int)weapon].GetLevelupCost().fish == 0)
 			{
-				((UnityEngine.Component)textCoins).gameObject.SetActive(false);
-				((UnityEngine.Component)textFish).gameObject.SetActive(false);
-				((UnityEngine.Component)textFree).gameObject.SetActive(true);
+				textCoins.gameObject.SetActive(false);
+				textFish.gameObject.SetActive(false);
+				textFree.gameObject.SetActive(true);
 			}
 			upgradeBtn.SetEnabled(true);
 		}
@@ -479,15 +479,15 @@ public class CatDetailMenu : GameMenu {
 	{
 		WeaponManager weaponManager = WeaponManager.Instance();
 		moodPoint.SetValue(weaponManager.weapons[(int)weapon].moodPoint);
-		((UnityEngine.Component)face).animation.Play("catfacehappy");
+		face.animation.Play("catfacehappy");
 		if (WeaponManager.Instance().catsMoodOn)
 		{
-			((UnityEngine.Component)face).gameObject.SetActive(true);
+			face.gameObject.SetActive(true);
 			face.SetFrame("CatFace", WeaponManager.Instance().weapons[(int)weapon].mood);
 		}
 		else
 		{
-			((UnityEngine.Component)face).gameObject.SetActive(false);
+			face.gameObject.SetActive(false);
 		}
 	}
 }

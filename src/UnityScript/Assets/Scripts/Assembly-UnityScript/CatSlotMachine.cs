@@ -56,39 +56,36 @@ public class CatSlotMachine : MonoBehaviour {
 		{
 			duration = 10f;
 			distCount = 10;
-			((UnityEngine.Component)((UnityEngine.Component)timerBar).transform.parent).gameObject.SetActive(true);
+			timerBar.transform.parent.gameObject.SetActive(true);
 		}
-		int num = -100;
-		Vector3 localPosition = ((UnityEngine.Component)this).transform.parent.localPosition;
-		float z = localPosition.z = num;
-		Vector3 vector;
-		((UnityEngine.Component)this).transform.parent.localPosition = (vector = localPosition);
-		bgFade = CameraController.Instance().ShowFade(((UnityEngine.Component)this).transform.position.z + 5f);
-		((UnityEngine.Component)tTip).gameObject.SetActive(true);
+		int targetZ = -100;
+		Vector3 localPosition = transform.parent.localPosition;
+		localPosition.z = targetZ;
+		transform.parent.localPosition = localPosition;
+		bgFade = CameraController.Instance().ShowFade(transform.position.z + 5f);
+		tTip.gameObject.SetActive(true);
 		tTip.text = Language.Get("SlotCatTip", "Tip");
 	}
 
 	public virtual void GetCat()
 	{
 		MenuSystem.Instance().catSlotMenu.GetCat();
-		int num = 0;
-		Vector3 localPosition = ((UnityEngine.Component)this).transform.parent.localPosition;
-		float z = localPosition.z = num;
-		Vector3 vector;
-		((UnityEngine.Component)this).transform.parent.localPosition = (vector = localPosition);
+		int targetZ = 0;
+		Vector3 localPosition = transform.parent.localPosition;
+		localPosition.z = targetZ;
+		transform.parent.localPosition = localPosition;
 	}
 
 	public virtual void AddCount()
 	{
 		count++;
 		tHit.text = string.Format("HIT x{0}", count);
-		int num = 1200;
-		Vector3 localPosition = ((UnityEngine.Component)tHit).transform.localPosition;
-		float x = localPosition.x = num;
-		Vector3 vector;
-		((UnityEngine.Component)tHit).transform.localPosition = (vector = localPosition);
-		iTween.Stop(((UnityEngine.Component)tHit).gameObject);
-		iTween.MoveTo(((UnityEngine.Component)tHit).gameObject, iTween.Hash(new object[6]
+		int startX = 1200;
+		Vector3 localPosition = tHit.transform.localPosition;
+		localPosition.x = startX;
+		tHit.transform.localPosition = localPosition;
+		iTween.Stop(tHit.gameObject);
+		iTween.MoveTo(tHit.gameObject, iTween.Hash(new object[6]
 		{
 			"islocal",
 			true,
@@ -97,7 +94,7 @@ public class CatSlotMachine : MonoBehaviour {
 			"x",
 			400
 		}));
-		iTween.MoveTo(((UnityEngine.Component)tHit).gameObject, iTween.Hash(new object[8]
+		iTween.MoveTo(tHit.gameObject, iTween.Hash(new object[8]
 		{
 			"islocal",
 			true,
@@ -113,31 +110,29 @@ public class CatSlotMachine : MonoBehaviour {
 	public virtual void NormalFace()
 	{
 		AddCount();
-		int num = 1;
-		Vector3 localScale = ((UnityEngine.Component)this).transform.parent.localScale;
-		float x = localScale.x = num;
-		Vector3 vector;
-		((UnityEngine.Component)this).transform.parent.localScale = (vector = localScale);
+		int scaleX = 1;
+		Vector3 localScale = transform.parent.localScale;
+		localScale.x = scaleX;
+		transform.parent.localScale = localScale;
 		catHead.SetFrame("CatSlotMachine", 0);
 		stage = 1;
 		if (slotType == 0 && count >= distCount)
 		{
 			stage = 4;
-			((UnityEngine.Component)this).gameObject.animation.Play("CatSlotMachineUp");
-			((UnityEngine.Component)tTip).gameObject.SetActive(false);
+			gameObject.animation.Play("CatSlotMachineUp");
+			tTip.gameObject.SetActive(false);
 		}
 	}
 
 	public virtual void Drop()
 	{
 		stage = 0;
-		((UnityEngine.Component)this).gameObject.animation.Play("CatSlotMachineDrop");
-		int num = 0;
-		Vector3 localPosition = ((UnityEngine.Component)this).transform.parent.localPosition;
-		float z = localPosition.z = num;
-		Vector3 vector;
-		((UnityEngine.Component)this).transform.parent.localPosition = (vector = localPosition);
-		if ((UnityEngine.Object)bgFade != (UnityEngine.Object)null)
+		gameObject.animation.Play("CatSlotMachineDrop");
+		int targetZ = 0;
+		Vector3 localPosition = transform.parent.localPosition;
+		localPosition.z = targetZ;
+		transform.parent.localPosition = localPosition;
+		if (bgFade != null)
 		{
 			bgFade.Hide();
 		}
@@ -159,31 +154,29 @@ public class CatSlotMachine : MonoBehaviour {
 			timeOnScreen += TimerController.deltaTime;
 			if (Input.GetMouseButtonUp(0))
 			{
-				Vector3 vector = UnityEngine.Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, UnityEngine.Camera.main.nearClipPlane));
-				float num = startPos.x - vector.x;
-				float num2 = num / timeOnScreen;
-				if (!(Mathf.Abs(num2) <= 3000f))
+				Vector3 endPos = UnityEngine.Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, UnityEngine.Camera.main.nearClipPlane));
+				float deltaX = startPos.x - endPos.x;
+				float swipeSpeed = deltaX / timeOnScreen;
+				if (!(Mathf.Abs(swipeSpeed) <= 3000f))
 				{
 					catHead.SetFrame("CatSlotMachine", 0);
 					AddCount();
-					if (!(num2 <= 0f))
+					if (!(swipeSpeed <= 0f))
 					{
-						int num3 = 1;
-						Vector3 localScale = ((UnityEngine.Component)this).transform.parent.localScale;
-						float x = localScale.x = num3;
-						Vector3 vector2;
-						((UnityEngine.Component)this).transform.parent.localScale = (vector2 = localScale);
+						int scaleX = 1;
+						Vector3 localScale = transform.parent.localScale;
+						localScale.x = scaleX;
+						transform.parent.localScale = localScale;
 					}
 					else
 					{
-						int num4 = -1;
-						Vector3 localScale2 = ((UnityEngine.Component)this).transform.parent.localScale;
-						float x2 = localScale2.x = num4;
-						Vector3 vector3;
-						((UnityEngine.Component)this).transform.parent.localScale = (vector3 = localScale2);
+						int scaleX = -1;
+						Vector3 localScale = transform.parent.localScale;
+						localScale.x = scaleX;
+						transform.parent.localScale = localScale;
 					}
 					stage = 1;
-					if (!(Mathf.Abs(num2) <= 10000f))
+					if (!(Mathf.Abs(swipeSpeed) <= 10000f))
 					{
 						catHead.SetFrame("CatSlotMachine", 2);
 						am.PlaySFX(advanceClip);
@@ -195,8 +188,8 @@ public class CatSlotMachine : MonoBehaviour {
 						am.PlaySFX(normalClip);
 						am.PlaySFX(am.catAngry[2]);
 					}
-					((UnityEngine.Component)this).gameObject.animation.Stop();
-					((UnityEngine.Component)this).gameObject.animation.Play("CatSlotMachine1");
+					gameObject.animation.Stop();
+					gameObject.animation.Play("CatSlotMachine1");
 				}
 				else
 				{
@@ -213,16 +206,15 @@ public class CatSlotMachine : MonoBehaviour {
 			}
 			else
 			{
-				((UnityEngine.Component)((UnityEngine.Component)timerBar).transform.parent).gameObject.SetActive(false);
+				timerBar.transform.parent.gameObject.SetActive(false);
 				catHead.SetFrame("CatSlotMachine", 0);
 				stage = 4;
-				int num5 = 1;
-				Vector3 localScale3 = ((UnityEngine.Component)this).transform.parent.localScale;
-				float x3 = localScale3.x = num5;
-				Vector3 vector4;
-				((UnityEngine.Component)this).transform.parent.localScale = (vector4 = localScale3);
-				((UnityEngine.Component)this).gameObject.animation.Play("CatSlotMachineUp");
-				((UnityEngine.Component)tTip).gameObject.SetActive(false);
+				int scaleX = 1;
+				Vector3 localScale = transform.parent.localScale;
+				localScale.x = scaleX;
+				transform.parent.localScale = localScale;
+				gameObject.animation.Play("CatSlotMachineUp");
+				tTip.gameObject.SetActive(false);
 			}
 		}
 	}

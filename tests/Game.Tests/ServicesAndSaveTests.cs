@@ -1,4 +1,4 @@
-// Tests of issue 17 (J60-J74): services, save and config jobs driven through the start's scene and the player's commands.
+// J60-J74: services, save and config jobs driven through the start's scene and the player's commands.
 using System;
 using System.IO;
 using System.Linq;
@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class Issue17Tests
+public class ServicesAndSaveTests
 {
 	string dir;
 
@@ -15,7 +15,7 @@ public class Issue17Tests
 	{
 		if (dir == null)
 		{
-			dir = Path.Combine(Path.GetTempPath(), "nk-17-" + Guid.NewGuid().ToString("N"));
+			dir = Path.Combine(Path.GetTempPath(), "nk-services-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("NK_DATA_DIR", dir);
 			Directory.CreateDirectory(dir);
 			if (parse != null) File.WriteAllText(Path.Combine(dir, "parse.json"), parse);
@@ -97,7 +97,7 @@ public class Issue17Tests
 	[Fact]
 	public void J67_RedeemCodeGrantsOnce()
 	{
-		var s = Base("{\"Redeem\":[{\"objectId\":\"r1\",\"Code\":\"KITTY2015\",\"Coins\":500,\"Fish\":30,\"Stamina\":2,\"Redeem\":false}]}", "{\"CNSMSRedeem3.3.28\":\"1\"}");
+		var s = Base("{\"Redeem\":[{\"objectId\":\"r1\",\"Code\":\"KITTY2015\",\"Coins\":500,\"Fish\":30,\"Stamina\":2,\"Redeem\":false}]}", "{\"CNSMSRedeem3.3.1\":\"1\"}");
 		var p = Database.Instance().player;
 		int coins = p.GetCoins(), fish = p.GetFish(), stamina = p.GetStamina();
 		foreach (var c in new[] { "tap fishBtn", "tap fishPanel/redeemBtn", "type KITTY2015", "tap redeemPanel/redeemBtn" }) s += Player.Execute(c);
@@ -112,7 +112,7 @@ public class Issue17Tests
 	[Fact]
 	public void J67_UsedUnknownOrOverlongCodeRefused()
 	{
-		Base("{\"Redeem\":[{\"objectId\":\"r1\",\"Code\":\"USED\",\"Coins\":500,\"Redeem\":true},{\"objectId\":\"r2\",\"Code\":\"ABCDEFGHIJKLMNOP\",\"Coins\":100,\"Redeem\":false}]}", "{\"CNSMSRedeem3.3.28\":\"1\"}");
+		Base("{\"Redeem\":[{\"objectId\":\"r1\",\"Code\":\"USED\",\"Coins\":500,\"Redeem\":true},{\"objectId\":\"r2\",\"Code\":\"ABCDEFGHIJKLMNOP\",\"Coins\":100,\"Redeem\":false}]}", "{\"CNSMSRedeem3.3.1\":\"1\"}");
 		int coins = Coins;
 		Player.Execute("tap fishBtn");
 		Player.Execute("tap fishPanel/redeemBtn");
