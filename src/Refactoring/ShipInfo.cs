@@ -34,9 +34,9 @@ public class ShipInfo :  UnityEngine.MonoBehaviour {
 	public virtual void UpdateInfo() {
 		var level = 0;
 		var playerLevel = Database.Instance().GetPlayerLevel();
+		shipData = Database.Instance().GetShipByID(id);
 		var levelStr = Language.Get("Level", "Menu") + shipData.requireLevel;
 		var displayStr = String.Empty;
-		shipData = Database.Instance().GetShipByID(id);
 		if (shipData.itemState == ItemState.Locked) {
 			if ((shipData.id == 100002 || shipData.id == 100003 || shipData.id == 100005)) {
 				if (shipData.requireLevel <= playerLevel) {

@@ -123,5 +123,11 @@ public class DeveloperToolsTests
 		int fish = P.GetFish();
 		foreach (var c in new[] { "tap fishBtn", "tap fishPanel/redeemBtn", "type " + code, "tap redeemPanel/redeemBtn" }) s = Player.Execute(c);
 		Assert.Equal(fish + 40, P.GetFish());
+		var ot = Wiring.Add<ConfigManagerOneTap>(new GameObject("ConfigManagerOneTap"));
+		ot.coinsToEdit = "30"; ot.cookiesToEdit = "2";	// typed into its coins and cookies fields
+		s = Player.Execute("wait 0.1") + Player.Execute("tap Add") + Player.Execute("tap Upload All") + Player.Execute("tap Online") + Player.Execute("show");
+		Assert.Contains("coins 30", s);
+		Assert.Contains("cookies 2", s);
+		UnityEngine.Object.Destroy(ot.gameObject);
 	}
 }

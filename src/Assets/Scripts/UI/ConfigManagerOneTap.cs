@@ -55,11 +55,15 @@ public class ConfigManagerOneTap : MonoBehaviour
 			{
 				ParseInstance item = collection.items[i];
 				int fish = item.Get<int>("n_number");
+				int coins = item.Get<int>("n_coins");
+				int cookies = item.Get<int>("n_cookies");
 				bool redeem = item.Get<bool>("b_used");
 				string code = item.Get<string>("s_code");
 				
 				RedeemRecord rr = new RedeemRecord();
 				rr.fish = fish;
+				rr.coins = coins;
+				rr.cookies = cookies;
 				rr.redeem = redeem;
 				rr.code = code;
 				
@@ -97,6 +101,8 @@ public class ConfigManagerOneTap : MonoBehaviour
 				ParseClass pClass = new ParseClass("/classes/Redeem");
 	        	ParseInstance item = pClass.New();
 	        	item.Set("n_number", ci.fish);
+	        	item.Set("n_coins", ci.coins);
+	        	item.Set("n_cookies", ci.cookies);
 	        	item.Set("b_used", false);
 				item.Set ("s_code", ci.code);
 	 			item.Create(null);

@@ -44,9 +44,9 @@ public class EnemyDetailPanel : BasePanel {
 		if(status != 0)
 			return;
 		
-		Time.timeScale = 0;
 		if(previewPrefab == null)
 			return;
+		Time.timeScale = 0;
 		
 		if(preview != null)
 			Destroy(preview);
